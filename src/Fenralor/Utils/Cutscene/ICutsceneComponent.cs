@@ -1,0 +1,7 @@
+namespace Fenralor.Utils.Cutscene
+{
+    public interface ICutsceneComponent
+    {
+        void Disable();
+    }
+}

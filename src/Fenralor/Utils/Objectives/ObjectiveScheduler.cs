@@ -1,0 +1,5 @@
+using Fenralor.Utils.Data;
+
+namespace Fenralor.Utils.Objectives
+{
+}

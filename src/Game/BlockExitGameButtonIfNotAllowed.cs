@@ -1,0 +1,35 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Fenralor.Utils.Services;
+
+namespace Game
+{
+    public class BlockExitGameButtonIfNotAllowed : MonoBehaviour
+    {
+        [SerializeField] private Button quit;
+
+        private BlockExitButtonService bebs;
+
+        void Awake()
+        {
+            bebs = GlobalServiceLocator.Instance.Get<BlockExitButtonService>();
+            // Subscribed in Awake and removed in OnDestroy, so the handler lives as long as the
+            // object.
+            bebs.OnStateChanged += OnStateChanged;
+        }
+
+        void OnDestroy()
+        {
+            bebs.OnStateChanged -= OnStateChanged;
+        }
+
+        void OnStateChanged(bool canExit)
+        {
+            // The unity null check covers an unassigned or destroyed button.
+            if (quit)
+            {
+                quit.interactable = canExit;
+            }
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+
+namespace Game
+{
+    /// <summary>
+    /// Turns a move chosen through MoveInputHelper along one of the given links into an
+    /// ExitStairsCommand.
+    /// </summary>
+    public class ExitStairsInput : IPuzzleInput
+    {
+        readonly MoveInputHelper inputHelper;
+        readonly Player player;
+        
+        public ExitStairsInput(Player player, List<Link> links)
+        {
+            this.player = player;
+            inputHelper = new MoveInputHelper (player, links);
+        }
+        
+        #region IDisposable implementation
+        public void Dispose()
+        {
+            inputHelper.Dispose ();
+        }
+        #endregion
+        
+        /// <summary>
+        /// Returns null until a link has been chosen, so callers can poll it every frame.
+        /// </summary>
+        public IPuzzleCommand GetCommand()
+        {
+            return CreateCommand ();
+        }
+        
+        ExitStairsCommand CreateCommand()
+        {
+            if (inputHelper.DetectedLink != null) {
+                return new ExitStairsCommand(player, inputHelper.DetectedLink);
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using ErrorCode;
+using Fenralor.Utils.Animations;
+using UnityEngine;
+
+namespace Game
+{
+	/// <summary>
+	/// Plays the top-of-stairs climb clip twice, turning the model between the two runs so the hero
+	/// steps off sideways.
+	/// </summary>
+	public class ExitUpStairsAnimator : IAnimator
+	{
+		private readonly Player player;
+		private readonly Node exit;
+		private readonly AnimationHelper up1;
+
+		public ExitUpStairsAnimator(Player player, Node exit)
+		{
+			// The model is snapped to the exit element's position and facing before the first clip
+			// starts.
+			Transform transform = exit.SourceElement.transform;
+			this.player = player;
+			this.exit = exit;
+			player.SetAnimatedPosition(transform.position);
+			player.Model.transform.forward = transform.forward;
+			this.up1 = new AnimationHelper(player, AnimationConstants.CLIMB_STAIRS_UP_TOP_HASH);
+		}
+
+		public void Animate(Action finishedCallback)
+		{
+			Transform trans = exit.SourceElement.transform;
+			this.up1.Animate(() =>
+			{
+				// Turning to the exit's left here aims the second run of the same clip off the
+				// stairs.
+				player.Model.transform.forward = -trans.right;
+				this.up1.Animate(finishedCallback, null);
+			}, null);
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Game
+{
+    public interface IInitializer
+    {
+        /// <summary>
+        /// A single parameterless entry point, separate from any constructor.
+        /// </summary>
+        void Initialize();
+    }
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+using Fenralor.Utils.ButtonComponents;
+using Fenralor.Utils.Events;
+using UnityEngine.Events;
+
+namespace Game
+{
+    public abstract class URLButtonUI : MonoBehaviour
+    {
+        [SerializeField]
+        private InteractiveButtonComponent trailerButton;
+
+        protected GlobalEvents globalEvents;
+        public abstract string URL { get; }
+
+        public void InjectDependencies(GlobalEvents globalEvents)
+        {
+            this.globalEvents = globalEvents;
+        }
+
+        protected void Awake()
+        {
+            // Removing first keeps the handler registered once, so a single press never opens the
+            // address twice.
+            trailerButton.UnsubscribeToSubmit(OnTrailerButtonClickedEvent);
+            trailerButton.SubscribeToSubmit(OnTrailerButtonClickedEvent);
+        }
+
+        protected void OnDestroy()
+        {
+            // Detach so presses stop reaching this button after it leaves the scene.
+            trailerButton.UnsubscribeToSubmit(OnTrailerButtonClickedEvent);
+        }
+
+        protected virtual void OnTrailerButtonClickedEvent()
+        {
+            Application.OpenURL(URL);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace SwrveUnity.Messaging
+{
+    public interface ISwrveConversationListener
+    {
+        void OnShow();
+        void OnDismiss();
+    }
+}

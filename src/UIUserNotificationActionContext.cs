@@ -1,0 +1,8 @@
+public enum UIUserNotificationActionContext
+{
+    /// <summary>
+    /// Values are fixed at zero and one; keep them unchanged.
+    /// </summary>
+    UIUserNotificationActionContextDefault = 0,
+    UIUserNotificationActionContextMinimal = 1,
+}
