@@ -1,6 +1,5 @@
 namespace Game
 {
-    using Fenralor.Unity.IoC;
     using UnityEngine;
     using UnityEngine.SceneManagement;
 

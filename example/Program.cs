@@ -1,0 +1,99 @@
+// The host's part: plays what Unity does for the game's scripts. It creates the first scene, builds each
+// scene the game loads in code (as the scene file would), steps frames and feeds typed device input.
+using System;
+using System.Linq;
+using System.Reflection;
+using Fenralor.Utils.Events;
+using Fenralor.Utils.Services;
+using Game;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        SceneManager.RegisterSceneBuilder("Main", Scenes.BuildMain);
+        GlobalServiceLocator.Instance.Get<GlobalEvents>().SubscribeToAnyEvent(e => Console.WriteLine("[Event] " + Describe(e)));
+
+        // The first scene: the launcher that loads "Main".
+        new GameObject("ObbLoaderStarter").AddComponent<ObbLoaderStarter>();
+        EngineLoop.Step(3);
+
+        string line;
+        while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#"))
+            {
+                continue;
+            }
+            Console.WriteLine("> " + line.Trim());
+            try
+            {
+                Run(words);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("[Host] " + e.GetType().Name + ": " + e.Message);
+            }
+        }
+    }
+
+    private static void Run(string[] words)
+    {
+        switch (words[0])
+        {
+            case "frames":
+                EngineLoop.Step(int.Parse(words[1]));
+                break;
+            case "quit":
+                Application.Quit();
+                EngineLoop.Step();
+                break;
+            case "key":
+                KeyCode key = (KeyCode) Enum.Parse(typeof(KeyCode), words[1], true);
+                Input.SetKey(key, true);
+                EngineLoop.Step();
+                Input.SetKey(key, false);
+                EngineLoop.Step();
+                break;
+            case "axis":
+                Input.SetAxis(words[1], float.Parse(words[2]));
+                EngineLoop.Step();
+                break;
+            case "click":
+                GameObject target = EngineLoop.Find(words[1]);
+                if (target == null)
+                {
+                    Console.WriteLine("[Host] nothing named " + words[1]);
+                    break;
+                }
+                target.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                EngineLoop.Step();
+                break;
+            default:
+                Console.WriteLine("[Host] commands: frames N, key NAME, axis NAME VALUE, click OBJECT, quit");
+                break;
+        }
+    }
+
+    /// <summary>
+    /// The event's type with its public values, e.g. "OnStateEnteredEvent State=Menu".
+    /// </summary>
+    private static string Describe(object e)
+    {
+        var values = e.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0)
+            .Select(p => new { p.Name, Value = p.GetValue(e) })
+            .Concat(e.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Select(f => new { f.Name, Value = f.GetValue(e) }))
+            .Where(v => v.Value != null)
+            .Select(v => v.Name + "=" + Value(v.Value));
+        return string.Join(" ", new[] { e.GetType().Name }.Concat(values));
+    }
+
+    private static string Value(object value)
+    {
+        PropertyInfo name = value.GetType().GetProperty("Name") ?? value.GetType().GetProperty("name");
+        return name != null && name.PropertyType == typeof(string) ? (string) name.GetValue(value) : value.ToString();
+    }
+}
