@@ -14,6 +14,7 @@ public static class Program
     public static void Main(string[] args)
     {
         SceneManager.RegisterSceneBuilder("Main", Scenes.BuildMain);
+        LevelScene.Register(args);
         GlobalServiceLocator.Instance.Get<GlobalEvents>().SubscribeToAnyEvent(e => Console.WriteLine("[Event] " + Describe(e)));
 
         // The first scene: the launcher that loads "Main".

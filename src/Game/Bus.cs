@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Fenralor.Utils.Actors;
 using Fenralor.Utils.Animations;
-using Fenralor.Utils.Debugging;
 
 namespace Game
 {

@@ -8,16 +8,6 @@ using UnityEngine.EventSystems;
 
 namespace Game
 {
-    public delegate void InputReceivedEvent(IInputComponent component);
-    
-    public interface IInputComponent : IDisposable
-    {
-        event InputReceivedEvent OnInputReceived;
-        Vector3 Position { get; }
-        bool Selected { get; }
-        void Select(bool selected);
-    }
-    
     public class ButtonInput : MonoBehaviour, IInputComponent
     {
         public event InputReceivedEvent OnInputReceived;

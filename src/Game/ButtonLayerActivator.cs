@@ -3,7 +3,6 @@ using Fenralor.Utils.Injection;
 using UnityEngine.UI;
 using Fenralor.Utils.Services;
 using Fenralor.Utils.Data;
-using Fenralor.Utils.DataSelection;
 using Fenralor.Utils.NodeCore;
 using Fenralor.Utils.ErrorHandling;
 using Fenralor.Utils.Animations;
@@ -39,9 +38,9 @@ namespace Game
             {
                 isOpened = true;
 
-                // The popup is modal and blocks raycasts, so input behind it is held until it
-                // closes.
-                var layer = flowLayerService.Stack.Activator.PushStateMachine(popupOnClick.LoadIfAvailable<StateMachineData>(), blocksRaycasts: true, isModal: true);
+                // The popup runs on its own channel; whether input behind it is held until it
+                // closes is up to its data's BlockInteraction.
+                var layer = flowLayerService.Stack.Activator.PushStateMachine(popupOnClick.LoadIfAvailable<StateMachineData>(), usePrivateCommunicationChannel: true);
                 
                 // The flag clears only when the pushed layer deactivates; if that never fires, the
                 // button stays inert.

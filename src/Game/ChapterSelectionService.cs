@@ -1,7 +1,6 @@
 namespace Game
 {
     using System;
-    using Fenralor.Unity.IoC;
     using Fenralor.Utils.GameService;
     using Fenralor.Utils.Services;
     using Fenralor.Utils.Services.Internal;

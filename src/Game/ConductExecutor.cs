@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Fenralor.Utils;
-using Fenralor.Utils.Extensions;
 using Fenralor.Utils.Services;
 using Fenralor.Utils.Events;
 using UnityEngine;

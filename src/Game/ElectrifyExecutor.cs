@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Fenralor.Utils.Animations;
 using Fenralor.Utils.DataStructures;
 using Fenralor.Utils.Events;
-using Fenralor.Utils.Extensions;
 using Fenralor.Utils.Services;
 using UnityEngine;
 
@@ -118,9 +117,9 @@ namespace Game
 
         private void HandleElectrocution (IElectrifiable electrifiable)
         {
-            // Electrocution through a swimmable plays the drowning kill animation; a null
-            // electrifiable from lightning counts as electrocution.
-            KillAnimator.KillType type = electrifiable is ISwimmable ? KillAnimator.KillType.Drowned : KillAnimator.KillType.Electrocuted;
+            // Electrocution through a swimmable plays the water electrocution; a null
+            // electrifiable from lightning counts as lightning electrocution.
+            KillAnimator.KillType type = electrifiable is ISwimmable ? KillAnimator.KillType.WaterElectrocution : KillAnimator.KillType.LightningElectrocution;
             KillAnimator anim = new KillAnimator(player, type);
 
             player.Kill();

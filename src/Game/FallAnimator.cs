@@ -1,5 +1,4 @@
 using System;
-using ErrorCode;
 using Fenralor.Utils.Animations;
 using Swizzle;
 using UnityEngine;

@@ -4,19 +4,6 @@ using UnityEngine;
 
 namespace Game
 {
-    /// <summary>
-    /// Something that can heat neighbours, become active and be used up.
-    /// </summary>
-    public interface IHeatSource : IPuzzleElement
-    {
-		bool Depleted { get; set; }
-		bool RemoveWhenDepleted { get; }
-
-		bool IsActive { get; set; }
-		bool StartActive { get; }
-		void Consume();
-	}
-
 	/// <summary>
 	/// Always-active heat source that is removed when depleted; Consume itself changes nothing.
 	/// </summary>

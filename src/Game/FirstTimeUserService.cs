@@ -20,7 +20,7 @@ namespace Game
                 if (lastUnMission == null)
                     return false;
 
-                return lastUnMission.Specification.PartOfTutorial;
+                return ((MissionDatabase.MissionData)lastUnMission).Specification.PartOfTutorial;
             }
         }
 

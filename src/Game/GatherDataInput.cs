@@ -2,7 +2,6 @@ using System;
 using Fenralor.Utils.Services;
 using Fenralor.Utils;
 using Fenralor.Utils.Pool;
-using Fenralor.Utils.Extensions;
 using Fenralor.Utils.Events;
 using Fenralor.Utils.EditorTools;
 using UnityEngine;

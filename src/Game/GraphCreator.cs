@@ -111,8 +111,8 @@ namespace Game
                 for (int i = 0; i < graph.Links.Count; i++)
                 {
                     Link link = graph.Links[i];
-                    // Links that are not walks are red and walks are white.
-                    if (link.direction != MovementType.WALK)
+                    // One-way links (drops) are red and links that can be walked both ways are white.
+                    if (link.direction != Link.Direction.Bidirectional)
                         Gizmos.color = Color.red;
                     else
                         Gizmos.color = Color.white;

@@ -2,7 +2,6 @@ using UnityEngine;
 using Fenralor.Utils.Animations;
 using Fenralor.Utils;
 using Fenralor.Utils.Services;
-using Highlighting;
 using Fenralor.Utils.Cutscene;
 using Fenralor.Utils.Events;
 

@@ -7,7 +7,10 @@ namespace Game
 {
 	public class HideService : IService
 	{
-		private readonly List<IHideable> hideables;
+		private List<IHideable> hideableList;
+
+		// Made on first use too: the service locator builds this service without running the constructor.
+		private List<IHideable> hideables { get { return hideableList ?? (hideableList = new List<IHideable>()); } set { hideableList = value; } }
 
 		public HideService()
 		{

@@ -37,11 +37,11 @@ namespace Game
 
 		public void SetHighlightLevel(HighlightLevel level)
 		{
-			// Every level starts from a cleared state. Any level other than Near or Medium leaves
+			// Every level starts from a cleared state. Any level other than Full or Medium leaves
 			// the outline off.
 			DisableOutline();
 
-			if (level == HighlightLevel.Near)
+			if (level == HighlightLevel.Full)
 			{
 				SetFullOutline();
 				return;

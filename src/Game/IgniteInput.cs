@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Fenralor.Utils.Services;
 using Fenralor.Utils;
 using Fenralor.Utils.Pool;
-using Fenralor.Utils.Extensions;
 using UnityEngine;
 
 namespace Game

@@ -50,11 +50,16 @@ namespace Game
         
         [SerializeField] List<ChapterToColor> chapterColors;
         [SerializeField] List<InputPrefab> inputPrefabs;
-        Fenralor.Utils.GameService.IMissionSelector MissionSelect { get; set; }
+        Fenralor.Utils.GameService.IMissionSelector missionSelect;
+        Fenralor.Utils.GameService.IMissionSelector MissionSelect
+        {
+            get { return missionSelect ?? (missionSelect = GlobalServiceLocator.Instance.Get<MissionSelectionService>()); }
+            set { missionSelect = value; }
+        }
         
         /// <summary>
         /// Unity creates ScriptableObjects without calling this constructor, so MissionSelect is
-        /// set only when the object is built through it.
+        /// otherwise the game's mission selection service.
         /// </summary>
         public InteractionPrefabs(Fenralor.Utils.GameService.IMissionSelector missionSelector)
         {

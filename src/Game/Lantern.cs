@@ -3,7 +3,6 @@ using Fenralor.Utils.Animations;
 using Fenralor.Utils;
 using Fenralor.Utils.Cutscene;
 using Fenralor.Utils.Events;
-using Highlighting;
 using Fenralor.Utils.Services;
 using Swizzle;
 namespace Game

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using ErrorCode;
 using Fenralor.Utils;
 using Fenralor.Utils.Animations;
 using Fenralor.Utils.Events;

@@ -192,20 +192,20 @@ namespace Game
         }
 
         /// <summary>
-        /// Gets the links that has this node, may it be at the A or B side, taking into account the direction of the link if !ignoreOneDirectionality
+        /// Gets the links that has this node, may it be at the A or B side, taking into account the direction of the link if !includeInactiveLinks
         /// </summary>
         /// <param name="node"></param>
-        /// <param name="ignoreOneDirectionality"></param>
+        /// <param name="includeInactiveLinks">also one-way links that cannot be taken from this node</param>
         /// <returns></returns>
-        public List<Link> GetLinksFrom(Node node, bool ignoreOneDirectionality = false)
+        public List<Link> GetLinksFrom(Node node, bool includeInactiveLinks = false)
         {
             var returnLinks = new List<Link>();
             for (int i = 0; i < links.Count; i++)
             {
-                // A bidirectional link, or any link when direction is ignored, counts from either
+                // A bidirectional link, or any link when inactive ones are included, counts from either
                 // end. Otherwise a one-way link counts only from its source end.
                 if    ((links[i].NodeA == node || links[i].NodeB == node)
-                   &&  (links[i].direction == Link.Direction.Bidirectional || ignoreOneDirectionality))
+                   &&  (links[i].direction == Link.Direction.Bidirectional || includeInactiveLinks))
                 {
                     returnLinks.Add(links[i]);
                     continue;
@@ -223,9 +223,19 @@ namespace Game
             return returnLinks;
         }
 
-        public List<Node> GetNearby<T>(Node sample, bool flattenHeight = false, bool debug = false)
+        /// <summary>
+        /// Without includeLevel the walkable surfaces of the level are left out, without
+        /// includeLinkless the linkable nodes that have no links, and without includeNodesBelow the
+        /// nodes lower than the sample's surface.
+        /// </summary>
+        public List<Node> GetNearby<T>(Node sample, bool flattenHeight = false, bool debug = false,
+            bool includeLevel = true, bool includeLinkless = true, bool includeNodesBelow = true)
         {
-            return GetNearby<T>(sample.SurfacePosition, flattenHeight, false, debug);
+            var nearby = GetNearby<T>(sample.SurfacePosition, flattenHeight, false, debug);
+            nearby.RemoveAll(node => (!includeLevel && node.SourceElement.IsWalkable())
+                || (!includeLinkless && node.SourceElement.IsLinkable && GetLinksFrom(node, true).Count == 0)
+                || (!includeNodesBelow && node.Position.y < sample.SurfacePosition.y - 0.1f));
+            return nearby;
         }
 
         /// <summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using Fenralor.Utils.Services;
 using Fenralor.Utils;
-using Fenralor.Utils.Extensions;
 using UnityEngine;
 
 namespace Game

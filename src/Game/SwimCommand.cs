@@ -1,5 +1,3 @@
-using Company;
-using Game.Common;
 using UnityEngine;
 
 namespace Game

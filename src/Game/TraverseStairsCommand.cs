@@ -1,5 +1,3 @@
-using Company;
-using Game.Common;
 
 namespace Game
 {

@@ -3,6 +3,7 @@ using Fenralor.Utils.NodeRuntime;
 using Fenralor.Utils.Events;
 using Fenralor.Utils.Injection;
 using Fenralor.Utils.Services;
+using UnityCallbackService = Fenralor.Utils.UnityCallbackService;
 
 namespace Game
 {

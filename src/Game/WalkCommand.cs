@@ -1,6 +1,3 @@
-using Assets.Scripts.AudioUtils;
-using Company;
-using Game.Common;
 using Swizzle;
 
 namespace Game

@@ -5,8 +5,8 @@ using Fenralor.Utils.Events;
 using Fenralor.Utils.Flow;
 using Fenralor.Utils.Injection;
 using Fenralor.Utils.Services;
-using I2.Loc;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -22,6 +22,10 @@ namespace Game.Tests
     }
 
     public class PingEvent : IEvent
+    {
+    }
+
+    public class UnshippedLibrary : ScriptableObject, IService
     {
     }
 
@@ -53,11 +57,22 @@ namespace Game.Tests
         [Fact]
         public void TheLocatorBuildsThroughTheProjectsFactoryClass()
         {
-            GlobalLocalizationParamsService service = GlobalServiceLocator.Instance.Get<GlobalLocalizationParamsService>();
+            // The factory loads the table from Resources/Objectives/, where LibraryFactory would not look.
+            ObjectiveDescriptionTable table = GlobalServiceLocator.Instance.Get<ObjectiveDescriptionTable>();
 
-            // The factory runs the constructor, which registers the service with the localization.
-            Assert.Contains(service, LocalizationManager.ParamManagers);
-            Assert.Same(service, GlobalServiceLocator.Instance.Get<GlobalLocalizationParamsService>());
+            Assert.NotNull(table);
+            Assert.Same(table, GlobalServiceLocator.Instance.Get<ObjectiveDescriptionTable>());
+        }
+
+        [Fact]
+        public void ScriptableObjectServicesLoadFromResourcesUnderTheirTypeName()
+        {
+            List<string> errors = new List<string>();
+            Debug.LogReceived += (type, message) => { if (type == LogType.Error) errors.Add(message); };
+
+            Assert.NotEmpty(GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMissions());
+            Assert.Null(GlobalServiceLocator.Instance.Get<UnshippedLibrary>());
+            Assert.Contains(errors, e => e.Contains("No factory found for type: UnshippedLibrary"));
         }
 
         [Fact]

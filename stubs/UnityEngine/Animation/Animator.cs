@@ -1,0 +1,199 @@
+// Stand-in for UnityEngine's Animator, AnimatorStateInfo, RuntimeAnimatorController, StateMachineBehaviour and AnimationEvent: the engine can't run here; plain implementation for the project's scripts.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    /// <summary>An animator controller asset. Its states and clips are not modelled: the Animator plays every state for Animator.ClipLength.</summary>
+    public class RuntimeAnimatorController : Object { }
+
+    /// <summary>A script on the animator's states, told when a state is entered and left (every state, here).</summary>
+    public abstract class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
+
+    /// <summary>An event placed on a clip; the stand-in raises it when the clip's state ends.</summary>
+    public sealed class AnimationEvent
+    {
+        public string functionName { get; set; }
+        public string stringParameter { get; set; }
+        public Object objectReferenceParameter { get; set; }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal AnimatorStateInfo(int hash, float time, float length)
+        {
+            shortNameHash = hash;
+            this.length = length;
+            normalizedTime = length > 0f ? time / length : 1f;
+        }
+
+        public int shortNameHash { get; }
+        /// <summary>Seconds into the state divided by length (goes past 1 while a state loops on).</summary>
+        public float normalizedTime { get; }
+        public float length { get; }
+
+        public bool IsName(string name) => Animator.StringToHash(name) == shortNameHash;
+    }
+
+    /// <summary>
+    /// Keeps its parameters and a current state. Setting a trigger, or a bool to true, queues the
+    /// state of that parameter's name; each frame (Update) the animator enters the next queued state,
+    /// or, when the current state has played ClipLength seconds of scaled time, raises that state's
+    /// clip events and returns to the default state. StateMachineBehaviours added with AddBehaviour
+    /// are told OnStateEnter/OnStateExit. The default state is entered on the first frame.
+    /// </summary>
+    public class Animator : Behaviour
+    {
+        private static readonly Dictionary<int, string> names = new Dictionary<int, string>();
+
+        /// <summary>Host setting: seconds of scaled time every non-default state plays (default 0.5).</summary>
+        public static float ClipLength { get; set; } = 0.5f;
+
+        /// <summary>Host setting: the default state name given to new animators (default "Idle").</summary>
+        public static string DefaultStateName { get; set; } = "Idle";
+
+        [SerializeField] private RuntimeAnimatorController m_Controller;
+        private readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
+        private readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+        private readonly Dictionary<int, int> ints = new Dictionary<int, int>();
+        private readonly List<int> queued = new List<int>();
+        private readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+        private readonly Dictionary<int, List<AnimationEvent>> clipEvents = new Dictionary<int, List<AnimationEvent>>();
+        private readonly List<string> layers = new List<string> { "Base Layer" };
+        private readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
+        private int current;
+        private bool entered;
+        private float stateTime;
+
+        /// <summary>Host setting: the state this animator starts in and returns to.</summary>
+        public string DefaultState { get; set; } = DefaultStateName;
+
+        public RuntimeAnimatorController runtimeAnimatorController { get => m_Controller; set => m_Controller = value; }
+
+        public static int StringToHash(string name)
+        {
+            unchecked
+            {
+                uint h = 2166136261;
+                foreach (char c in name ?? "") { h ^= c; h *= 16777619; }
+                lock (names) names[(int)h] = name;
+                return (int)h;
+            }
+        }
+
+        public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
+        public void SetBool(int id, bool value)
+        {
+            bools.TryGetValue(id, out bool old);
+            bools[id] = value;
+            if (value && !old) Queue(id);
+            else if (!value) queued.Remove(id);
+        }
+        public bool GetBool(string name) => GetBool(StringToHash(name));
+        public bool GetBool(int id) => bools.TryGetValue(id, out bool v) && v;
+
+        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
+        public void SetTrigger(int id) => Queue(id);
+        public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
+        public void ResetTrigger(int id) => queued.Remove(id);
+
+        public void SetFloat(string name, float value) => floats[StringToHash(name)] = value;
+        public void SetFloat(int id, float value) => floats[id] = value;
+        public float GetFloat(string name) => GetFloat(StringToHash(name));
+        public float GetFloat(int id) => floats.TryGetValue(id, out float v) ? v : 0f;
+
+        public void SetInteger(string name, int value) => ints[StringToHash(name)] = value;
+        public void SetInteger(int id, int value) => ints[id] = value;
+        public int GetInteger(string name) => GetInteger(StringToHash(name));
+        public int GetInteger(int id) => ints.TryGetValue(id, out int v) ? v : 0;
+
+        /// <summary>Layers are known by name; an unknown name is added as a new layer.</summary>
+        public int GetLayerIndex(string layerName)
+        {
+            int i = layers.IndexOf(layerName);
+            if (i >= 0) return i;
+            layers.Add(layerName);
+            return layers.Count - 1;
+        }
+        public void SetLayerWeight(int layerIndex, float weight) => layerWeights[layerIndex] = weight;
+        public float GetLayerWeight(int layerIndex) => layerWeights.TryGetValue(layerIndex, out float w) ? w : layerIndex == 0 ? 1f : 0f;
+
+        /// <summary>The current state (on every layer: layers share one state here).</summary>
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+            => new AnimatorStateInfo(entered ? current : StringToHash(DefaultState), stateTime, ClipLength);
+
+        /// <summary>Host-side: adds a state machine behaviour, told about every state entered and left.</summary>
+        public void AddBehaviour(StateMachineBehaviour behaviour) => behaviours.Add(behaviour);
+        public T GetBehaviour<T>() where T : StateMachineBehaviour => behaviours.Find(b => b is T) as T;
+        public T[] GetBehaviours<T>() where T : StateMachineBehaviour => behaviours.FindAll(b => b is T).ConvertAll(b => (T)b).ToArray();
+
+        /// <summary>Host-side: an event on the clip of the named state, sent (SendMessage to this GameObject) when that state ends.</summary>
+        public void AddClipEvent(string stateName, AnimationEvent animationEvent)
+        {
+            int id = StringToHash(stateName);
+            if (!clipEvents.TryGetValue(id, out List<AnimationEvent> list)) clipEvents[id] = list = new List<AnimationEvent>();
+            list.Add(animationEvent);
+        }
+
+        /// <summary>Host-side: the name of the current state.</summary>
+        public string CurrentStateName => names.TryGetValue(entered ? current : StringToHash(DefaultState), out string n) ? n : "";
+
+        private void Queue(int id)
+        {
+            if (!queued.Contains(id)) queued.Add(id);
+        }
+
+        private void Update()
+        {
+            int defaultState = StringToHash(DefaultState);
+            if (!entered)
+            {
+                entered = true;
+                current = defaultState;
+                stateTime = 0f;
+                Notify(true);
+            }
+            else stateTime += Time.deltaTime;
+
+            if (queued.Count > 0)
+            {
+                int next = queued[0];
+                queued.RemoveAt(0);
+                Switch(next);
+            }
+            else if (current != defaultState && stateTime >= ClipLength)
+            {
+                if (clipEvents.TryGetValue(current, out List<AnimationEvent> events))
+                    foreach (AnimationEvent e in events.ToArray())
+                        gameObject.SendMessage(e.functionName, e, SendMessageOptions.DontRequireReceiver);
+                if (this && gameObject.activeInHierarchy) Switch(defaultState);
+            }
+        }
+
+        private void Switch(int state)
+        {
+            Notify(false);
+            current = state;
+            stateTime = 0f;
+            Notify(true);
+        }
+
+        private void Notify(bool enter)
+        {
+            var info = new AnimatorStateInfo(current, stateTime, ClipLength);
+            foreach (StateMachineBehaviour b in behaviours.ToArray())
+            {
+                try
+                {
+                    if (enter) b.OnStateEnter(this, info, 0);
+                    else b.OnStateExit(this, info, 0);
+                }
+                catch (Exception e) { Debug.LogException(e); }
+            }
+        }
+    }
+}

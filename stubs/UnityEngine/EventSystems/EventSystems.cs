@@ -1,0 +1,171 @@
+// Stand-in for UnityEngine.EventSystems (EventSystem, input modules, event data, handler interfaces, ExecuteEvents): the engine can't run here; plain implementation for the project's scripts.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    /// <summary>Base of the UI components. OnEnable/OnDisable are virtual so UI subclasses can extend them.</summary>
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void OnEnable() { }
+        protected virtual void OnDisable() { }
+
+        public virtual bool IsActive() => isActiveAndEnabled;
+    }
+
+    public interface IEventSystemHandler { }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
+    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+    public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
+    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
+
+    public abstract class AbstractEventData
+    {
+        public bool used { get; private set; }
+        public void Use() { used = true; }
+    }
+
+    public class BaseEventData : AbstractEventData
+    {
+        private readonly EventSystem eventSystem;
+
+        public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
+
+        /// <summary>The event system's current selection; setting it selects through the event system.</summary>
+        public GameObject selectedObject
+        {
+            get => eventSystem != null ? eventSystem.currentSelectedGameObject : null;
+            set { if (eventSystem != null) eventSystem.SetSelectedGameObject(value, this); }
+        }
+    }
+
+    /// <summary>A pointer (mouse or touch) event. There is no raycasting here: the host names the target GameObject.</summary>
+    public class PointerEventData : BaseEventData
+    {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+    }
+
+    /// <summary>
+    /// Sends an event to the handlers on one GameObject: every active and enabled component of it
+    /// that implements the handler interface. A host clicks a UI object with
+    /// ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler).
+    /// </summary>
+    public static class ExecuteEvents
+    {
+        public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
+
+        public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick(d as PointerEventData);
+        public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown(d as PointerEventData);
+        public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp(d as PointerEventData);
+        public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (h, d) => h.OnPointerEnter(d as PointerEventData);
+        public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (h, d) => h.OnPointerExit(d as PointerEventData);
+        public static EventFunction<ISelectHandler> selectHandler { get; } = (h, d) => h.OnSelect(d);
+        public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, d) => h.OnDeselect(d);
+        public static EventFunction<IUpdateSelectedHandler> updateSelectedHandler { get; } = (h, d) => h.OnUpdateSelected(d);
+        public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, d) => h.OnSubmit(d);
+
+        /// <summary>Calls functor on each handler of target; returns whether there was one. A handler's exception is logged.</summary>
+        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        {
+            if (target == null) return false;
+            var handlers = new List<T>();
+            foreach (Component c in target.components)
+                if (c is T h && c && (!(c is Behaviour b) || b.isActiveAndEnabled)) handlers.Add(h);
+            foreach (T h in handlers)
+            {
+                try { functor(h, eventData); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
+            return handlers.Count > 0;
+        }
+    }
+
+    /// <summary>
+    /// Keeps the selected UI object. EventSystem.current is the most recently enabled one. Each frame
+    /// it lets its input module process input and sends OnUpdateSelected to the selection.
+    /// </summary>
+    public class EventSystem : UIBehaviour
+    {
+        private static readonly List<EventSystem> enabledSystems = new List<EventSystem>();
+        private GameObject selected;
+        private bool selecting;
+
+        public static EventSystem current => enabledSystems.Count > 0 ? enabledSystems[enabledSystems.Count - 1] : null;
+
+        public GameObject currentSelectedGameObject => selected;
+
+        /// <summary>Host-side: whether the pointer is over a UI object this frame (default false).</summary>
+        public bool PointerOverUI { get; set; }
+
+        public bool IsPointerOverGameObject() => PointerOverUI;
+        public bool IsPointerOverGameObject(int pointerId) => PointerOverUI;
+
+        public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
+
+        /// <summary>Sends OnDeselect to the old selection and OnSelect to the new one.</summary>
+        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
+        {
+            if (selecting)
+            {
+                Debug.LogError("Attempting to select " + (selected ? selected.name : "null") + " while already selecting an object.");
+                return;
+            }
+            if (ReferenceEquals(selected, this.selected)) return;
+            selecting = true;
+            try
+            {
+                ExecuteEvents.Execute(this.selected, pointer, ExecuteEvents.deselectHandler);
+                this.selected = selected;
+                ExecuteEvents.Execute(selected, pointer, ExecuteEvents.selectHandler);
+            }
+            finally { selecting = false; }
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            enabledSystems.Remove(this);
+            enabledSystems.Add(this);
+        }
+
+        protected override void OnDisable()
+        {
+            enabledSystems.Remove(this);
+            base.OnDisable();
+        }
+
+        private void Update()
+        {
+            if (current != this) return;
+            BaseInputModule module = GetComponent<BaseInputModule>();
+            if (module != null && module.isActiveAndEnabled) module.Process();
+            if (selected) ExecuteEvents.Execute(selected, new BaseEventData(this), ExecuteEvents.updateSelectedHandler);
+        }
+    }
+
+    /// <summary>An input module on the EventSystem's GameObject; the event system calls Process each frame.</summary>
+    public abstract class BaseInputModule : UIBehaviour
+    {
+        protected EventSystem eventSystem => GetComponent<EventSystem>();
+
+        public virtual void Process() { }
+    }
+
+    public abstract class PointerInputModule : BaseInputModule { }
+
+    /// <summary>Pointer events come from the host (ExecuteEvents); this module submits the selection on the "Submit" button.</summary>
+    public class StandaloneInputModule : PointerInputModule
+    {
+        public override void Process()
+        {
+            EventSystem system = eventSystem;
+            if (system != null && system.currentSelectedGameObject && Input.GetButtonDown("Submit"))
+                ExecuteEvents.Execute(system.currentSelectedGameObject, new BaseEventData(system), ExecuteEvents.submitHandler);
+        }
+    }
+}
