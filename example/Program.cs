@@ -3,7 +3,11 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using Fenralor.Utils;
 using Fenralor.Utils.Events;
+using Fenralor.Utils.Flow;
+using Fenralor.Utils.Injection;
+using Fenralor.Utils.NodeRuntime;
 using Fenralor.Utils.Services;
 using Game;
 using UnityEngine;
@@ -14,6 +18,7 @@ public static class Program
     public static void Main(string[] args)
     {
         SceneManager.RegisterSceneBuilder("Main", Scenes.BuildMain);
+        SceneManager.RegisterSceneBuilder("Menu", Scenes.BuildMenu);
         LevelScene.Register(args);
         GlobalServiceLocator.Instance.Get<GlobalEvents>().SubscribeToAnyEvent(e => Console.WriteLine("[Event] " + Describe(e)));
 
@@ -73,8 +78,34 @@ public static class Program
                 target.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 EngineLoop.Step();
                 break;
+            case "flow":
+                // What a screen's button sends: a flow event on the top layer's channel.
+                LayerActivator top = (LayerActivator) GlobalServiceLocator.Instance.Get<FlowLayerService>().Stack.Activator.TopLayer;
+                Type eventType = words[1].LoadType();
+                top.InterfaceInjector.GetModule<IDependencyInjector>().GetInjectable<IEventDispatcher>().Invoke(eventType, Activator.CreateInstance(eventType));
+                EngineLoop.Step();
+                break;
+            case "popup":
+                GlobalServiceLocator.Instance.Get<PopupService>().ShowDialog(words[1], layer => Console.WriteLine("[Host] popup answered: " + (layer != null ? layer.Name : "none")));
+                EngineLoop.Step();
+                break;
+            case "mission":
+                // What the mission select screen does: select the mission, then go on to loading it.
+                GlobalServiceLocator.Instance.Get<MissionSelectionService>().SetCurrentMission(GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMission(words[1]));
+                Run(new[] { "flow", "NextEvent" });
+                Run(new[] { "flow", "NextEvent" });
+                EngineLoop.Step(2);
+                break;
+            case "progress":
+                MissionUnlockedService unlocked = GlobalServiceLocator.Instance.Get<MissionUnlockedService>();
+                foreach (MissionDatabase.MissionData mission in GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMissions())
+                {
+                    bool open = unlocked.IsFirstMission(mission) || unlocked.IsPreviousMissionUnlocked(mission);
+                    Console.WriteLine("[Host] " + mission.MissionIdentifier + (unlocked.IsMissionCompleted(mission) ? " completed" : open ? " open" : " locked"));
+                }
+                break;
             default:
-                Console.WriteLine("[Host] commands: frames N, key NAME, axis NAME VALUE, click OBJECT, quit");
+                Console.WriteLine("[Host] commands: frames N, key NAME, axis NAME VALUE, click OBJECT, flow EVENT, popup TYPE, mission ID, progress, quit");
                 break;
         }
     }

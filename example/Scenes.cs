@@ -5,12 +5,23 @@ using UnityEngine;
 public static class Scenes
 {
     /// <summary>
-    /// "Main": the services made at start and the app flow.
+    /// "Main": the app flow, which lives across scene loads, and the services made at start.
     /// </summary>
     public static void BuildMain()
     {
-        GameObject preload = new GameObject("PreloadServices");
-        JsonUtility.FromJsonOverwrite("{\"preloadServices\": [\"Fenralor.Utils.Events.GlobalEvents\", \"Fenralor.Utils.Services.FlowLayerService\", \"Fenralor.Utils.CoroutineService\", \"Fenralor.Utils.UnityCallbackService\"]}",
-            preload.AddComponent<PreloadServices>());
+        JsonUtility.FromJsonOverwrite("{\"stateMachine\": {\"stateMachineData\": \"AppFlow\"}}",
+            new GameObject("FlowLayerStack").AddComponent<FlowLayerStack>());
+
+        JsonUtility.FromJsonOverwrite("{\"preloadServices\": [\"Fenralor.Utils.Events.GlobalEvents\", \"Fenralor.Utils.Services.FlowLayerService\", "
+            + "\"Fenralor.Utils.CoroutineService\", \"Fenralor.Utils.UnityCallbackService\", \"Game.MissionObjectiveService\", "
+            + "\"Game.MissionUnlockedService\", \"Game.MissionTrackerService\", \"Game.ReplayService\", \"Game.ObjectiveAwardService\"]}",
+            new GameObject("PreloadServices").AddComponent<PreloadServices>());
+    }
+
+    /// <summary>
+    /// "Menu", which quitting a mission loads: nothing of its own yet, the app flow goes on.
+    /// </summary>
+    public static void BuildMenu()
+    {
     }
 }

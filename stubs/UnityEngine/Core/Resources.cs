@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -30,7 +31,7 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance)
         {
             Type type = systemTypeInstance ?? typeof(Object);
-            if (!cache.TryGetValue(path, out Object asset))
+            if (!cache.TryGetValue(path, out Object asset) && (asset = PrefabChild(path)) == null)
             {
                 asset = LoadAsset(path, type);
                 if (asset == null) return null;
@@ -65,7 +66,10 @@ namespace UnityEngine
             {
                 var go = new GameObject(shortName, true);
                 Remember(path, go);
-                BuildPrefab(go, root);
+                var fields = new List<(Component, JsonElement)>();
+                BuildPrefab(go, root, fields);
+                // Fields are read once the whole prefab stands, so that they can refer to its children.
+                foreach ((Component component, JsonElement c) in fields) Serializer.ReadInto(component, c);
                 return go;
             }
             var obj = (Object)Serializer.CreateInstance(assetType);
@@ -82,7 +86,26 @@ namespace UnityEngine
             return cache[path] = asset;
         }
 
-        static void BuildPrefab(GameObject go, JsonElement e)
+        /// <summary>
+        /// "prefab path/child/grandchild": a child object of a loaded prefab, by the names on its path.
+        /// </summary>
+        static Object PrefabChild(string path)
+        {
+            for (int cut = path.LastIndexOf('/'); cut > 0; cut = path.LastIndexOf('/', cut - 1))
+            {
+                if (!cache.TryGetValue(path.Substring(0, cut), out Object prefab) || !(prefab is GameObject go)) continue;
+                Transform t = go.transform;
+                foreach (string name in path.Substring(cut + 1).Split('/'))
+                {
+                    t = Enumerable.Range(0, t.childCount).Select(t.GetChild).FirstOrDefault(c => c.name == name);
+                    if (t == null) return null;
+                }
+                return t.gameObject;
+            }
+            return null;
+        }
+
+        static void BuildPrefab(GameObject go, JsonElement e, List<(Component, JsonElement)> fields)
         {
             if (e.TryGetProperty("name", out JsonElement n)) go.name = n.GetString();
             if (e.TryGetProperty("active", out JsonElement a)) go.SetActive(a.GetBoolean());
@@ -97,14 +120,14 @@ namespace UnityEngine
                     Type ct = Serializer.ResolveType(c.GetProperty("$type").GetString());
                     Component component = typeof(Transform).IsAssignableFrom(ct) && ct.IsInstanceOfType(go.transform) ? go.transform
                         : go.GetComponent(ct) is Component existing && existing.GetType() == ct ? existing : go.AddComponent(ct);
-                    Serializer.ReadInto(component, c);
+                    fields.Add((component, c));
                 }
             if (e.TryGetProperty("children", out JsonElement children))
                 foreach (JsonElement c in children.EnumerateArray())
                 {
                     var child = new GameObject("GameObject", true);
                     child.transform.AttachTo(go.transform);
-                    BuildPrefab(child, c);
+                    BuildPrefab(child, c, fields);
                 }
         }
 
