@@ -90,11 +90,13 @@ public static class Program
                 EngineLoop.Step();
                 break;
             case "mission":
-                // What the mission select screen does: select the mission, then go on to loading it.
+                // What the mission select and loading screens do: select the mission, go on to loading it,
+                // and into the game once it is loaded.
                 GlobalServiceLocator.Instance.Get<MissionSelectionService>().SetCurrentMission(GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMission(words[1]));
                 Run(new[] { "flow", "NextEvent" });
                 Run(new[] { "flow", "NextEvent" });
                 EngineLoop.Step(2);
+                Run(new[] { "flow", "NextEvent" });
                 break;
             case "progress":
                 MissionUnlockedService unlocked = GlobalServiceLocator.Instance.Get<MissionUnlockedService>();

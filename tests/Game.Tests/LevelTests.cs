@@ -279,6 +279,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnExitLeadsToTheEntranceOfItsColourInsteadOfWinning()
+        {
+            Begin();
+            Add<PlayerStartLocation>(0, 0, 0, 0, "{\"Graphic\":\"Characters/Hero\"}");
+            Tile(new Vector3(0, 0, 0));
+            Tile(new Vector3(1, 0, 0));
+            Child(Add<Exit>(1, 0, 0, 90, "{\"id\":\"Blue\"}"), "graphic", Vector3.zero);
+            Tile(new Vector3(5, 0, 5));
+            Add<Entrance>(5, 0, 5, 0, "{\"id\":\"Blue\"}");
+            Finish(true);
+
+            Swipe(1, 0);
+            EngineLoop.Step(60);
+            Assert.Equal(new Vector3(5, 0, 5), PlayerAt);
+            Assert.Equal(0, Count<WinEvent>());
+            Assert.Equal(1, Count<CheckpointActivatedEvent>());
+        }
+
+        [Fact]
         public void ADeadPlayerGetsNoMoreInput()
         {
             BuildDemoLevel();
