@@ -78,6 +78,28 @@ public static class Program
                 target.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                 EngineLoop.Step();
                 break;
+            case "swipe":
+                // A finger drawn 200 pixels across the middle of the screen over five frames.
+                Vector3 step = words[1] == "up" ? Vector3.up : words[1] == "down" ? Vector3.down : words[1] == "left" ? Vector3.left : Vector3.right;
+                Vector3 start = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+                Press(start);
+                for (int i = 1; i <= 5; i++)
+                {
+                    Input.SetMousePosition(start + step * 40f * i);
+                    EngineLoop.Step();
+                }
+                Release();
+                break;
+            case "tap":
+                GameObject tapped = EngineLoop.Find(words[1]);
+                if (tapped == null)
+                {
+                    Console.WriteLine("[Host] nothing named " + words[1]);
+                    break;
+                }
+                Press(Camera.main.WorldToScreenPoint(tapped.transform.position));
+                Release();
+                break;
             case "flow":
                 // What a screen's button sends: a flow event on the top layer's channel.
                 LayerActivator top = (LayerActivator) GlobalServiceLocator.Instance.Get<FlowLayerService>().Stack.Activator.TopLayer;
@@ -107,9 +129,25 @@ public static class Program
                 }
                 break;
             default:
-                Console.WriteLine("[Host] commands: frames N, key NAME, axis NAME VALUE, click OBJECT, flow EVENT, popup TYPE, mission ID, progress, quit");
+                Console.WriteLine("[Host] commands: frames N, swipe up|down|left|right, tap OBJECT, click OBJECT, key NAME, axis NAME VALUE, flow EVENT, popup TYPE, mission ID, progress, quit");
                 break;
         }
+    }
+
+    private static void Press(Vector3 screenPoint)
+    {
+        Input.SetMousePosition(screenPoint);
+        Input.SetMouseButton(0, true);
+        EngineLoop.Step();
+    }
+
+    /// <summary>
+    /// Lifts the finger and lets the move it asked for play out.
+    /// </summary>
+    private static void Release()
+    {
+        Input.SetMouseButton(0, false);
+        EngineLoop.Step(60);
     }
 
     /// <summary>
