@@ -57,7 +57,8 @@ namespace Game
 
         private void OnPointerClickEvent()
         {
-            layerActivator.PushStateMachine(popupCanvas.LoadIfAvailable<StateMachineData>(), true, true);
+            // The popup shares this layer's channel, on which its answer is awaited below.
+            layerActivator.PushStateMachine(popupCanvas.LoadIfAvailable<StateMachineData>(), false, true);
             // Both answer handlers unsubscribe both events, so each confirmation is handled only
             // once.
             dispatcher.Subscribe<YesEvent>(OnYesEvent);

@@ -200,16 +200,16 @@ namespace Game.Tests
 			Assert.False(Objective<UseLessMovesObjective>("Dubai_01").Completed);
 			Assert.Equal("Dubai_02", Get<MissionSelectionService>().CurrentMission.MissionIdentifier);
 
-			// What ResetProgressController does on Yes, Steam aside.
-			Get<MissionUnlockedService>().ForceReset();
-			Get<MissionSelectionService>().ForceReset();
-			Get<MissionObjectiveService>().ForceReset();
-			foreach (var mission in Get<MissionDatabase>().GetMissions())
-			{
-				Get<MissionObjectiveService>().GetCollection(mission.MissionIdentifier).StopTracking();
-			}
-			Get<MissionObjectiveService>().CurrentCollection.ResumeTracking();
-			Get<LocalDataManager>().Save();
+			// The app flow's settings screen: its reset button, then Yes in the popup it opens.
+			FlowLayerStack stack = new GameObject("Flow").AddComponent<FlowLayerStack>();
+			JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"AppFlow\"}}", stack);
+			EngineLoop.Step();
+			stack.Activator.InterfaceInjector.GetModule<IDependencyInjector>().GetInjectable<IEventDispatcher>().Invoke(new GoToSettingsEvent());
+			EngineLoop.Step(2);
+			EngineLoop.Find("ResetProgressButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+			EngineLoop.Step();
+			EngineLoop.Find("YesButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+			EngineLoop.Step();
 			Restart();
 
 			Assert.False(Get<MissionUnlockedService>().IsMissionCompleted(Mission("Dubai_01")));

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Fenralor.Utils;
 using Fenralor.Utils.Audio;
-using Fenralor.Utils.Common;
 using Fenralor.Utils.Components;
 using Fenralor.Utils.UI;
 using UnityEngine;

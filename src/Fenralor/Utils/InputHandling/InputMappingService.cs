@@ -1,0 +1,30 @@
+using Fenralor.Utils.Services;
+
+namespace Fenralor.Utils.InputHandling
+{
+	/// <summary>
+	/// Names the input axes that move the UI selection.
+	/// </summary>
+	public class InputMappingService : IService
+	{
+		public class InputMapping
+		{
+			public InputMapping(string horizontalAxis, string verticalAxis)
+			{
+				HorizontalAxis = horizontalAxis;
+				VerticalAxis = verticalAxis;
+			}
+
+			public string HorizontalAxis { get; private set; }
+			public string VerticalAxis { get; private set; }
+		}
+
+		// Static, as the locator makes services without running their field initializers.
+		private static readonly InputMapping defaultMapping = new InputMapping("Horizontal", "Vertical");
+
+		public InputMapping GetCurrentMapping()
+		{
+			return defaultMapping;
+		}
+	}
+}
