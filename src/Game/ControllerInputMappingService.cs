@@ -92,7 +92,7 @@ namespace Game
 		/// GetCurrentMapping only picks Windows or Any. Windows with Playstation reuses the Windows
 		/// Xbox names.
 		/// </summary>
-		private static readonly Dictionary<PlatformController, ControllerMapping> map = new Dictionary<PlatformController, ControllerMapping>
+		private Dictionary<PlatformController, ControllerMapping> map = new Dictionary<PlatformController, ControllerMapping>
 		{
 			{
 				new PlatformController(Platform.OSX, Controller.Xbox),

@@ -7,10 +7,7 @@ namespace Game
 {
 	public class HideService : IService
 	{
-		private List<IHideable> hideableList;
-
-		// Made on first use too: the service locator builds this service without running the constructor.
-		private List<IHideable> hideables { get { return hideableList ?? (hideableList = new List<IHideable>()); } set { hideableList = value; } }
+		private readonly List<IHideable> hideables;
 
 		public HideService()
 		{

@@ -84,6 +84,8 @@ namespace Game.Tests
             GlobalServiceLocator.Instance.Get<GlobalEvents>().Invoke(new PerformCommandEvent(null, null));
 
             Assert.Equal(1, tracker.MovesTaken);
+            // The default constructor runs: HideService's list exists.
+            GlobalServiceLocator.Instance.Get<HideService>().Hide();
             Assert.Same(GlobalServiceLocator.Instance.Get<CoroutineService>(), GlobalServiceLocator.Instance.Get<ICoroutineService>());
         }
 

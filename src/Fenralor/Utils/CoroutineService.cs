@@ -25,15 +25,14 @@ namespace Fenralor.Utils
 
     public class CoroutineService : ICoroutineService
     {
-        private CoroutineRunner runner;
-        private Dictionary<object, List<Coroutine>> contexts;
+        private readonly CoroutineRunner runner;
+        private readonly Dictionary<object, List<Coroutine>> contexts = new Dictionary<object, List<Coroutine>>();
 
         /// <summary>
-        /// Called by the locator once the service is made: creates the hidden object the coroutines run on.
+        /// Creates the hidden object the coroutines run on.
         /// </summary>
-        public void InjectDependencies()
+        public CoroutineService()
         {
-            contexts = new Dictionary<object, List<Coroutine>>();
             GameObject host = new GameObject("CoroutineService");
             Object.DontDestroyOnLoad(host);
             runner = host.AddComponent<CoroutineRunner>();

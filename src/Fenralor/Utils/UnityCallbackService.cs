@@ -20,9 +20,9 @@ namespace Fenralor.Utils
         public event Action LateUpdateEvent;
 
         /// <summary>
-        /// Called by the locator once the service is made: creates the object that receives the messages.
+        /// Creates the object that receives the messages.
         /// </summary>
-        public void InjectDependencies()
+        public UnityCallbackService()
         {
             GameObject host = new GameObject("UnityCallbackService");
             UnityEngine.Object.DontDestroyOnLoad(host);

@@ -8,62 +8,56 @@ namespace Fenralor.Utils.Events
     /// </summary>
     public class GlobalEvents : IEventDispatcher, IService
     {
-        // Made on first use: the locator builds this service without running its constructor.
-        private EventDispatcher dispatcher;
-
-        private EventDispatcher Dispatcher
-        {
-            get { return dispatcher ?? (dispatcher = new EventDispatcher("GlobalEvents")); }
-        }
+        private readonly EventDispatcher dispatcher = new EventDispatcher("GlobalEvents");
 
         public string Name
         {
-            get { return Dispatcher.Name; }
+            get { return dispatcher.Name; }
         }
 
         public void SubscribeToAnyEvent(Action<object> handler)
         {
-            Dispatcher.SubscribeToAnyEvent(handler);
+            dispatcher.SubscribeToAnyEvent(handler);
         }
 
         public void UnsubscribeToAnyEvent(Action<object> handler)
         {
-            Dispatcher.UnsubscribeToAnyEvent(handler);
+            dispatcher.UnsubscribeToAnyEvent(handler);
         }
 
         public void Subscribe<T>(Action<T> handler) where T : IEvent
         {
-            Dispatcher.Subscribe(handler);
+            dispatcher.Subscribe(handler);
         }
 
         public void Unsubscribe<T>(Action<T> handler) where T : IEvent
         {
-            Dispatcher.Unsubscribe(handler);
+            dispatcher.Unsubscribe(handler);
         }
 
         public void SubscribeToType(Type type, Action handler)
         {
-            Dispatcher.SubscribeToType(type, handler);
+            dispatcher.SubscribeToType(type, handler);
         }
 
         public void UnsubscribeToType(Type type, Action handler)
         {
-            Dispatcher.UnsubscribeToType(type, handler);
+            dispatcher.UnsubscribeToType(type, handler);
         }
 
         public void Invoke<T>(T eventObject) where T : IEvent
         {
-            Dispatcher.Invoke(eventObject);
+            dispatcher.Invoke(eventObject);
         }
 
         public void Invoke(Type type, object eventObject)
         {
-            Dispatcher.Invoke(type, eventObject);
+            dispatcher.Invoke(type, eventObject);
         }
 
         public void Dispose()
         {
-            Dispatcher.Dispose();
+            dispatcher.Dispose();
         }
     }
 }

@@ -19,8 +19,7 @@ namespace Fenralor.Utils.InputHandling
 			public string VerticalAxis { get; private set; }
 		}
 
-		// Static, as the locator makes services without running their field initializers.
-		private static readonly InputMapping defaultMapping = new InputMapping("Horizontal", "Vertical");
+		private readonly InputMapping defaultMapping = new InputMapping("Horizontal", "Vertical");
 
 		public InputMapping GetCurrentMapping()
 		{

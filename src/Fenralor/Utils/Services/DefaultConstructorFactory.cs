@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.Serialization;
 using Fenralor.Utils.Injection;
 
 namespace Fenralor.Utils.Services
@@ -24,9 +23,9 @@ namespace Fenralor.Utils.Services
                 throw new InvalidOperationException("Type: " + type + " cannot be instantiated!");
             }
 
-            // GetUninitializedObject skips every constructor, so field initializers never run and
-            // all fields start at their defaults until Inject fills them.
-            IService service = (IService) FormatterServices.GetUninitializedObject(type);
+            // The default constructor runs, so field initializers and its body take effect before
+            // Inject fills the dependencies.
+            IService service = (IService) Activator.CreateInstance(type);
             dependencies.Inject(service);
             return service;
         }
