@@ -11,8 +11,8 @@ namespace Fenralor.Utils.Objectives
 {
 	/// <summary>
 	/// The objectives a scheduler hands out, saved in the data packet named by the identifier: under
-	/// "data", one container per objective (in order) with "completed" and "awarded". Completing or
-	/// awarding an objective saves.
+	/// "data", one container per objective (in order) with "completed" and "arwarded", the keys that
+	/// RemoteStorageDataPacketFilter merges. Completing or awarding an objective saves.
 	/// </summary>
 	public class ObjectiveCollection : IObjectiveCollection
 	{
@@ -41,7 +41,7 @@ namespace Fenralor.Utils.Objectives
 			DataContainer[] saved = localDataManager.GetDataPacket(identifier).GetDataContainerArray("data");
 			for (int i = 0; saved != null && i < saved.Length && i < objectives.Count; i++)
 			{
-				objectives[i].Restore(saved[i].GetBool("completed"), saved[i].GetBool("awarded"));
+				objectives[i].Restore(saved[i].GetBool("completed"), saved[i].GetBool("arwarded"));
 			}
 		}
 
@@ -89,7 +89,7 @@ namespace Fenralor.Utils.Objectives
 			{
 				var container = new DataContainer();
 				container.Set("completed", o.Completed);
-				container.Set("awarded", o.Awarded);
+				container.Set("arwarded", o.Awarded);
 				return container;
 			}).ToArray());
 			localDataManager.Save(packet);
