@@ -103,13 +103,9 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) => floats[StringToHash(name)] = value;
         public void SetFloat(int id, float value) => floats[id] = value;
-        public float GetFloat(string name) => GetFloat(StringToHash(name));
-        public float GetFloat(int id) => floats.TryGetValue(id, out float v) ? v : 0f;
 
         public void SetInteger(string name, int value) => ints[StringToHash(name)] = value;
         public void SetInteger(int id, int value) => ints[id] = value;
-        public int GetInteger(string name) => GetInteger(StringToHash(name));
-        public int GetInteger(int id) => ints.TryGetValue(id, out int v) ? v : 0;
 
         /// <summary>Layers are known by name; an unknown name is added as a new layer.</summary>
         public int GetLayerIndex(string layerName)
@@ -120,7 +116,6 @@ namespace UnityEngine
             return layers.Count - 1;
         }
         public void SetLayerWeight(int layerIndex, float weight) => layerWeights[layerIndex] = weight;
-        public float GetLayerWeight(int layerIndex) => layerWeights.TryGetValue(layerIndex, out float w) ? w : layerIndex == 0 ? 1f : 0f;
 
         /// <summary>The current state (on every layer: layers share one state here).</summary>
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -128,8 +123,6 @@ namespace UnityEngine
 
         /// <summary>Host-side: adds a state machine behaviour, told about every state entered and left.</summary>
         public void AddBehaviour(StateMachineBehaviour behaviour) => behaviours.Add(behaviour);
-        public T GetBehaviour<T>() where T : StateMachineBehaviour => behaviours.Find(b => b is T) as T;
-        public T[] GetBehaviours<T>() where T : StateMachineBehaviour => behaviours.FindAll(b => b is T).ConvertAll(b => (T)b).ToArray();
 
         /// <summary>Host-side: an event on the clip of the named state, sent (SendMessage to this GameObject) when that state ends.</summary>
         public void AddClipEvent(string stateName, AnimationEvent animationEvent)

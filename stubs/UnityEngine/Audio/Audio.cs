@@ -20,14 +20,12 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Plays a clip silently: after Play, time advances with unscaled time (times pitch) until the
+    /// Plays a clip silently: after Play, time advances with unscaled time until the
     /// clip ends (or wraps, when looping). The position is worked out when read.
     /// </summary>
     public sealed class AudioSource : Behaviour
     {
         [SerializeField] private AudioClip m_Clip;
-        [SerializeField] private float m_Volume = 1f;
-        [SerializeField] private float m_Pitch = 1f;
         [SerializeField] private float m_SpatialBlend;
         [SerializeField] private bool m_Loop;
         private bool playing;
@@ -35,8 +33,6 @@ namespace UnityEngine
         private float since;        // Time.unscaledTime when position was taken
 
         public AudioClip clip { get => m_Clip; set { m_Clip = value; playing = false; position = 0f; } }
-        public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
-        public float pitch { get => m_Pitch; set => m_Pitch = value; }
         public float spatialBlend { get => m_SpatialBlend; set => m_SpatialBlend = Mathf.Clamp01(value); }
         public bool loop { get => m_Loop; set { Sync(); m_Loop = value; } }
 
@@ -76,7 +72,7 @@ namespace UnityEngine
             if (playing && m_Clip != null)
             {
                 float length = m_Clip.length;
-                position += (now - since) * m_Pitch;
+                position += now - since;
                 if (position >= length)
                 {
                     if (m_Loop && length > 0f) position %= length;
