@@ -2,7 +2,6 @@ using Fenralor.Utils.Events;
 using Fenralor.Utils.Services;
 using Fenralor.Utils.GameService;
 using Fenralor.Utils.Data;
-using Fenralor.Utils.Logging;
 using Fenralor.Utils.Services.Internal;
 
 namespace Game

@@ -17,10 +17,12 @@ namespace Game
 
         protected void SendEvent(string eventName, bool forcePush = false)
         {
+            SendEvent(eventName, null, forcePush);
         }
 
         protected void SendEvent(string eventName, Dictionary<string, object> eventData, bool forcePush = false)
         {
+            Analytics.AnalyticsBackEnd.Send(eventName, eventData, forcePush);
         }
     }
 }

@@ -9,7 +9,6 @@ namespace Game
     using Fenralor.Utils.NodeRuntime;
     using Fenralor.Utils.Services;
     using Fenralor.Utils.Services.Internal;
-    using ArabicSupport;
     using UnityEngine;
 
     /// <summary>

@@ -1,5 +1,6 @@
 namespace Game
 {
+	using Fenralor.Utils;
 	using Fenralor.Utils.Data;
 	using Fenralor.Utils.Services;
 	using Fenralor.Utils.Services.Internal;
