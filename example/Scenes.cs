@@ -14,7 +14,9 @@ public static class Scenes
 
         JsonUtility.FromJsonOverwrite("{\"preloadServices\": [\"Fenralor.Utils.Events.GlobalEvents\", \"Fenralor.Utils.Services.FlowLayerService\", "
             + "\"Fenralor.Utils.CoroutineService\", \"Fenralor.Utils.UnityCallbackService\", \"Game.MissionObjectiveService\", "
-            + "\"Game.MissionUnlockedService\", \"Game.MissionTrackerService\", \"Game.ReplayService\", \"Game.ObjectiveAwardService\"]}",
+            + "\"Game.MissionUnlockedService\", \"Game.MissionTrackerService\", \"Game.ReplayService\", \"Game.ObjectiveAwardService\", "
+            + "\"Fenralor.Utils.Data.TimePlayedTrackerService\", \"Game.AnalyticsTrackerService\", \"Game.AnalyticsFirstTimeUserFunnelTrackerService\", "
+            + "\"Game.LocalNotificationScheduler\"]}",
             new GameObject("PreloadServices").AddComponent<PreloadServices>());
     }
 

@@ -1,4 +1,5 @@
 using Fenralor.Utils.Services;
+using UnityEngine;
 
 namespace Game
 {
@@ -41,6 +42,7 @@ namespace Game
 
         private void ScheduleTimerReminderNotification(int secondsToWait)
         {
+            Debug.Log("[Notifications] Timer reminder in " + secondsToWait + " seconds");
         }
     }
 }
