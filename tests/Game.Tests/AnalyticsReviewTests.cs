@@ -5,11 +5,8 @@ using System.Linq;
 using Fenralor.Utils;
 using Fenralor.Utils.Events;
 using Fenralor.Utils.Flow;
-using Fenralor.Utils.Injection;
 using Fenralor.Utils.Services;
-using Game;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -26,7 +23,7 @@ namespace Game.Tests
             Restart();
             foreach (string scene in new[] { "Dubai_01", "Dubai_02", GameService.MENU_SCENE })
             {
-                SceneManager.RegisterSceneBuilder(scene, () => new GameObject(scene));
+                UnityEngine.SceneManagement.SceneManager.RegisterSceneBuilder(scene, () => new GameObject(scene));
             }
             Debug.LogReceived += OnLog;
             // A second a frame, so that the waits of minutes take few frames.
@@ -67,7 +64,7 @@ namespace Game.Tests
 
         private void Flow(IEvent evt)
         {
-            stack.Activator.InterfaceInjector.GetModule<IDependencyInjector>().GetInjectable<IEventDispatcher>().Invoke(evt.GetType(), evt);
+            stack.Activator.InterfaceInjector.GetModule<Fenralor.Utils.Injection.IDependencyInjector>().GetInjectable<IEventDispatcher>().Invoke(evt.GetType(), evt);
             EngineLoop.Step();
         }
 
