@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using SwrveUnityMiniJSON;
 using SwrveUnity.Device;
 using SwrveUnity.Messaging;
 using SwrveUnity.IAP;

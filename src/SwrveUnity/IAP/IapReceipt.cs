@@ -1,4 +1,3 @@
-using SwrveUnityMiniJSON;
 using SwrveUnity;
 using UnityEngine;
 
