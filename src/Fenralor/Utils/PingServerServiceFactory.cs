@@ -22,7 +22,8 @@ namespace Fenralor.Utils
             float timeoutSeconds = 10f;
             // Two minutes between pings, i.e. 120 seconds.
             int pingInterval = (int)TimeSpan.FromMinutes(2.0).TotalSeconds;
-            string url = "https://clients3.google.com/generate_204";
+            // PING_SERVER_URL points the ping at another server (e.g. one on this machine).
+            string url = Environment.GetEnvironmentVariable("PING_SERVER_URL") ?? "https://clients3.google.com/generate_204";
             // This endpoint returns an empty 204, so "204" is the status expected for a successful
             // ping.
             return new PingServer(url, currentTimeService, coroutineService, timeoutSeconds, pingInterval, unityCallbackService, false, "204");

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's WWW: the engine can't run here; a real HTTP GET through System.Net.Http.HttpClient, waited on by yielding it from a coroutine.
 using System;
+using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -16,6 +17,7 @@ namespace UnityEngine
         private byte[] data;
         private string failure;
         private Texture2D decoded;
+        private readonly Dictionary<string, string> headers = new Dictionary<string, string>();
 
         public WWW(string url)
         {
@@ -28,6 +30,12 @@ namespace UnityEngine
 
         /// <summary>Null until done, and on success.</summary>
         public string error => isDone ? failure : null;
+
+        /// <summary>
+        /// The response's headers, names in upper case, and its status line under "STATUS" (e.g.
+        /// "HTTP/1.1 204 No Content"); empty until done, and when no answer came.
+        /// </summary>
+        public Dictionary<string, string> responseHeaders => isDone ? headers : new Dictionary<string, string>();
 
         public byte[] bytes => isDone && data != null ? data : new byte[0];
 
@@ -42,6 +50,9 @@ namespace UnityEngine
             {
                 using HttpResponseMessage response = await client.GetAsync(address).ConfigureAwait(false);
                 data = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                foreach (var header in System.Linq.Enumerable.Concat(response.Headers, response.Content.Headers))
+                    headers[header.Key.ToUpperInvariant()] = string.Join(", ", header.Value);
+                headers["STATUS"] = "HTTP/" + response.Version.ToString(2) + " " + (int)response.StatusCode + " " + response.ReasonPhrase;
                 if (!response.IsSuccessStatusCode) failure = (int)response.StatusCode + " " + response.ReasonPhrase;
             }
             catch (Exception e)
