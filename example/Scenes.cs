@@ -13,7 +13,7 @@ public static class Scenes
             new GameObject("FlowLayerStack").AddComponent<FlowLayerStack>());
 
         JsonUtility.FromJsonOverwrite("{\"preloadServices\": [\"Fenralor.Utils.Events.GlobalEvents\", \"Fenralor.Utils.Services.FlowLayerService\", "
-            + "\"Fenralor.Utils.CoroutineService\", \"Fenralor.Utils.UnityCallbackService\", \"Game.MissionObjectiveService\", "
+            + "\"Fenralor.Utils.CoroutineService\", \"Fenralor.Utils.UnityCallbackService\", \"Game.GameRemoteStorageService\", \"Game.MissionObjectiveService\", "
             + "\"Game.MissionUnlockedService\", \"Game.MissionTrackerService\", \"Game.ReplayService\", \"Game.ObjectiveAwardService\", "
             + "\"Fenralor.Utils.Data.TimePlayedTrackerService\", \"Game.AnalyticsTrackerService\", \"Game.AnalyticsFirstTimeUserFunnelTrackerService\", "
             + "\"Game.LocalNotificationScheduler\"]}",

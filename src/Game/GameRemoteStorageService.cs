@@ -31,6 +31,8 @@ namespace Game {
 
             localDataManager.OnLocalDataSaved += OnLocalDataSaved;
 
+            // The cloud copy is merged into the local save when the service starts.
+            Load(new List<IDataPacketFilter> { new RemoteStorageDataPacketFilter() });
         }
  
         /// <summary>

@@ -44,8 +44,8 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Returns one whole packet and may mark a reward on it as awarded and completed; the other
-		/// packet is dropped.
+		/// Returns one whole packet, with the rewards completed on the other marked awarded and
+		/// completed on it; the other packet is dropped.
 		/// </summary>
 		private DataPacket FilterToBestResult (DataPacket localData, DataPacket remoteData)
 		{
@@ -67,14 +67,12 @@ namespace Game
 					bool isLocalCompleted = localRewards[rewardIndex].GetBool("completed");
 					bool isRemoteCompleted = remoteRewards[rewardIndex].GetBool("completed");
 
-					// The first index where the two sides differ decides the result, and only that
-					// one reward is copied over.
+					// A reward completed on one side only is marked awarded and completed on the
+					// other, so the remote packet ends up with every reward completed on either side.
 					if (isLocalCompleted == false) {
 						if (isRemoteCompleted == true) {
 							localRewards [rewardIndex].Set ("arwarded", true);
 							localRewards [rewardIndex].Set ("completed", true);
-
-							return localData;
 						} else {
 							continue;
 						}
@@ -84,13 +82,10 @@ namespace Game
 						// Give the remote account the rewards that the local account claimed.
 						remoteRewards [rewardIndex].Set ("arwarded", true);
 						remoteRewards [rewardIndex].Set ("completed", true);
-
-						return remoteData;
 					}
 				}
 			}
 
-			// Also reached when every reward has the same completed state on both sides.
 			return remoteData;
 		}
 	}
