@@ -4,11 +4,15 @@ using System;
 using System.Linq;
 using System.Reflection;
 using Fenralor.Utils;
+using Fenralor.Utils.Downloads;
 using Fenralor.Utils.Events;
 using Fenralor.Utils.Flow;
 using Fenralor.Utils.Injection;
 using Fenralor.Utils.NodeRuntime;
+using Fenralor.Utils.Server;
 using Fenralor.Utils.Services;
+using Fenralor.Utils.Social;
+using Fenralor.Utils.Users;
 using Game;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -128,9 +132,66 @@ public static class Program
                     Console.WriteLine("[Host] " + mission.MissionIdentifier + (unlocked.IsMissionCompleted(mission) ? " completed" : open ? " open" : " locked"));
                 }
                 break;
-            default:
-                Console.WriteLine("[Host] commands: frames N, swipe up|down|left|right, tap OBJECT, click OBJECT, key NAME, axis NAME VALUE, flow EVENT, popup TYPE, mission ID, progress, quit");
+            // The framework's services that no screen of the game calls yet, called as a screen would.
+            case "connection":
+                bool answered = false;
+                new ConnectionChecker(Get<CoroutineService>(), Get<PingServer>(), Get<SocialLoginService>(), 10f).CheckConnection((success, error) =>
+                {
+                    answered = true;
+                    Console.WriteLine("[Host] connection: " + (success ? "success" : error.ToString()));
+                }, words.Length > 1 && words[1] == "login");
+                StepRealtime(() => answered);
                 break;
+            case "signin":
+                Get<SocialLoginService>().Login((success, silent, error, data) => Console.WriteLine("[Host] signed in: " + success + " as " + Get<SocialService>().LocalUser.userName));
+                break;
+            case "achievement":
+                Get<SocialService>().ReportProgress(words[1], double.Parse(words[2]), ok => Console.WriteLine("[Host] achievement " + words[1] + " reported: " + ok));
+                Get<SocialService>().LoadAchievements(all => Console.WriteLine("[Host] achievements: " + string.Join(", ", all.Select(a => a.id + " " + a.percentCompleted + "%"))));
+                break;
+            case "score":
+                Get<SocialService>().ReportScore(long.Parse(words[2]), words[1], ok => Console.WriteLine("[Host] score posted to " + words[1] + ": " + ok));
+                Get<SocialService>().LoadScores(words[1], all => Console.WriteLine("[Host] leaderboard " + words[1] + ": " + string.Join(", ", all.Select(a => a.value))));
+                break;
+            case "steamachievement":
+                Get<SteamAchievementsService>().SetAchievement(words[1]);
+                break;
+            case "image":
+                // An image on a screen showing a picture from the web: what it shows after each change.
+                var image = new GameObject(words[1] + "Image").AddComponent<UnityEngine.UI.Image>();
+                int shown = 0;
+                Action imageSet = () =>
+                {
+                    shown++;
+                    Sprite sprite = image.sprite;
+                    Console.WriteLine("[Host] " + words[1] + " image at frame " + Time.frameCount + ": " + (sprite != null ? "sprite " + sprite.rect.width + "x" + sprite.rect.height : "no sprite") + ", color " + image.color);
+                };
+                if (words[1] == "avatar") Get<AvatarImageDownloadService>().LoadImage(image, words[2], imageSet);
+                else Get<BannerImageDownloadService>().LoadImage(image, words[2], imageSet);
+                StepRealtime(() => shown > 1 || image.sprite != null);
+                break;
+            default:
+                Console.WriteLine("[Host] commands: frames N, swipe up|down|left|right, tap OBJECT, click OBJECT, key NAME, axis NAME VALUE, flow EVENT, popup TYPE, mission ID, progress, "
+                    + "connection [login], signin, achievement ID PERCENT, score BOARD VALUE, steamachievement ID, image avatar|banner URL, quit");
+                break;
+        }
+    }
+
+    private static T Get<T>() where T : IService
+    {
+        return GlobalServiceLocator.Instance.Get<T>();
+    }
+
+    /// <summary>
+    /// Steps frames at the pace of the wall clock, as a player would, until done (at most a minute):
+    /// for what waits on the network.
+    /// </summary>
+    private static void StepRealtime(Func<bool> done)
+    {
+        for (int i = 0; i < 3600 && !done(); i++)
+        {
+            EngineLoop.Step();
+            System.Threading.Thread.Sleep((int)(EngineLoop.DeltaTime * 1000));
         }
     }
 

@@ -124,6 +124,7 @@ namespace Steamworks
 			Directory.CreateDirectory(Path.GetDirectoryName(file));
 			IEnumerable<string> stored = File.Exists(file) ? File.ReadAllLines(file) : new string[0];
 			File.WriteAllLines(file, stored.Union(set));
+			UnityEngine.Debug.Log("[Steam] Achievements stored: " + string.Join(", ", set));
 			set.Clear();
 		}
 	}
