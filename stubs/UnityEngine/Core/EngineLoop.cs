@@ -68,7 +68,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Destroys every object (DontDestroyOnLoad ones too) and clears the scene, pending scene loads,
-        /// coroutines, Input, time, the Resources cache, the quit flag and the PlayerPrefs held in memory. Registered scene builders stay
+        /// coroutines, Input, time, the Resources cache, the quit flag, the PlayerPrefs held in memory and the local social platform. Registered scene builders stay
         /// unless clearSceneBuilders is true.
         /// </summary>
         public static void Reset(bool clearSceneBuilders = false)
@@ -86,6 +86,7 @@ namespace UnityEngine
             Resources.ClearCache();
             Application.ResetQuit();
             PlayerPrefs.Unload();
+            Social.Reset();
         }
 
         internal static void Register(GameObject go)

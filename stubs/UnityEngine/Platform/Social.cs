@@ -59,7 +59,7 @@ namespace UnityEngine
         {
             public string userName => LocalUserName;
             public string id => "0";
-            public bool authenticated { get; private set; }
+            public bool authenticated { get; set; }
             public void Authenticate(Action<bool> callback) { authenticated = true; callback?.Invoke(true); }
             public void Authenticate(Action<bool, string> callback) { authenticated = true; callback?.Invoke(true, null); }
         }
@@ -131,6 +131,14 @@ namespace UnityEngine
         /// <summary>The profiles of the ids known here (only the local user).</summary>
         public static void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback)
             => callback?.Invoke(userIDs.Where(i => i == localUser.id).Select(i => (IUserProfile)localUser).ToArray());
+
+        /// <summary>Host-side: signs the local user out and forgets the achievements and scores.</summary>
+        internal static void Reset()
+        {
+            ((LocalUser)platform.localUser).authenticated = false;
+            achievements.Clear();
+            scores.Clear();
+        }
 
         public static void ShowAchievementsUI()
             => Debug.Log("Achievements: " + string.Join(", ", achievements.Values.Select(a => $"{a.id} {a.percentCompleted}%")));
