@@ -11,7 +11,6 @@ using Fenralor.Utils.Downloads;
 using Fenralor.Utils.ErrorHandling;
 using Fenralor.Utils.Events;
 using Fenralor.Utils.Flow;
-using Fenralor.Utils.Injection;
 using Fenralor.Utils.NodeRuntime;
 using Fenralor.Utils.Server;
 using Fenralor.Utils.Services;
@@ -262,7 +261,7 @@ namespace Game.Tests
             FlowLayerStack stack = new GameObject("Flow").AddComponent<FlowLayerStack>();
             JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"AppFlow\"}}", stack);
             EngineLoop.Step();
-            ((LayerActivator)stack.Activator.TopLayer).InterfaceInjector.GetModule<IDependencyInjector>()
+            ((LayerActivator)stack.Activator.TopLayer).InterfaceInjector.GetModule<Fenralor.Utils.Injection.IDependencyInjector>()
                 .GetInjectable<IEventDispatcher>().Invoke(new GoToSettingsEvent());
             EngineLoop.Step(2);
 
