@@ -28,6 +28,9 @@ namespace UnityEngine
         [SerializeField] private AudioClip m_Clip;
         [SerializeField] private float m_SpatialBlend;
         [SerializeField] private bool m_Loop;
+        [SerializeField] private float m_Volume = 1f;
+        [SerializeField] private float m_Pitch = 1f;
+        [SerializeField] private bool m_Mute;
         private bool playing;
         private float position;     // seconds into the clip at 'since'
         private float since;        // Time.unscaledTime when position was taken
@@ -35,6 +38,12 @@ namespace UnityEngine
         public AudioClip clip { get => m_Clip; set { m_Clip = value; playing = false; position = 0f; } }
         public float spatialBlend { get => m_SpatialBlend; set => m_SpatialBlend = Mathf.Clamp01(value); }
         public bool loop { get => m_Loop; set { Sync(); m_Loop = value; } }
+        public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
+        public float pitch { get => m_Pitch; set => m_Pitch = value; }
+        public bool mute { get => m_Mute; set => m_Mute = value; }
+
+        /// <summary>Host-side: told of every Play, so the host can show what would be heard.</summary>
+        public static event System.Action<AudioSource> Played;
 
         public bool isPlaying { get { Sync(); return playing; } }
 
@@ -58,6 +67,7 @@ namespace UnityEngine
             position = 0f;
             since = Time.unscaledTime;
             playing = m_Clip != null;
+            if (playing) Played?.Invoke(this);
         }
 
         public void Stop()
