@@ -1,5 +1,4 @@
 using Fenralor.Utils.Data;
-using Fenralor.Utils.Log;
 using Fenralor.Utils.Services;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Fenralor.Utils.Interaction;
 using Fenralor.Utils.Services;
 using System;
 using UnityEngine;

@@ -86,7 +86,7 @@ namespace Game
         private void SetToGraphicsMode(GraphicsMode mode)
         {
             // Only modes above Low count as pretty, so Low alone gets the reduced look.
-            var pretty = mode > GraphicsMode.Low;
+            var pretty = mode > GraphicsMode.LOW;
 
             MakePretty(lookup, pretty);
         }

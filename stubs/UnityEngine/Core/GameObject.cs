@@ -118,6 +118,7 @@ namespace UnityEngine
         }
 
         public T GetComponentInChildren<T>() => (T)(object)FindInChildren(this, typeof(T), false);
+        public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)FindInChildren(this, typeof(T), includeInactive);
 
         public T[] GetComponentsInChildren<T>() => CollectInChildren(typeof(T), false).Cast<T>().ToArray();
 

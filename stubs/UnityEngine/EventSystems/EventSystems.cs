@@ -83,6 +83,14 @@ namespace UnityEngine.EventSystems
             }
             return handlers.Count > 0;
         }
+
+        /// <summary>Executes on the nearest object, from root up its parents, that has a handler; returns that object.</summary>
+        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
+        {
+            for (Transform t = root != null ? root.transform : null; t != null; t = t.parent)
+                if (Execute(t.gameObject, eventData, callbackFunction)) return t.gameObject;
+            return null;
+        }
     }
 
     /// <summary>
@@ -158,14 +166,32 @@ namespace UnityEngine.EventSystems
 
     public abstract class PointerInputModule : BaseInputModule { }
 
-    /// <summary>Pointer events come from the host (ExecuteEvents); this module submits the selection on the "Submit" button.</summary>
+    /// <summary>
+    /// Pointer events come from the host (ExecuteEvents); this module moves the selection to the
+    /// nearest selectable in the direction of a new push of the "Horizontal"/"Vertical" axes, and
+    /// submits the selection on the "Submit" button.
+    /// </summary>
     public class StandaloneInputModule : PointerInputModule
     {
+        private Vector2 lastMove;
+
         public override void Process()
         {
             EventSystem system = eventSystem;
+            Vector2 move = new Vector2(Input.GetAxisRaw("Horizontal"), Input.GetAxisRaw("Vertical"));
+            if (system != null && system.currentSelectedGameObject && move != Vector2.zero && lastMove == Vector2.zero)
+            {
+                UI.Selectable next = system.currentSelectedGameObject.GetComponent<UI.Selectable>()?.FindSelectable(move);
+                if (next != null) next.Select();
+            }
+            lastMove = move;
             if (system != null && system.currentSelectedGameObject && Input.GetButtonDown("Submit"))
-                ExecuteEvents.Execute(system.currentSelectedGameObject, new BaseEventData(system), ExecuteEvents.submitHandler);
+                Submit(system.currentSelectedGameObject, new BaseEventData(system));
+        }
+
+        protected virtual void Submit(GameObject selected, BaseEventData eventData)
+        {
+            ExecuteEvents.Execute(selected, eventData, ExecuteEvents.submitHandler);
         }
     }
 }

@@ -95,5 +95,10 @@ namespace UnityEngine
         public static ShadowResolution shadowResolution { get; set; } = ShadowResolution.High;
         public static bool softParticles { get; set; } = true;
         public static bool realtimeReflectionProbes { get; set; } = true;
+
+        private static int qualityLevel = 2;
+        /// <summary>The index of the quality preset in use (host setting; default 2).</summary>
+        public static int GetQualityLevel() => qualityLevel;
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { qualityLevel = index; }
     }
 }

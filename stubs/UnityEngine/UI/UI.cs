@@ -122,6 +122,27 @@ namespace UnityEngine.UI
             return true;
         }
 
+        private static readonly List<Selectable> enabledSelectables = new List<Selectable>();
+
+        protected override void OnEnable() { base.OnEnable(); enabledSelectables.Add(this); }
+        protected override void OnDisable() { enabledSelectables.Remove(this); base.OnDisable(); }
+
+        /// <summary>The nearest enabled, interactable selectable lying in the direction (on screen x/y) from this one, or null.</summary>
+        public Selectable FindSelectable(Vector3 direction)
+        {
+            Selectable best = null;
+            float bestScore = 0f;
+            foreach (Selectable other in enabledSelectables)
+            {
+                Vector3 delta = other.transform.position - transform.position;
+                float along = Vector3.Dot(direction.normalized, delta);
+                if (other == this || !other.IsInteractable() || along <= 0f) continue;
+                float score = along / delta.sqrMagnitude;
+                if (score > bestScore) { bestScore = score; best = other; }
+            }
+            return best;
+        }
+
         /// <summary>Makes this the event system's current selection.</summary>
         public virtual void Select()
         {

@@ -1,12 +1,6 @@
 using System.Linq;
-using Fenralor.Cashier.UI;
-using Fenralor.Cashier.UI.Components;
 using Fenralor.Utils;
 using UnityEngine;
-using Fenralor.Utils.Common;
-using Fenralor.Utils.Scripts.Utils.UI.ActionObjects;
-using Fenralor.Utils.UI.Composers;
-using Fenralor.Utils.Visualization;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -91,14 +91,14 @@ namespace Fenralor.Utils.InputHandling {
 		}
 
 		void _helper_JoystickDeactivatedEvent () {
-			if (JoystickActivatedEvent != null) {
-				JoystickActivatedEvent (this);
+			if (JoystickDeactivatedEvent != null) {
+				JoystickDeactivatedEvent (this);
 			}
 		}
 
 		void _helper_JoystickActivatedEvent () {
-			if (JoystickDeactivatedEvent != null) {
-				JoystickDeactivatedEvent (this);
+			if (JoystickActivatedEvent != null) {
+				JoystickActivatedEvent (this);
 			}
 		}
 	}
