@@ -79,8 +79,40 @@ public static class Program
                     Console.WriteLine("[Host] nothing named " + words[1]);
                     break;
                 }
-                target.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                if (target.GetComponent<UnityEngine.UI.Button>() != null)
+                {
+                    target.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                }
+                else
+                {
+                    // Other controls (a toggle) take the pointer's click as the event system hands it on.
+                    UnityEngine.EventSystems.ExecuteEvents.Execute(target, new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current),
+                        UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+                }
                 EngineLoop.Step();
+                break;
+            case "pick":
+                // Picks the option of that text in a dropdown's list.
+                var dropdown = EngineLoop.Find(words[1]).GetComponent<UnityEngine.UI.Dropdown>();
+                string option = string.Join(" ", words.Skip(2));
+                int index = dropdown.options.FindIndex(o => o.text == option);
+                if (index < 0)
+                {
+                    Console.WriteLine("[Host] " + words[1] + " offers no " + option);
+                    break;
+                }
+                dropdown.value = index;
+                EngineLoop.Step();
+                break;
+            case "button":
+                // A gamepad (or input manager) button, pressed for a frame.
+                Input.SetButton(words[1], true);
+                EngineLoop.Step();
+                Input.SetButton(words[1], false);
+                EngineLoop.Step();
+                break;
+            case "show":
+                Show(words[1]);
                 break;
             case "swipe":
                 // A finger drawn 200 pixels across the middle of the screen over five frames.
@@ -171,8 +203,8 @@ public static class Program
                 StepRealtime(() => shown > 1 || image.sprite != null);
                 break;
             default:
-                Console.WriteLine("[Host] commands: frames N, swipe up|down|left|right, tap OBJECT, click OBJECT, key NAME, axis NAME VALUE, flow EVENT, popup TYPE, mission ID, progress, "
-                    + "connection [login], signin, achievement ID PERCENT, score BOARD VALUE, steamachievement ID, image avatar|banner URL, quit");
+                Console.WriteLine("[Host] commands: frames N, swipe up|down|left|right, tap OBJECT, click OBJECT, pick DROPDOWN OPTION, key NAME, button NAME, axis NAME VALUE, flow EVENT, popup TYPE, mission ID, progress, "
+                    + "show OBJECT|screen, connection [login], signin, achievement ID PERCENT, score BOARD VALUE, steamachievement ID, image avatar|banner URL, quit");
                 break;
         }
     }
@@ -193,6 +225,34 @@ public static class Program
             EngineLoop.Step();
             System.Threading.Thread.Sleep((int)(EngineLoop.DeltaTime * 1000));
         }
+    }
+
+    /// <summary>
+    /// Prints what the screen shows of an object: its text, whether a toggle is on, a dropdown's
+    /// choice, an animator's state, and whether it is selected; "screen" prints the display.
+    /// </summary>
+    private static void Show(string name)
+    {
+        if (name == "screen")
+        {
+            Console.WriteLine("[Host] screen " + Screen.width + " x " + Screen.height + (Screen.fullScreen ? " full screen" : " windowed") + ", quality " + QualitySettings.GetQualityLevel());
+            return;
+        }
+        GameObject target = EngineLoop.Find(name);
+        if (target == null)
+        {
+            Console.WriteLine("[Host] nothing named " + name);
+            return;
+        }
+        var text = target.GetComponent<UnityEngine.UI.Text>();
+        var toggle = target.GetComponent<UnityEngine.UI.Toggle>();
+        var dropdown = target.GetComponent<UnityEngine.UI.Dropdown>();
+        var animator = target.GetComponent<Animator>();
+        var system = UnityEngine.EventSystems.EventSystem.current;
+        Console.WriteLine("[Host] " + name + (text != null ? " \"" + text.text + "\"" : "") + (toggle != null ? (toggle.isOn ? " on" : " off") : "")
+            + (dropdown != null ? " " + string.Join(", ", dropdown.options.Select(o => o.text)) + " [" + dropdown.options[dropdown.value].text + "]" : "")
+            + (animator != null ? " state " + animator.CurrentStateName : "")
+            + (system != null && system.currentSelectedGameObject == target ? " selected" : ""));
     }
 
     private static void Press(Vector3 screenPoint)
