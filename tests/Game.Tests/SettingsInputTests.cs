@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Fenralor.Utils;
+using Fenralor.Utils.ButtonComponents;
+using Fenralor.Utils.Events;
+using Fenralor.Utils.Flow;
+using Fenralor.Utils.Injection;
+using Fenralor.Utils.InputHandling;
+using Fenralor.Utils.NodeRuntime;
+using Fenralor.Utils.Services;
+using Fenralor.Utils.Settings;
+using Fenralor.Utils.UIElements;
+using Fenralor.Utils.UIElements.VisualStateTargets;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Engine")]
+    public class SettingsInputTests : IDisposable
+    {
+        private readonly string dataPath = Path.Combine(Path.GetTempPath(), "SettingsInputTests-" + Guid.NewGuid());
+        private readonly List<string> events = new List<string>();
+
+        public SettingsInputTests()
+        {
+            Restart();
+        }
+
+        public void Dispose()
+        {
+            Restart();
+            Application.persistentDataPath = null;
+            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+        }
+
+        /// <summary>
+        /// As a new run of the program on the same display: nothing in memory, the same storage folder.
+        /// </summary>
+        private void Restart()
+        {
+            Engine.Clean();
+            Application.persistentDataPath = dataPath;
+            Screen.SetResolution(1920, 1080, true);
+            QualitySettings.SetQualityLevel(2, true);
+            events.Clear();
+        }
+
+        private static T Get<T>() where T : IService
+        {
+            return GlobalServiceLocator.Instance.Get<T>();
+        }
+
+        /// <summary>
+        /// The app flow, from its first screen into the settings screen.
+        /// </summary>
+        private FlowLayerStack OpenSettings()
+        {
+            Get<GlobalEvents>().SubscribeToAnyEvent(e => events.Add(e is OnStateEnteredEvent entered ? "entered " + entered.State.Name : e.GetType().Name));
+            FlowLayerStack stack = new GameObject("Flow").AddComponent<FlowLayerStack>();
+            JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"AppFlow\"}}", stack);
+            EngineLoop.Step();
+            Channel(stack).Invoke(new GoToSettingsEvent());
+            EngineLoop.Step(2);
+            return stack;
+        }
+
+        private static IEventDispatcher Channel(FlowLayerStack stack)
+        {
+            return ((LayerActivator) stack.Activator.TopLayer).InterfaceInjector.GetModule<IDependencyInjector>().GetInjectable<IEventDispatcher>();
+        }
+
+        private static GameObject Find(string name)
+        {
+            return EngineLoop.Find(name);
+        }
+
+        private static void Click(string name)
+        {
+            ExecuteEvents.Execute(Find(name), new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            EngineLoop.Step();
+        }
+
+        private static bool IsOn(string name)
+        {
+            return Find(name).GetComponent<Toggle>().isOn;
+        }
+
+        [Fact]
+        public void SettingsScreenChoicesAreAppliedSavedAndShownAgainOnTheNextRun()
+        {
+            OpenSettings();
+            Assert.Contains("entered Settings", events);
+            Assert.DoesNotContain("UIAudioEvent", events);
+            Assert.True(IsOn("GeneralTab") && IsOn("AudioOnToggle") && IsOn("SwipeInputToggle") && IsOn("HighQualityToggle") && IsOn("FullScreenOnToggle"));
+
+            Click("GraphicsTab");
+            Assert.Equal("graphics", Find("Settings(Clone)").GetComponent<Animator>().CurrentStateName);
+            Click("AudioOffToggle");
+            Click("MouseInputToggle");
+            Click("LowQualityToggle");
+            EngineLoop.Step();
+            Find("ResolutionDropdown").GetComponent<Dropdown>().value = 0;
+            Click("FullScreenOffToggle");
+
+            Assert.Contains("entered ApplySettingsPopup", events);
+            Assert.Contains("GraphicsSettingsChangedEvent", events);
+            Assert.Contains("UIAudioEvent", events);
+            Assert.Equal(new object[] { 1280, 720, false, 0 }, new object[] { Screen.width, Screen.height, Screen.fullScreen, QualitySettings.GetQualityLevel() });
+
+            Restart();
+            OpenSettings();
+            Assert.DoesNotContain("UIAudioEvent", events);
+            Assert.True(IsOn("AudioOffToggle") && IsOn("MouseInputToggle") && IsOn("LowQualityToggle") && IsOn("FullScreenOffToggle"));
+            Assert.False(IsOn("AudioOnToggle") || IsOn("SwipeInputToggle") || IsOn("HighQualityToggle") || IsOn("FullScreenOnToggle"));
+            Assert.Equal(0, Find("ResolutionDropdown").GetComponent<Dropdown>().value);
+            Assert.Equal(AudioSettingsService.AudioMode.OFF, Get<AudioSettingsService>().CurrentSetting);
+            Assert.Equal(InputSchemeService.InputScheme.Mouse, Get<InputSchemeService>().CurrentInputScheme);
+            Assert.Equal(new object[] { 1280, 720, false, 0 }, new object[] { Screen.width, Screen.height, Screen.fullScreen, QualitySettings.GetQualityLevel() });
+        }
+
+        [Fact]
+        public void AResolutionTheScreenDoesNotOfferChangesNothingAndASavedOneNoLongerOfferedFallsBackToTheHighest()
+        {
+            ResolutionService service = Get<ResolutionService>();
+            service.ApplyResolution(new Resolution { width = 2560, height = 1440, refreshRate = 60 });
+            Assert.Equal(1920, service.CurrentResolution.width);
+            Assert.Equal(new[] { 1920, 1080 }, new[] { Screen.width, Screen.height });
+
+            service.ApplyResolution(Screen.resolutions[1]);
+            Restart();
+            Resolution[] offered = Screen.resolutions;
+            try
+            {
+                Screen.resolutions = new[] { offered[0], offered[2] };
+                Assert.Equal(1920, Get<ResolutionService>().CurrentResolution.width);
+                Assert.Equal(new[] { 1920, 1080 }, new[] { Screen.width, Screen.height });
+            }
+            finally
+            {
+                Screen.resolutions = offered;
+            }
+        }
+
+        [Fact]
+        public void LowGraphicsShowsTheDefaultTextureInTheOccludedSlotAndHigherModesRestoreIt()
+        {
+            var defaultTexture = new Texture2D(1, 1, TextureFormat.RGBA32, false);
+            var occludedTexture = new Texture2D(1, 1, TextureFormat.RGBA32, false);
+            var gizmo = new GameObject("Gizmo");
+            gizmo.SetActive(false);
+            Renderer renderer = gizmo.AddComponent<MeshRenderer>();
+            renderer.material.SetTexture("_MainTex", defaultTexture);
+            renderer.material.SetTexture("_OccTex", occludedTexture);
+            JsonUtility.FromJsonOverwrite("{}", gizmo.AddComponent<SwapGizmoTextureOnLowSettings>());
+            typeof(SwapGizmoTextureOnLowSettings).GetField("targetedRenderers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(gizmo.GetComponent<SwapGizmoTextureOnLowSettings>(), new[] { renderer });
+            gizmo.SetActive(true);
+            Assert.Same(occludedTexture, renderer.material.GetTexture("_OccTex"));
+
+            Get<GraphicsSettingsService>().CurrentSetting = GraphicsMode.LOW;
+            Assert.Same(defaultTexture, renderer.material.GetTexture("_OccTex"));
+            Get<GraphicsSettingsService>().CurrentSetting = GraphicsMode.MEDIUM;
+            Assert.Same(occludedTexture, renderer.material.GetTexture("_OccTex"));
+        }
+
+        [Fact]
+        public void AGamepadMovesTheSelectionBetweenTheSettingsTabsPressesOneAndGoesBack()
+        {
+            OpenSettings();
+            Assert.Same(Find("GeneralTab"), EventSystem.current.currentSelectedGameObject);
+
+            Input.SetAxis("Horizontal", 1f);
+            EngineLoop.Step(3);
+            Input.SetAxis("Horizontal", 0f);
+            EngineLoop.Step();
+            Assert.Same(Find("GraphicsTab"), EventSystem.current.currentSelectedGameObject);
+
+            Input.SetButton("Submit", true);
+            EngineLoop.Step();
+            Input.SetButton("Submit", false);
+            Assert.True(IsOn("GraphicsTab"));
+            Assert.False(IsOn("GeneralTab"));
+
+            Input.SetButton(Get<ControllerInputMappingService>().GetCurrentMapping().Button1, true);
+            EngineLoop.Step(2);
+            Assert.Equal("entered ChapterSelect", events[events.Count - 1]);
+            Assert.False(Get<UnityEventSystemService>().GetInputModule<ExtendedStandaloneInputModule>().ExecuteHierarchy);
+        }
+
+        [Fact]
+        public void AButtonPointingAtAUIElementDrawsThroughItsStateImageAndShowsItsSelectionFrameOnlyWhileSelected()
+        {
+            var element = new GameObject("Element").AddComponent<UIElement>();
+            var state = new GameObject("State");
+            state.transform.SetParent(element.transform);
+            Image stateImage = state.AddComponent<Image>();
+            state.AddComponent<UIElementButtonStateTarget>();
+            var frame = new GameObject("Frame").AddComponent<UIElementSelectionElementSetting>();
+            frame.transform.SetParent(element.transform);
+
+            var buttonObject = new GameObject("Button");
+            buttonObject.SetActive(false);
+            buttonObject.AddComponent<Button>();
+            buttonObject.AddComponent<InteractiveButtonComponent>();
+            var target = buttonObject.AddComponent<TargetElementButtonComponent>();
+            typeof(TargetElementButtonComponent).GetField("targetElement", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, element);
+            buttonObject.SetActive(true);
+
+            Assert.Same(stateImage, buttonObject.GetComponent<Button>().image);
+            Assert.False(frame.gameObject.activeSelf);
+            target.Select();
+            Assert.True(frame.gameObject.activeSelf);
+            target.DeSelect();
+            Assert.False(frame.gameObject.activeSelf);
+        }
+    }
+}
