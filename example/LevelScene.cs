@@ -18,7 +18,8 @@ using UnityEngine.SceneManagement;
 /// level's graph block; FACING is N, E, S, W or an angle around the vertical axis; each FIELD=VALUE
 /// sets a serialized field, VALUE written as JSON (a bare word is a string, which loads an asset
 /// from Resources for an object field), or child(X,Y,Z) for a child object at that local offset.
-/// "scene NAME" names the scene (by default the file's name); '#' starts a comment.
+/// "scene NAME" names the scene (by default the file's name); "ui PATH" adds the screen overlay of
+/// that view in Resources (its positions in screen pixels); '#' starts a comment.
 /// Elements are named TYPE@X,Y,Z (e.g. Surface@2,0.5,0). The scene gets the level's camera and its
 /// GameFlow too, and the player's node is logged as it changes.
 /// </summary>
@@ -53,6 +54,11 @@ public static class LevelScene
         foreach (string raw in lines)
         {
             string[] parts = raw.Split('#')[0].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 2 && parts[0] == "ui")
+            {
+                // A screen overlay of the scene (e.g. an on-screen joystick), from its view in Resources.
+                UnityEngine.Object.Instantiate(Resources.Load<GameObject>(parts[1])).name = Path.GetFileName(parts[1]);
+            }
             if (parts.Length < 4 || parts[0] == "scene")
             {
                 continue;

@@ -136,6 +136,27 @@ public static class Program
                 Press(Camera.main.WorldToScreenPoint(tapped.transform.position));
                 Release();
                 break;
+            case "drag":
+                // A finger (the mouse) put down on an object and drawn DX, DY pixels over five frames; it
+                // stays down until "release".
+                GameObject dragged = EngineLoop.Find(words[1]);
+                if (dragged == null)
+                {
+                    Console.WriteLine("[Host] nothing named " + words[1]);
+                    break;
+                }
+                Vector3 from = dragged.transform is RectTransform ? dragged.transform.position : Camera.main.WorldToScreenPoint(dragged.transform.position);
+                Vector3 by = new Vector3(float.Parse(words[2]), float.Parse(words[3]), 0f);
+                Press(from);
+                for (int i = 1; i <= 5; i++)
+                {
+                    Input.SetMousePosition(from + by * (i / 5f));
+                    EngineLoop.Step();
+                }
+                break;
+            case "release":
+                Release();
+                break;
             case "flow":
                 // What a screen's button sends: a flow event on the top layer's channel.
                 LayerActivator top = (LayerActivator) GlobalServiceLocator.Instance.Get<FlowLayerService>().Stack.Activator.TopLayer;
@@ -203,7 +224,7 @@ public static class Program
                 StepRealtime(() => shown > 1 || image.sprite != null);
                 break;
             default:
-                Console.WriteLine("[Host] commands: frames N, swipe up|down|left|right, tap OBJECT, click OBJECT, pick DROPDOWN OPTION, key NAME, button NAME, axis NAME VALUE, flow EVENT, popup TYPE, mission ID, progress, "
+                Console.WriteLine("[Host] commands: frames N, swipe up|down|left|right, tap OBJECT, click OBJECT, drag OBJECT DX DY, release, pick DROPDOWN OPTION, key NAME, button NAME, axis NAME VALUE, flow EVENT, popup TYPE, mission ID, progress, "
                     + "show OBJECT|screen, connection [login], signin, achievement ID PERCENT, score BOARD VALUE, steamachievement ID, image avatar|banner URL, quit");
                 break;
         }
@@ -248,10 +269,13 @@ public static class Program
         var toggle = target.GetComponent<UnityEngine.UI.Toggle>();
         var dropdown = target.GetComponent<UnityEngine.UI.Dropdown>();
         var animator = target.GetComponent<Animator>();
+        var joystick = target.GetComponent<Fenralor.Utils.InputHandling.FenralorJoystick>();
         var system = UnityEngine.EventSystems.EventSystem.current;
         Console.WriteLine("[Host] " + name + (text != null ? " \"" + text.text + "\"" : "") + (toggle != null ? (toggle.isOn ? " on" : " off") : "")
             + (dropdown != null ? " " + string.Join(", ", dropdown.options.Select(o => o.text)) + " [" + dropdown.options[dropdown.value].text + "]" : "")
             + (animator != null ? " state " + animator.CurrentStateName : "")
+            + (target.transform is RectTransform ? " at " + (Vector2)target.transform.position : "")
+            + (joystick != null ? (joystick.IsActive ? " held" : " free") + " axes " + joystick.GetAxis("HorizontalMovement") + ", " + joystick.GetAxis("VerticalMovement") : "")
             + (system != null && system.currentSelectedGameObject == target ? " selected" : ""));
     }
 

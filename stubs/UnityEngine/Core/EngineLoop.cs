@@ -45,6 +45,7 @@ namespace UnityEngine
             {
                 Time.BeginFrame(DeltaTime);
                 Input.BeginFrame();
+                MouseMessages.Send();
                 SceneManager.ProcessPendingLoad();
                 RunPendingStarts();
                 CallOnLive("FixedUpdate");
