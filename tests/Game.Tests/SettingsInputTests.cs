@@ -217,5 +217,67 @@ namespace Game.Tests
             target.DeSelect();
             Assert.False(frame.gameObject.activeSelf);
         }
+        private static void Touch(TouchPhase phase, float x, float y)
+        {
+            Input.SetTouches(new UnityEngine.Touch { fingerId = 3, phase = phase, position = new Vector2(x, y) });
+            EngineLoop.Step();
+        }
+
+        [Fact]
+        public void AFingerPutDownInTheJoystickAreaMovesTheStickUpToItsEdgeAndLettingGoFreesIt()
+        {
+            GameObject view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/Joystick"));
+            FenralorJoystick joystick = view.GetComponent<FenralorJoystick>();
+            var told = new List<string>();
+            joystick.JoystickActivatedEvent += j => told.Add("activated");
+            joystick.JoystickDeactivatedEvent += j => told.Add("deactivated");
+
+            Touch(TouchPhase.Began, 800f, 300f);
+            Assert.False(joystick.IsActive);
+
+            Touch(TouchPhase.Began, 300f, 300f);
+            Touch(TouchPhase.Moved, 400f, 300f);
+            Assert.Equal(0.5f, joystick.GetAxis("HorizontalMovement"), 3);
+            Touch(TouchPhase.Moved, 300f, 0f);
+            Assert.Equal(new[] { 0f, -1f }, new[] { joystick.GetAxis("HorizontalMovement"), joystick.GetAxis("VerticalMovement") });
+            Assert.Equal(new Vector3(300f, 100f, 0f), Find("JoystickIndicator").transform.position);
+
+            Touch(TouchPhase.Ended, 300f, 0f);
+            Assert.False(joystick.IsActive);
+            Assert.Equal(0f, joystick.GetAxis("VerticalMovement"));
+            Assert.Equal(new[] { "activated", "deactivated" }, told);
+        }
+
+        [Fact]
+        public void DraggingOnTheSphereTellsItsDragEachFrameAndItsEndButADragStartedElsewhereDoesNot()
+        {
+            var camera = new GameObject("Camera");
+            camera.transform.position = new Vector3(0f, 0f, -10f);
+            camera.AddComponent<Camera>();
+            var sphere = new GameObject("Sphere");
+            sphere.AddComponent<SphereCollider>();
+            var interaction = sphere.AddComponent<SphereRotateInteraction>();
+            int drags = 0, ends = 0;
+            interaction.MouseDragEvent += () => drags++;
+            interaction.EndDragEvent += () => ends++;
+            Vector3 centre = camera.GetComponent<Camera>().WorldToScreenPoint(Vector3.zero);
+
+            Input.SetMousePosition(Vector3.zero);
+            Input.SetMouseButton(0, true);
+            EngineLoop.Step();
+            Input.SetMousePosition(centre);
+            EngineLoop.Step(3);
+            Input.SetMouseButton(0, false);
+            EngineLoop.Step();
+            Assert.Equal(new[] { 0, 0 }, new[] { drags, ends });
+
+            Input.SetMouseButton(0, true);
+            EngineLoop.Step();
+            Input.SetMousePosition(centre + new Vector3(40f, 0f, 0f));
+            EngineLoop.Step(3);
+            Input.SetMouseButton(0, false);
+            EngineLoop.Step();
+            Assert.Equal(new[] { 3, 1 }, new[] { drags, ends });
+        }
     }
 }
