@@ -1,13 +1,13 @@
-// Stand-in for the engine's mouse messages to colliders (OnMouseDown, OnMouseDrag, OnMouseUp, OnMouseUpAsButton): the engine can't run here.
+// Stand-in for the engine's mouse messages to colliders (OnMouseDrag, OnMouseUp): the engine can't run here.
 using System.Linq;
 
 namespace UnityEngine
 {
     /// <summary>
     /// Each frame, before Update: the collider under the mouse when button 0 goes down gets
-    /// OnMouseDown, then OnMouseDrag every frame the button stays held, then OnMouseUp when it is let
-    /// go (and OnMouseUpAsButton if the mouse is still over it). The collider under the mouse is the
-    /// nearest one, seen from the main camera, whose bounds cover the mouse on screen.
+    /// OnMouseDrag every frame the button stays held, then OnMouseUp when it is let go. The collider
+    /// under the mouse is the nearest one, seen from the main camera, whose bounds cover the mouse
+    /// on screen.
     /// </summary>
     internal static class MouseMessages
     {
@@ -18,7 +18,6 @@ namespace UnityEngine
             if (Input.GetMouseButtonDown(0))
             {
                 pressed = UnderMouse();
-                Tell(pressed, "OnMouseDown");
             }
             else if (Input.GetMouseButton(0))
             {
@@ -27,7 +26,6 @@ namespace UnityEngine
             if (Input.GetMouseButtonUp(0) && pressed)
             {
                 Tell(pressed, "OnMouseUp");
-                if (UnderMouse() == pressed) Tell(pressed, "OnMouseUpAsButton");
                 pressed = null;
             }
         }
