@@ -73,7 +73,7 @@ public static class Program
                 EngineLoop.Step();
                 break;
             case "click":
-                GameObject target = EngineLoop.Find(words[1]);
+                GameObject target = Find(words[1]);
                 if (target == null)
                 {
                     Console.WriteLine("[Host] nothing named " + words[1]);
@@ -259,7 +259,7 @@ public static class Program
             Console.WriteLine("[Host] screen " + Screen.width + " x " + Screen.height + (Screen.fullScreen ? " full screen" : " windowed") + ", quality " + QualitySettings.GetQualityLevel());
             return;
         }
-        GameObject target = EngineLoop.Find(name);
+        GameObject target = Find(name);
         if (target == null)
         {
             Console.WriteLine("[Host] nothing named " + name);
@@ -277,6 +277,14 @@ public static class Program
             + (target.transform is RectTransform ? " at " + (Vector2)target.transform.position : "")
             + (joystick != null ? (joystick.IsActive ? " held" : " free") + " axes " + joystick.GetAxis("HorizontalMovement") + ", " + joystick.GetAxis("VerticalMovement") : "")
             + (system != null && system.currentSelectedGameObject == target ? " selected" : ""));
+    }
+
+    /// <summary>
+    /// An object by its name, or else by the text it shows (e.g. a language in the settings' list).
+    /// </summary>
+    private static GameObject Find(string name)
+    {
+        return EngineLoop.Find(name) ?? EngineLoop.FindAll().FirstOrDefault(g => g.GetComponent<UnityEngine.UI.Text>() != null && g.GetComponent<UnityEngine.UI.Text>().text == name);
     }
 
     private static void Press(Vector3 screenPoint)

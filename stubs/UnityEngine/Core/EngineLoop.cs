@@ -113,6 +113,9 @@ namespace UnityEngine
         /// <summary>The first live, active GameObject of that name in the scene, or null: for the host.</summary>
         public static GameObject Find(string name) => SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 
+        /// <summary>Every live, active GameObject in the scene: for the host.</summary>
+        public static GameObject[] FindAll() => SceneObjects().Where(g => g.activeInHierarchy).ToArray();
+
         internal static void MarkStartPending(Behaviour b)
         {
             if (!b.started) startPending.Add(b);
