@@ -46,6 +46,7 @@ namespace Game.Tests
             Application.persistentDataPath = dataPath;
             Screen.SetResolution(1920, 1080, true);
             QualitySettings.SetQualityLevel(2, true);
+            typeof(I2.Loc.LocalizationManager).GetField("currentLanguageCode", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             events.Clear();
         }
 
@@ -105,6 +106,9 @@ namespace Game.Tests
             EngineLoop.Step();
             Find("ResolutionDropdown").GetComponent<Dropdown>().value = 0;
             Click("FullScreenOffToggle");
+            ExecuteEvents.Execute(Array.Find(Find("LanguageList").GetComponentsInChildren<Text>(), t => t.text == "العربية").gameObject,
+                new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            Assert.Equal(I2.Loc.LocalizationManager.ApplyRTLfix("إيقاف", 0, false), Find("AudioOffToggle").GetComponent<Text>().text);
 
             Assert.Contains("entered ApplySettingsPopup", events);
             Assert.Contains("GraphicsSettingsChangedEvent", events);
@@ -117,6 +121,7 @@ namespace Game.Tests
             Assert.True(IsOn("AudioOffToggle") && IsOn("MouseInputToggle") && IsOn("LowQualityToggle") && IsOn("FullScreenOffToggle"));
             Assert.False(IsOn("AudioOnToggle") || IsOn("SwipeInputToggle") || IsOn("HighQualityToggle") || IsOn("FullScreenOnToggle"));
             Assert.Equal(0, Find("ResolutionDropdown").GetComponent<Dropdown>().value);
+            Assert.True(Array.Find(Find("LanguageList").GetComponentsInChildren<Toggle>(), t => t.GetComponent<Text>().text == "العربية").isOn);
             Assert.Equal(AudioSettingsService.AudioMode.OFF, Get<AudioSettingsService>().CurrentSetting);
             Assert.Equal(InputSchemeService.InputScheme.Mouse, Get<InputSchemeService>().CurrentInputScheme);
             Assert.Equal(new object[] { 1280, 720, false, 0 }, new object[] { Screen.width, Screen.height, Screen.fullScreen, QualitySettings.GetQualityLevel() });
@@ -217,6 +222,27 @@ namespace Game.Tests
             target.DeSelect();
             Assert.False(frame.gameObject.activeSelf);
         }
+        [Fact]
+        public void TheTutorialShowsTheTermOfTheCurrentInputSchemeAndKeepsItForASchemeWithoutOne()
+        {
+            var popup = new GameObject("Tutorial");
+            popup.SetActive(false);
+            popup.AddComponent<Text>();
+            popup.AddComponent<I2.Loc.Localize>();
+            var selector = popup.AddComponent<InputSchemeTutorialSelector>();
+            JsonUtility.FromJsonOverwrite("{\"inputSchemePopups\":[{\"inputScheme\":0,\"term\":\"audio_setting_on\"},{\"inputScheme\":1,\"term\":\"audio_setting_off\"}]}", selector);
+            typeof(InputSchemeTutorialSelector).GetField("localize", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(selector, popup.GetComponent<I2.Loc.Localize>());
+            popup.SetActive(true);
+            InputSchemeService schemes = Get<InputSchemeService>();
+
+            selector.InjectDependencies(schemes);
+            Assert.Equal("audio_setting_on", popup.GetComponent<I2.Loc.Localize>().Term);
+            schemes.SetInputScheme(InputSchemeService.InputScheme.Mouse);
+            Assert.Equal("Off", popup.GetComponent<Text>().text);
+            schemes.SetInputScheme(InputSchemeService.InputScheme.Controller);
+            Assert.Equal("audio_setting_off", popup.GetComponent<I2.Loc.Localize>().Term);
+        }
+
         private static void Touch(TouchPhase phase, float x, float y)
         {
             Input.SetTouches(new UnityEngine.Touch { fingerId = 3, phase = phase, position = new Vector2(x, y) });
