@@ -243,6 +243,39 @@ namespace Game.Tests
             Assert.Equal("audio_setting_off", popup.GetComponent<I2.Loc.Localize>().Term);
         }
 
+        [Fact]
+        public void AButtonSetNonInteractiveStaysSoWhenInputIsEnabledAgainAndLostFocusGoesBackToTheDefaultButton()
+        {
+            Get<UnityEventSystemService>().RequireInputModule<ExtendedStandaloneInputModule>();
+            var screen = new GameObject("Screen");
+            screen.SetActive(false);
+            var play = new GameObject("Play");
+            play.transform.SetParent(screen.transform);
+            play.AddComponent<Button>();
+            var playInput = play.AddComponent<InteractiveButtonComponent>();
+            play.AddComponent<SettingsButtonComponent>();
+            play.AddComponent<DefaultSelectedButtonComponent>();
+            var quit = new GameObject("Quit");
+            quit.transform.SetParent(screen.transform);
+            quit.AddComponent<Button>();
+            var quitInput = quit.AddComponent<InteractiveButtonComponent>();
+            quit.AddComponent<SettingsButtonComponent>();
+            var focus = screen.AddComponent<ForceFocusWhenLost>();
+            typeof(ForceFocusWhenLost).GetField("button", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(focus, playInput);
+            screen.SetActive(true);
+
+            quitInput.SetInteractive(false);
+            quitInput.EnableInput();
+            playInput.DisableInput();
+            playInput.EnableInput();
+            Assert.False(quit.GetComponent<Button>().interactable);
+            Assert.True(play.GetComponent<Button>().interactable);
+
+            EventSystem.current.SetSelectedGameObject(null);
+            EngineLoop.Step();
+            Assert.Same(play, EventSystem.current.currentSelectedGameObject);
+        }
+
         private static void Touch(TouchPhase phase, float x, float y)
         {
             Input.SetTouches(new UnityEngine.Touch { fingerId = 3, phase = phase, position = new Vector2(x, y) });
