@@ -16,7 +16,7 @@ public static class Scenes
             + "\"Fenralor.Utils.CoroutineService\", \"Fenralor.Utils.UnityCallbackService\", \"Game.GameRemoteStorageService\", \"Game.MissionObjectiveService\", "
             + "\"Game.MissionUnlockedService\", \"Game.MissionTrackerService\", \"Game.ReplayService\", \"Game.ObjectiveAwardService\", "
             + "\"Fenralor.Utils.Data.TimePlayedTrackerService\", \"Game.AnalyticsTrackerService\", \"Game.AnalyticsFirstTimeUserFunnelTrackerService\", "
-            + "\"Game.LocalNotificationScheduler\"]}",
+            + "\"Game.LocalNotificationScheduler\", \"Fenralor.Utils.Settings.GraphicsSettingsService\", \"Game.ResolutionService\"]}",
             new GameObject("PreloadServices").AddComponent<PreloadServices>());
     }
 
