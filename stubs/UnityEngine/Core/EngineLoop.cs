@@ -107,7 +107,9 @@ namespace UnityEngine
             EventType type = Input.GetMouseButtonDown(0) ? EventType.MouseDown : Input.GetMouseButtonUp(0) ? EventType.MouseUp
                 : Input.GetMouseButton(0) ? EventType.MouseDrag : EventType.Repaint;
             Event.current = new Event { type = type, mousePosition = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y) };
+            GUI.Shown.Clear();
             CallOnLive("OnGUI");
+            GUI.LastShown = GUI.Shown.ToArray();
         }
 
         /// <summary>The first live, active GameObject of that name in the scene, or null: for the host.</summary>

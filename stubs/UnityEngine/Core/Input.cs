@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { None = 0, Escape = 27, BackQuote = 96 }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 

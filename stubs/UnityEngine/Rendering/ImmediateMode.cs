@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUILayoutOption, Event, EventType), Gizmos and QualitySettings: the engine can't run here; nothing is drawn, but the values set are kept.
+// Stand-in for UnityEngine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUILayoutOption, Event, EventType), Gizmos and QualitySettings: the engine can't run here; nothing is drawn, but the values set are kept, and the texts of the last GUI pass are listed for the host.
 namespace UnityEngine
 {
     public enum EventType { MouseDown = 0, MouseUp = 1, MouseDrag = 3, Repaint = 7, Layout = 8 }
@@ -32,7 +32,12 @@ namespace UnityEngine
         public static Color color { get; set; } = Color.white;
         public static bool enabled { get; set; } = true;
 
-        public static void Label(Rect position, string text) { }
+        public static void Label(Rect position, string text) { Shown.Add(text); }
+
+        /// <summary>The texts of the labels, buttons and toggles drawn in this GUI pass, in order.</summary>
+        internal static readonly System.Collections.Generic.List<string> Shown = new System.Collections.Generic.List<string>();
+        /// <summary>Host-side: what the last GUI pass drew, as "label", "[button]" and "[x] toggle".</summary>
+        public static string[] LastShown { get; internal set; } = new string[0];
     }
 
     /// <summary>
@@ -53,19 +58,37 @@ namespace UnityEngine
             return true;
         }
 
-        public static bool Button(string text, params GUILayoutOption[] options) => Clicked(text);
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => Clicked(text);
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => Clicked(text) ? !value : value;
-        public static void Label(string text, params GUILayoutOption[] options) { }
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
+        public static bool Button(string text, params GUILayoutOption[] options) => Show("[" + text + "]") && Clicked(text);
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => Button(text, options);
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => Show((value ? "[x] " : "[ ] ") + text) && Clicked(text) ? !value : value;
+        public static void Label(string text, params GUILayoutOption[] options) { Show(text); }
+        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { Show(text); }
+
+        private static bool Show(string text)
+        {
+            GUI.Shown.Add(text);
+            return true;
+        }
         public static void Space(float pixels) { }
         public static void FlexibleSpace() { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
         public static void BeginHorizontal(string style, params GUILayoutOption[] options) { }
         public static void EndHorizontal() { }
         public static void BeginVertical(params GUILayoutOption[] options) { }
+        public static void BeginVertical(string style, params GUILayoutOption[] options) { }
         public static void EndVertical() { }
+        public static GUILayoutOption ExpandWidth(bool expand) => new GUILayoutOption(expand ? -1f : 0f);
         public static GUILayoutOption Width(float width) => new GUILayoutOption(width);
+    }
+
+    /// <summary>Low-level line drawing: nothing is drawn.</summary>
+    public static class GL
+    {
+        public const int LINE_STRIP = 2;
+
+        public static void Begin(int mode) { }
+        public static void Vertex3(float x, float y, float z) { }
+        public static void End() { }
     }
 
     /// <summary>Editor scene-view drawing: nothing is drawn; colour and matrix are kept.</summary>
