@@ -19,6 +19,8 @@ using UnityEngine.SceneManagement;
 
 public static class Program
 {
+    private static string lastShownGUI = "";
+
     public static void Main(string[] args)
     {
         SceneManager.RegisterSceneBuilder("Main", Scenes.BuildMain);
@@ -47,6 +49,7 @@ public static class Program
             {
                 Console.WriteLine("[Host] " + e.GetType().Name + ": " + e.Message);
             }
+            ShowGUI();
         }
     }
 
@@ -74,6 +77,14 @@ public static class Program
                 break;
             case "click":
                 GameObject target = Find(words[1]);
+                string text = string.Join(" ", words.Skip(1));
+                if (target == null && GUI.LastShown.Any(shown => shown.EndsWith(text) || shown == "[" + text + "]"))
+                {
+                    // A button or toggle of the immediate-mode GUI, clicked in the next GUI pass.
+                    GUILayout.Click(text);
+                    EngineLoop.Step();
+                    break;
+                }
                 if (target == null)
                 {
                     Console.WriteLine("[Host] nothing named " + words[1]);
@@ -285,6 +296,19 @@ public static class Program
     private static GameObject Find(string name)
     {
         return EngineLoop.Find(name) ?? EngineLoop.FindAll().FirstOrDefault(g => g.GetComponent<UnityEngine.UI.Text>() != null && g.GetComponent<UnityEngine.UI.Text>().text == name);
+    }
+
+    /// <summary>
+    /// What the immediate-mode GUI drew in the last frame, when it changed.
+    /// </summary>
+    private static void ShowGUI()
+    {
+        string shown = string.Join(" | ", GUI.LastShown);
+        if (shown != lastShownGUI)
+        {
+            lastShownGUI = shown;
+            Console.WriteLine("[GUI] " + shown);
+        }
     }
 
     private static void Press(Vector3 screenPoint)
