@@ -80,9 +80,10 @@ public static class Program
                 string text = string.Join(" ", words.Skip(1));
                 if (target == null && GUI.LastShown.Any(shown => shown.EndsWith(text) || shown == "[" + text + "]"))
                 {
-                    // A button or toggle of the immediate-mode GUI, clicked in the next GUI pass.
+                    // A button or toggle of the immediate-mode GUI, clicked in the next GUI pass, and the
+                    // pass after it drawn.
                     GUILayout.Click(text);
-                    EngineLoop.Step();
+                    EngineLoop.Step(2);
                     break;
                 }
                 if (target == null)

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Fenralor.Utils.DebugMenu;
 using Fenralor.Utils.Services;
+using Fenralor.Utils.Settings;
 using UnityEngine;
 using Xunit;
 
@@ -73,16 +74,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheFPSMeterShowsAFigureOnceTurnedOnInTheQualityMenu()
+		public void TheQualityMenuRaisesTheQualityAndTurnsOnTheFPSMeter()
 		{
 			new GameObject("FPSMeter").AddComponent<FPSMeter>();
+			GraphicsSettingsService graphics = GlobalServiceLocator.Instance.Get<GraphicsSettingsService>();
+			graphics.CurrentSetting = GraphicsMode.MEDIUM;
 			OpenMenu();
 			Click("Quality");
 			Click(">");
 			Click("Show FPS");
 			EngineLoop.Step(10);
 
-			Assert.True(GameDebugMenuService.ShowFPS);
+			Assert.Equal(GraphicsMode.HIGH, graphics.CurrentSetting);
 			Assert.Contains(GUI.LastShown, shown => shown.EndsWith(" fps") && int.TryParse(shown.Split(' ')[0], out int fps) && fps > 0);
 		}
 
