@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
+using Fenralor.Utils;
 using Fenralor.Utils.Events;
 
 namespace Game

@@ -1,10 +1,10 @@
-using Fenralor.Utils.Manifest;
 using Fenralor.Utils.Objectives;
 using Fenralor.Utils.Services;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using Fenralor.Utils;
 using Fenralor.Utils.Audio;
 using Fenralor.Utils.GameService;
 using System;
