@@ -7,7 +7,7 @@ namespace I2.Loc
 {
     public class Localize : MonoBehaviour
     {
-        static readonly Regex Parameter = new Regex(@"\{\[(\w+)\]\}");
+        static readonly Regex Parameter = new Regex(@"\{\[([^\]]+)\]\}");
 
         [SerializeField] private string mTerm;
 
