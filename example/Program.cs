@@ -189,6 +189,18 @@ public static class Program
                 EngineLoop.Step(2);
                 Run(new[] { "flow", "NextEvent" });
                 break;
+            case "texts":
+                // What the screen shows: every active Text (under the named object, if one is named), by path.
+                foreach (GameObject onScreen in EngineLoop.FindAll())
+                {
+                    UnityEngine.UI.Text text = onScreen.GetComponent<UnityEngine.UI.Text>();
+                    string path = PathOf(onScreen.transform);
+                    if (text != null && text.text != "" && (words.Length < 2 || ("/" + path + "/").Contains("/" + words[1] + "/")))
+                    {
+                        Console.WriteLine("[Screen] " + path + ": " + text.text);
+                    }
+                }
+                break;
             case "progress":
                 MissionUnlockedService unlocked = GlobalServiceLocator.Instance.Get<MissionUnlockedService>();
                 foreach (MissionDatabase.MissionData mission in GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMissions())
@@ -236,7 +248,7 @@ public static class Program
                 StepRealtime(() => shown > 1 || image.sprite != null);
                 break;
             default:
-                Console.WriteLine("[Host] commands: frames N, swipe up|down|left|right, tap OBJECT, click OBJECT, drag OBJECT DX DY, release, pick DROPDOWN OPTION, key NAME, button NAME, axis NAME VALUE, flow EVENT, popup TYPE, mission ID, progress, "
+                Console.WriteLine("[Host] commands: frames N, swipe up|down|left|right, tap OBJECT, click OBJECT, drag OBJECT DX DY, release, pick DROPDOWN OPTION, key NAME, button NAME, axis NAME VALUE, flow EVENT, popup TYPE, mission ID, texts [OBJECT], progress, "
                     + "show OBJECT|screen, connection [login], signin, achievement ID PERCENT, score BOARD VALUE, steamachievement ID, image avatar|banner URL, quit");
                 break;
         }
@@ -310,6 +322,11 @@ public static class Program
             lastShownGUI = shown;
             Console.WriteLine("[GUI] " + shown);
         }
+    }
+
+    private static string PathOf(Transform t)
+    {
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
     }
 
     private static void Press(Vector3 screenPoint)

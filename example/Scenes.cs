@@ -16,7 +16,7 @@ public static class Scenes
             + "\"Fenralor.Utils.CoroutineService\", \"Fenralor.Utils.UnityCallbackService\", \"Game.GameRemoteStorageService\", \"Game.MissionObjectiveService\", "
             + "\"Game.MissionUnlockedService\", \"Game.MissionTrackerService\", \"Game.ReplayService\", \"Game.ObjectiveAwardService\", "
             + "\"Fenralor.Utils.Data.TimePlayedTrackerService\", \"Game.AnalyticsTrackerService\", \"Game.AnalyticsFirstTimeUserFunnelTrackerService\", "
-            + "\"Game.LocalNotificationScheduler\", \"Fenralor.Utils.Settings.GraphicsSettingsService\", \"Game.ResolutionService\", "
+            + "\"Game.LocalNotificationScheduler\", \"Game.GlobalLocalizationParamsService\", \"Fenralor.Utils.Settings.GraphicsSettingsService\", \"Game.ResolutionService\", "
             + "\"Fenralor.Utils.DebugMenu.DebugMenuBaseGUIService\"]}",
             new GameObject("PreloadServices").AddComponent<PreloadServices>());
         new GameObject("FPSMeter").AddComponent<Game.FPSMeter>();

@@ -215,6 +215,12 @@ namespace Game.Tests
             {
                 JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"AppFlow\"}}", flow);
             }
+            // The level flows run the menu states without the menus' views (those belong to the app flow).
+            StateMachineData menuStates = Graph("Menus", "{\"name\":\"ChapterSelect\"},{\"name\":\"MissionSelect\"}", Link("ChapterSelect", "MissionSelect", "Fenralor.Utils.NextEvent"));
+            foreach (StateMachineMonoBehaviour flow in new StateMachineMonoBehaviour[] { gameFlow, tutorialFlow })
+            {
+                typeof(StateMachine).GetField("stateMachineData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(flow.StateMachine, menuStates);
+            }
             EngineLoop.Step();
             Follow(gameFlow.Activator);
             Channel(tutorialFlow.Activator).Invoke(new NextEvent());

@@ -69,8 +69,10 @@ namespace UnityEngine
         private bool entered;
         private float stateTime;
 
-        /// <summary>Host setting: the state this animator starts in and returns to.</summary>
-        public string DefaultState { get; set; } = DefaultStateName;
+        [SerializeField] private string m_DefaultState = DefaultStateName;
+
+        /// <summary>The state this animator starts in and returns to (set by the host or by a view's data).</summary>
+        public string DefaultState { get => m_DefaultState; set => m_DefaultState = value; }
 
         public RuntimeAnimatorController runtimeAnimatorController { get => m_Controller; set => m_Controller = value; }
 

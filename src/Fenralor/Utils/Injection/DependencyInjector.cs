@@ -138,7 +138,9 @@ namespace Fenralor.Utils.Injection
                     return pair.Value.Values.First();
                 }
             }
-            if (typeof(IService).IsAssignableFrom(parameter.ParameterType))
+            // A service also stands for the interfaces it implements (IMissionSelector, IMissionLoader).
+            if (typeof(IService).IsAssignableFrom(parameter.ParameterType)
+                || (parameter.ParameterType.IsInterface && Reflect.AllTypesFrom(parameter.ParameterType).Any(typeof(IService).IsAssignableFrom)))
             {
                 return serviceLocator.Get(parameter.ParameterType);
             }

@@ -242,6 +242,8 @@ namespace Fenralor.Utils.NodeRuntime
             if (state.Data.View != null)
             {
                 view = Object.Instantiate(state.Data.View);
+                // The view lives as long as its state, even across the scene load the state starts.
+                Object.DontDestroyOnLoad(view);
                 viewComponents = view.GetComponentsInChildren<MonoBehaviour>().ToList();
                 viewComponents.ForEach(InterfaceInjector.Inject);
             }
@@ -276,6 +278,8 @@ namespace Fenralor.Utils.NodeRuntime
             viewComponents.ForEach(InterfaceInjector.Remove);
             if (view != null)
             {
+                // Hidden at once, so that nothing of the old screen acts in the rest of this frame.
+                view.SetActive(false);
                 Object.Destroy(view);
             }
             links = new List<KeyValuePair<ILink, List<Rule>>>();
