@@ -92,8 +92,9 @@ namespace I2.Loc
 
         /// <summary>
         /// Puts right-to-left text in the order a left-to-right text renderer shows it: lines broken at
-        /// maxLineLength (when above 0), each line's characters reversed, runs of digits kept in reading order
-        /// unless ignoreNumbers.
+        /// maxLineLength (when above 0), then each line that holds right-to-left letters read from its end,
+        /// runs of left-to-right letters and of digits (unless ignoreNumbers) kept in reading order. A line
+        /// with no right-to-left letter (a URL) stays as it is.
         /// </summary>
         public static string ApplyRTLfix(string text, int maxLineLength, bool ignoreNumbers)
         {
@@ -110,16 +111,22 @@ namespace I2.Loc
                 }
                 lines.Add(rest);
             }
-            return string.Join("\n", lines.Select(l => Reverse(l, ignoreNumbers)));
+            return string.Join("\n", lines.Select(l => l.Any(IsRTLLetter) ? Reverse(l, ignoreNumbers) : l));
         }
+
+        static bool IsRTLLetter(char c) => c >= '\u0590' && c <= '\u08FF' || c >= '\uFB1D' && c <= '\uFEFC';
 
         static string Reverse(string line, bool ignoreNumbers)
         {
+            Func<char, bool> keptInOrder = c => char.IsLetterOrDigit(c) && !IsRTLLetter(c) && !(ignoreNumbers && char.IsDigit(c));
             var result = new StringBuilder();
             for (int i = line.Length - 1; i >= 0; i--)
             {
                 int start = i;
-                while (!ignoreNumbers && start > 0 && char.IsDigit(line[start]) && char.IsDigit(line[start - 1])) start--;
+                // A left-to-right run, with the single spaces and signs inside it ("CAM 04", "12:30").
+                if (keptInOrder(line[i]))
+                    while (start > 0 && (keptInOrder(line[start - 1]) || !IsRTLLetter(line[start - 1]) && start > 1 && keptInOrder(line[start - 2])))
+                        start--;
                 result.Append(line, start, i - start + 1);
                 i = start;
             }
