@@ -93,8 +93,8 @@ namespace I2.Loc
         /// <summary>
         /// Puts right-to-left text in the order a left-to-right text renderer shows it: lines broken at
         /// maxLineLength (when above 0), then each line that holds right-to-left letters read from its end,
-        /// runs of left-to-right letters and of digits (unless ignoreNumbers) kept in reading order. A line
-        /// with no right-to-left letter (a URL) stays as it is.
+        /// runs of left-to-right letters and of digits (unless ignoreNumbers) kept in reading order, brackets
+        /// mirrored. A line with no right-to-left letter (a URL) stays as it is.
         /// </summary>
         public static string ApplyRTLfix(string text, int maxLineLength, bool ignoreNumbers)
         {
@@ -127,7 +127,9 @@ namespace I2.Loc
                 if (keptInOrder(line[i]))
                     while (start > 0 && (keptInOrder(line[start - 1]) || !IsRTLLetter(line[start - 1]) && start > 1 && keptInOrder(line[start - 2])))
                         start--;
-                result.Append(line, start, i - start + 1);
+                int mirror = start == i ? "()[]{}<>".IndexOf(line[i]) : -1;
+                if (mirror >= 0) result.Append(")(][}{><"[mirror]);
+                else result.Append(line, start, i - start + 1);
                 i = start;
             }
             return result.ToString();
