@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Fenralor.Utils;
+using Fenralor.Utils.Events;
+using Fenralor.Utils.Flow;
+using Fenralor.Utils.Injection;
+using Fenralor.Utils.Services;
+using I2.Loc;
+using RenderHeads.Media.AVProVideo;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The menus of the app flow (chapter select, mission select, loading) and their texts, clicked as a user would.
+    /// </summary>
+    [Collection("Engine")]
+    public class LocalizationMenuTests : IDisposable
+    {
+        private readonly string dataPath = Path.Combine(Path.GetTempPath(), "menu-tests-" + Guid.NewGuid().ToString("N"));
+        private readonly List<string> entered = new List<string>();
+
+        public LocalizationMenuTests()
+        {
+            Engine.Clean();
+            Application.persistentDataPath = dataPath;
+            LocalizationManager.CurrentLanguageCode = "en";
+            SceneManager.RegisterSceneBuilder("Dubai_01", () => new GameObject("Dubai_01"));
+            GlobalServiceLocator.Instance.Get<GlobalEvents>().Subscribe<OnStateEnteredEvent>(e => entered.Add(e.State.Name));
+        }
+
+        public void Dispose()
+        {
+            LocalizationManager.CurrentLanguageCode = "en";
+            Application.persistentDataPath = null;
+            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+        }
+
+        private static void StartAppFlow()
+        {
+            FlowLayerStack stack = new GameObject("Flow").AddComponent<FlowLayerStack>();
+            JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"AppFlow\"}}", stack);
+            EngineLoop.Step(2);
+        }
+
+        private static void Click(string name)
+        {
+            EngineLoop.Find(name).GetComponent<Button>().onClick.Invoke();
+            EngineLoop.Step();
+        }
+
+        private static string[] Texts(string name)
+        {
+            return EngineLoop.Find(name).GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
+        }
+
+        [Fact]
+        public void AChapterOpensItsMissionsOnlyOnceItIsUnlocked()
+        {
+            StartAppFlow();
+            Click("AfghanistanButton");
+            Click("AfghanistanButton");
+            Assert.Equal(new[] { "ChapterSelect" }, entered);
+            Assert.Null(EngineLoop.Find("SelectButton"));
+            Assert.Contains("Complete the previous chapter", Texts("AfghanistanButton"));
+
+            Click("DubaiButton");
+            Assert.Equal(new[] { "Denise" }, Texts("CharacterName"));
+            Assert.Equal("Denise_Office.mp4", UnityEngine.Object.FindObjectOfType<MediaPlayer>().Path);
+            Assert.DoesNotContain("Complete the previous chapter", Texts("DubaiButton"));
+            Click("DubaiButton");
+            Assert.Equal(new[] { "ChapterSelect", "MissionSelect" }, entered);
+        }
+
+        [Fact]
+        public void MissionSelectShowsEachMissionWithItsObjectivesAndStartsOnlyAnOpenOne()
+        {
+            StartAppFlow();
+            Click("DubaiButton");
+            Click("SelectButton");
+            Assert.Equal(new[] { "Dubai" }, Texts("Title"));
+            Assert.Contains("02/Plant Room", Texts("Mission2"));
+            Assert.Equal(new[] { "Escape", "Few moves", "Leave the red item" },
+                EngineLoop.Find("Mission2").GetComponentsInChildren<ObjectiveTile>().Select(t => t.GetComponentInChildren<Text>().text));
+
+            Click("Mission2");
+            Assert.Equal(new[] { "ChapterSelect", "MissionSelect" }, entered);
+            Click("Mission1");
+            Assert.Equal(new[] { "ChapterSelect", "MissionSelect", "Loading" }, entered);
+            Assert.Equal("Dubai_01", GlobalServiceLocator.Instance.Get<MissionSelectionService>().CurrentMission.MissionIdentifier);
+        }
+
+        [Fact]
+        public void TheLoadingScreenShowsTheMissionInTheCurrentLanguageThenTheLevelStarts()
+        {
+            StartAppFlow();
+            Click("DubaiButton");
+            Click("DubaiButton");
+            LocalizationManager.CurrentLanguageCode = "ar";
+            Click("Mission1");
+
+            Assert.Equal(new[] { "1 / Rooftop" }, Texts("AreaName"));
+            Assert.Equal(new[] { "ةسدنهم" }, Texts("Function"));
+            Assert.Contains("(0 تمدختسا) رثكألا ىلع ةكرح 12 مدختسا", Texts("Objectives"));
+            LocalizationManager.CurrentLanguageCode = "en";
+            Assert.Equal(new[] { "Engineer" }, Texts("Function"));
+            Assert.Contains("Use at most 12 moves (0 used)", Texts("Objectives"));
+
+            EngineLoop.Step(3);
+            Assert.Equal(new[] { "ChapterSelect", "MissionSelect", "Loading", "Game" }, entered);
+            Assert.Null(EngineLoop.Find("Loading(Clone)"));
+            Assert.NotNull(EngineLoop.Find("Dubai_01"));
+        }
+
+        [Fact]
+        public void TermsAndLinksFollowTheCurrentLanguage()
+        {
+            var intro = new GameObject("Intro").AddComponent<ShowLocationTextForIntro>();
+            JsonUtility.FromJsonOverwrite("{\"loc\": 1}", intro);
+            typeof(ShowLocationTextForIntro).GetField("textfield", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(intro, intro.gameObject.AddComponent<Text>());
+            EngineLoop.Step();
+            Assert.Equal("Location: Office tower", intro.GetComponent<Text>().text);
+
+            StartAppFlow();
+            LocalizationManager.CurrentLanguageCode = "ar";
+            Assert.True(LocalizationManager.IsRight2Left);
+            Assert.Equal(new[] { "ةيصوصخلا ةسايس" }, Texts("PrivacyButton"));
+            Assert.Equal("https://example.com/ar/privacy", EngineLoop.Find("PrivacyButton").GetComponent<PrivacyURLButtonUI>().URL);
+            Assert.Equal("https://example.com/ar/terms", EngineLoop.Find("TermsButton").GetComponent<TermsAndConditionsURLButtonUI>().URL);
+        }
+
+        [Fact]
+        public void AMissingTermGivesNothingAndParametersAreFilledOnlyWhereShown()
+        {
+            Assert.Null(ScriptLocalization.Get("Chapter Info/no_such_term"));
+            Assert.Null(ScriptLocalization.Achievements.dubai_complete_achievement_title);
+
+            // The purchase text keeps its parameter as stored; shown, the price service fills it.
+            GlobalServiceLocator.Instance.Get<GlobalLocalizationParamsService>();
+            Assert.Equal("Make every move count in over 50 levels for just {[PRICE]}", ScriptLocalization.Make_every_move_cound_in_over_50_levels_for_just__);
+            var shown = new GameObject("Offer");
+            shown.AddComponent<Text>();
+            shown.AddComponent<Localize>().SetTerm("Make every move cound in over 50 levels for just  PRICE");
+            Assert.Equal("Make every move count in over 50 levels for just ?", shown.GetComponent<Text>().text);
+
+            // A parameter nobody gives stays visible; one passed to the tile fills every text of it.
+            var tile = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/Objectives/MovesWithText")).GetComponent<ObjectiveTileWithText>();
+            Assert.Equal("Use at most {[NUMBER OF MOVES]} moves ({[NUMBER OF MOVES USED]} used)", tile.GetComponentInChildren<Text>().text);
+            tile.PassParameter("NUMBER OF MOVES", "7");
+            Assert.Equal(new[] { "Use at most 7 moves ({[NUMBER OF MOVES USED]} used)", "Use at most 7 moves ({[NUMBER OF MOVES USED]} used)" },
+                tile.GetComponentsInChildren<Text>().Select(t => t.text));
+        }
+    }
+}
