@@ -35,7 +35,7 @@ namespace Game
 			{
 				if (highlight != value)
 				{
-					SetHilight(highlight);
+					SetHilight(value);
 				}
 			}
 		}
