@@ -181,14 +181,14 @@ public static class Program
                 EngineLoop.Step();
                 break;
             case "texts":
-                // What the screen shows: every active Text (under the named object, if one is named), by path.
+                // What the screen shows: every active Text and TextMesh (under the named object, if one is named), by path.
                 foreach (GameObject onScreen in EngineLoop.FindAll())
                 {
-                    UnityEngine.UI.Text text = onScreen.GetComponent<UnityEngine.UI.Text>();
+                    string text = onScreen.GetComponent<UnityEngine.UI.Text>()?.text ?? onScreen.GetComponent<TextMesh>()?.text;
                     string path = PathOf(onScreen.transform);
-                    if (text != null && text.text != "" && (words.Length < 2 || ("/" + path + "/").Contains("/" + words[1] + "/")))
+                    if (!string.IsNullOrEmpty(text) && (words.Length < 2 || ("/" + path + "/").Contains("/" + words[1] + "/")))
                     {
-                        Console.WriteLine("[Screen] " + path + ": " + text.text);
+                        Console.WriteLine("[Screen] " + path + ": " + text.Replace("\n", " / "));
                     }
                 }
                 break;

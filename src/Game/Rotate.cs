@@ -9,7 +9,7 @@ namespace Game
     public class Rotate : MonoBehaviour
     {
         [SerializeField]
-        private Vector3 speed = new Vector3(0f, 5f, 0f);
+        private Vector3 speed;
 
         public bool Paused { get; set; }
 

@@ -73,6 +73,8 @@ namespace Game.Tests
             Assert.Equal(new[] { "Denise" }, Texts("CharacterName"));
             Assert.Equal("Denise_Office.mp4", UnityEngine.Object.FindObjectOfType<MediaPlayer>().Path);
             Assert.DoesNotContain("Complete the previous chapter", Texts("DubaiButton"));
+            EngineLoop.Step(600);
+            Assert.True(EarthController.LocationReached);
             Click("DubaiButton");
             Assert.Equal(new[] { "ChapterSelect", "MissionSelect" }, entered);
         }
