@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Fenralor.Utils;
 using Fenralor.Utils.Events;
 using Fenralor.Utils.Flow;
-using Fenralor.Utils.Injection;
 using Fenralor.Utils.Services;
 using I2.Loc;
 using RenderHeads.Media.AVProVideo;
@@ -22,23 +20,22 @@ namespace Game.Tests
     [Collection("Engine")]
     public class LocalizationMenuTests : IDisposable
     {
-        private readonly string dataPath = Path.Combine(Path.GetTempPath(), "menu-tests-" + Guid.NewGuid().ToString("N"));
         private readonly List<string> entered = new List<string>();
 
         public LocalizationMenuTests()
         {
             Engine.Clean();
-            Application.persistentDataPath = dataPath;
+            Application.persistentDataPath = Directory.CreateTempSubdirectory("menu-tests-").FullName;
             LocalizationManager.CurrentLanguageCode = "en";
             SceneManager.RegisterSceneBuilder("Dubai_01", () => new GameObject("Dubai_01"));
-            GlobalServiceLocator.Instance.Get<GlobalEvents>().Subscribe<OnStateEnteredEvent>(e => entered.Add(e.State.Name));
+            GlobalServiceLocator.Instance.Get<GlobalEvents>().Subscribe<Fenralor.Utils.OnStateEnteredEvent>(e => entered.Add(e.State.Name));
         }
 
         public void Dispose()
         {
             LocalizationManager.CurrentLanguageCode = "en";
+            Directory.Delete(Application.persistentDataPath, true);
             Application.persistentDataPath = null;
-            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
         }
 
         private static void StartAppFlow()
