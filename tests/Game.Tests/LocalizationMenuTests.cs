@@ -92,6 +92,16 @@ namespace Game.Tests
             Click("Mission1");
             Assert.Equal(new[] { "ChapterSelect", "MissionSelect", "Loading" }, entered);
             Assert.Equal("Dubai_01", GlobalServiceLocator.Instance.Get<MissionSelectionService>().CurrentMission.MissionIdentifier);
+
+            // The level list offers every mission, locked or not.
+            var list = new GameObject("Levels").AddComponent<LevelSelection>();
+            list.InjectDependencies(GlobalServiceLocator.Instance.Get<MissionDatabase>(), new EventDispatcher("Levels"), GlobalServiceLocator.Instance.Get<MissionSelectionService>());
+            EngineLoop.Step();
+            LevelButton[] buttons = EngineLoop.FindAll().Select(g => g.GetComponent<LevelButton>()).Where(b => b != null).ToArray();
+            Assert.Equal(5, buttons.Length);
+            Assert.Equal(new[] { "Orlando", "Orlando_01" }, buttons[3].GetComponentsInChildren<Text>().Select(t => t.text));
+            buttons[3].GetComponent<Button>().onClick.Invoke();
+            Assert.Equal("Orlando_01", GlobalServiceLocator.Instance.Get<MissionSelectionService>().CurrentMission.MissionIdentifier);
         }
 
         [Fact]
