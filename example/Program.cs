@@ -180,6 +180,15 @@ public static class Program
                 GlobalServiceLocator.Instance.Get<PopupService>().ShowDialog(words[1], layer => Console.WriteLine("[Host] popup answered: " + (layer != null ? layer.Name : "none")));
                 EngineLoop.Step();
                 break;
+            case "mission":
+                // What the mission select and loading screens do: select the mission, go on to loading it,
+                // and into the game once it is loaded.
+                GlobalServiceLocator.Instance.Get<MissionSelectionService>().SetCurrentMission(GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMission(words[1]));
+                Run(new[] { "flow", "NextEvent" });
+                Run(new[] { "flow", "NextEvent" });
+                EngineLoop.Step(2);
+                Run(new[] { "flow", "NextEvent" });
+                break;
             case "texts":
                 // What the screen shows: every active Text and TextMesh (under the named object, if one is named), by path.
                 foreach (GameObject onScreen in EngineLoop.FindAll())
@@ -239,7 +248,7 @@ public static class Program
                 StepRealtime(() => shown > 1 || image.sprite != null);
                 break;
             default:
-                Console.WriteLine("[Host] commands: frames N, swipe up|down|left|right, tap OBJECT, click OBJECT, drag OBJECT DX DY, release, pick DROPDOWN OPTION, key NAME, button NAME, axis NAME VALUE, flow EVENT, popup TYPE, texts [OBJECT], progress, "
+                Console.WriteLine("[Host] commands: frames N, swipe up|down|left|right, tap OBJECT, click OBJECT, drag OBJECT DX DY, release, pick DROPDOWN OPTION, key NAME, button NAME, axis NAME VALUE, flow EVENT, popup TYPE, mission ID, texts [OBJECT], progress, "
                     + "show OBJECT|screen, connection [login], signin, achievement ID PERCENT, score BOARD VALUE, steamachievement ID, image avatar|banner URL, quit");
                 break;
         }
