@@ -57,7 +57,7 @@ namespace I2.Loc
 
         public static bool IsRight2Left => IsRTL(CurrentLanguageCode);
 
-        public static bool IsRTL(string code)
+        static bool IsRTL(string code)
         {
             return code != null && RightToLeftCodes.Contains(code.Split('-')[0]);
         }
