@@ -193,11 +193,11 @@ public static class Program
                 // What the screen shows: every active Text and TextMesh (under the named object, if one is named), by path.
                 foreach (GameObject onScreen in EngineLoop.FindAll())
                 {
-                    string text = onScreen.GetComponent<UnityEngine.UI.Text>()?.text ?? onScreen.GetComponent<TextMesh>()?.text;
+                    string shownText = onScreen.GetComponent<UnityEngine.UI.Text>()?.text ?? onScreen.GetComponent<TextMesh>()?.text;
                     string path = PathOf(onScreen.transform);
-                    if (!string.IsNullOrEmpty(text) && (words.Length < 2 || ("/" + path + "/").Contains("/" + words[1] + "/")))
+                    if (!string.IsNullOrEmpty(shownText) && (words.Length < 2 || ("/" + path + "/").Contains("/" + words[1] + "/")))
                     {
-                        Console.WriteLine("[Screen] " + path + ": " + text.Replace("\n", " / "));
+                        Console.WriteLine("[Screen] " + path + ": " + shownText.Replace("\n", " / "));
                     }
                 }
                 break;
