@@ -4,7 +4,6 @@ using UnityEngine;
 namespace Game
 {
     using Fenralor.Utils;
-    using Fenralor.Utils.Logging;
     using Fenralor.Utils.Events;
 
     /// <summary>

@@ -8,7 +8,6 @@ using Fenralor.Utils;
 using Fenralor.Utils.GameService;
 using Fenralor.Utils.Objectives;
 using Fenralor.Utils.Events;
-using Fenralor.Utils.UIEditor;
 
 namespace Game
 {

@@ -16,7 +16,6 @@ using Fenralor.Utils.Events;
 using Fenralor.Utils.NodeCore;
 using Fenralor.Utils.NodeRuntime;
 using Fenralor.Utils.Services;
-using Fenralor.Utils.Solution;
 
 namespace Game
 {
