@@ -5,10 +5,11 @@ using UnityEngine;
 public static class Scenes
 {
     /// <summary>
-    /// "Main": the app flow, which lives across scene loads, and the services made at start.
+    /// "Main": the app flow, which lives across scene loads, the UI's event system, and the services made at start.
     /// </summary>
     public static void BuildMain()
     {
+        Object.DontDestroyOnLoad(new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>().gameObject);
         JsonUtility.FromJsonOverwrite("{\"stateMachine\": {\"stateMachineData\": \"AppFlow\"}}",
             new GameObject("FlowLayerStack").AddComponent<FlowLayerStack>());
 

@@ -14,9 +14,9 @@ namespace Game
 
 		public List<HintEntry> GetSolutionFor(MissionChapter missionChapter, string missionIdentifier, string objectiveIdentifier)
 		{
-			// GetDatabase returns null for a chapter with no entry, and this call then throws.
+			// A chapter with no solutions has none for any of its missions.
 			var db = GetDatabase(missionChapter);
-			return db.GetSolutionFor(missionIdentifier, objectiveIdentifier);
+			return db == null ? null : db.GetSolutionFor(missionIdentifier, objectiveIdentifier);
 		}
 
 		public Dictionary<string, List<HintEntry>> AllSolutionFor(MissionChapter missionChapter, string missionIdentifier)
