@@ -105,22 +105,25 @@ namespace Game
 	}
 
 	/// <summary>
-	/// Flow node: starts the selected mission.
+	/// Flow node: starts the selected mission from its beginning, not from a checkpoint of the last one played.
 	/// </summary>
 	public class StartMissionAction : Fenralor.Utils.NodeCore.Action
 	{
 		private GameService gameService;
 		private MissionSelectionService missionSelectionService;
+		private Player player;
 
-		public void InjectDependencies(GameService gameService, MissionSelectionService missionSelectionService)
+		public void InjectDependencies(GameService gameService, MissionSelectionService missionSelectionService, Player player)
 		{
 			this.gameService = gameService;
 			this.missionSelectionService = missionSelectionService;
+			this.player = player;
 		}
 
 		public override void OnActivate()
 		{
 			base.OnActivate();
+			player.ResetCheckpoint();
 			gameService.StartMission(missionSelectionService.CurrentMission, false);
 		}
 	}
