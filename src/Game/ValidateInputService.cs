@@ -18,6 +18,8 @@ namespace Game
         private World world;
         private GlobalEvents globalEvents;
         private UnityCallbackService callbackService;
+        private HintPlaybackService hintPlaybackService;
+        private bool hintPlaying;
 
         private TypeCreator<IPuzzleRule> creator;
         private List<IPuzzleRule> rules;
@@ -29,8 +31,10 @@ namespace Game
         private bool evaluateAgain;
         private IPuzzleCommand performing;
 
-        public void InjectDependencies(Player player, World world, GlobalEvents globalEvents, UnityCallbackService callbackService)
+        public void InjectDependencies(Player player, World world, GlobalEvents globalEvents, UnityCallbackService callbackService,
+            HintPlaybackService hintPlaybackService)
         {
+            this.hintPlaybackService = hintPlaybackService;
             this.player = player;
             this.world = world;
             this.globalEvents = globalEvents;
@@ -42,6 +46,8 @@ namespace Game
             globalEvents.Subscribe<EnvironmentExecutionEvent>(OnEnvironmentExecution);
             globalEvents.Subscribe<PerformCommandEvent>(OnPerformCommand);
             globalEvents.Subscribe<PlayerDiedEvent>(OnPlayerDied);
+            hintPlaying = hintPlaybackService.PlaybackRunning;
+            hintPlaybackService.OnHintPlaybackChanged += OnHintPlaybackChanged;
             callbackService.UpdateEvent += Update;
         }
 
@@ -53,6 +59,7 @@ namespace Game
             globalEvents.Unsubscribe<EnvironmentExecutionEvent>(OnEnvironmentExecution);
             globalEvents.Unsubscribe<PerformCommandEvent>(OnPerformCommand);
             globalEvents.Unsubscribe<PlayerDiedEvent>(OnPlayerDied);
+            hintPlaybackService.OnHintPlaybackChanged -= OnHintPlaybackChanged;
             callbackService.UpdateEvent -= Update;
 
             Withdraw();
@@ -87,6 +94,18 @@ namespace Game
         public void ReevaluateInput(IPuzzleRule rule)
         {
             ValidateInput();
+        }
+
+        /// <summary>
+        /// A hint playing back offers only its move; once it stops, every move is on offer again.
+        /// </summary>
+        private void OnHintPlaybackChanged(bool running)
+        {
+            if (running != hintPlaying)
+            {
+                hintPlaying = running;
+                ValidateInput();
+            }
         }
 
         private void OnEnvironmentExecution(EnvironmentExecutionEvent evt)

@@ -1,0 +1,297 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Fenralor.Utils;
+using Fenralor.Utils.Events;
+using Fenralor.Utils.Flow;
+using Fenralor.Utils.Objectives;
+using Fenralor.Utils.Services;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The screens of a level, from the app flow: the HUD, retry, the checkpoint and tutorial popups,
+    /// hints and the result screen. Each mission's scene is a corridor east: the start, a checkpoint
+    /// facing back at x = 2, the exit at x = 3.
+    /// </summary>
+    [Collection("Engine")]
+    public class LevelScreensTests : IDisposable
+    {
+        private readonly string dataPath = Path.Combine(Path.GetTempPath(), "screens-tests-" + Guid.NewGuid().ToString("N"));
+        private readonly List<object> events = new List<object>();
+
+        public LevelScreensTests()
+        {
+            Engine.Clean();
+            Application.persistentDataPath = dataPath;
+            foreach (string scene in new[] { "Dubai_01", "Dubai_02", "Afghanistan_01" })
+            {
+                SceneManager.RegisterSceneBuilder(scene, () => Corridor(scene == "Dubai_01"));
+            }
+            SceneManager.RegisterSceneBuilder(GameService.MENU_SCENE, () => { });
+            Get<GlobalEvents>().SubscribeToAnyEvent(events.Add);
+            UnityEngine.Object.DontDestroyOnLoad(new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>().gameObject);
+            JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"AppFlow\"}}", new GameObject("Flow").AddComponent<FlowLayerStack>());
+            EngineLoop.Step();
+        }
+
+        public void Dispose()
+        {
+            Application.persistentDataPath = null;
+            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+        }
+
+        private static T Get<T>() where T : IService
+        {
+            return GlobalServiceLocator.Instance.Get<T>();
+        }
+
+        private static void Corridor(bool tutorial)
+        {
+            var root = new GameObject("Level");
+            root.SetActive(false);
+            var block = new GameObject("Block");
+            block.transform.SetParent(root.transform, false);
+            Func<Type, float, float, string, Component> add = (type, x, facing, json) =>
+            {
+                var go = new GameObject(type.Name + x);
+                go.transform.SetParent(block.transform, false);
+                go.transform.position = new Vector3(x, 0, 0);
+                go.transform.rotation = Quaternion.Euler(0f, facing, 0f);
+                Component component = go.AddComponent(type);
+                JsonUtility.FromJsonOverwrite(json, component);
+                return component;
+            };
+            add(typeof(PlayerStartLocation), 0, 90, "{\"Graphic\":\"Characters/Hero\"}");
+            for (int x = 0; x < 4; x++) add(typeof(Surface), x, 0, "{\"normal\":\"Y\"}");
+            Graphic(add(typeof(Checkpoint), 2, 270, "{}"));
+            Graphic(add(typeof(Exit), 3, 90, "{}"));
+            block.AddComponent<GraphBlock>();
+            root.AddComponent<GraphCreator>();
+            var camera = new GameObject("LevelCamera");
+            camera.transform.position = new Vector3(1.5f, 10f, -10f);
+            camera.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
+            camera.AddComponent<Camera>();
+            camera.AddComponent<LevelCamera>();
+            JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"GameFlow\"}}", new GameObject("GameFlow").AddComponent<GameFlow>());
+            if (tutorial)
+            {
+                JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"TutorialFlow\"}}", new GameObject("Tutorial").AddComponent<TutorialFlow>());
+            }
+            root.SetActive(true);
+        }
+
+        private static void Graphic(Component component)
+        {
+            var child = new GameObject("graphic");
+            child.transform.SetParent(component.transform, false);
+            component.GetType().GetField("graphic", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, child);
+        }
+
+        /// <summary>
+        /// What mission select and the loading screen do: into the mission's level.
+        /// </summary>
+        private void Enter(string missionId)
+        {
+            Get<MissionSelectionService>().SetCurrentMission(Get<MissionDatabase>().GetMission(missionId));
+            Flow(new NextEvent());
+            Flow(new NextEvent());
+            EngineLoop.Step(200);
+        }
+
+        private static void Flow(IEvent evt)
+        {
+            var top = (Fenralor.Utils.NodeRuntime.LayerActivator) Get<FlowLayerService>().Stack.Activator.TopLayer;
+            top.InterfaceInjector.GetModule<Fenralor.Utils.Injection.IDependencyInjector>().GetInjectable<IEventDispatcher>().Invoke(evt.GetType(), evt);
+            EngineLoop.Step();
+        }
+
+        private static void Click(string name)
+        {
+            EngineLoop.Find(name).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            EngineLoop.Step(3);
+        }
+
+        private static void Swipe(float x)
+        {
+            var start = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+            Input.SetMousePosition(start);
+            Input.SetMouseButton(0, true);
+            EngineLoop.Step();
+            Input.SetMousePosition(start + new Vector3(x, 0f, 0f) * 200f);
+            EngineLoop.Step();
+            Input.SetMouseButton(0, false);
+            EngineLoop.Step(60);
+        }
+
+        private string State
+        {
+            get { return events.OfType<OnStateEnteredEvent>().Last().State.Name; }
+        }
+
+        private static float PlayerX
+        {
+            get { return Get<Player>().CurrentNode.SurfacePosition.x; }
+        }
+
+        private static string Text(string name)
+        {
+            return EngineLoop.FindAll().Where(g => g.name == name).Select(g => g.GetComponent<UnityEngine.UI.Text>().text).FirstOrDefault();
+        }
+
+        private void Win()
+        {
+            Swipe(1);
+            Swipe(1);
+            Swipe(1);
+            EngineLoop.Step(300);
+        }
+
+        [Fact]
+        public void TheHudShowsTheMissionsObjectivesAndUpdatesThemAsMovesAreMade()
+        {
+            Enter("Dubai_01");
+            Assert.Equal("Game", State);
+            Assert.Equal(new[] { "Reach the exit", "Use at most 12 moves (12 used)" },
+                EngineLoop.FindAll().Where(g => g.name == "Description").Select(g => g.GetComponent<UnityEngine.UI.Text>().text));
+
+            Swipe(1);
+            Assert.Equal("Use at most 12 moves (11 used)", EngineLoop.FindAll().Where(g => g.name == "Description").Last().GetComponent<UnityEngine.UI.Text>().text);
+        }
+
+        [Fact]
+        public void RetryAsksFirstNoGoesOnAndYesGoesBackToTheLastCheckpoint()
+        {
+            Enter("Dubai_01");
+            Swipe(1);
+            Swipe(1);
+            Click("RetryButton");
+            Click("NoButton");
+            Assert.DoesNotContain(events, e => e is RetryEvent);
+            Assert.Equal(2f, PlayerX);
+
+            Click("RetryButton");
+            Click("YesButton");
+            EngineLoop.Step(3);
+            Assert.Single(events.OfType<RetryEvent>());
+            Assert.Equal(2f, PlayerX);
+        }
+
+        [Fact]
+        public void RetryWithNoCheckpointGoesBackToTheStart()
+        {
+            Enter("Dubai_01");
+            Swipe(1);
+            Click("RetryButton");
+            Click("YesButton");
+            EngineLoop.Step(3);
+            Assert.Equal(0f, PlayerX);
+        }
+
+        [Fact]
+        public void ReachingACheckpointShowsItsPopupAndTheTutorialMissionShowsItsTutorial()
+        {
+            Enter("Dubai_01");
+            Assert.Equal("Swipe to move", Text("Panel"));
+            Swipe(1);
+            Assert.Null(Text("Panel"));
+            Assert.Null(Text("CheckpointReached"));
+
+            Swipe(1);
+            Assert.Equal("Checkpoint reached", Text("CheckpointReached"));
+            EngineLoop.Step(150);
+            Assert.Null(Text("CheckpointReached"));
+        }
+
+        [Fact]
+        public void AHintPlaysTheAreasSolutionMoveByMoveAndStoppingItGivesControlBack()
+        {
+            HintPlaybackService playback = Get<HintPlaybackService>();
+            Enter("Dubai_01");
+            Swipe(1);
+            Swipe(1);
+            Click("HintButton");
+            Click("YesButton");
+            EngineLoop.Step(3);
+            Assert.Contains(events, e => e is SolutionSelectionController.SolutionUsedEvent);
+            Assert.Equal(0f, PlayerX);
+            Assert.True(playback.PlaybackRunning);
+            Assert.Equal("CompleteMissionObjective", playback.HintName);
+
+            // the solution's first move is the walk east; its second climbs a ledge this corridor lacks,
+            // so the walk on east is not offered while the hint plays
+            Swipe(1);
+            Assert.Equal(1f, PlayerX);
+            Swipe(1);
+            Assert.Equal(1f, PlayerX);
+            Assert.True(playback.PlaybackRunning);
+
+            Click("HintButton");
+            Click("YesButton");
+            Assert.False(playback.PlaybackRunning);
+            Swipe(1);
+            Assert.Equal(2f, PlayerX);
+        }
+
+        [Fact]
+        public void AHintWithNoSolutionForTheAreaOffersOnlyNo()
+        {
+            Enter("Afghanistan_01");
+            Swipe(1);
+            Click("HintButton");
+            Assert.Null(EngineLoop.Find("YesButton"));
+            Click("NoButton");
+            Assert.False(Get<HintPlaybackService>().PlaybackRunning);
+            Swipe(1);
+            Assert.Equal(2f, PlayerX);
+        }
+
+        [Fact]
+        public void WinningShowsTheResultScreenWithTheObjectivesAwardedAndNextStartsTheNextMission()
+        {
+            Enter("Dubai_01");
+            Win();
+            Assert.Equal("Result", State);
+            Assert.Equal("1 / Rooftop", Text("AreaName"));
+            Assert.All(Get<MissionObjectiveService>().GetCollection("Dubai_01").CurrentObjectives, o => Assert.True(o.Awarded));
+
+            Click("NextButton");
+            EngineLoop.Step(200);
+            Assert.Equal("Game", State);
+            Assert.Equal("Dubai_02", Get<GameService>().LoadedMission.MissionIdentifier);
+            Assert.Equal(0f, PlayerX);
+        }
+
+        [Fact]
+        public void TheResultScreensRetryPlaysTheMissionAgainAndQuitGoesBackToChapterSelect()
+        {
+            Enter("Dubai_01");
+            Win();
+            Click("RetryButton");
+            EngineLoop.Step(3);
+            Assert.Equal("Game", State);
+            Assert.Equal("Dubai_01", Get<GameService>().LoadedMission.MissionIdentifier);
+            Assert.Equal(0f, PlayerX);
+
+            Win();
+            Click("QuitButton");
+            Assert.Equal("ChapterSelect", State);
+            Assert.Equal(GameService.MENU_SCENE, SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void TheLastMissionsNextGoesBackToChapterSelect()
+        {
+            Enter("Dubai_02");
+            Win();
+            Click("NextButton");
+            Assert.Equal("ChapterSelect", State);
+            Assert.Null(Get<GameService>().LoadedMission);
+        }
+    }
+}
