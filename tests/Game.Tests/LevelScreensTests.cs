@@ -6,7 +6,6 @@ using System.Reflection;
 using Fenralor.Utils;
 using Fenralor.Utils.Events;
 using Fenralor.Utils.Flow;
-using Fenralor.Utils.Objectives;
 using Fenralor.Utils.Services;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -73,11 +72,7 @@ namespace Game.Tests
             Graphic(add(typeof(Exit), 3, 90, "{}"));
             block.AddComponent<GraphBlock>();
             root.AddComponent<GraphCreator>();
-            var camera = new GameObject("LevelCamera");
-            camera.transform.position = new Vector3(1.5f, 10f, -10f);
-            camera.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
-            camera.AddComponent<Camera>();
-            camera.AddComponent<LevelCamera>();
+            Engine.LevelCamera(new Vector3(1.5f, 10f, -10f));
             JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"GameFlow\"}}", new GameObject("GameFlow").AddComponent<GameFlow>());
             if (tutorial)
             {
@@ -117,18 +112,6 @@ namespace Game.Tests
             EngineLoop.Step(3);
         }
 
-        private static void Swipe(float x)
-        {
-            var start = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
-            Input.SetMousePosition(start);
-            Input.SetMouseButton(0, true);
-            EngineLoop.Step();
-            Input.SetMousePosition(start + new Vector3(x, 0f, 0f) * 200f);
-            EngineLoop.Step();
-            Input.SetMouseButton(0, false);
-            EngineLoop.Step(60);
-        }
-
         private string State
         {
             get { return events.OfType<OnStateEnteredEvent>().Last().State.Name; }
@@ -146,9 +129,9 @@ namespace Game.Tests
 
         private void Win()
         {
-            Swipe(1);
-            Swipe(1);
-            Swipe(1);
+            Engine.Swipe(1, 0);
+            Engine.Swipe(1, 0);
+            Engine.Swipe(1, 0);
             EngineLoop.Step(300);
         }
 
@@ -160,7 +143,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "Reach the exit", "Use at most 12 moves (12 used)" },
                 EngineLoop.FindAll().Where(g => g.name == "Description").Select(g => g.GetComponent<UnityEngine.UI.Text>().text));
 
-            Swipe(1);
+            Engine.Swipe(1, 0);
             Assert.Equal("Use at most 12 moves (11 used)", EngineLoop.FindAll().Where(g => g.name == "Description").Last().GetComponent<UnityEngine.UI.Text>().text);
         }
 
@@ -168,8 +151,8 @@ namespace Game.Tests
         public void RetryAsksFirstNoGoesOnAndYesGoesBackToTheLastCheckpoint()
         {
             Enter("Dubai_01");
-            Swipe(1);
-            Swipe(1);
+            Engine.Swipe(1, 0);
+            Engine.Swipe(1, 0);
             Click("RetryButton");
             Click("NoButton");
             Assert.DoesNotContain(events, e => e is RetryEvent);
@@ -186,7 +169,7 @@ namespace Game.Tests
         public void RetryWithNoCheckpointGoesBackToTheStart()
         {
             Enter("Dubai_01");
-            Swipe(1);
+            Engine.Swipe(1, 0);
             Click("RetryButton");
             Click("YesButton");
             EngineLoop.Step(3);
@@ -198,11 +181,11 @@ namespace Game.Tests
         {
             Enter("Dubai_01");
             Assert.Equal("Swipe to move", Text("Panel"));
-            Swipe(1);
+            Engine.Swipe(1, 0);
             Assert.Null(Text("Panel"));
             Assert.Null(Text("CheckpointReached"));
 
-            Swipe(1);
+            Engine.Swipe(1, 0);
             Assert.Equal("Checkpoint reached", Text("CheckpointReached"));
             EngineLoop.Step(150);
             Assert.Null(Text("CheckpointReached"));
@@ -213,8 +196,8 @@ namespace Game.Tests
         {
             HintPlaybackService playback = Get<HintPlaybackService>();
             Enter("Dubai_01");
-            Swipe(1);
-            Swipe(1);
+            Engine.Swipe(1, 0);
+            Engine.Swipe(1, 0);
             Click("HintButton");
             Click("YesButton");
             EngineLoop.Step(3);
@@ -225,16 +208,16 @@ namespace Game.Tests
 
             // the solution's first move is the walk east; its second climbs a ledge this corridor lacks,
             // so the walk on east is not offered while the hint plays
-            Swipe(1);
+            Engine.Swipe(1, 0);
             Assert.Equal(1f, PlayerX);
-            Swipe(1);
+            Engine.Swipe(1, 0);
             Assert.Equal(1f, PlayerX);
             Assert.True(playback.PlaybackRunning);
 
             Click("HintButton");
             Click("YesButton");
             Assert.False(playback.PlaybackRunning);
-            Swipe(1);
+            Engine.Swipe(1, 0);
             Assert.Equal(2f, PlayerX);
         }
 
@@ -242,12 +225,12 @@ namespace Game.Tests
         public void AHintWithNoSolutionForTheAreaOffersOnlyNo()
         {
             Enter("Afghanistan_01");
-            Swipe(1);
+            Engine.Swipe(1, 0);
             Click("HintButton");
             Assert.Null(EngineLoop.Find("YesButton"));
             Click("NoButton");
             Assert.False(Get<HintPlaybackService>().PlaybackRunning);
-            Swipe(1);
+            Engine.Swipe(1, 0);
             Assert.Equal(2f, PlayerX);
         }
 

@@ -109,11 +109,7 @@ namespace Game.Tests
         {
             block.AddComponent<GraphBlock>();
             root.AddComponent<GraphCreator>();
-            var camera = new GameObject("LevelCamera");
-            camera.transform.position = new Vector3(2f, 10f, -7f);
-            camera.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
-            camera.AddComponent<Camera>();
-            camera.AddComponent<LevelCamera>();
+            Engine.LevelCamera(new Vector3(2f, 10f, -7f));
             if (flow)
             {
                 JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"GameFlow\"}}", new GameObject("GameFlow").AddComponent<GameFlow>());
@@ -127,19 +123,9 @@ namespace Game.Tests
             EngineLoop.Step(3);
         }
 
-        /// <summary>
-        /// A mouse drag of 200 pixels from the middle of the screen, then the time a move takes.
-        /// </summary>
         private void Swipe(float x, float y)
         {
-            var start = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
-            Input.SetMousePosition(start);
-            Input.SetMouseButton(0, true);
-            EngineLoop.Step();
-            Input.SetMousePosition(start + new Vector3(x, y, 0f) * 200f);
-            EngineLoop.Step();
-            Input.SetMouseButton(0, false);
-            EngineLoop.Step(60);
+            Engine.Swipe(x, y);
         }
 
         private Vector3 PlayerAt { get { return Player.CurrentNode.SurfacePosition; } }
