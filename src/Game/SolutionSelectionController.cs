@@ -52,8 +52,11 @@ namespace Game
 
         protected override void OnYesButtonClicked()
         {
-            globalEvents.Invoke(new SolutionUsedEvent());
-            localTransitionManagerService.StartOutroAnimations("POPUP", () => communicationChannel.Invoke(new YesEvent()));
+            localTransitionManagerService.StartOutroAnimations("POPUP", () =>
+            {
+                communicationChannel.Invoke(new YesEvent());
+                globalEvents.Invoke(new SolutionUsedEvent());
+            });
         }
 
         protected override void OnNoButtonClicked()
