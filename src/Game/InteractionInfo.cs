@@ -133,4 +133,24 @@ namespace Game
         public SurfaceIdentifiers SurfaceType { get; private set; }
         public PuzzleElement Breakable { get; private set; }
     }
+
+    public class EnterVehicleInteractionInfo
+    {
+        public EnterVehicleInteractionInfo(IVehicleEntrance entrance)
+        {
+            Entrance = entrance;
+        }
+
+        public IVehicleEntrance Entrance { get; private set; }
+    }
+
+    public class ExitVehicleInteractionInfo
+    {
+        public ExitVehicleInteractionInfo(IVehicleEntrance entrance)
+        {
+            Entrance = entrance;
+        }
+
+        public IVehicleEntrance Entrance { get; private set; }
+    }
 }

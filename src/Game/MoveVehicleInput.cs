@@ -19,7 +19,7 @@ namespace Game {
             this.forward = forward;
             this.targetNode = targetNode;
             // A bus gets its own button type; every other vehicle uses the plain arrow button.
-            inputHelper = new MoveVehicleInputHelper(graph.GetNode(player.CurrentVehicle as PuzzleElement), targetNode, player.CurrentVehicle is Bus? InteractionPrefabs.InteractionType.BusButton : InteractionPrefabs.InteractionType.ArrowButton);        
+            inputHelper = new MoveVehicleInputHelper(graph.GetNode(player.CurrentVehicle as PuzzleElement), targetNode, player.CurrentVehicle is Bus? InteractionPrefabs.InteractionType.MoveBusButton : InteractionPrefabs.InteractionType.ArrowButton);        
         }
 
         public void Dispose() {

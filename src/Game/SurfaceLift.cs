@@ -1,5 +1,4 @@
 using Fenralor.Utils.Animations;
-using Fenralor.Utils.Motion;
 using Fenralor.Utils.Services;
 using UnityEngine;
 
