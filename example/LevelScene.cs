@@ -18,10 +18,12 @@ using UnityEngine.SceneManagement;
 /// level's graph block; FACING is N, E, S, W or an angle around the vertical axis; each FIELD=VALUE
 /// sets a serialized field, VALUE written as JSON (a bare word is a string, which loads an asset
 /// from Resources for an object field), or child(X,Y,Z) for a child object at that local offset.
+/// TYPE may instead be the path of a prefab in Resources (e.g. Props/Box): a copy of it is put there,
+/// and the fields are those of its puzzle element.
 /// "scene NAME" names the scene (by default the file's name); "ui PATH" adds the screen overlay of
 /// that view in Resources (its positions in screen pixels); '#' starts a comment.
 /// Elements are named TYPE@X,Y,Z (e.g. Surface@2,0.5,0). The scene gets the level's camera and its
-/// GameFlow too, and the player's node is logged as it changes.
+/// GameFlow and an EventSystem too, and the player's node is logged as it changes.
 /// </summary>
 public static class LevelScene
 {
@@ -71,6 +73,7 @@ public static class LevelScene
         level.AddComponent<GraphCreator>();
 
         AddCamera(positions);
+        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         var flow = new GameObject(GAME_FLOW);
         JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"" + GAME_FLOW + "\"}}", flow.AddComponent<GameFlow>());
 
@@ -86,9 +89,10 @@ public static class LevelScene
 
     private static void AddElement(GameObject block, string typeName, Vector3 position, List<string> rest)
     {
-        Type type = Type.GetType(typeName + ", Game") ?? Type.GetType("Game." + typeName + ", Game")
-            ?? throw new ArgumentException("Unknown element type " + typeName);
-        var element = new GameObject(typeName + "@" + string.Join(",", new[] { position.x, position.y, position.z }.Select(c => c.ToString(CultureInfo.InvariantCulture))));
+        string name = typeName.Substring(typeName.LastIndexOf('/') + 1) + "@" + string.Join(",", new[] { position.x, position.y, position.z }.Select(c => c.ToString(CultureInfo.InvariantCulture)));
+        bool prefab = typeName.Contains("/");
+        GameObject element = prefab ? UnityEngine.Object.Instantiate(Resources.Load<GameObject>(typeName), block.transform) : new GameObject(name);
+        element.name = name;
         element.transform.SetParent(block.transform, false);
         element.transform.position = position;
         if (rest.Count > 0 && !rest[0].Contains("="))
@@ -97,7 +101,8 @@ public static class LevelScene
             rest.RemoveAt(0);
         }
 
-        Component component = element.AddComponent(type);
+        Component component = prefab ? element.GetComponent<PuzzleElement>() : element.AddComponent(Type.GetType(typeName + ", Game") ?? Type.GetType("Game." + typeName + ", Game")
+            ?? throw new ArgumentException("Unknown element type " + typeName));
         var json = new List<string>();
         foreach (string assignment in rest)
         {

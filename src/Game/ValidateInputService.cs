@@ -171,6 +171,9 @@ namespace Game
             }
 
             player.ConsumeEnvironmentExecutors();
+            // What the command and the environment moved (marked dirty) is linked anew before the
+            // rules look at the graph.
+            world.Graph.RecomputeLinks();
             Offer();
             globalEvents.Invoke(new WaitingForInputEvent());
         }

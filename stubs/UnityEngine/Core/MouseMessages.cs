@@ -1,10 +1,11 @@
-// Stand-in for the engine's mouse messages to colliders (OnMouseDrag, OnMouseUp): the engine can't run here.
+// Stand-in for the engine's mouse messages to colliders (OnMouseOver, OnMouseExit, OnMouseDrag, OnMouseUp): the engine can't run here.
 using System.Linq;
 
 namespace UnityEngine
 {
     /// <summary>
-    /// Each frame, before Update: the collider under the mouse when button 0 goes down gets
+    /// Each frame, before Update: the collider under the mouse gets OnMouseOver, and the one it was
+    /// over before OnMouseExit when the mouse has left it; the collider under the mouse when button 0 goes down gets
     /// OnMouseDrag every frame the button stays held, then OnMouseUp when it is let go. The collider
     /// under the mouse is the nearest one, seen from the main camera, whose bounds cover the mouse
     /// on screen.
@@ -12,12 +13,20 @@ namespace UnityEngine
     internal static class MouseMessages
     {
         static Collider pressed;
+        static Collider over;
 
         internal static void Send()
         {
+            Collider under = UnderMouse();
+            if (over && over != under)
+            {
+                Tell(over, "OnMouseExit");
+            }
+            over = under;
+            Tell(over, "OnMouseOver");
             if (Input.GetMouseButtonDown(0))
             {
-                pressed = UnderMouse();
+                pressed = under;
             }
             else if (Input.GetMouseButton(0))
             {
