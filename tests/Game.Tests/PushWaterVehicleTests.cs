@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Fenralor.Utils.Events;
+using Fenralor.Utils.Services;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Push and pull, water, the bus, ice and floors, played on the example's level files as the
+    /// example builds them, each as the scene of a mission. The camera looks north: a swipe up goes +z.
+    /// </summary>
+    [Collection("Engine")]
+    public class PushWaterVehicleTests : IDisposable
+    {
+        private readonly List<object> events = new List<object>();
+
+        private static Player Player { get { return GlobalServiceLocator.Instance.Get<Player>(); } }
+        private static Vector3 PlayerAt { get { return Player.CurrentNode.SurfacePosition; } }
+
+        /// <summary>
+        /// Plays a level file of the example as the scene of a mission; extra lines are added to it.
+        /// </summary>
+        private void Load(string file, string mission, params string[] extra)
+        {
+            Application.logMessageReceived -= Fail;
+            Engine.Clean();
+            string dir = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(dir, "example", "levels")))
+            {
+                dir = Path.GetDirectoryName(dir);
+            }
+            string[] lines = File.ReadAllLines(Path.Combine(dir, "example", "levels", file + ".txt")).Concat(extra).ToArray();
+            SceneManager.RegisterSceneBuilder(mission, () => LevelScene.Build(lines));
+            GlobalServiceLocator.Instance.Get<GlobalEvents>().SubscribeToAnyEvent(events.Add);
+            var selection = GlobalServiceLocator.Instance.Get<MissionSelectionService>();
+            selection.SetCurrentMission(GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMission(mission));
+            GlobalServiceLocator.Instance.Get<GameService>().StartMission(selection.CurrentMission, false);
+            Application.logMessageReceived += Fail;
+            EngineLoop.Step(3);
+        }
+
+        private static void Fail(string text, string stack, LogType type)
+        {
+            Assert.True(type != LogType.Exception, text + "\n" + stack);
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= Fail;
+        }
+
+        private static void Swipe(float x, float y)
+        {
+            var start = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+            Input.SetMousePosition(start);
+            Input.SetMouseButton(0, true);
+            EngineLoop.Step();
+            Input.SetMousePosition(start + new Vector3(x, y, 0f) * 200f);
+            EngineLoop.Step();
+            Input.SetMouseButton(0, false);
+            EngineLoop.Step(60);
+        }
+
+        private static void Tap(string name)
+        {
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(EngineLoop.Find(name).transform.position));
+            Input.SetMouseButton(0, true);
+            EngineLoop.Step();
+            Input.SetMouseButton(0, false);
+            EngineLoop.Step(60);
+        }
+
+        private static Vector3 At(string name)
+        {
+            return EngineLoop.Find(name).transform.position;
+        }
+
+        private IEnumerable<string> Commands { get { return events.OfType<HintEntry>().Select(h => h.CommandType); } }
+
+        private const string BUTTON = "InteractionButton(Clone)";
+
+        [Fact]
+        public void PushingABoxMovesItOneTileAndThePlayerFollows()
+        {
+            Load("PushAndPull", "Dubai_02");
+            Tap(BUTTON);
+            Assert.Equal(new Vector3(2, 0, 0), At("Box@1,0,0"));
+            Assert.Equal(new Vector3(1, 0, 0), PlayerAt);
+            Assert.Equal(new[] { CommandConstants.PUSH_COMMAND }, Commands);
+            // the tile the box left is walkable again
+            Swipe(-1, 0);
+            Assert.Equal(new Vector3(0, 0, 0), PlayerAt);
+        }
+
+        [Fact]
+        public void APushIntoTheLevelsEdgeOrAWallIsNotOffered()
+        {
+            Load("PushAndPull", "Dubai_02");
+            Tap(BUTTON);
+            Tap(BUTTON);
+            Assert.Equal(new Vector3(3, 0, 0), At("Box@1,0,0"));
+            Assert.DoesNotContain(Player.Inputs, i => i is PushInput);
+
+            // a wall (a raised tile over the one beyond the box) blocks the first push
+            Load("PushAndPull", "Dubai_02", "Surface 2 0.5 0 normal=Y");
+            Assert.DoesNotContain(Player.Inputs, i => i is PushInput);
+            Assert.Null(EngineLoop.Find(BUTTON));
+            Assert.Equal(new Vector3(1, 0, 0), At("Box@1,0,0"));
+        }
+
+        [Fact]
+        public void PullingTheCartBacksThePlayerAwayFromIt()
+        {
+            Load("PushAndPull", "Dubai_02");
+            // with no tile behind the player, the box beside the start can't be pulled
+            Assert.DoesNotContain(Player.Inputs, i => i is PullInput);
+            Swipe(0, 1);
+            Swipe(0, 1);
+            // the cart stands at the lane's end: it can only be pulled
+            Assert.DoesNotContain(Player.Inputs, i => i is PushInput);
+            Tap(BUTTON);
+            Assert.Equal(new Vector3(0, 0, 2), At("ShoppingCart@0,0,3"));
+            Assert.Equal(new Vector3(0, 0, 1), PlayerAt);
+            Assert.Equal(CommandConstants.PULL_COMMAND, Commands.Last());
+        }
+    }
+}
