@@ -17,7 +17,8 @@ using UnityEngine.SceneManagement;
 /// TYPE is a component class (Game.* by default) put on its own GameObject at (X, Y, Z) inside the
 /// level's graph block; FACING is N, E, S, W or an angle around the vertical axis; each FIELD=VALUE
 /// sets a serialized field, VALUE written as JSON (a bare word is a string, which loads an asset
-/// from Resources for an object field), or child(X,Y,Z) for a child object at that local offset.
+/// from Resources for an object field), or child(X,Y,Z[,SX,SY,SZ]) for a child object at that local
+/// offset (and scale), given to a component field as a component of that type on it.
 /// TYPE may instead be the path of a prefab in Resources (e.g. Props/Box): a copy of it is put there,
 /// and the fields are those of its puzzle element.
 /// "scene NAME" names the scene (by default the file's name); "ui PATH" adds the screen overlay of
@@ -126,6 +127,10 @@ public static class LevelScene
         var child = new GameObject(fieldName);
         child.transform.SetParent(component.transform, false);
         child.transform.localPosition = new Vector3(offset[0], offset[1], offset[2]);
+        if (offset.Length == 6)
+        {
+            child.transform.localScale = new Vector3(offset[3], offset[4], offset[5]);
+        }
 
         FieldInfo field = null;
         for (Type t = component.GetType(); field == null && t != null; t = t.BaseType)
@@ -136,7 +141,8 @@ public static class LevelScene
         {
             throw new ArgumentException(component.GetType().Name + " has no field " + fieldName);
         }
-        field.SetValue(component, field.FieldType == typeof(GameObject) ? (object)child : child.transform);
+        field.SetValue(component, field.FieldType == typeof(GameObject) ? (object)child
+            : field.FieldType == typeof(Transform) ? child.transform : child.AddComponent(field.FieldType));
     }
 
     /// <summary>

@@ -128,5 +128,44 @@ namespace Game.Tests
             Assert.Equal(new Vector3(0, 0, 1), PlayerAt);
             Assert.Equal(CommandConstants.PULL_COMMAND, Commands.Last());
         }
+
+        [Fact]
+        public void ThePlayerWalksIntoWaterSwimsAndClimbsOutWhereABoxFloats()
+        {
+            Load("Water", "Afghanistan_01");
+            Tap(BUTTON);
+            var box = EngineLoop.Find("Box@1,0,0").GetComponent<Box>();
+            Assert.True(box.IsFloating);
+            Assert.Equal(new Vector3(2, 0, 0), box.transform.position);
+            foreach (Vector2 swipe in new[] { new Vector2(0, 1), new Vector2(1, 0), new Vector2(1, 0), new Vector2(1, 0), new Vector2(1, 0) })
+            {
+                Swipe(swipe.x, swipe.y);
+            }
+            Assert.Equal(new Vector3(5, 0, 1), PlayerAt);
+            Assert.Equal(new[] { CommandConstants.PUSH_COMMAND, CommandConstants.WALK_COMMAND, CommandConstants.ENTER_WATER_COMMAND,
+                CommandConstants.SWIM_COMMAND, CommandConstants.SWIM_COMMAND, CommandConstants.EXIT_WATER_COMMAND }, Commands);
+        }
+
+        [Fact]
+        public void TheWaterIsLeftOnlyOntoABankAtItsLevel()
+        {
+            // the far bank stands half a unit above the water
+            Load("Water", "Afghanistan_01", "Surface 5 0.5 0 normal=Y");
+            Tap(BUTTON);
+            Swipe(0, 1);
+            Swipe(1, 0);
+            Swipe(1, 0);
+            // in the middle of the pool nothing dry is near
+            Assert.DoesNotContain(Player.Inputs, i => i is ExitWaterInput);
+            Swipe(1, 0);
+            Swipe(0, -1);
+            Assert.Equal(new Vector3(4, 0, 0), PlayerAt);
+            Assert.DoesNotContain(Player.Inputs, i => i is ExitWaterInput);
+            Swipe(1, 0);
+            Assert.Equal(new Vector3(4, 0, 0), PlayerAt);
+            Swipe(0, 1);
+            Swipe(1, 0);
+            Assert.Equal(new Vector3(5, 0, 1), PlayerAt);
+        }
     }
 }
