@@ -85,6 +85,13 @@ public static class LevelScene
         {
             hero.AddClipEvent("walk", new AnimationEvent { functionName = "OnAnimationEvent", stringParameter = "FootStep" });
         }
+        // A bus's drive clips carry it two units along its length, as their root motion.
+        foreach (Bus bus in level.GetComponentsInChildren<Bus>())
+        {
+            Animator animator = bus.GetComponentInChildren<Animator>();
+            animator.AddClipRootMotion("drive_forward", Vector3.forward * 2f);
+            animator.AddClipRootMotion("drive_backward", Vector3.back * 2f);
+        }
         LogPlayerNode();
     }
 

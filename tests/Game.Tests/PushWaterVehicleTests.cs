@@ -167,5 +167,23 @@ namespace Game.Tests
             Swipe(1, 0);
             Assert.Equal(new Vector3(5, 0, 1), PlayerAt);
         }
+
+        [Fact]
+        public void ThePlayerBoardsTheBusDrivesItWithItsButtonAndGetsOff()
+        {
+            Load("Bus", "Orlando_01");
+            Swipe(-1, 0);
+            Tap("ExitButton(Clone)");
+            Assert.NotNull(Player.CurrentVehicle);
+            Tap("BusButton(Clone)");
+            Assert.Equal(new Vector3(2, 0, 0), At("Bus@0,0,0"));
+            Assert.True(At("Door") == new Vector3(2, 0.5f, -0.5f));
+            Assert.Equal(new Vector3(2, 0.5f, 0), PlayerAt);
+            Tap("ExitButton(Clone)");
+            Assert.Null(Player.CurrentVehicle);
+            Assert.Equal(new Vector3(2, 0, -1), PlayerAt);
+            Assert.Equal(new[] { CommandConstants.WALK_COMMAND, CommandConstants.ENTER_VEHICLE_COMMAND, CommandConstants.MOVE_VEHICLE_COMMAND,
+                CommandConstants.EXIT_VEHICLE_COMMAND }, Commands);
+        }
     }
 }

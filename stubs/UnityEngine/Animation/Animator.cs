@@ -44,7 +44,9 @@ namespace UnityEngine
     /// state of that parameter's name; each frame (Update) the animator enters the next queued state,
     /// or, when the current state has played ClipLength seconds of scaled time, raises that state's
     /// clip events and returns to the default state. StateMachineBehaviours added with AddBehaviour
-    /// are told OnStateEnter/OnStateExit. The default state is entered on the first frame.
+    /// are told OnStateEnter/OnStateExit. The default state is entered on the first frame. A state
+    /// given root motion (AddClipRootMotion) moves its deltaPosition evenly over the clip, and the
+    /// scripts on the animator's GameObject are sent OnAnimatorMove each frame it moves.
     /// </summary>
     public class Animator : Behaviour
     {
@@ -63,6 +65,7 @@ namespace UnityEngine
         private readonly List<int> queued = new List<int>();
         private readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
         private readonly Dictionary<int, List<AnimationEvent>> clipEvents = new Dictionary<int, List<AnimationEvent>>();
+        private readonly Dictionary<int, Vector3> rootMotions = new Dictionary<int, Vector3>();
         private readonly List<string> layers = new List<string> { "Base Layer" };
         private readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
         private int current;
@@ -75,6 +78,9 @@ namespace UnityEngine
         public string DefaultState { get => m_DefaultState; set => m_DefaultState = value; }
 
         public RuntimeAnimatorController runtimeAnimatorController { get => m_Controller; set => m_Controller = value; }
+
+        /// <summary>The root motion of the last evaluated frame, in world space.</summary>
+        public Vector3 deltaPosition { get; private set; }
 
         public static int StringToHash(string name)
         {
@@ -134,6 +140,9 @@ namespace UnityEngine
             list.Add(animationEvent);
         }
 
+        /// <summary>Host-side: the root motion of the named state's clip, in the animator's local space.</summary>
+        public void AddClipRootMotion(string stateName, Vector3 localMotion) => rootMotions[StringToHash(stateName)] = localMotion;
+
         /// <summary>Host-side: the name of the current state.</summary>
         public string CurrentStateName => names.TryGetValue(entered ? current : StringToHash(DefaultState), out string n) ? n : "";
 
@@ -145,6 +154,9 @@ namespace UnityEngine
         private void Update()
         {
             int defaultState = StringToHash(DefaultState);
+            // A state that has played its clip (and all its root motion) by the last frame ends now,
+            // so every animator started with it has moved in full before any of them ends.
+            bool ended = entered && current != defaultState && stateTime >= ClipLength;
             if (!entered)
             {
                 entered = true;
@@ -152,7 +164,12 @@ namespace UnityEngine
                 stateTime = 0f;
                 Notify(true);
             }
-            else stateTime += Time.deltaTime;
+            else if (!ended)
+            {
+                float before = Mathf.Min(stateTime, ClipLength);
+                stateTime += Time.deltaTime;
+                MoveRoot(Mathf.Min(stateTime, ClipLength) - before);
+            }
 
             if (queued.Count > 0)
             {
@@ -160,12 +177,23 @@ namespace UnityEngine
                 queued.RemoveAt(0);
                 Switch(next);
             }
-            else if (current != defaultState && stateTime >= ClipLength)
+            else if (ended)
             {
                 if (clipEvents.TryGetValue(current, out List<AnimationEvent> events))
                     foreach (AnimationEvent e in events.ToArray())
                         gameObject.SendMessage(e.functionName, e, SendMessageOptions.DontRequireReceiver);
                 if (this && gameObject.activeInHierarchy) Switch(defaultState);
+            }
+        }
+
+        private void MoveRoot(float seconds)
+        {
+            deltaPosition = Vector3.zero;
+            if (seconds > 0f && rootMotions.TryGetValue(current, out Vector3 motion))
+            {
+                deltaPosition = transform.TransformDirection(motion) * (seconds / ClipLength);
+                foreach (Component c in gameObject.components.ToArray())
+                    if (c is MonoBehaviour b && b.isActiveAndEnabled) Messages.Send(b, "OnAnimatorMove");
             }
         }
 
