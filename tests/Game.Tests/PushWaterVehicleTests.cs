@@ -185,5 +185,40 @@ namespace Game.Tests
             Assert.Equal(new[] { CommandConstants.WALK_COMMAND, CommandConstants.ENTER_VEHICLE_COMMAND, CommandConstants.MOVE_VEHICLE_COMMAND,
                 CommandConstants.EXIT_VEHICLE_COMMAND }, Commands);
         }
+
+        [Fact]
+        public void ThePlayerSlidesOverIceUntilStoneOrARiseStopsHim()
+        {
+            Load("Ice", "ISS_01");
+            Swipe(1, 0);
+            EngineLoop.Step(120);
+            Assert.Equal(new Vector3(4, 0, 0), PlayerAt);
+            Assert.False(Player.HasMomentum);
+
+            // a tile half a unit up where the stone was: the slide bumps against it on the last ice
+            Load("Ice", "ISS_01", "Surface 4 0.5 0 normal=Y");
+            Swipe(1, 0);
+            EngineLoop.Step(120);
+            Assert.Equal(new Vector3(3, 0, 0), PlayerAt);
+        }
+
+        [Fact]
+        public void ACrackedFloorGivesWayTheSecondTimeItIsWalkedOn()
+        {
+            Load("CrackedFloor", "ISS_01");
+            var glass = EngineLoop.Find("BreakableSurface@1,0,0").GetComponent<BreakableSurface>();
+            Swipe(1, 0);
+            EngineLoop.Step(60);
+            Assert.Equal(1, glass.CurrentState);
+            Assert.Equal(new Vector3(1, 0, 0), PlayerAt);
+            Swipe(1, 0);
+            Swipe(-1, 0);
+            EngineLoop.Step(60);
+            Assert.True(glass.IsBroken);
+            Assert.Equal(new Vector3(1, -2, 0), PlayerAt);
+            // the broken floor is gone from the walkable graph
+            Swipe(0, 1);
+            Assert.Equal(new Vector3(1, -2, 1), PlayerAt);
+        }
     }
 }

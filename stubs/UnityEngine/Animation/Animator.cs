@@ -43,7 +43,8 @@ namespace UnityEngine
     /// Keeps its parameters and a current state. Setting a trigger, or a bool to true, queues the
     /// state of that parameter's name; each frame (Update) the animator enters the next queued state,
     /// or, when the current state has played ClipLength seconds of scaled time, raises that state's
-    /// clip events and returns to the default state. StateMachineBehaviours added with AddBehaviour
+    /// clip events and returns to the default state (through m_ReturnState, when that is set).
+    /// StateMachineBehaviours added with AddBehaviour
     /// are told OnStateEnter/OnStateExit. The default state is entered on the first frame. A state
     /// given root motion (AddClipRootMotion) moves its deltaPosition evenly over the clip, and the
     /// scripts on the animator's GameObject are sent OnAnimatorMove each frame it moves.
@@ -76,6 +77,9 @@ namespace UnityEngine
 
         /// <summary>The state this animator starts in and returns to (set by the host or by a view's data).</summary>
         public string DefaultState { get => m_DefaultState; set => m_DefaultState = value; }
+
+        /// <summary>The state every other clip goes on to before the default one, if any (set by a view's data).</summary>
+        [SerializeField] private string m_ReturnState;
 
         public RuntimeAnimatorController runtimeAnimatorController { get => m_Controller; set => m_Controller = value; }
 
@@ -182,7 +186,8 @@ namespace UnityEngine
                 if (clipEvents.TryGetValue(current, out List<AnimationEvent> events))
                     foreach (AnimationEvent e in events.ToArray())
                         gameObject.SendMessage(e.functionName, e, SendMessageOptions.DontRequireReceiver);
-                if (this && gameObject.activeInHierarchy) Switch(defaultState);
+                bool returning = !string.IsNullOrEmpty(m_ReturnState) && current != StringToHash(m_ReturnState);
+                if (this && gameObject.activeInHierarchy) Switch(returning ? StringToHash(m_ReturnState) : defaultState);
             }
         }
 
