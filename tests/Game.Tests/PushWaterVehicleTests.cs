@@ -220,5 +220,34 @@ namespace Game.Tests
             Swipe(0, 1);
             Assert.Equal(new Vector3(1, -2, 1), PlayerAt);
         }
+
+        [Fact]
+        public void WaterLeaksThroughABrokenFloorIntoTheLowerPoolAndTheFloatingBoxSinksWithIt()
+        {
+            Load("Leak", "Afghanistan_01");
+            var upper = EngineLoop.Find("Water@1,-1,1").GetComponent<Water>();
+            var lower = EngineLoop.Find("Water@1,-4,0.5").GetComponent<Water>();
+            var box = EngineLoop.Find("Box@1,0,2").GetComponent<Box>();
+            Assert.True(box.IsFloating);
+            Swipe(1, 0);
+            Swipe(1, 0);
+            Swipe(-1, 0);
+            EngineLoop.Step(100);
+            Assert.Equal(new Vector3(1, -3, 0), PlayerAt);
+            Assert.Equal(1f, upper.CurrentLevel);
+
+            Swipe(0, 1);
+            EngineLoop.Step(200);
+            Assert.Single(events.OfType<LeakableStartLeakingEvent>());
+            Assert.Equal(0.5f, upper.CurrentLevel, 3);
+            Assert.Equal(1.5f, lower.CurrentLevel, 3);
+            Assert.True(box.IsFloating);
+            Assert.Equal(-0.5f, box.transform.position.y, 3);
+            Assert.Equal(-2.5f, PlayerAt.y, 3);
+            // the upper pool now stands level with the hole: nothing more flows
+            Swipe(0, -1);
+            EngineLoop.Step(200);
+            Assert.Single(events.OfType<LeakableStartLeakingEvent>());
+        }
     }
 }
