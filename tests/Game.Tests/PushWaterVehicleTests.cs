@@ -249,5 +249,20 @@ namespace Game.Tests
             EngineLoop.Step(200);
             Assert.Single(events.OfType<LeakableStartLeakingEvent>());
         }
+
+        [Fact]
+        public void ALiftCarriesThePlayerUpWhileHeStandsOnItsPlate()
+        {
+            Load("Lift", "ISS_01");
+            Swipe(1, 0);
+            EngineLoop.Step(60);
+            Assert.Equal(new Vector3(1, 0.5f, 0), At("PlateLift@1,0.5,0"));
+            Assert.Equal(new Vector3(1, 1, 0), PlayerAt);
+            Swipe(1, 0);
+            EngineLoop.Step(60);
+            Assert.Equal(new Vector3(2, 1, 0), PlayerAt);
+            // off the plate, the lift sinks back
+            Assert.Equal(new Vector3(1, 0, 0), At("PlateLift@1,0.5,0"));
+        }
     }
 }
