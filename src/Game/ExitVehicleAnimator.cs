@@ -12,9 +12,14 @@ namespace Game
 		/// side other than Left gets the right-hand exit.
 		/// </summary>
 		public ExitVehicleAnimator(Player player, Node vehicleNode, AnimatorWrapper animator, Side side)
+			: this(player, vehicleNode, animator, side, AnimationConstants.EXIT_VEHICLE_LEFT_HASH, AnimationConstants.EXIT_VEHICLE_RIGHT_HASH)
+		{
+		}
+
+		protected ExitVehicleAnimator(Player player, Node vehicleNode, AnimatorWrapper animator, Side side, int leftHash, int rightHash)
 		{
 			player.Model.transform.forward = (vehicleNode.SourceElement as IVehicleEntrance).Forward;
-			int paramHash = (side != Side.Left) ? AnimationConstants.EXIT_VEHICLE_RIGHT_HASH : AnimationConstants.EXIT_VEHICLE_LEFT_HASH;
+			int paramHash = (side != Side.Left) ? rightHash : leftHash;
 			this.helper = new AnimationHelper(player, paramHash, animator);
 		}
 

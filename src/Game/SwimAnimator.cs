@@ -15,12 +15,16 @@ namespace Game
 		/// <summary>
 		/// Faces the model along the flattened swim direction.
 		/// </summary>
-		public SwimAnimator(Player player, Node source, Node destination)
+		public SwimAnimator(Player player, Node source, Node destination) : this(player, source, destination, AnimationConstants.SWIM_HASH)
+		{
+		}
+
+		protected SwimAnimator(Player player, Node source, Node destination, int paramHash)
 		{
 			this.player = player;
 			this.destination = destination;
 			player.Model.transform.forward = (destination.SurfacePosition - source.SurfacePosition).xoz().normalized;
-			this.helper = new AnimationHelper(player, AnimationConstants.SWIM_HASH);
+			this.helper = new AnimationHelper(player, paramHash);
 		}
 
 		public void Animate(Action finishedCallback)

@@ -54,18 +54,6 @@ namespace Game.Tests
             Application.logMessageReceived -= Fail;
         }
 
-        private static void Swipe(float x, float y)
-        {
-            var start = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
-            Input.SetMousePosition(start);
-            Input.SetMouseButton(0, true);
-            EngineLoop.Step();
-            Input.SetMousePosition(start + new Vector3(x, y, 0f) * 200f);
-            EngineLoop.Step();
-            Input.SetMouseButton(0, false);
-            EngineLoop.Step(60);
-        }
-
         private static void Tap(string name)
         {
             Input.SetMousePosition(Camera.main.WorldToScreenPoint(EngineLoop.Find(name).transform.position));
@@ -93,7 +81,7 @@ namespace Game.Tests
             Assert.Equal(new Vector3(1, 0, 0), PlayerAt);
             Assert.Equal(new[] { CommandConstants.PUSH_COMMAND }, Commands);
             // the tile the box left is walkable again
-            Swipe(-1, 0);
+            Engine.Swipe(-1, 0);
             Assert.Equal(new Vector3(0, 0, 0), PlayerAt);
         }
 
@@ -119,8 +107,8 @@ namespace Game.Tests
             Load("PushAndPull", "Dubai_02");
             // with no tile behind the player, the box beside the start can't be pulled
             Assert.DoesNotContain(Player.Inputs, i => i is PullInput);
-            Swipe(0, 1);
-            Swipe(0, 1);
+            Engine.Swipe(0, 1);
+            Engine.Swipe(0, 1);
             // the cart stands at the lane's end: it can only be pulled
             Assert.DoesNotContain(Player.Inputs, i => i is PushInput);
             Tap(BUTTON);
@@ -139,7 +127,7 @@ namespace Game.Tests
             Assert.Equal(new Vector3(2, 0, 0), box.transform.position);
             foreach (Vector2 swipe in new[] { new Vector2(0, 1), new Vector2(1, 0), new Vector2(1, 0), new Vector2(1, 0), new Vector2(1, 0) })
             {
-                Swipe(swipe.x, swipe.y);
+                Engine.Swipe(swipe.x, swipe.y);
             }
             Assert.Equal(new Vector3(5, 0, 1), PlayerAt);
             Assert.Equal(new[] { CommandConstants.PUSH_COMMAND, CommandConstants.WALK_COMMAND, CommandConstants.ENTER_WATER_COMMAND,
@@ -152,19 +140,19 @@ namespace Game.Tests
             // the far bank stands half a unit above the water
             Load("Water", "Afghanistan_01", "Surface 5 0.5 0 normal=Y");
             Tap(BUTTON);
-            Swipe(0, 1);
-            Swipe(1, 0);
-            Swipe(1, 0);
+            Engine.Swipe(0, 1);
+            Engine.Swipe(1, 0);
+            Engine.Swipe(1, 0);
             // in the middle of the pool nothing dry is near
             Assert.DoesNotContain(Player.Inputs, i => i is ExitWaterInput);
-            Swipe(1, 0);
-            Swipe(0, -1);
+            Engine.Swipe(1, 0);
+            Engine.Swipe(0, -1);
             Assert.Equal(new Vector3(4, 0, 0), PlayerAt);
             Assert.DoesNotContain(Player.Inputs, i => i is ExitWaterInput);
-            Swipe(1, 0);
+            Engine.Swipe(1, 0);
             Assert.Equal(new Vector3(4, 0, 0), PlayerAt);
-            Swipe(0, 1);
-            Swipe(1, 0);
+            Engine.Swipe(0, 1);
+            Engine.Swipe(1, 0);
             Assert.Equal(new Vector3(5, 0, 1), PlayerAt);
         }
 
@@ -172,7 +160,7 @@ namespace Game.Tests
         public void ThePlayerBoardsTheBusDrivesItWithItsButtonAndGetsOff()
         {
             Load("Bus", "Orlando_01");
-            Swipe(-1, 0);
+            Engine.Swipe(-1, 0);
             Tap("ExitButton(Clone)");
             Assert.NotNull(Player.CurrentVehicle);
             Tap("BusButton(Clone)");
@@ -190,14 +178,14 @@ namespace Game.Tests
         public void ThePlayerSlidesOverIceUntilStoneOrARiseStopsHim()
         {
             Load("Ice", "ISS_01");
-            Swipe(1, 0);
+            Engine.Swipe(1, 0);
             EngineLoop.Step(120);
             Assert.Equal(new Vector3(4, 0, 0), PlayerAt);
             Assert.False(Player.HasMomentum);
 
             // a tile half a unit up where the stone was: the slide bumps against it on the last ice
             Load("Ice", "ISS_01", "Surface 4 0.5 0 normal=Y");
-            Swipe(1, 0);
+            Engine.Swipe(1, 0);
             EngineLoop.Step(120);
             Assert.Equal(new Vector3(3, 0, 0), PlayerAt);
         }
@@ -207,17 +195,17 @@ namespace Game.Tests
         {
             Load("CrackedFloor", "ISS_01");
             var glass = EngineLoop.Find("BreakableSurface@1,0,0").GetComponent<BreakableSurface>();
-            Swipe(1, 0);
+            Engine.Swipe(1, 0);
             EngineLoop.Step(60);
             Assert.Equal(1, glass.CurrentState);
             Assert.Equal(new Vector3(1, 0, 0), PlayerAt);
-            Swipe(1, 0);
-            Swipe(-1, 0);
+            Engine.Swipe(1, 0);
+            Engine.Swipe(-1, 0);
             EngineLoop.Step(60);
             Assert.True(glass.IsBroken);
             Assert.Equal(new Vector3(1, -2, 0), PlayerAt);
             // the broken floor is gone from the walkable graph
-            Swipe(0, 1);
+            Engine.Swipe(0, 1);
             Assert.Equal(new Vector3(1, -2, 1), PlayerAt);
         }
 
@@ -229,14 +217,14 @@ namespace Game.Tests
             var lower = EngineLoop.Find("Water@1,-4,0.5").GetComponent<Water>();
             var box = EngineLoop.Find("Box@1,0,2").GetComponent<Box>();
             Assert.True(box.IsFloating);
-            Swipe(1, 0);
-            Swipe(1, 0);
-            Swipe(-1, 0);
+            Engine.Swipe(1, 0);
+            Engine.Swipe(1, 0);
+            Engine.Swipe(-1, 0);
             EngineLoop.Step(100);
             Assert.Equal(new Vector3(1, -3, 0), PlayerAt);
             Assert.Equal(1f, upper.CurrentLevel);
 
-            Swipe(0, 1);
+            Engine.Swipe(0, 1);
             EngineLoop.Step(200);
             Assert.Single(events.OfType<LeakableStartLeakingEvent>());
             Assert.Equal(0.5f, upper.CurrentLevel, 3);
@@ -245,7 +233,7 @@ namespace Game.Tests
             Assert.Equal(-0.5f, box.transform.position.y, 3);
             Assert.Equal(-2.5f, PlayerAt.y, 3);
             // the upper pool now stands level with the hole: nothing more flows
-            Swipe(0, -1);
+            Engine.Swipe(0, -1);
             EngineLoop.Step(200);
             Assert.Single(events.OfType<LeakableStartLeakingEvent>());
         }
@@ -254,11 +242,11 @@ namespace Game.Tests
         public void ALiftCarriesThePlayerUpWhileHeStandsOnItsPlate()
         {
             Load("Lift", "ISS_01");
-            Swipe(1, 0);
+            Engine.Swipe(1, 0);
             EngineLoop.Step(60);
             Assert.Equal(new Vector3(1, 0.5f, 0), At("PlateLift@1,0.5,0"));
             Assert.Equal(new Vector3(1, 1, 0), PlayerAt);
-            Swipe(1, 0);
+            Engine.Swipe(1, 0);
             EngineLoop.Step(60);
             Assert.Equal(new Vector3(2, 1, 0), PlayerAt);
             // off the plate, the lift sinks back
