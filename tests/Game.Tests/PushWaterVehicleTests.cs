@@ -77,7 +77,7 @@ namespace Game.Tests
         {
             Load("PushAndPull", "Dubai_02");
             Tap(BUTTON);
-            Assert.Equal(new Vector3(2, 0, 0), At("Box@1,0,0"));
+            Assert.Equal(new Vector3(2, 0, 0), At("MetalBox@1,0,0"));
             Assert.Equal(new Vector3(1, 0, 0), PlayerAt);
             Assert.Equal(new[] { CommandConstants.PUSH_COMMAND }, Commands);
             // the tile the box left is walkable again
@@ -91,14 +91,14 @@ namespace Game.Tests
             Load("PushAndPull", "Dubai_02");
             Tap(BUTTON);
             Tap(BUTTON);
-            Assert.Equal(new Vector3(3, 0, 0), At("Box@1,0,0"));
+            Assert.Equal(new Vector3(3, 0, 0), At("MetalBox@1,0,0"));
             Assert.DoesNotContain(Player.Inputs, i => i is PushInput);
 
             // a wall (a raised tile over the one beyond the box) blocks the first push
             Load("PushAndPull", "Dubai_02", "Surface 2 0.5 0 normal=Y");
             Assert.DoesNotContain(Player.Inputs, i => i is PushInput);
             Assert.Null(EngineLoop.Find(BUTTON));
-            Assert.Equal(new Vector3(1, 0, 0), At("Box@1,0,0"));
+            Assert.Equal(new Vector3(1, 0, 0), At("MetalBox@1,0,0"));
         }
 
         [Fact]
