@@ -298,7 +298,7 @@ public static class Program
         Console.WriteLine("[Host] " + name + (text != null ? " \"" + text.text + "\"" : "") + (toggle != null ? (toggle.isOn ? " on" : " off") : "")
             + (dropdown != null ? " " + string.Join(", ", dropdown.options.Select(o => o.text)) + " [" + dropdown.options[dropdown.value].text + "]" : "")
             + (animator != null ? " state " + animator.CurrentStateName : "")
-            + (target.transform is RectTransform ? " at " + (Vector2)target.transform.position : "")
+            + (target.transform is RectTransform ? " at " + (Vector2)target.transform.position : " at " + target.transform.position)
             + (joystick != null ? (joystick.IsActive ? " held" : " free") + " axes " + joystick.GetAxis("HorizontalMovement") + ", " + joystick.GetAxis("VerticalMovement") : "")
             + (system != null && system.currentSelectedGameObject == target ? " selected" : ""));
     }
