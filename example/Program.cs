@@ -1,6 +1,7 @@
 // The host's part: plays what Unity does for the game's scripts. It creates the first scene, builds each
 // scene the game loads in code (as the scene file would), steps frames and feeds typed device input.
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Fenralor.Utils;
@@ -139,13 +140,17 @@ public static class Program
                 Release();
                 break;
             case "tap":
-                GameObject tapped = EngineLoop.Find(words[1]);
-                if (tapped == null)
+                // An object by name, or a point of the world as X,Y,Z (e.g. where one of several
+                // buttons of the same name stands).
+                string[] point = words[1].Split(',');
+                GameObject tapped = point.Length == 3 ? null : EngineLoop.Find(words[1]);
+                if (tapped == null && point.Length != 3)
                 {
                     Console.WriteLine("[Host] nothing named " + words[1]);
                     break;
                 }
-                Press(Camera.main.WorldToScreenPoint(tapped.transform.position));
+                Press(Camera.main.WorldToScreenPoint(tapped != null ? tapped.transform.position
+                    : new Vector3(float.Parse(point[0], CultureInfo.InvariantCulture), float.Parse(point[1], CultureInfo.InvariantCulture), float.Parse(point[2], CultureInfo.InvariantCulture))));
                 Release();
                 break;
             case "drag":

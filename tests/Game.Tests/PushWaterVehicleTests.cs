@@ -56,7 +56,15 @@ namespace Game.Tests
 
         private static void Tap(string name)
         {
-            Input.SetMousePosition(Camera.main.WorldToScreenPoint(EngineLoop.Find(name).transform.position));
+            Tap(EngineLoop.Find(name).transform.position);
+        }
+
+        /// <summary>
+        /// A tap on the screen where that point of the world shows.
+        /// </summary>
+        private static void Tap(Vector3 point)
+        {
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(point));
             Input.SetMouseButton(0, true);
             EngineLoop.Step();
             Input.SetMouseButton(0, false);
@@ -102,19 +110,30 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PullingTheCartBacksThePlayerAwayFromIt()
+        public void PullingTheCartBacksThePlayerAwayFromItAndAPushedCartRollsOn()
         {
             Load("PushAndPull", "Dubai_02");
             // with no tile behind the player, the box beside the start can't be pulled
             Assert.DoesNotContain(Player.Inputs, i => i is PullInput);
             Engine.Swipe(0, 1);
             Engine.Swipe(0, 1);
+            Engine.Swipe(0, 1);
             // the cart stands at the lane's end: it can only be pulled
             Assert.DoesNotContain(Player.Inputs, i => i is PushInput);
             Tap(BUTTON);
-            Assert.Equal(new Vector3(0, 0, 2), At("ShoppingCart@0,0,3"));
-            Assert.Equal(new Vector3(0, 0, 1), PlayerAt);
+            Assert.Equal(new Vector3(0, 0, 3), At("ShoppingCart@0,0,4"));
+            Assert.Equal(new Vector3(0, 0, 2), PlayerAt);
             Assert.Equal(CommandConstants.PULL_COMMAND, Commands.Last());
+
+            // the pull's arrow stands behind the player, the push's over the tile beyond the cart
+            // (tapped at its far edge, which the cart doesn't hide)
+            Tap(new Vector3(0, 0, 1));
+            Assert.Equal(new Vector3(0, 0, 2), At("ShoppingCart@0,0,4"));
+            Tap(new Vector3(0, 0.5f, 3.5f));
+            EngineLoop.Step(120);
+            // pushed one tile, to (0,0,3), the cart keeps its motion to the lane's end
+            Assert.Equal(new Vector3(0, 0, 4), At("ShoppingCart@0,0,4"));
+            Assert.Equal(new Vector3(0, 0, 2), PlayerAt);
         }
 
         [Fact]
