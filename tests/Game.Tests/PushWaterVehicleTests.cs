@@ -94,6 +94,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnOilBarrelKickedOffAStepDropsWhereTheMarkerShowedAndThePlayerStays()
+        {
+            Load("Barrel", "Dubai_02");
+            Assert.Equal(new Vector3(2, -0.5f, 0), At("DropQuad(Clone)"));
+            Tap(BUTTON);
+            EngineLoop.Step(60);
+            Assert.Equal(new Vector3(2, -0.5f, 0), At("OilBarrel@1,0,0"));
+            Assert.Equal(new Vector3(0, 0, 0), PlayerAt);
+            Assert.Null(EngineLoop.Find("DropQuad(Clone)"));
+        }
+
+        [Fact]
         public void APushIntoTheLevelsEdgeOrAWallIsNotOffered()
         {
             Load("PushAndPull", "Dubai_02");
