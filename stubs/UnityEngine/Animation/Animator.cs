@@ -43,11 +43,12 @@ namespace UnityEngine
     /// Keeps its parameters and a current state. Setting a trigger, or a bool to true, queues the
     /// state of that parameter's name; each frame (Update) the animator enters the next queued state,
     /// or, when the current state has played ClipLength seconds of scaled time, raises that state's
-    /// clip events and returns to the default state (through m_ReturnState, when that is set).
-    /// StateMachineBehaviours added with AddBehaviour
-    /// are told OnStateEnter/OnStateExit. The default state is entered on the first frame. A state
-    /// given root motion (AddClipRootMotion) moves its deltaPosition evenly over the clip, and the
-    /// scripts on the animator's GameObject are sent OnAnimatorMove each frame it moves.
+    /// clip events and returns to the default state. StateMachineBehaviours added with AddBehaviour
+    /// are told OnStateEnter/OnStateExit. The default state is entered on the first frame. With
+    /// m_ReturnState set, the animator starts in that state, and every other clip goes on to it,
+    /// before the default one. A state given root motion (AddClipRootMotion) moves its deltaPosition
+    /// evenly over the clip, and the scripts on the animator's GameObject are sent OnAnimatorMove
+    /// each frame it moves.
     /// </summary>
     public class Animator : Behaviour
     {
@@ -78,7 +79,7 @@ namespace UnityEngine
         /// <summary>The state this animator starts in and returns to (set by the host or by a view's data).</summary>
         public string DefaultState { get => m_DefaultState; set => m_DefaultState = value; }
 
-        /// <summary>The state every other clip goes on to before the default one, if any (set by a view's data).</summary>
+        /// <summary>The state the animator starts in and every other clip goes on to before the default one, if any (set by a view's data).</summary>
         [SerializeField] private string m_ReturnState;
 
         public RuntimeAnimatorController runtimeAnimatorController { get => m_Controller; set => m_Controller = value; }
@@ -164,7 +165,7 @@ namespace UnityEngine
             if (!entered)
             {
                 entered = true;
-                current = defaultState;
+                current = string.IsNullOrEmpty(m_ReturnState) ? defaultState : StringToHash(m_ReturnState);
                 stateTime = 0f;
                 Notify(true);
             }
