@@ -110,7 +110,8 @@ namespace Game.Tests
         {
             Load("PushAndPull", "Dubai_02");
             Tap(BUTTON);
-            Tap(BUTTON);
+            // the push button shows on the tile the box goes to; a pull button shows too
+            Tap(new Vector3(3, 0, 0));
             Assert.Equal(new Vector3(3, 0, 0), At("MetalBox@1,0,0"));
             Assert.DoesNotContain(Player.Inputs, i => i is PushInput);
 
