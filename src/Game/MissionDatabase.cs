@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Fenralor.Utils.Audio;
 using Fenralor.Utils.GameService;
 using Fenralor.Utils.Objectives;
 using Fenralor.Utils.Services;
@@ -32,6 +33,8 @@ public class MissionDatabase : ScriptableObject, IService, IMissionDatabase
 		[SerializeField] private string missionName;
 		[SerializeField] private MissionChapter chapter;
 		[SerializeField] private List<string> missionComponents;
+		[SerializeField] private AudioAsset music;
+		[SerializeField] private AudioAsset ambience;
 		[SerializeField] private float assetsFadeDuration;
 		[SerializeField] private MissionSpecification specification;
 		[SerializeField] private List<ObjectiveSpecification> objectives;
@@ -40,6 +43,8 @@ public class MissionDatabase : ScriptableObject, IService, IMissionDatabase
 		public string MissionName { get { return missionName; } }
 		public MissionChapter Chapter { get { return chapter; } }
 		public List<string> MissionComponents { get { return missionComponents; } }
+		public AudioAsset Music { get { return music; } }
+		public AudioAsset Ambience { get { return ambience; } }
 		public float AssetsFadeDuration { get { return assetsFadeDuration; } }
 		public MissionSpecification Specification { get { return specification; } }
 		public List<ObjectiveSpecification> Objectives { get { return objectives; } }

@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 
 using Fenralor.Utils.Events;
-using Fenralor.Utils.World;
 
 namespace Fenralor.Utils.Cutscene
 {
