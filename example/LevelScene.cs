@@ -20,7 +20,7 @@ using UnityEngine.SceneManagement;
 /// from Resources for an object field), or child(X,Y,Z[,SX,SY,SZ]) for a child object at that local
 /// offset (and scale), given to a component field as a component of that type on it.
 /// TYPE may instead be the path of a prefab in Resources (e.g. Props/Box): a copy of it is put there,
-/// and the fields are those of its puzzle element.
+/// and the fields are those of its puzzle element (Effects/DoorEffect, Level/CameraArea: none).
 /// "scene NAME" names the scene (by default the file's name); "ui PATH" adds the screen overlay of
 /// that view in Resources (its positions in screen pixels); '#' starts a comment.
 /// Elements are named TYPE@X,Y,Z (e.g. Surface@2,0.5,0). The scene gets the level's camera and its
@@ -84,6 +84,7 @@ public static class LevelScene
         if (hero != null)
         {
             hero.AddClipEvent("walk", new AnimationEvent { functionName = "OnAnimationEvent", stringParameter = "FootStep" });
+            hero.AddClipEvent("jump_down", new AnimationEvent { functionName = "OnAnimationEvent", stringParameter = "Impact" });
         }
         // A bus's drive clips carry it two units along its length, as their root motion.
         foreach (Bus bus in level.GetComponentsInChildren<Bus>())
@@ -125,7 +126,10 @@ public static class LevelScene
                 json.Add(JsonSerializer.Serialize(field) + ":" + (IsJson(value) ? value : JsonSerializer.Serialize(value)));
             }
         }
-        JsonUtility.FromJsonOverwrite("{" + string.Join(",", json) + "}", component);
+        if (component != null)
+        {
+            JsonUtility.FromJsonOverwrite("{" + string.Join(",", json) + "}", component);
+        }
     }
 
     private static void SetChild(Component component, string fieldName, string value)
@@ -165,6 +169,7 @@ public static class LevelScene
         camera.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
         camera.AddComponent<Camera>();
         camera.AddComponent<LevelCamera>();
+        camera.AddComponent<AudioListener>();
     }
 
     private static void LogPlayerNode()

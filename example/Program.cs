@@ -28,6 +28,12 @@ public static class Program
         SceneManager.RegisterSceneBuilder("Menu", Scenes.BuildMenu);
         LevelScene.Register(args);
         GlobalServiceLocator.Instance.Get<GlobalEvents>().SubscribeToAnyEvent(e => Console.WriteLine("[Event] " + Describe(e)));
+        AudioSource.Played += source => Console.WriteLine("[Audio] Play " + Describe(source));
+        AudioSource.Stopped += source => Console.WriteLine("[Audio] Stop " + Describe(source));
+        // The project's physics layers, as its settings name them.
+        LayerMask.SetLayerName(8, "Small");
+        LayerMask.SetLayerName(9, "Medium");
+        LayerMask.SetLayerName(10, "Big");
 
         // The first scene: the launcher that loads "Main".
         new GameObject("ObbLoaderStarter").AddComponent<ObbLoaderStarter>();
@@ -45,6 +51,7 @@ public static class Program
             try
             {
                 Run(words);
+                ShowCamera();
             }
             catch (Exception e)
             {
@@ -348,6 +355,31 @@ public static class Program
     {
         Input.SetMouseButton(0, false);
         EngineLoop.Step(60);
+    }
+
+    /// <summary>
+    /// The clip, with its volume, and where it plays when it is positioned.
+    /// </summary>
+    private static string Describe(AudioSource source)
+    {
+        return source.clip.name + " volume " + source.volume.ToString("0.##") + (source.mute ? " (muted)" : "")
+            + (source.spatialBlend > 0f ? " at " + source.transform.position : "");
+    }
+
+    private static string shownCamera;
+
+    /// <summary>
+    /// The camera that renders (the first enabled one) and its pose, when they changed.
+    /// </summary>
+    private static void ShowCamera()
+    {
+        Camera camera = Camera.main;
+        string shown = camera == null ? "none" : camera.name + " at " + camera.transform.position + " facing " + camera.transform.forward;
+        if (shown != shownCamera)
+        {
+            shownCamera = shown;
+            Console.WriteLine("[Camera] " + shown);
+        }
     }
 
     /// <summary>

@@ -15,7 +15,7 @@ public static class Scenes
 
         JsonUtility.FromJsonOverwrite("{\"preloadServices\": [\"Fenralor.Utils.Events.GlobalEvents\", \"Fenralor.Utils.Services.FlowLayerService\", "
             + "\"Fenralor.Utils.CoroutineService\", \"Fenralor.Utils.UnityCallbackService\", \"Game.GameRemoteStorageService\", \"Game.MissionObjectiveService\", "
-            + "\"Game.MissionUnlockedService\", \"Game.MissionTrackerService\", \"Game.ReplayService\", \"Game.ObjectiveAwardService\", "
+            + "\"Game.MissionUnlockedService\", \"Game.MissionTrackerService\", \"Game.ReplayService\", \"Game.ObjectiveAwardService\", \"Game.CutsceneAudioService\", "
             + "\"Fenralor.Utils.Data.TimePlayedTrackerService\", \"Game.AnalyticsTrackerService\", \"Game.AnalyticsFirstTimeUserFunnelTrackerService\", "
             + "\"Game.LocalNotificationScheduler\", \"Game.GlobalLocalizationParamsService\", \"Fenralor.Utils.Settings.GraphicsSettingsService\", \"Game.ResolutionService\", "
             + "\"Fenralor.Utils.DebugMenu.DebugMenuBaseGUIService\"]}",

@@ -42,8 +42,8 @@ namespace UnityEngine
         public float pitch { get => m_Pitch; set => m_Pitch = value; }
         public bool mute { get => m_Mute; set => m_Mute = value; }
 
-        /// <summary>Host-side: told of every Play, so the host can show what would be heard.</summary>
-        public static event System.Action<AudioSource> Played;
+        /// <summary>Host-side: told of every Play and of every Stop of a playing source, so the host can show what would be heard.</summary>
+        public static event System.Action<AudioSource> Played, Stopped;
 
         public bool isPlaying { get { Sync(); return playing; } }
 
@@ -72,6 +72,7 @@ namespace UnityEngine
 
         public void Stop()
         {
+            if (isPlaying) Stopped?.Invoke(this);
             playing = false;
             position = 0f;
         }

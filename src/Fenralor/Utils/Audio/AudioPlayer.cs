@@ -143,6 +143,7 @@ namespace Fenralor.Utils.Audio
             if (fadeTimer != null)
             {
                 volume = Mathf.Lerp(fadeFrom, fadeTo, fadeTimer.progress);
+                ApplyVolume();
                 if (fadeTimer.expired)
                 {
                     fadeTimer = null;
