@@ -20,7 +20,7 @@ namespace Game
 
         private GlobalEvents globalEvents;
         private CoroutineService coroutineService;
-        private Timer thunderCooldownTimer;
+        private Timer thunderCooldownTimer = new Timer(0f);
 
         public override bool ReadyForCleanup => false;
 

@@ -276,5 +276,49 @@ namespace Game.Tests
                 Animator.ClipLength = clipLength;
             }
         }
+        [Fact]
+        public void AnAnimationEventPlaysItsSoundAndDistantLightningThundersOncePerCooldown()
+        {
+            Get<AudioService>().GetOrCreate("AnimationEventAudioImpl");
+            Get<AudioService>().GetOrCreate("LightningAudioImpl");
+            Get<GlobalEvents>().Invoke(new AnimationEventWrapper { objectReferenceParameter = Resources.Load<AudioAsset>("Audio/Assets/Climb") });
+            Assert.Equal(new[] { "Climb" }, played);
+
+            Get<GlobalEvents>().Invoke(new AnimationEventWrapper { stringParameter = "DistantLightning" });
+            EngineLoop.Step(60);
+            Get<GlobalEvents>().Invoke(new AnimationEventWrapper { stringParameter = "DistantLightning" });
+            EngineLoop.Step(120);
+            Assert.Equal(new[] { "Climb", "DistantThunder" }, played);
+        }
+
+        [Fact]
+        public void UISoundsAskedForTwiceInAFramePlayOnceOnTheNextFrame()
+        {
+            Get<AudioService>().GetOrCreate("UIAudioImpl");
+            var deferred = new DeferredAudioEventManager(Get<GlobalEvents>(), Get<UnityCallbackService>());
+            deferred.Invoke(UIAudioType.HUD_TOGGLE_OPEN);
+            deferred.Invoke(UIAudioType.BUTTON_GENERIC);
+            deferred.Invoke(UIAudioType.BUTTON_GENERIC);
+            Assert.Empty(played);
+            EngineLoop.Step(2);
+            Assert.Equal(new[] { "ButtonClick" }, played);
+            deferred.Dispose();
+        }
+
+        [Fact]
+        public void TheAmbienceZoneStartsItsTracksAndMovesTheMixerMacrosWhileTheListenerIsInside()
+        {
+            Load();
+            var macros = Get<AudioMixerMacroService>();
+            WalkEast(5);
+            Assert.Equal(new[] { "AmbienceInside", "AmbienceOutside" }, played);
+            Assert.Equal(1f, macros.GetMacroWeight("InsideOutside"));
+
+            LevelCamera.transform.position = new Vector3(5.5f, 7f, -6f);
+            EngineLoop.Step(30);
+            Assert.InRange(macros.GetMacroWeight("InsideOutside"), 0.4f, 0.6f);
+            float reverb;
+            Assert.True(Get<AudioMixerService>().GetFloat("ReverbRoom", out reverb) && reverb < -3000f);
+        }
     }
 }
