@@ -74,21 +74,11 @@ namespace Game.Tests
             EngineLoop.Step(3);
         }
 
-        /// <summary>
-        /// A swipe of the mouse to the east, then the time a move takes.
-        /// </summary>
         private static void WalkEast(int tiles = 1)
         {
             for (int i = 0; i < tiles; i++)
             {
-                var start = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
-                Input.SetMousePosition(start);
-                Input.SetMouseButton(0, true);
-                EngineLoop.Step();
-                Input.SetMousePosition(start + Vector3.right * 200f);
-                EngineLoop.Step();
-                Input.SetMouseButton(0, false);
-                EngineLoop.Step(60);
+                Engine.Swipe(1f, 0f);
             }
         }
 
@@ -233,9 +223,7 @@ namespace Game.Tests
         [Fact]
         public void ACutscenePlaysWithItsCameraAndMusicStopsTheMissionMusicThenGivesControlBack()
         {
-            var levelCamera = new GameObject("LevelCamera");
-            levelCamera.AddComponent<Camera>();
-            levelCamera.AddComponent<LevelCamera>();
+            Engine.LevelCamera(Vector3.zero);
             Get<CutsceneAudioService>();
             Get<GlobalEvents>().SubscribeToAnyEvent(events.Add);
             Get<MissionSelectionService>().SetCurrentMission(Get<MissionDatabase>().GetMission("Dubai_01"));
@@ -251,7 +239,7 @@ namespace Game.Tests
             flow.UpdateLinks(true);
             Assert.Equal(new[] { "MusicDubai" }, stopped.Take(1));
             Assert.True(Entered("Play"));
-            Assert.Equal(levelCamera, Camera.main.gameObject);
+            Assert.Equal("LevelCamera", Camera.main.name);
             Assert.Null(EngineLoop.Find("ExitCutscene(Clone)"));
         }
 
