@@ -85,6 +85,10 @@ public static class LevelScene
         {
             hero.AddClipEvent("walk", new AnimationEvent { functionName = "OnAnimationEvent", stringParameter = "FootStep" });
             hero.AddClipEvent("jump_down", new AnimationEvent { functionName = "OnAnimationEvent", stringParameter = "Impact" });
+            foreach (string clip in new[] { "push_long", "push_wide", "pull_long", "pull_wide" })
+            {
+                hero.AddClipEvent(clip, new AnimationEvent { functionName = "OnAnimationEvent", stringParameter = clip.StartsWith("push") ? "Push" : "Pull" });
+            }
         }
         // A bus's drive clips carry it two units along its length, as their root motion.
         foreach (Bus bus in level.GetComponentsInChildren<Bus>())

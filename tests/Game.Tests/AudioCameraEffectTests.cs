@@ -57,19 +57,26 @@ namespace Game.Tests
         private static Vector3 PlayerAt { get { return Get<Player>().CurrentNode.SurfacePosition; } }
 
         /// <summary>
-        /// The level as mission Dubai_01's scene, with extra lines, started as the game starts it.
+        /// A level file of the example (with extra lines) as its mission's scene, started as the game
+        /// starts it.
         /// </summary>
         private void Load(params string[] extraLines)
         {
+            LoadFile("AudioCameraEffects", extraLines);
+        }
+
+        private void LoadFile(string file, params string[] extraLines)
+        {
             string dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "example", "levels", "AudioCameraEffects.txt")))
+            while (!File.Exists(Path.Combine(dir, "example", "levels", file + ".txt")))
             {
                 dir = Path.GetDirectoryName(dir);
             }
-            string[] lines = File.ReadAllLines(Path.Combine(dir, "example", "levels", "AudioCameraEffects.txt")).Concat(extraLines).ToArray();
-            SceneManager.RegisterSceneBuilder("Dubai_01", () => LevelScene.Build(lines));
+            string[] lines = File.ReadAllLines(Path.Combine(dir, "example", "levels", file + ".txt")).Concat(extraLines).ToArray();
+            string mission = lines.First(line => line.StartsWith("scene ")).Substring(6).Trim();
+            SceneManager.RegisterSceneBuilder(mission, () => LevelScene.Build(lines));
             Get<GlobalEvents>().SubscribeToAnyEvent(events.Add);
-            Get<MissionSelectionService>().SetCurrentMission(Get<MissionDatabase>().GetMission("Dubai_01"));
+            Get<MissionSelectionService>().SetCurrentMission(Get<MissionDatabase>().GetMission(mission));
             Get<GameService>().StartMission(Get<MissionSelectionService>().CurrentMission, false);
             EngineLoop.Step(3);
         }
@@ -289,7 +296,7 @@ namespace Game.Tests
             deferred.Invoke(UIAudioType.BUTTON_GENERIC);
             Assert.Empty(played);
             EngineLoop.Step(2);
-            Assert.Equal(new[] { "ButtonClick" }, played);
+            Assert.Equal(new[] { "ButtonClick", "Toggle" }, played.OrderBy(clip => clip));
             deferred.Dispose();
         }
 
@@ -307,6 +314,42 @@ namespace Game.Tests
             Assert.InRange(macros.GetMacroWeight("InsideOutside"), 0.4f, 0.6f);
             float reverb;
             Assert.True(Get<AudioMixerService>().GetFloat("ReverbRoom", out reverb) && reverb < -3000f);
+        }
+        [Fact]
+        public void WalkingPlaysTheFootstepOfEachSurfaceAndPushingABoxItsSound()
+        {
+            LoadFile("PushAndPull");
+            Get<AudioService>().GetOrCreate("FootstepAudioImpl");
+            Get<AudioService>().GetOrCreate("PushPullAudioImpl");
+            Engine.Swipe(0f, 1f);
+            Assert.Equal(new[] { "FootstepStone" }, played);
+            Engine.Swipe(0f, -1f);
+            played.Clear();
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(EngineLoop.Find("InteractionButton(Clone)").transform.position));
+            Input.SetMouseButton(0, true);
+            EngineLoop.Step();
+            Input.SetMouseButton(0, false);
+            EngineLoop.Step(60);
+            Assert.Contains("PushMetal", played);
+        }
+
+        [Fact]
+        public void ABreakPlaysTheSoundOfItsSurfaceForThePlayerOrForTheToolUsedAndNothingElse()
+        {
+            Get<AudioService>().GetOrCreate("BreakableAudioImpl");
+            Hammer hammer = new GameObject("Hammer").AddComponent<Hammer>();
+            Action<ICollectible, SurfaceIdentifiers> hit = (tool, surface) =>
+            {
+                var info = new InteractionInfo();
+                info.AddInfoComponent(new BreakableInfo(tool, surface));
+                Get<GlobalEvents>().Invoke(new BreakSurfaceEvent(info));
+            };
+            hit(null, SurfaceIdentifiers.Wood);
+            hit(hammer, SurfaceIdentifiers.Stone);
+            Assert.Empty(played);
+            hit(null, SurfaceIdentifiers.Glass);
+            hit(hammer, SurfaceIdentifiers.Glass);
+            Assert.Equal(new[] { "GlassBreak", "GlassBreak" }, played);
         }
     }
 }
