@@ -79,7 +79,8 @@ public static class LevelScene
         JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"" + GAME_FLOW + "\"}}", flow.AddComponent<GameFlow>());
 
         level.SetActive(true);
-        // The hero's walk clip has a footstep event, as the animation asset would.
+        // The hero's clips have their events, as the animation asset would: a footstep in the walk, the
+        // landing of a jump, the push and pull, the blow in the hammer hits, the grip in the pick-ups.
         Animator hero = level.GetComponentInChildren<Animator>();
         if (hero != null)
         {
@@ -88,6 +89,14 @@ public static class LevelScene
             foreach (string clip in new[] { "push_long", "push_wide", "pull_long", "pull_wide" })
             {
                 hero.AddClipEvent(clip, new AnimationEvent { functionName = "OnAnimationEvent", stringParameter = clip.StartsWith("push") ? "Push" : "Pull" });
+            }
+            foreach (string clip in new[] { "hit", "hit_glass", "hit_glass_water", "hit_water" })
+            {
+                hero.AddClipEvent(clip, new AnimationEvent { functionName = "OnAnimationEvent", stringParameter = "Break" });
+            }
+            foreach (string clip in new[] { "pickup_floor", "pickup_wall", "pickup_plank", "pickup_plank_wall", "lantern_pickup" })
+            {
+                hero.AddClipEvent(clip, new AnimationEvent { functionName = "OnAnimationEvent", stringParameter = "PickupTool" });
             }
         }
         // A bus's drive clips carry it two units along its length, as their root motion.

@@ -11,13 +11,15 @@ namespace Game
     {
         private readonly Node item;
         private readonly Vector3 dropPosition;
+        private readonly Vector3 forward;
         private readonly AnimationHelper helper;
 
         public DropItemAnimator(Player player, Node item, Vector3 dropPosition)
         {
             this.item = item;
             this.dropPosition = dropPosition;
-            player.Model.transform.forward = (dropPosition - player.CurrentNode.SurfacePosition).xoz().normalized;
+            forward = (dropPosition - player.CurrentNode.SurfacePosition).xoz().normalized;
+            player.Model.transform.forward = forward;
             helper = new AnimationHelper(player, AnimationConstants.DROP_PLANK_HASH);
         }
 
@@ -27,6 +29,8 @@ namespace Game
             {
                 Transform element = item.SourceElement.transform;
                 element.position = dropPosition;
+                // Laid flat across the gap, along the way the player faces.
+                element.rotation = Quaternion.LookRotation(forward);
                 var collectible = item.SourceElement as ICollectible;
                 if (collectible != null && collectible.CollectibleGraphic != null)
                 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Fenralor.Utils.Services;
 using Fenralor.Utils;
-using Fenralor.Utils.Pool;
 using UnityEngine;
 
 namespace Game

@@ -82,7 +82,21 @@ namespace UnityEngine
         /// <summary>The state the animator starts in and every other clip goes on to before the default one, if any (set by a view's data).</summary>
         [SerializeField] private string m_ReturnState;
 
-        public RuntimeAnimatorController runtimeAnimatorController { get => m_Controller; set => m_Controller = value; }
+        /// <summary>A new controller starts over in the default state, entered on the next frame.</summary>
+        public RuntimeAnimatorController runtimeAnimatorController
+        {
+            get => m_Controller;
+            set
+            {
+                if (value != m_Controller && entered)
+                {
+                    Notify(false);
+                    entered = false;
+                    queued.Clear();
+                }
+                m_Controller = value;
+            }
+        }
 
         /// <summary>The root motion of the last evaluated frame, in world space.</summary>
         public Vector3 deltaPosition { get; private set; }
