@@ -237,6 +237,7 @@ namespace Game
                 if (meltables[i].SourceElement as IMeltable is { IsMolten: false } meltable)
                 {
                     meltable.Melt(source);
+                    graph.MarkSurroundingDirty(meltables[i]);
 
                     if ((meltables[i].SourceElement as Surface).SurfaceIdentifier == SurfaceIdentifiers.Ice)
                     {

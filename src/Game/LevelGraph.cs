@@ -621,6 +621,15 @@ namespace Game
                 }
             }
 
+            // A changed element (broken, molten) may have a new surface height.
+            for (int i = 0; i < nodes.Count; i++)
+            {
+                if (nodes[i].Dirty && !(nodes[i].SourceElement is MultiNodePuzzleElement) && nodes[i].SourceElement)
+                {
+                    nodes[i].UpdatePosition();
+                }
+            }
+
             // All links are rebuilt from scratch. Only pip updates depend on the dirty flags,
             // which are cleared afterwards.
             links = GraphHelper.CreateLinksExcludingBlockedLinks(nodes);
