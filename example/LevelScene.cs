@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json;
+using Fenralor.Utils.Events;
 using Fenralor.Utils.Services;
 using Game;
 using UnityEngine;
@@ -24,12 +25,15 @@ using UnityEngine.SceneManagement;
 /// "scene NAME" names the scene (by default the file's name); "ui PATH" adds the screen overlay of
 /// that view in Resources (its positions in screen pixels); '#' starts a comment.
 /// Elements are named TYPE@X,Y,Z (e.g. Surface@2,0.5,0). The scene gets the level's camera and its
-/// GameFlow and an EventSystem too, and the player's node is logged as it changes.
+/// GameFlow and an EventSystem too; the player's node is logged as it changes, and each turn the
+/// elements that moved.
 /// </summary>
 public static class LevelScene
 {
     private const string GAME_FLOW = "GameFlow";
     private static Player loggedPlayer;
+    private static readonly Dictionary<PuzzleElement, Vector3> watched = new Dictionary<PuzzleElement, Vector3>();
+    private static bool watching;
 
     public static void Register(string[] args)
     {
@@ -107,6 +111,7 @@ public static class LevelScene
             animator.AddClipRootMotion("drive_backward", Vector3.back * 2f);
         }
         LogPlayerNode();
+        LogMovedElements(level);
     }
 
     private static void AddElement(GameObject block, string typeName, Vector3 position, List<string> rest)
@@ -192,6 +197,30 @@ public static class LevelScene
         {
             loggedPlayer = player;
             player.OnNodeEntered += node => Debug.Log("Player node: " + node.SourceElement.name + " at " + node.SurfacePosition);
+        }
+    }
+
+    /// <summary>
+    /// Each turn, the level's elements that moved since the last (robots, patrols) are logged.
+    /// </summary>
+    private static void LogMovedElements(GameObject level)
+    {
+        watched.Clear();
+        foreach (PuzzleElement element in level.GetComponentsInChildren<PuzzleElement>().Where(e => !(e is PlayerStartLocation)))
+        {
+            watched[element] = element.transform.position;
+        }
+        if (!watching)
+        {
+            watching = true;
+            GlobalServiceLocator.Instance.Get<GlobalEvents>().Subscribe<WaitingForInputEvent>(e =>
+            {
+                foreach (PuzzleElement element in watched.Keys.ToList().Where(k => k && k.transform.position != watched[k]))
+                {
+                    watched[element] = element.transform.position;
+                    Debug.Log(element.name + " moved to " + element.transform.position);
+                }
+            });
         }
     }
 

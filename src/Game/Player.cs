@@ -268,8 +268,15 @@ namespace Game
             EnvironmentExecutors.Clear();
         }
 
+        /// <summary>
+        /// A player dies once: hazards that go on touching a dead player raise no second event.
+        /// </summary>
         public void Kill()
         {
+            if (!Alive)
+            {
+                return;
+            }
             Alive = false;
             globalEvents.Invoke<PlayerDiedEvent>(new PlayerDiedEvent());
         }
