@@ -22,8 +22,9 @@ using UnityEngine.SceneManagement;
 /// offset (and scale), given to a component field as a component of that type on it.
 /// TYPE may instead be the path of a prefab in Resources (e.g. Props/Box): a copy of it is put there,
 /// and the fields are those of its puzzle element (Effects/DoorEffect, Level/CameraArea: none).
-/// "scene NAME" names the scene (by default the file's name); "ui PATH" adds the screen overlay of
-/// that view in Resources (its positions in screen pixels); '#' starts a comment.
+/// "scene NAME" names the scene (by default the file's name), "flow NAME" the flow asset of its
+/// GameFlow (by default GameFlow); "ui PATH" adds the screen overlay of that view in Resources (its
+/// positions in screen pixels); '#' starts a comment.
 /// Elements are named TYPE@X,Y,Z (e.g. Surface@2,0.5,0). The scene gets the level's camera and its
 /// GameFlow and an EventSystem too; the player's node is logged as it changes, and each turn the
 /// elements that moved.
@@ -79,8 +80,11 @@ public static class LevelScene
 
         AddCamera(positions);
         new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        // "flow NAME" gives the level's GameFlow another flow asset (e.g. one with an intro walk).
+        string flowData = lines.Select(l => l.Split('#')[0].Trim()).Where(l => l.StartsWith("flow "))
+            .Select(l => l.Substring(5).Trim()).FirstOrDefault() ?? GAME_FLOW;
         var flow = new GameObject(GAME_FLOW);
-        JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"" + GAME_FLOW + "\"}}", flow.AddComponent<GameFlow>());
+        JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"" + flowData + "\"}}", flow.AddComponent<GameFlow>());
 
         level.SetActive(true);
         // The hero's clips have their events, as the animation asset would: a footstep in the walk, the
