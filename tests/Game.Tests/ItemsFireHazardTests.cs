@@ -1,0 +1,262 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Fenralor.Utils;
+using Fenralor.Utils.Events;
+using Fenralor.Utils.Services;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Items, fire, robots, hazards, death and scripted moves, played on the example's level files
+    /// (example/levels) as the example builds them, each as the scene of a mission started as the game
+    /// starts it. The camera looks north, so a swipe up goes +z; interaction buttons are tapped.
+    /// </summary>
+    [Collection("Engine")]
+    public class ItemsFireHazardTests : IDisposable
+    {
+        private const string BUTTON = "InteractionButton(Clone)";
+        private readonly List<object> events = new List<object>();
+
+        private static Player Player { get { return GlobalServiceLocator.Instance.Get<Player>(); } }
+        private static Vector3 PlayerAt { get { return Player.CurrentNode.SurfacePosition; } }
+
+        /// <summary>
+        /// Starts the mission whose scene is the level file, without the lines that begin with one
+        /// of the given prefixes.
+        /// </summary>
+        private void Play(string file, string mission, params string[] without)
+        {
+            Engine.Clean();
+            string dir = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(dir, "example", "levels")))
+            {
+                dir = Path.GetDirectoryName(dir);
+            }
+            string[] lines = File.ReadAllLines(Path.Combine(dir, "example", "levels", file + ".txt"))
+                .Where(l => !without.Any(l.StartsWith)).ToArray();
+            SceneManager.RegisterSceneBuilder(mission, () => LevelScene.Build(lines));
+            GlobalServiceLocator.Instance.Get<GlobalEvents>().SubscribeToAnyEvent(events.Add);
+            var selection = GlobalServiceLocator.Instance.Get<MissionSelectionService>();
+            selection.SetCurrentMission(GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMission(mission));
+            GlobalServiceLocator.Instance.Get<GameService>().StartMission(selection.CurrentMission, false);
+            Application.logMessageReceived += Fail;
+            EngineLoop.Step(3);
+        }
+
+        private static void Fail(string text, string stack, LogType type)
+        {
+            Assert.True(type != LogType.Exception, text + "\n" + stack);
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= Fail;
+        }
+
+        private static void Swipe(float x, float y)
+        {
+            var start = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+            Input.SetMousePosition(start);
+            Input.SetMouseButton(0, true);
+            EngineLoop.Step();
+            Input.SetMousePosition(start + new Vector3(x, y, 0f) * 200f);
+            EngineLoop.Step();
+            Input.SetMouseButton(0, false);
+            EngineLoop.Step(60);
+        }
+
+        private static void Tap(string name)
+        {
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(EngineLoop.Find(name).transform.position));
+            Input.SetMouseButton(0, true);
+            EngineLoop.Step();
+            Input.SetMouseButton(0, false);
+            EngineLoop.Step(60);
+        }
+
+        private static T Element<T>(string name) where T : Component
+        {
+            return EngineLoop.Find(name).GetComponent<T>();
+        }
+
+        private int Count<T>() { return events.OfType<T>().Count(); }
+
+        /// <summary>
+        /// The names of what catches fire from now on (a burnt-out spill is gone by the end).
+        /// </summary>
+        private static List<string> Lit()
+        {
+            var lit = new List<string>();
+            GlobalServiceLocator.Instance.Get<GlobalEvents>().Subscribe<FlamesStartEvent>(e => lit.Add(((Component)e.Flammable).name));
+            return lit;
+        }
+
+        [Fact]
+        public void ThePlankBridgesAGapAndTheHammerBreaksTheGlass()
+        {
+            Play("Items", "Dubai_02");
+            Swipe(1, 0);
+            Tap(BUTTON);
+            Assert.True(Player.Inventory.Has<Plank>());
+            Swipe(0, 1);
+            Tap(BUTTON);
+            Swipe(0, 1);
+            Swipe(0, 1);
+            Swipe(0, 1);
+            Assert.Equal(new Vector3(1, 0, 4), PlayerAt);
+            Tap(BUTTON);
+            Assert.True(Player.Inventory.Has<Hammer>());
+            Tap(BUTTON);
+            Assert.True(Element<BreakableSurface>("BreakableSurface@1,0.5,4.5").IsBroken);
+            Swipe(0, 1);
+            Tap(BUTTON);
+            Assert.True(Player.Inventory.Has<Lantern>());
+            Assert.Equal(new[] { CommandConstants.WALK_COMMAND, CommandConstants.PICK_UP_COMMAND, CommandConstants.WALK_COMMAND,
+                CommandConstants.DROP_ITEM_COMMAND, CommandConstants.WALK_COMMAND, CommandConstants.WALK_COMMAND, CommandConstants.WALK_COMMAND,
+                CommandConstants.PICK_UP_COMMAND, CommandConstants.TOOL_HIT_COMMAND, CommandConstants.WALK_COMMAND, CommandConstants.PICK_UP_COMMAND },
+                events.OfType<HintEntry>().Select(h => h.CommandType));
+        }
+
+        [Fact]
+        public void NothingToDropWithoutAPlankAndNoHitWithoutAHammer()
+        {
+            Play("Items", "Dubai_02", "Hammer");
+            Swipe(1, 0);
+            Swipe(0, 1);
+            Assert.DoesNotContain(Player.Inputs, input => input is DropItemInput);
+            Swipe(0, 1);
+            Assert.Equal(new Vector3(1, 0, 1), PlayerAt);
+
+            Swipe(0, -1);
+            Tap(BUTTON);
+            Swipe(0, 1);
+            Tap(BUTTON);
+            Swipe(0, 1);
+            Swipe(0, 1);
+            Swipe(0, 1);
+            Assert.Equal(new Vector3(1, 0, 4), PlayerAt);
+            Assert.DoesNotContain(Player.Inputs, input => input is ToolHitInput);
+            // the pane is a wall
+            Swipe(0, 1);
+            Assert.Equal(new Vector3(1, 0, 4), PlayerAt);
+        }
+
+        [Fact]
+        public void FireRunsAlongTheOilMeltsWhatIsUnderItAndLightsTheGas()
+        {
+            Play("Fire", "Afghanistan_01");
+            List<string> lit = Lit();
+            Tap(BUTTON);
+            Swipe(1, 0);
+            Tap(BUTTON);
+            EngineLoop.Step(120);
+            Assert.Equal(new[] { "OilSpill@2,0,0", "OilSpill@3,0,0", "OilSpill@4,0,0", "OilSpill@5,0,0", "Gas@6,0,0" },
+                lit);
+            Assert.True(Element<Snow>("Snow@4,0,0").IsMolten);
+            Assert.True(Element<Icicle>("Icicle@5,0,0").IsMolten);
+            for (int i = 0; i < 5; i++)
+            {
+                Swipe(1, 0);
+            }
+            Assert.Equal(new Vector3(6, 0, 0), PlayerAt);
+            Assert.True(Player.Alive);
+        }
+
+        [Fact]
+        public void FireStopsWhereTheOilStopsAndWhatDoesNotBurnStaysWhole()
+        {
+            Play("Fire", "Afghanistan_01", "OilSpill 3 0 0");
+            List<string> lit = Lit();
+            Tap(BUTTON);
+            Swipe(1, 0);
+            Tap(BUTTON);
+            EngineLoop.Step(120);
+            Assert.Equal(new[] { "OilSpill@2,0,0" }, lit);
+            Assert.False(Element<Snow>("Snow@4,0,0").IsMolten);
+            Assert.False(Element<Icicle>("Icicle@5,0,0").IsMolten);
+            Assert.True(Element<OilSpill>("OilSpill@4,0,0"));
+        }
+
+        [Fact]
+        public void TheCopyCatRobotWakesAndFollowsThePlayersSteps()
+        {
+            Play("Robots", "Orlando_01");
+            Swipe(1, 0);
+            Assert.Equal(new Vector3(2, 0, 0), Element<RobotPlatform>("RobotPlatform@3,0,0").transform.position);
+            Swipe(0, 1);
+            Swipe(0, 1);
+            Assert.Equal(new Vector3(1, 0, 1), Element<RobotPlatform>("RobotPlatform@3,0,0").transform.position);
+        }
+
+        [Fact]
+        public void TheLightningPatrolsItsStepsOutAndBack()
+        {
+            Play("Robots", "Orlando_01");
+            var path = new List<float>();
+            foreach (Vector2 swipe in new[] { new Vector2(1, 0), new Vector2(0, 1), new Vector2(0, 1) })
+            {
+                Swipe(swipe.x, swipe.y);
+                path.Add(Element<Lightning>("Lightning@3,0,4").transform.position.x);
+            }
+            Assert.Equal(new[] { 4f, 5f, 4f }, path);
+            Assert.Equal(3, Count<LightningEvent>());
+        }
+
+        [Fact]
+        public void ADeathBoxKillsOnceAndTheTurnsStop()
+        {
+            Play("Robots", "Orlando_01");
+            Swipe(1, 0);
+            Swipe(0, 1);
+            Swipe(0, 1);
+            Swipe(0, 1);
+            Assert.False(Player.Alive);
+            Assert.Equal(1, Count<PlayerDiedEvent>());
+            Assert.Empty(Player.Inputs);
+            Swipe(0, -1);
+            Assert.Equal(new Vector3(1, 0, 3), PlayerAt);
+        }
+
+        [Fact]
+        public void ThePlayerBurnsInTheOilAndARetryStartsAtTheCheckpoint()
+        {
+            Play("Death", "ISS_01");
+            Tap(BUTTON);
+            Swipe(1, 0);
+            Swipe(1, 0);
+            Tap(BUTTON);
+            Assert.False(Player.Alive);
+            Assert.Equal(1, Count<PlayerDiedEvent>());
+            Assert.Equal("burn", Player.AnimatorWrapper.Animator.CurrentStateName);
+
+            GlobalServiceLocator.Instance.Get<ReplayService>().Replay();
+            EngineLoop.Step(3);
+            Assert.True(Player.Alive);
+            Assert.Equal(new Vector3(1, 0, 0), PlayerAt);
+            Swipe(1, 0);
+            Assert.Equal(new Vector3(2, 0, 0), PlayerAt);
+        }
+
+        [Fact]
+        public void TheIntroWalkPlaysBeforeInputAndTheOutroBeforeTheWin()
+        {
+            Play("Intro", "Dubai_01");
+            Swipe(1, 0);
+            Assert.Equal(0, Count<PerformCommandEvent>());
+            EngineLoop.Step(120);
+            Assert.Equal(new Vector3(2, 0, 0), PlayerAt);
+            Assert.NotEmpty(Player.Inputs);
+
+            Swipe(1, 0);
+            Assert.Equal(1, Count<WinEvent>());
+            Assert.Equal(0, Count<VictoryEvent>());
+            EngineLoop.Step(60);
+            Assert.Equal(1, Count<VictoryEvent>());
+        }
+    }
+}
