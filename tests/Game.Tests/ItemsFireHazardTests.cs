@@ -243,7 +243,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheIntroWalkPlaysBeforeInputAndTheOutroBeforeTheWin()
+        public void TheIntroPlaysBeforeInputAndTheOutroBeforeTheWin()
         {
             Play("Intro", "Dubai_01");
             Swipe(1, 0);
@@ -251,6 +251,8 @@ namespace Game.Tests
             EngineLoop.Step(120);
             Assert.Equal(new Vector3(2, 0, 0), PlayerAt);
             Assert.NotEmpty(Player.Inputs);
+            // the level was entered with the intro controller, then the game's
+            Assert.Equal("HeroGame", Player.AnimatorWrapper.RuntimeAnimatorController.name);
 
             Swipe(1, 0);
             Assert.Equal(1, Count<WinEvent>());
