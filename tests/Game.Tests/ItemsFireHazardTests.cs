@@ -97,7 +97,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ThePlankBridgesAGapAndTheHammerBreaksTheGlass()
+        public void ThePlankBridgesAGapTheHammerBreaksGlassAndIceAndTheLanternIsTaken()
         {
             Play("Items", "Dubai_02");
             Swipe(1, 0);
@@ -115,11 +115,16 @@ namespace Game.Tests
             Assert.True(Element<BreakableSurface>("BreakableSurface@1,0.5,4.5").IsBroken);
             Swipe(0, 1);
             Tap(BUTTON);
+            Tap(BUTTON);
             Assert.True(Player.Inventory.Has<Lantern>());
+            Assert.True(Element<Icicle>("Icicle@2,0.4,5").IsBroken);
+            // the broken icicle is a ledge
+            Swipe(1, 0);
+            Assert.Equal(new Vector3(2, 0.4f, 5), PlayerAt);
             Assert.Equal(new[] { CommandConstants.WALK_COMMAND, CommandConstants.PICK_UP_COMMAND, CommandConstants.WALK_COMMAND,
                 CommandConstants.DROP_ITEM_COMMAND, CommandConstants.WALK_COMMAND, CommandConstants.WALK_COMMAND, CommandConstants.WALK_COMMAND,
-                CommandConstants.PICK_UP_COMMAND, CommandConstants.TOOL_HIT_COMMAND, CommandConstants.WALK_COMMAND, CommandConstants.PICK_UP_COMMAND },
-                events.OfType<HintEntry>().Select(h => h.CommandType));
+                CommandConstants.PICK_UP_COMMAND, CommandConstants.TOOL_HIT_COMMAND, CommandConstants.WALK_COMMAND, CommandConstants.PICK_UP_COMMAND,
+                CommandConstants.TOOL_HIT_COMMAND, CommandConstants.CLIMB_COMMAND }, events.OfType<HintEntry>().Select(h => h.CommandType));
         }
 
         [Fact]
