@@ -58,25 +58,26 @@ namespace Game.Tests
             Application.logMessageReceived -= Fail;
         }
 
-        private static void Swipe(float x, float y)
+        /// <summary>
+        /// Plays moves in turn: R, L, U and D swipe that way, T taps the (first) interaction button.
+        /// </summary>
+        private static void Moves(string moves)
         {
-            var start = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
-            Input.SetMousePosition(start);
-            Input.SetMouseButton(0, true);
-            EngineLoop.Step();
-            Input.SetMousePosition(start + new Vector3(x, y, 0f) * 200f);
-            EngineLoop.Step();
-            Input.SetMouseButton(0, false);
-            EngineLoop.Step(60);
-        }
-
-        private static void Tap(string name)
-        {
-            Input.SetMousePosition(Camera.main.WorldToScreenPoint(EngineLoop.Find(name).transform.position));
-            Input.SetMouseButton(0, true);
-            EngineLoop.Step();
-            Input.SetMouseButton(0, false);
-            EngineLoop.Step(60);
+            foreach (char move in moves)
+            {
+                if (move == 'T')
+                {
+                    Input.SetMousePosition(Camera.main.WorldToScreenPoint(EngineLoop.Find(BUTTON).transform.position));
+                    Input.SetMouseButton(0, true);
+                    EngineLoop.Step();
+                    Input.SetMouseButton(0, false);
+                    EngineLoop.Step(60);
+                }
+                else
+                {
+                    Engine.Swipe(move == 'R' ? 1 : move == 'L' ? -1 : 0, move == 'U' ? 1 : move == 'D' ? -1 : 0);
+                }
+            }
         }
 
         private static T Element<T>(string name) where T : Component
@@ -100,26 +101,19 @@ namespace Game.Tests
         public void ThePlankBridgesAGapTheHammerBreaksGlassAndIceAndTheLanternIsTaken()
         {
             Play("Items", "Dubai_02");
-            Swipe(1, 0);
-            Tap(BUTTON);
+            Moves("RT");
             Assert.True(Player.Inventory.Has<Plank>());
-            Swipe(0, 1);
-            Tap(BUTTON);
-            Swipe(0, 1);
-            Swipe(0, 1);
-            Swipe(0, 1);
+            Moves("UTUUU");
             Assert.Equal(new Vector3(1, 0, 4), PlayerAt);
-            Tap(BUTTON);
+            Moves("T");
             Assert.True(Player.Inventory.Has<Hammer>());
-            Tap(BUTTON);
+            Moves("T");
             Assert.True(Element<BreakableSurface>("BreakableSurface@1,0.5,4.5").IsBroken);
-            Swipe(0, 1);
-            Tap(BUTTON);
-            Tap(BUTTON);
+            Moves("UTT");
             Assert.True(Player.Inventory.Has<Lantern>());
             Assert.True(Element<Icicle>("Icicle@2,0.4,5").IsBroken);
             // the broken icicle is a ledge
-            Swipe(1, 0);
+            Moves("R");
             Assert.Equal(new Vector3(2, 0.4f, 5), PlayerAt);
             Assert.Equal(new[] { CommandConstants.WALK_COMMAND, CommandConstants.PICK_UP_COMMAND, CommandConstants.WALK_COMMAND,
                 CommandConstants.DROP_ITEM_COMMAND, CommandConstants.WALK_COMMAND, CommandConstants.WALK_COMMAND, CommandConstants.WALK_COMMAND,
@@ -131,23 +125,16 @@ namespace Game.Tests
         public void NothingToDropWithoutAPlankAndNoHitWithoutAHammer()
         {
             Play("Items", "Dubai_02", "Hammer");
-            Swipe(1, 0);
-            Swipe(0, 1);
+            Moves("RU");
             Assert.DoesNotContain(Player.Inputs, input => input is DropItemInput);
-            Swipe(0, 1);
+            Moves("U");
             Assert.Equal(new Vector3(1, 0, 1), PlayerAt);
 
-            Swipe(0, -1);
-            Tap(BUTTON);
-            Swipe(0, 1);
-            Tap(BUTTON);
-            Swipe(0, 1);
-            Swipe(0, 1);
-            Swipe(0, 1);
+            Moves("DTUTUUU");
             Assert.Equal(new Vector3(1, 0, 4), PlayerAt);
             Assert.DoesNotContain(Player.Inputs, input => input is ToolHitInput);
             // the pane is a wall
-            Swipe(0, 1);
+            Moves("U");
             Assert.Equal(new Vector3(1, 0, 4), PlayerAt);
         }
 
@@ -156,18 +143,12 @@ namespace Game.Tests
         {
             Play("Fire", "Afghanistan_01");
             List<string> lit = Lit();
-            Tap(BUTTON);
-            Swipe(1, 0);
-            Tap(BUTTON);
+            Moves("TRT");
             EngineLoop.Step(120);
-            Assert.Equal(new[] { "OilSpill@2,0,0", "OilSpill@3,0,0", "OilSpill@4,0,0", "OilSpill@5,0,0", "Gas@6,0,0" },
-                lit);
+            Assert.Equal(new[] { "OilSpill@2,0,0", "OilSpill@3,0,0", "OilSpill@4,0,0", "OilSpill@5,0,0", "Gas@6,0,0" }, lit);
             Assert.True(Element<Snow>("Snow@4,0,0").IsMolten);
             Assert.True(Element<Icicle>("Icicle@5,0,0").IsMolten);
-            for (int i = 0; i < 5; i++)
-            {
-                Swipe(1, 0);
-            }
+            Moves("RRRRR");
             Assert.Equal(new Vector3(6, 0, 0), PlayerAt);
             Assert.True(Player.Alive);
         }
@@ -177,9 +158,7 @@ namespace Game.Tests
         {
             Play("Fire", "Afghanistan_01", "OilSpill 3 0 0");
             List<string> lit = Lit();
-            Tap(BUTTON);
-            Swipe(1, 0);
-            Tap(BUTTON);
+            Moves("TRT");
             EngineLoop.Step(120);
             Assert.Equal(new[] { "OilSpill@2,0,0" }, lit);
             Assert.False(Element<Snow>("Snow@4,0,0").IsMolten);
@@ -191,10 +170,9 @@ namespace Game.Tests
         public void TheCopyCatRobotWakesAndFollowsThePlayersSteps()
         {
             Play("Robots", "Orlando_01");
-            Swipe(1, 0);
+            Moves("R");
             Assert.Equal(new Vector3(2, 0, 0), Element<RobotPlatform>("RobotPlatform@3,0,0").transform.position);
-            Swipe(0, 1);
-            Swipe(0, 1);
+            Moves("UU");
             Assert.Equal(new Vector3(1, 0, 1), Element<RobotPlatform>("RobotPlatform@3,0,0").transform.position);
         }
 
@@ -203,9 +181,9 @@ namespace Game.Tests
         {
             Play("Robots", "Orlando_01");
             var path = new List<float>();
-            foreach (Vector2 swipe in new[] { new Vector2(1, 0), new Vector2(0, 1), new Vector2(0, 1) })
+            foreach (char move in "RUU")
             {
-                Swipe(swipe.x, swipe.y);
+                Moves(move.ToString());
                 path.Add(Element<Lightning>("Lightning@3,0,4").transform.position.x);
             }
             Assert.Equal(new[] { 4f, 5f, 4f }, path);
@@ -216,14 +194,11 @@ namespace Game.Tests
         public void ADeathBoxKillsOnceAndTheTurnsStop()
         {
             Play("Robots", "Orlando_01");
-            Swipe(1, 0);
-            Swipe(0, 1);
-            Swipe(0, 1);
-            Swipe(0, 1);
+            Moves("RUUU");
             Assert.False(Player.Alive);
             Assert.Equal(1, Count<PlayerDiedEvent>());
             Assert.Empty(Player.Inputs);
-            Swipe(0, -1);
+            Moves("D");
             Assert.Equal(new Vector3(1, 0, 3), PlayerAt);
         }
 
@@ -231,10 +206,7 @@ namespace Game.Tests
         public void ThePlayerBurnsInTheOilAndARetryStartsAtTheCheckpoint()
         {
             Play("Death", "ISS_01");
-            Tap(BUTTON);
-            Swipe(1, 0);
-            Swipe(1, 0);
-            Tap(BUTTON);
+            Moves("TRRT");
             Assert.False(Player.Alive);
             Assert.Equal(1, Count<PlayerDiedEvent>());
             Assert.Equal("burn", Player.AnimatorWrapper.Animator.CurrentStateName);
@@ -243,7 +215,7 @@ namespace Game.Tests
             EngineLoop.Step(3);
             Assert.True(Player.Alive);
             Assert.Equal(new Vector3(1, 0, 0), PlayerAt);
-            Swipe(1, 0);
+            Moves("R");
             Assert.Equal(new Vector3(2, 0, 0), PlayerAt);
         }
 
@@ -251,7 +223,7 @@ namespace Game.Tests
         public void TheIntroPlaysBeforeInputAndTheOutroBeforeTheWin()
         {
             Play("Intro", "Dubai_01");
-            Swipe(1, 0);
+            Moves("R");
             Assert.Equal(0, Count<PerformCommandEvent>());
             EngineLoop.Step(120);
             Assert.Equal(new Vector3(2, 0, 0), PlayerAt);
@@ -259,7 +231,7 @@ namespace Game.Tests
             // the level was entered with the intro controller, then the game's
             Assert.Equal("HeroGame", Player.AnimatorWrapper.RuntimeAnimatorController.name);
 
-            Swipe(1, 0);
+            Moves("R");
             Assert.Equal(1, Count<WinEvent>());
             Assert.Equal(0, Count<VictoryEvent>());
             EngineLoop.Step(60);
