@@ -139,13 +139,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FireRunsAlongTheOilMeltsWhatIsUnderItAndLightsTheGas()
+        public void FireRunsAlongTheOilMeltsWhatIsUnderItLightsTheGasAndBlowsUpTheBarrel()
         {
             Play("Fire", "Afghanistan_01");
             List<string> lit = Lit();
             Moves("TRT");
             EngineLoop.Step(120);
-            Assert.Equal(new[] { "OilSpill@2,0,0", "OilSpill@3,0,0", "OilSpill@4,0,0", "OilSpill@5,0,0", "Gas@6,0,0" }, lit);
+            Assert.Equal(new[] { "OilSpill@2,0,0", "OilSpill@3,0,0", "OilSpill@4,0,0", "OilSpill@5,0,0", "Gas@6,0,0", "OilBarrel@7,0,0" },
+                lit.Where(name => name.Contains("@")));
+            Assert.Equal(1, Count<ExplosionEvent>());
+            Assert.True(Element<BreakableSurface>("BreakableSurface@7.5,0.4,0").IsBroken);
             Assert.True(Element<Snow>("Snow@4,0,0").IsMolten);
             Assert.True(Element<Icicle>("Icicle@5,0,0").IsMolten);
             Moves("RRRRR");
@@ -164,6 +167,7 @@ namespace Game.Tests
             Assert.False(Element<Snow>("Snow@4,0,0").IsMolten);
             Assert.False(Element<Icicle>("Icicle@5,0,0").IsMolten);
             Assert.True(Element<OilSpill>("OilSpill@4,0,0"));
+            Assert.Equal(0, Count<ExplosionEvent>());
         }
 
         [Fact]
