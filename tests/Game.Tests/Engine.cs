@@ -1,5 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Fenralor.Utils.Events;
 using Fenralor.Utils.Services;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -21,6 +26,26 @@ namespace Game.Tests
         {
             GlobalServiceLocator.Instance.Dispose();
             EngineLoop.Reset();
+        }
+
+        /// <summary>
+        /// In a clean engine, plays a level file of the example (example/levels), its lines changed by
+        /// edit, as the scene of a mission started as the game starts it; every event goes to events.
+        /// </summary>
+        public static void PlayLevel(string file, string mission, Func<string[], string[]> edit, List<object> events)
+        {
+            Clean();
+            string dir = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(dir, "example", "levels")))
+            {
+                dir = Path.GetDirectoryName(dir);
+            }
+            string[] lines = edit(File.ReadAllLines(Path.Combine(dir, "example", "levels", file + ".txt")));
+            SceneManager.RegisterSceneBuilder(mission, () => LevelScene.Build(lines));
+            GlobalServiceLocator.Instance.Get<GlobalEvents>().SubscribeToAnyEvent(events.Add);
+            var selection = GlobalServiceLocator.Instance.Get<MissionSelectionService>();
+            selection.SetCurrentMission(GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMission(mission));
+            GlobalServiceLocator.Instance.Get<GameService>().StartMission(selection.CurrentMission, false);
         }
 
         /// <summary>

@@ -1,12 +1,9 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Fenralor.Utils;
 using Fenralor.Utils.Events;
 using Fenralor.Utils.Services;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -17,7 +14,7 @@ namespace Game.Tests
     /// starts it. The camera looks north, so a swipe up goes +z; interaction buttons are tapped.
     /// </summary>
     [Collection("Engine")]
-    public class ItemsFireHazardTests : IDisposable
+    public class ItemsFireHazardTests
     {
         private const string BUTTON = "InteractionButton(Clone)";
         private readonly List<object> events = new List<object>();
@@ -31,31 +28,8 @@ namespace Game.Tests
         /// </summary>
         private void Play(string file, string mission, params string[] without)
         {
-            Engine.Clean();
-            string dir = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(dir, "example", "levels")))
-            {
-                dir = Path.GetDirectoryName(dir);
-            }
-            string[] lines = File.ReadAllLines(Path.Combine(dir, "example", "levels", file + ".txt"))
-                .Where(l => !without.Any(l.StartsWith)).ToArray();
-            SceneManager.RegisterSceneBuilder(mission, () => LevelScene.Build(lines));
-            GlobalServiceLocator.Instance.Get<GlobalEvents>().SubscribeToAnyEvent(events.Add);
-            var selection = GlobalServiceLocator.Instance.Get<MissionSelectionService>();
-            selection.SetCurrentMission(GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMission(mission));
-            GlobalServiceLocator.Instance.Get<GameService>().StartMission(selection.CurrentMission, false);
-            Application.logMessageReceived += Fail;
+            Engine.PlayLevel(file, mission, lines => lines.Where(l => !without.Any(l.StartsWith)).ToArray(), events);
             EngineLoop.Step(3);
-        }
-
-        private static void Fail(string text, string stack, LogType type)
-        {
-            Assert.True(type != LogType.Exception, text + "\n" + stack);
-        }
-
-        public void Dispose()
-        {
-            Application.logMessageReceived -= Fail;
         }
 
         /// <summary>

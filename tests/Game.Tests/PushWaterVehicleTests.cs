@@ -28,18 +28,7 @@ namespace Game.Tests
         private void Load(string file, string mission, params string[] extra)
         {
             Application.logMessageReceived -= Fail;
-            Engine.Clean();
-            string dir = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(dir, "example", "levels")))
-            {
-                dir = Path.GetDirectoryName(dir);
-            }
-            string[] lines = File.ReadAllLines(Path.Combine(dir, "example", "levels", file + ".txt")).Concat(extra).ToArray();
-            SceneManager.RegisterSceneBuilder(mission, () => LevelScene.Build(lines));
-            GlobalServiceLocator.Instance.Get<GlobalEvents>().SubscribeToAnyEvent(events.Add);
-            var selection = GlobalServiceLocator.Instance.Get<MissionSelectionService>();
-            selection.SetCurrentMission(GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMission(mission));
-            GlobalServiceLocator.Instance.Get<GameService>().StartMission(selection.CurrentMission, false);
+            Engine.PlayLevel(file, mission, lines => lines.Concat(extra).ToArray(), events);
             Application.logMessageReceived += Fail;
             EngineLoop.Step(3);
         }
