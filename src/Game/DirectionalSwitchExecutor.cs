@@ -64,7 +64,7 @@ namespace Game
                     // is dropped rather than queued.
                     if (!receiver.IsDirectionBlocked(graph, cmd))
                     {
-                        Fenralor.Utils.Animations.IAnimator animation = receiver.ApplyCommand(cmd);
+                        IAnimator animation = receiver.ApplyCommand(cmd);
 
                         if (animation != null)
                         {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Fenralor.Utils.Animations;
-using Fenralor.Utils.DataStructures;
 using Fenralor.Utils.Events;
 using Fenralor.Utils.Services;
 using UnityEngine;

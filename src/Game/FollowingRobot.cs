@@ -12,7 +12,7 @@ namespace Game
     /// Robot that follows the player and is driven by root motion; it never blocks, links or offers
     /// a walkable surface.
     /// </summary>
-    public abstract class FollowingRobot : PuzzleElement, IFollowPlayer
+    public abstract class FollowingRobot : PuzzleElement, IFollowPlayer, ILaserBlocker, ILaserDestroyable
     {
         #region Serialized Fields
         [SerializeField] private Animator robotAnimator;

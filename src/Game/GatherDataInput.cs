@@ -1,9 +1,7 @@
 using System;
 using Fenralor.Utils.Services;
 using Fenralor.Utils;
-using Fenralor.Utils.Pool;
 using Fenralor.Utils.Events;
-using Fenralor.Utils.EditorTools;
 using UnityEngine;
 
 namespace Game

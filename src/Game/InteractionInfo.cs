@@ -153,4 +153,24 @@ namespace Game
 
         public IVehicleEntrance Entrance { get; private set; }
     }
+
+    public class SwitchInteractionInfo
+    {
+        public SwitchInteractionInfo(IManipulableSwitch manipulatedSwitch)
+        {
+            Switch = manipulatedSwitch;
+        }
+
+        public IManipulableSwitch Switch { get; private set; }
+    }
+
+    public class GatherDataInteractionInfo
+    {
+        public GatherDataInteractionInfo(IDataPoint dataPoint)
+        {
+            DataPoint = dataPoint;
+        }
+
+        public IDataPoint DataPoint { get; private set; }
+    }
 }

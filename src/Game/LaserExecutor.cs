@@ -119,7 +119,7 @@ namespace Game
                     if(blocker.UseNormal == false || Mathf.Abs(Vector3.Dot(blocker.Normal, laser.Direction)) > 0.9f)
                     {
                         // block val is where we theoretically should block
-                        if (laser.GetCurrentBox().Contains(laserBlockers[j].Position))
+                        if (laser.GetCurrentBox(blockerLookup[laser]).Contains(laserBlockers[j].Position))
                         {
                             //pick the best blocker while considering the laser's point of origin
                             if (blockerLookup[laser] != null)

@@ -6,7 +6,7 @@ namespace Game
 	/// The electrified flag is plain state set from outside; the collider's world bounds are read
 	/// on every access.
 	/// </summary>
-	public class MetalBox : Box, IElectrifiable
+	public class MetalBox : Box, IElectrifiable, IConductible
 	{
 		[SerializeField]
 		protected BoxCollider bounds;
