@@ -26,8 +26,8 @@ using UnityEngine.SceneManagement;
 /// GameFlow (by default GameFlow); "ui PATH" adds the screen overlay of that view in Resources (its
 /// positions in screen pixels); '#' starts a comment.
 /// Elements are named TYPE@X,Y,Z (e.g. Surface@2,0.5,0). The scene gets the level's camera and its
-/// GameFlow and an EventSystem too; the player's node is logged as it changes, and each turn the
-/// elements that moved.
+/// GameFlow and an EventSystem too; the player's node and the mission's objectives are logged as
+/// they change, and each turn the elements that moved.
 /// </summary>
 public static class LevelScene
 {
@@ -35,6 +35,7 @@ public static class LevelScene
     private static Player loggedPlayer;
     private static readonly Dictionary<PuzzleElement, Vector3> watched = new Dictionary<PuzzleElement, Vector3>();
     private static bool watching;
+    private static MissionObjectiveService loggedObjectives;
 
     public static void Register(string[] args)
     {
@@ -201,6 +202,12 @@ public static class LevelScene
         {
             loggedPlayer = player;
             player.OnNodeEntered += node => Debug.Log("Player node: " + node.SourceElement.name + " at " + node.SurfacePosition);
+        }
+        MissionObjectiveService objectives = GlobalServiceLocator.Instance.Get<MissionObjectiveService>();
+        if (objectives != loggedObjectives)
+        {
+            loggedObjectives = objectives;
+            objectives.ObjectiveProgressEvent += (objective, progress) => Debug.Log("Objective " + objective.GetType().Name + ": " + objective.CurrentValue + " of " + objective.TargetValue);
         }
     }
 

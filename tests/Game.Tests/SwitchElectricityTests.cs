@@ -24,9 +24,15 @@ namespace Game.Tests
         private static Vector3 PlayerAt { get { return Player.CurrentNode.SurfacePosition; } }
 
         /// <summary>
-        /// Loads a level file of the example, with some of its lines changed (TYPE X Y Z to the new line).
+        /// Loads a level file of the example, with some of its lines changed (TYPE X Y Z to the new line);
+        /// with a mission, as that mission's scene, started as the game starts it.
         /// </summary>
         private void Load(string file, params string[] changes)
+        {
+            Load(file, null, changes);
+        }
+
+        private void Load(string file, string mission, params string[] changes)
         {
             Engine.Clean();
             string dir = AppContext.BaseDirectory;
@@ -36,9 +42,19 @@ namespace Game.Tests
             }
             string[] lines = File.ReadAllLines(Path.Combine(dir, "example", "levels", file + ".txt"))
                 .Select(l => changes.FirstOrDefault(c => Key(c) == Key(l)) ?? l).ToArray();
-            SceneManager.RegisterSceneBuilder(file, () => LevelScene.Build(lines));
-            SceneManager.LoadScene(file);
+            SceneManager.RegisterSceneBuilder(mission ?? file, () => LevelScene.Build(lines));
             GlobalServiceLocator.Instance.Get<GlobalEvents>().SubscribeToAnyEvent(events.Add);
+            if (mission == null)
+            {
+                SceneManager.LoadScene(file);
+            }
+            else
+            {
+                GlobalServiceLocator.Instance.Get<MissionObjectiveService>();
+                var selection = GlobalServiceLocator.Instance.Get<MissionSelectionService>();
+                selection.SetCurrentMission(GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMission(mission));
+                GlobalServiceLocator.Instance.Get<GameService>().StartMission(selection.CurrentMission, false);
+            }
             Application.logMessageReceived += Fail;
             EngineLoop.Step(3);
         }
@@ -97,5 +113,54 @@ namespace Game.Tests
             Swipe(1, 0);
             Assert.Equal(new Vector3(2, 0, 0), PlayerAt);
         }
-    }
+    
+        [Fact]
+        public void ASwitchOutOfReachOffersNoInput()
+        {
+            Load("SwitchDoor");
+            Swipe(1, 0);
+            Assert.DoesNotContain(Player.Inputs, input => input is SwitchInput);
+            Swipe(-1, 0);
+            Assert.Contains(Player.Inputs, input => input is SwitchInput);
+        }
+
+        [Fact]
+        public void ADirectionalSwitchMovesTheLiftIntoTheGap()
+        {
+            Load("SwitchLift");
+            Swipe(1, 0);
+            Assert.Equal(new Vector3(0, 0, 0), PlayerAt);
+            Tap("SwitchButtonLeft(Clone)");
+            Swipe(1, 0);
+            Assert.Equal(new Vector3(1, 0, 0), Element<DirectionalSurfaceLift>("DirectionalSurfaceLift@1,0,-1").transform.position);
+            Swipe(1, 0);
+            Assert.Equal(new Vector3(2, 0, 0), PlayerAt);
+        }
+
+        [Fact]
+        public void APressurePlateHoldsItsDoorOpenWhileStoodOn()
+        {
+            Load("PressurePlate");
+            var door = Element<ElectricalDoor>("ElectricalDoor@1.5,0.5,0");
+            Swipe(1, 0);
+            Assert.True(door.IsOn);
+            Swipe(1, 0);
+            Assert.Equal(new Vector3(2, 0, 0), PlayerAt);
+            Assert.False(door.IsOn);
+        }
+
+        [Fact]
+        public void GatheringADataPointCountsForTheCollectObjective()
+        {
+            Load("DataPoint", "Afghanistan_01");
+            var objective = GlobalServiceLocator.Instance.Get<MissionObjectiveService>().GetCollection("Afghanistan_01")
+                .CurrentObjectives.OfType<CollectItemObjective>().Single();
+            Swipe(1, 0);
+            Tap("DataGathering@1,0.5,0.5");
+            Assert.True(Element<DataGathering>("DataGathering@1,0.5,0.5").Used);
+            Assert.Equal(1f, objective.CurrentValue);
+            // a used data point offers nothing more
+            Assert.DoesNotContain(Player.Inputs, input => input is GatherDataInput);
+        }
+}
 }
