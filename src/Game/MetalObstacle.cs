@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Game
 {
-	public class MetalObstacle : PuzzleElement, ISurface, IIrregularShape, IElectrifiable
+	public class MetalObstacle : PuzzleElement, ISurface, IIrregularShape, IElectrifiable, IConductible
 	{
 		[SerializeField]
 		protected BoxCollider bounds;

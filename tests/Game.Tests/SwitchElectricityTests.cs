@@ -162,5 +162,46 @@ namespace Game.Tests
             // a used data point offers nothing more
             Assert.DoesNotContain(Player.Inputs, input => input is GatherDataInput);
         }
+
+        [Fact]
+        public void ALaserOpensItsReceptacleAndKillsInItsBeam()
+        {
+            Load("Laser");
+            var receptacle = Element<LaserReceptacle>("LaserReceptacle@3,0.4,1");
+            Assert.False(receptacle.IsOn);
+            Tap("ElectricalSwitch@0,0.5,-0.5");
+            Assert.True(receptacle.IsOn);
+            // the switches are read again as the turn ends: the next move finds the door open
+            Swipe(1, 0);
+            Assert.True(Element<ElectricalDoor>("ElectricalDoor@2.5,0.5,0").IsOn);
+            Swipe(0, 1);
+            Assert.False(Player.Alive);
+            Assert.NotEmpty(events.OfType<PlayerDiedEvent>());
+        }
+
+        [Fact]
+        public void ALiveWireElectrifiesMetalAndWaterAndStepsOnTheMetalKill()
+        {
+            Load("LiveWire");
+            Assert.True(Element<MetalObstacle>("MetalObstacle@2,0,0").Electrified);
+            Assert.True(Element<Water>("Water@2,-0.5,1").Electrified);
+            Swipe(1, 0);
+            Assert.True(Player.Alive);
+            Swipe(1, 0);
+            Assert.False(Player.Alive);
+        }
+
+        [Fact]
+        public void ASwitchedOffWireLeavesTheMetalSafe()
+        {
+            Load("LiveWire");
+            Swipe(1, 0);
+            Tap("ElectricalSwitch@1,0.5,-0.5");
+            Assert.False(Element<MetalObstacle>("MetalObstacle@2,0,0").Electrified);
+            Swipe(1, 0);
+            Swipe(1, 0);
+            Assert.True(Player.Alive);
+            Assert.Equal(new Vector3(3, 0, 0), PlayerAt);
+        }
 }
 }
