@@ -9,7 +9,7 @@ namespace Game
     /// <summary>
     /// Gas spanning several nodes that can be set alight; while burning, its gas visual is hidden.
     /// </summary>
-    public class Gas : MultiNodePuzzleElement, IFlammable
+    public class Gas : MultiNodePuzzleElement, IFlammable, IEmitted
     {
         [SerializeField] private Transform surfacePoint;
         [SerializeField] private GameObject fire;

@@ -203,5 +203,17 @@ namespace Game.Tests
             Assert.True(Player.Alive);
             Assert.Equal(new Vector3(3, 0, 0), PlayerAt);
         }
+
+        [Fact]
+        public void AValveStartsAndStopsItsGasPipe()
+        {
+            Load("GasPipe");
+            Assert.Empty(Graph.GetNodes<Gas>());
+            Tap("Valve@0,0.5,-0.5");
+            Assert.True((Graph.GetNodes<Gas>().Single().Position - new Vector3(1, 0.5f, 0)).sqrMagnitude < 1e-6f);
+            Tap("Valve@0,0.5,-0.5");
+            Swipe(1, 0);
+            Assert.Empty(Graph.GetNodes<Gas>());
+        }
 }
 }
