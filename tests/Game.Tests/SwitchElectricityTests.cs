@@ -1,11 +1,11 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Fenralor.Utils.Events;
+using System.Collections.Generic;
 using Fenralor.Utils.Services;
-using UnityEngine;
+using Fenralor.Utils.Events;
 using UnityEngine.SceneManagement;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -77,16 +77,20 @@ namespace Game.Tests
             return string.Join(" ", line.Split(' ').Take(4));
         }
 
+        /// <summary>
+        /// A finger drawn 200 pixels over five frames, as the example's swipe, then the move played out.
+        /// </summary>
         private static void Swipe(float x, float y)
         {
             var start = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
             Input.SetMousePosition(start);
             Input.SetMouseButton(0, true);
-            EngineLoop.Step();
-            Input.SetMousePosition(start + new Vector3(x, y, 0f) * 200f);
-            EngineLoop.Step();
-            Input.SetMouseButton(0, false);
-            EngineLoop.Step(60);
+            for (int i = 0; i <= 5; i++)
+            {
+                EngineLoop.Step();
+                Input.SetMousePosition(start + new Vector3(x, y, 0f) * 40f * (i + 1));
+            }
+            Release();
         }
 
         private static void Tap(string name)
@@ -94,6 +98,11 @@ namespace Game.Tests
             Input.SetMousePosition(Camera.main.WorldToScreenPoint(EngineLoop.Find(name).transform.position));
             Input.SetMouseButton(0, true);
             EngineLoop.Step();
+            Release();
+        }
+
+        private static void Release()
+        {
             Input.SetMouseButton(0, false);
             EngineLoop.Step(60);
         }
