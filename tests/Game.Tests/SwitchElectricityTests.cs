@@ -134,16 +134,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ADirectionalSwitchMovesTheLiftIntoTheGap()
+        public void ADirectionalSwitchMovesTheLiftThatCarriesYou()
         {
             Load("SwitchLift");
+            Assert.DoesNotContain(Player.Inputs, input => input is DirectionalSwitchInput);
             Swipe(1, 0);
-            Assert.Equal(new Vector3(0, 0, 0), PlayerAt);
             Tap("SwitchButtonLeft(Clone)");
-            Swipe(1, 0);
-            Assert.Equal(new Vector3(1, 0, 0), Element<DirectionalSurfaceLift>("DirectionalSurfaceLift@1,0,-1").transform.position);
-            Swipe(1, 0);
+            EngineLoop.Step(60);
             Assert.Equal(new Vector3(2, 0, 0), PlayerAt);
+            Assert.Equal(new Vector3(2, 0, 0), Element<DirectionalSurfaceLift>("DirectionalSurfaceLift@1,0,0").transform.position);
+            Swipe(1, 0);
+            Assert.Equal(new Vector3(3, 0, 0), PlayerAt);
         }
 
         [Fact]
