@@ -77,32 +77,11 @@ namespace Game.Tests
             return string.Join(" ", line.Split(' ').Take(4));
         }
 
-        /// <summary>
-        /// A finger drawn 200 pixels over five frames, as the example's swipe, then the move played out.
-        /// </summary>
-        private static void Swipe(float x, float y)
-        {
-            var start = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
-            Input.SetMousePosition(start);
-            Input.SetMouseButton(0, true);
-            for (int i = 0; i <= 5; i++)
-            {
-                EngineLoop.Step();
-                Input.SetMousePosition(start + new Vector3(x, y, 0f) * 40f * (i + 1));
-            }
-            Release();
-        }
-
         private static void Tap(string name)
         {
             Input.SetMousePosition(Camera.main.WorldToScreenPoint(EngineLoop.Find(name).transform.position));
             Input.SetMouseButton(0, true);
             EngineLoop.Step();
-            Release();
-        }
-
-        private static void Release()
-        {
             Input.SetMouseButton(0, false);
             EngineLoop.Step(60);
         }
@@ -118,8 +97,8 @@ namespace Game.Tests
             Load("SwitchDoor");
             Tap("ElectricalSwitch@0,0.5,0.5");
             Assert.True(Element<ElectricalDoor>("ElectricalDoor@1.5,0.5,0").IsOn);
-            Swipe(1, 0);
-            Swipe(1, 0);
+            Engine.Swipe(1, 0);
+            Engine.Swipe(1, 0);
             Assert.Equal(new Vector3(2, 0, 0), PlayerAt);
         }
     
@@ -127,9 +106,9 @@ namespace Game.Tests
         public void ASwitchOutOfReachOffersNoInput()
         {
             Load("SwitchDoor");
-            Swipe(1, 0);
+            Engine.Swipe(1, 0);
             Assert.DoesNotContain(Player.Inputs, input => input is SwitchInput);
-            Swipe(-1, 0);
+            Engine.Swipe(-1, 0);
             Assert.Contains(Player.Inputs, input => input is SwitchInput);
         }
 
@@ -138,12 +117,12 @@ namespace Game.Tests
         {
             Load("SwitchLift");
             Assert.DoesNotContain(Player.Inputs, input => input is DirectionalSwitchInput);
-            Swipe(1, 0);
+            Engine.Swipe(1, 0);
             Tap("SwitchButtonLeft(Clone)");
             EngineLoop.Step(60);
             Assert.Equal(new Vector3(2, 0, 0), PlayerAt);
             Assert.Equal(new Vector3(2, 0, 0), Element<DirectionalSurfaceLift>("DirectionalSurfaceLift@1,0,0").transform.position);
-            Swipe(1, 0);
+            Engine.Swipe(1, 0);
             Assert.Equal(new Vector3(3, 0, 0), PlayerAt);
         }
 
@@ -152,9 +131,9 @@ namespace Game.Tests
         {
             Load("PressurePlate");
             var door = Element<ElectricalDoor>("ElectricalDoor@1.5,0.5,0");
-            Swipe(1, 0);
+            Engine.Swipe(1, 0);
             Assert.True(door.IsOn);
-            Swipe(1, 0);
+            Engine.Swipe(1, 0);
             Assert.Equal(new Vector3(2, 0, 0), PlayerAt);
             Assert.False(door.IsOn);
         }
@@ -165,7 +144,7 @@ namespace Game.Tests
             Load("DataPoint", "Afghanistan_01");
             var objective = GlobalServiceLocator.Instance.Get<MissionObjectiveService>().GetCollection("Afghanistan_01")
                 .CurrentObjectives.OfType<CollectItemObjective>().Single();
-            Swipe(1, 0);
+            Engine.Swipe(1, 0);
             Tap("DataGathering@1,0.5,0.5");
             Assert.True(Element<DataGathering>("DataGathering@1,0.5,0.5").Used);
             Assert.Equal(1f, objective.CurrentValue);
@@ -182,9 +161,9 @@ namespace Game.Tests
             Tap("ElectricalSwitch@0,0.5,-0.5");
             Assert.True(receptacle.IsOn);
             // the switches are read again as the turn ends: the next move finds the door open
-            Swipe(1, 0);
+            Engine.Swipe(1, 0);
             Assert.True(Element<ElectricalDoor>("ElectricalDoor@2.5,0.5,0").IsOn);
-            Swipe(0, 1);
+            Engine.Swipe(0, 1);
             Assert.False(Player.Alive);
             Assert.NotEmpty(events.OfType<PlayerDiedEvent>());
         }
@@ -195,9 +174,9 @@ namespace Game.Tests
             Load("LiveWire");
             Assert.True(Element<MetalObstacle>("MetalObstacle@2,0,0").Electrified);
             Assert.True(Element<Water>("Water@2,-0.5,1").Electrified);
-            Swipe(1, 0);
+            Engine.Swipe(1, 0);
             Assert.True(Player.Alive);
-            Swipe(1, 0);
+            Engine.Swipe(1, 0);
             Assert.False(Player.Alive);
         }
 
@@ -205,11 +184,11 @@ namespace Game.Tests
         public void ASwitchedOffWireLeavesTheMetalSafe()
         {
             Load("LiveWire");
-            Swipe(1, 0);
+            Engine.Swipe(1, 0);
             Tap("ElectricalSwitch@1,0.5,-0.5");
             Assert.False(Element<MetalObstacle>("MetalObstacle@2,0,0").Electrified);
-            Swipe(1, 0);
-            Swipe(1, 0);
+            Engine.Swipe(1, 0);
+            Engine.Swipe(1, 0);
             Assert.True(Player.Alive);
             Assert.Equal(new Vector3(3, 0, 0), PlayerAt);
         }
@@ -222,7 +201,7 @@ namespace Game.Tests
             Tap("Valve@0,0.5,-0.5");
             Assert.True((Graph.GetNodes<Gas>().Single().Position - new Vector3(1, 0.5f, 0)).sqrMagnitude < 1e-6f);
             Tap("Valve@0,0.5,-0.5");
-            Swipe(1, 0);
+            Engine.Swipe(1, 0);
             Assert.Empty(Graph.GetNodes<Gas>());
         }
 }
