@@ -24,7 +24,8 @@ namespace Game.Tests
         private static Vector3 PlayerAt { get { return Player.CurrentNode.SurfacePosition; } }
 
         /// <summary>
-        /// Loads a level file of the example, with some of its lines changed (TYPE X Y Z to the new line);
+        /// Loads a level file of the example, with some of its lines changed (the line of that TYPE X Y Z)
+        /// or added;
         /// with a mission, as that mission's scene, started as the game starts it.
         /// </summary>
         private void Load(string file, params string[] changes)
@@ -40,8 +41,9 @@ namespace Game.Tests
             {
                 dir = Path.GetDirectoryName(dir);
             }
-            string[] lines = File.ReadAllLines(Path.Combine(dir, "example", "levels", file + ".txt"))
-                .Select(l => changes.FirstOrDefault(c => Key(c) == Key(l)) ?? l).ToArray();
+            string[] lines = File.ReadAllLines(Path.Combine(dir, "example", "levels", file + ".txt"));
+            lines = lines.Select(l => changes.FirstOrDefault(c => Key(c) == Key(l)) ?? l)
+                .Concat(changes.Where(c => !lines.Any(l => Key(l) == Key(c)))).ToArray();
             SceneManager.RegisterSceneBuilder(mission ?? file, () => LevelScene.Build(lines));
             GlobalServiceLocator.Instance.Get<GlobalEvents>().SubscribeToAnyEvent(events.Add);
             if (mission == null)
