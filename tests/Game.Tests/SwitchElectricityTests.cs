@@ -25,14 +25,8 @@ namespace Game.Tests
 
         /// <summary>
         /// Loads a level file of the example, with some of its lines changed (the line of that TYPE X Y Z)
-        /// or added;
-        /// with a mission, as that mission's scene, started as the game starts it.
+        /// or added, as the scene of that mission, started as the game starts it.
         /// </summary>
-        private void Load(string file, params string[] changes)
-        {
-            Load(file, null, changes);
-        }
-
         private void Load(string file, string mission, params string[] changes)
         {
             Engine.Clean();
@@ -44,19 +38,12 @@ namespace Game.Tests
             string[] lines = File.ReadAllLines(Path.Combine(dir, "example", "levels", file + ".txt"));
             lines = lines.Select(l => changes.FirstOrDefault(c => Key(c) == Key(l)) ?? l)
                 .Concat(changes.Where(c => !lines.Any(l => Key(l) == Key(c)))).ToArray();
-            SceneManager.RegisterSceneBuilder(mission ?? file, () => LevelScene.Build(lines));
+            SceneManager.RegisterSceneBuilder(mission, () => LevelScene.Build(lines));
             GlobalServiceLocator.Instance.Get<GlobalEvents>().SubscribeToAnyEvent(events.Add);
-            if (mission == null)
-            {
-                SceneManager.LoadScene(file);
-            }
-            else
-            {
-                GlobalServiceLocator.Instance.Get<MissionObjectiveService>();
-                var selection = GlobalServiceLocator.Instance.Get<MissionSelectionService>();
-                selection.SetCurrentMission(GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMission(mission));
-                GlobalServiceLocator.Instance.Get<GameService>().StartMission(selection.CurrentMission, false);
-            }
+            GlobalServiceLocator.Instance.Get<MissionObjectiveService>();
+            var selection = GlobalServiceLocator.Instance.Get<MissionSelectionService>();
+            selection.SetCurrentMission(GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMission(mission));
+            GlobalServiceLocator.Instance.Get<GameService>().StartMission(selection.CurrentMission, false);
             Application.logMessageReceived += Fail;
             EngineLoop.Step(3);
         }
@@ -96,7 +83,7 @@ namespace Game.Tests
         [Fact]
         public void ASwitchOpensItsDoor()
         {
-            Load("SwitchDoor");
+            Load("SwitchDoor", "Dubai_02");
             Tap("ElectricalSwitch@0,0.5,0.5");
             Assert.True(Element<ElectricalDoor>("ElectricalDoor@1.5,0.5,0").IsOn);
             Engine.Swipe(1, 0);
@@ -107,7 +94,7 @@ namespace Game.Tests
         [Fact]
         public void ASwitchOutOfReachOffersNoInput()
         {
-            Load("SwitchDoor");
+            Load("SwitchDoor", "Dubai_02");
             Engine.Swipe(1, 0);
             Assert.DoesNotContain(Player.Inputs, input => input is SwitchInput);
             Engine.Swipe(-1, 0);
@@ -117,7 +104,7 @@ namespace Game.Tests
         [Fact]
         public void ADirectionalSwitchMovesTheLiftThatCarriesYou()
         {
-            Load("SwitchLift");
+            Load("SwitchLift", "Dubai_02");
             Assert.DoesNotContain(Player.Inputs, input => input is DirectionalSwitchInput);
             Engine.Swipe(1, 0);
             Tap("SwitchButtonLeft(Clone)");
@@ -131,7 +118,7 @@ namespace Game.Tests
         [Fact]
         public void APressurePlateHoldsItsDoorOpenWhileStoodOn()
         {
-            Load("PressurePlate");
+            Load("PressurePlate", "Dubai_02");
             var door = Element<ElectricalDoor>("ElectricalDoor@1.5,0.5,0");
             Engine.Swipe(1, 0);
             Assert.True(door.IsOn);
@@ -157,7 +144,7 @@ namespace Game.Tests
         [Fact]
         public void ALaserOpensItsReceptacleAndKillsInItsBeam()
         {
-            Load("Laser");
+            Load("Laser", "Dubai_02");
             var receptacle = Element<LaserReceptacle>("LaserReceptacle@3,0.4,1");
             Assert.False(receptacle.IsOn);
             Tap("ElectricalSwitch@0,0.5,-0.5");
@@ -173,7 +160,7 @@ namespace Game.Tests
         [Fact]
         public void ALiveWireElectrifiesMetalAndWaterAndStepsOnTheMetalKill()
         {
-            Load("LiveWire");
+            Load("LiveWire", "Dubai_02");
             Assert.True(Element<MetalObstacle>("MetalObstacle@2,0,0").Electrified);
             Assert.True(Element<Water>("Water@2,-0.5,1").Electrified);
             Engine.Swipe(1, 0);
@@ -185,7 +172,7 @@ namespace Game.Tests
         [Fact]
         public void ASwitchedOffWireLeavesTheMetalSafe()
         {
-            Load("LiveWire");
+            Load("LiveWire", "Dubai_02");
             Engine.Swipe(1, 0);
             Tap("ElectricalSwitch@1,0.5,-0.5");
             Assert.False(Element<MetalObstacle>("MetalObstacle@2,0,0").Electrified);
@@ -198,7 +185,7 @@ namespace Game.Tests
         [Fact]
         public void AValveStartsAndStopsItsGasPipe()
         {
-            Load("GasPipe");
+            Load("GasPipe", "Dubai_02");
             Assert.Empty(Graph.GetNodes<Gas>());
             Tap("Valve@0,0.5,-0.5");
             Assert.True((Graph.GetNodes<Gas>().Single().Position - new Vector3(1, 0.5f, 0)).sqrMagnitude < 1e-6f);
