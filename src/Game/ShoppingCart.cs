@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Game
 {
-	public class ShoppingCart : PuzzleElement, IPushable, IPullable, IElectrifiable, IKeepMotionable, IIrregularShape, IHighlighted
+	public class ShoppingCart : PuzzleElement, IPushable, IPullable, IElectrifiable, IKeepMotionable, IIrregularShape, IHighlighted, IConductible
 	{
 		[SerializeField]
 		private Transform surfacePoint;

@@ -68,7 +68,15 @@ namespace Game.Tests
 
         private static void Tap(string name)
         {
-            Input.SetMousePosition(Camera.main.WorldToScreenPoint(EngineLoop.Find(name).transform.position));
+            Tap(EngineLoop.Find(name).transform.position);
+        }
+
+        /// <summary>
+        /// A tap where that point of the world shows (one of two buttons of the same name).
+        /// </summary>
+        private static void Tap(Vector3 point)
+        {
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(point));
             Input.SetMouseButton(0, true);
             EngineLoop.Step();
             Input.SetMouseButton(0, false);
@@ -107,7 +115,7 @@ namespace Game.Tests
             Load("SwitchLift", "Dubai_02");
             Assert.DoesNotContain(Player.Inputs, input => input is DirectionalSwitchInput);
             Engine.Swipe(1, 0);
-            Tap("SwitchButtonLeft(Clone)");
+            Tap(new Vector3(0.65f, 0, 0.5f));
             EngineLoop.Step(60);
             Assert.Equal(new Vector3(2, 0, 0), PlayerAt);
             Assert.Equal(new Vector3(2, 0, 0), Element<DirectionalSurfaceLift>("DirectionalSurfaceLift@1,0,0").transform.position);
@@ -192,6 +200,57 @@ namespace Game.Tests
             Tap("Valve@0,0.5,-0.5");
             Engine.Swipe(1, 0);
             Assert.Empty(Graph.GetNodes<Gas>());
+        }
+
+        [Fact]
+        public void ABatteryPushedIntoItsBayPowersTheDoor()
+        {
+            Load("BatteryDoor", "Dubai_02");
+            var bay = Element<BatteryBay>("BatteryBay@2,0,0");
+            Assert.False(bay.IsOn);
+            Tap("InteractionButton(Clone)");
+            Assert.True(bay.IsOn);
+            Engine.Swipe(0, 1);
+            Engine.Swipe(0, 1);
+            Assert.Equal(new Vector3(1, 0, 2), PlayerAt);
+        }
+
+        [Fact]
+        public void ADirectionalSwitchRunsTheConveyorUnderABox()
+        {
+            Load("Conveyor", "Dubai_02");
+            Tap(new Vector3(-0.35f, 0, -0.5f));
+            EngineLoop.Step(60);
+            Assert.Equal(new Vector3(2, 0, 1), EngineLoop.Find("Box@1,0,1").transform.position);
+        }
+
+        [Fact]
+        public void ABoxInTheBeamKeepsTheLaserFromItsReceptacle()
+        {
+            Load("Laser", "Dubai_02", "Surface 2 0 1 normal=Y surfaceType=Stone", "Props/Box 2 0 1 E");
+            Tap("ElectricalSwitch@0,0.5,-0.5");
+            Engine.Swipe(1, 0);
+            Assert.False(Element<LaserReceptacle>("LaserReceptacle@3,0.4,1").IsOn);
+            Engine.Swipe(1, 0);
+            Engine.Swipe(1, 0);
+            Assert.Equal(new Vector3(2, 0, 0), PlayerAt);
+        }
+
+        [Fact]
+        public void LightningConductsIntoMetalButPassesWoodBy()
+        {
+            Load("Conduction", "Dubai_02", "Props/Box 1 0 1 E");
+            var lightning = Element<Lightning>("Lightning@0,0,2");
+            Engine.Swipe(1, 0);
+            Engine.Swipe(-1, 0);
+            // beside the wooden box it went on
+            Assert.Equal(new Vector3(2, 0, 2), lightning.transform.position);
+            Engine.Swipe(1, 0);
+            Assert.Equal(new Vector3(2, 0, 1), lightning.transform.position);
+            Assert.True(Element<MetalObstacle>("MetalObstacle@2,0,1").Electrified);
+            Engine.Swipe(1, 0);
+            Engine.Swipe(0, 1);
+            Assert.False(Player.Alive);
         }
 }
 }

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// The frame loop. Each Step: time and input advance; pending scene loads asked for between
-    /// frames happen; Start for scripts that have not started; mouse messages; FixedUpdate (once); Update; coroutines
+    /// frames happen; Start for scripts that have not started; FixedUpdate (once); Update; coroutines
     /// resume; LateUpdate; OnGUI; WaitForEndOfFrame coroutines; then destructions and scene loads asked
     /// for during the frame; then FrameEnded.
     /// </summary>
@@ -21,7 +21,6 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object obj, float time)> destroyQueue = new List<(Object, float)>();
         static bool endOfFramePhase;
-        static GameObject mouseOver;
 
         /// <summary>Seconds of unscaled time per frame (default 1/60).</summary>
         public static float DeltaTime { get; set; } = 1f / 60f;
@@ -49,7 +48,6 @@ namespace UnityEngine
                 MouseMessages.Send();
                 SceneManager.ProcessPendingLoad();
                 RunPendingStarts();
-                SendMouseMessages();
                 CallOnLive("FixedUpdate");
                 CallOnLive("Update");
                 ResumeCoroutines();
@@ -83,7 +81,6 @@ namespace UnityEngine
             startPending.Clear();
             coroutines.Clear();
             destroyQueue.Clear();
-            mouseOver = null;
             SceneManager.Reset(clearSceneBuilders);
             Input.Reset();
             Time.Reset();
@@ -113,33 +110,6 @@ namespace UnityEngine
             GUI.Shown.Clear();
             CallOnLive("OnGUI");
             GUI.LastShown = GUI.Shown.ToArray();
-        }
-
-        /// <summary>
-        /// OnMouseOver to the scripts of the nearest active collider under the mouse (a ray from the main
-        /// camera), OnMouseExit to those of the one it was over before.
-        /// </summary>
-        static void SendMouseMessages()
-        {
-            GameObject hit = null;
-            if (Camera.main != null)
-            {
-                Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-                float nearest = float.PositiveInfinity;
-                foreach (GameObject go in SceneObjects())
-                    if (go.activeInHierarchy)
-                        foreach (Component c in go.components)
-                            if (c is Collider collider && !c.isDestroyed && collider.bounds.IntersectRay(ray, out float d) && d < nearest) { nearest = d; hit = go; }
-            }
-            if (mouseOver != null && mouseOver != hit && !mouseOver.isDestroyed) SendToScripts(mouseOver, "OnMouseExit");
-            mouseOver = hit;
-            if (hit != null) SendToScripts(hit, "OnMouseOver");
-        }
-
-        static void SendToScripts(GameObject go, string message)
-        {
-            foreach (Component c in go.components.ToArray())
-                if (c is Behaviour b && b.isActiveAndEnabled && !c.isDestroyed) Messages.Send(c, message);
         }
 
         /// <summary>The first live, active GameObject of that name in the scene, or null: for the host.</summary>
