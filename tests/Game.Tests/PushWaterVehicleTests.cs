@@ -11,60 +11,11 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Push and pull, water, the bus, ice and floors, played on the example's level files as the
-    /// example builds them, each as the scene of a mission. The camera looks north: a swipe up goes +z.
+    /// Push and pull, water, the bus, ice and floors, played on the example's level files.
     /// </summary>
     [Collection("Engine")]
-    public class PushWaterVehicleTests : IDisposable
+    public class PushWaterVehicleTests : LevelFileTests
     {
-        private readonly List<object> events = new List<object>();
-
-        private static Player Player { get { return GlobalServiceLocator.Instance.Get<Player>(); } }
-        private static Vector3 PlayerAt { get { return Player.CurrentNode.SurfacePosition; } }
-
-        /// <summary>
-        /// Plays a level file of the example as the scene of a mission; extra lines are added to it.
-        /// </summary>
-        private void Load(string file, string mission, params string[] extra)
-        {
-            Application.logMessageReceived -= Fail;
-            Engine.PlayLevel(file, mission, lines => lines.Concat(extra).ToArray(), events);
-            Application.logMessageReceived += Fail;
-            EngineLoop.Step(3);
-        }
-
-        private static void Fail(string text, string stack, LogType type)
-        {
-            Assert.True(type != LogType.Exception, text + "\n" + stack);
-        }
-
-        public void Dispose()
-        {
-            Application.logMessageReceived -= Fail;
-        }
-
-        private static void Tap(string name)
-        {
-            Tap(EngineLoop.Find(name).transform.position);
-        }
-
-        /// <summary>
-        /// A tap on the screen where that point of the world shows.
-        /// </summary>
-        private static void Tap(Vector3 point)
-        {
-            Input.SetMousePosition(Camera.main.WorldToScreenPoint(point));
-            Input.SetMouseButton(0, true);
-            EngineLoop.Step();
-            Input.SetMouseButton(0, false);
-            EngineLoop.Step(60);
-        }
-
-        private static Vector3 At(string name)
-        {
-            return EngineLoop.Find(name).transform.position;
-        }
-
         private IEnumerable<string> Commands { get { return events.OfType<HintEntry>().Select(h => h.CommandType); } }
 
         private const string BUTTON = "InteractionButton(Clone)";

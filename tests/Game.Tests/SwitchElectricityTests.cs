@@ -1,87 +1,17 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Collections.Generic;
 using Fenralor.Utils.Services;
-using Fenralor.Utils.Events;
-using UnityEngine.SceneManagement;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// Switches, doors, electricity, lasers and data points, played on the example's level files
-    /// (example/levels) as the example builds them; the camera looks north, so a swipe up goes +z.
+    /// Switches, doors, electricity, lasers and data points, played on the example's level files.
     /// </summary>
     [Collection("Engine")]
-    public class SwitchElectricityTests : IDisposable
+    public class SwitchElectricityTests : LevelFileTests
     {
-        private readonly List<object> events = new List<object>();
-
-        private static Player Player { get { return GlobalServiceLocator.Instance.Get<Player>(); } }
         private static LevelGraph Graph { get { return GlobalServiceLocator.Instance.Get<World>().Graph; } }
-        private static Vector3 PlayerAt { get { return Player.CurrentNode.SurfacePosition; } }
-
-        /// <summary>
-        /// Loads a level file of the example, with some of its lines changed (the line of that TYPE X Y Z)
-        /// or added, as the scene of that mission, started as the game starts it.
-        /// </summary>
-        private void Load(string file, string mission, params string[] changes)
-        {
-            Engine.Clean();
-            string dir = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(dir, "example", "levels")))
-            {
-                dir = Path.GetDirectoryName(dir);
-            }
-            string[] lines = File.ReadAllLines(Path.Combine(dir, "example", "levels", file + ".txt"));
-            lines = lines.Select(l => changes.FirstOrDefault(c => Key(c) == Key(l)) ?? l)
-                .Concat(changes.Where(c => !lines.Any(l => Key(l) == Key(c)))).ToArray();
-            SceneManager.RegisterSceneBuilder(mission, () => LevelScene.Build(lines));
-            GlobalServiceLocator.Instance.Get<GlobalEvents>().SubscribeToAnyEvent(events.Add);
-            GlobalServiceLocator.Instance.Get<MissionObjectiveService>();
-            var selection = GlobalServiceLocator.Instance.Get<MissionSelectionService>();
-            selection.SetCurrentMission(GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMission(mission));
-            GlobalServiceLocator.Instance.Get<GameService>().StartMission(selection.CurrentMission, false);
-            Application.logMessageReceived += Fail;
-            EngineLoop.Step(3);
-        }
-
-        /// <summary>
-        /// An exception the frame loop logs fails the test.
-        /// </summary>
-        private static void Fail(string text, string stack, LogType type)
-        {
-            Assert.True(type != LogType.Exception, text + "\n" + stack);
-        }
-
-        public void Dispose()
-        {
-            Application.logMessageReceived -= Fail;
-        }
-
-        private static string Key(string line)
-        {
-            return string.Join(" ", line.Split(' ').Take(4));
-        }
-
-        private static void Tap(string name)
-        {
-            Tap(EngineLoop.Find(name).transform.position);
-        }
-
-        /// <summary>
-        /// A tap where that point of the world shows (one of two buttons of the same name).
-        /// </summary>
-        private static void Tap(Vector3 point)
-        {
-            Input.SetMousePosition(Camera.main.WorldToScreenPoint(point));
-            Input.SetMouseButton(0, true);
-            EngineLoop.Step();
-            Input.SetMouseButton(0, false);
-            EngineLoop.Step(60);
-        }
 
         private static T Element<T>(string name) where T : Component
         {
@@ -98,7 +28,7 @@ namespace Game.Tests
             Engine.Swipe(1, 0);
             Assert.Equal(new Vector3(2, 0, 0), PlayerAt);
         }
-    
+
         [Fact]
         public void ASwitchOutOfReachOffersNoInput()
         {
@@ -221,7 +151,7 @@ namespace Game.Tests
             Load("Conveyor", "Dubai_02");
             Tap(new Vector3(-0.35f, 0, -0.5f));
             EngineLoop.Step(60);
-            Assert.Equal(new Vector3(2, 0, 1), EngineLoop.Find("Box@1,0,1").transform.position);
+            Assert.Equal(new Vector3(2, 0, 1), At("Box@1,0,1"));
         }
 
         [Fact]

@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Collections.Generic;
+using Fenralor.Utils.Services;
+using Fenralor.Utils.Events;
+using UnityEngine.SceneManagement;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Tests played on the example's level files (example/levels) as the example builds them, each as
+    /// the scene of a mission started as the game starts it. The camera looks north: a swipe up goes
+    /// +z. An exception the frame loop logs fails the test.
+    /// </summary>
+    public abstract class LevelFileTests : IDisposable
+    {
+        protected readonly List<object> events = new List<object>();
+
+        protected static Player Player { get { return GlobalServiceLocator.Instance.Get<Player>(); } }
+        protected static Vector3 PlayerAt { get { return Player.CurrentNode.SurfacePosition; } }
+
+        /// <summary>
+        /// Plays a level file; each of the lines given replaces the file's line of the same TYPE X Y Z,
+        /// or is added to it.
+        /// </summary>
+        protected void Load(string file, string mission, params string[] changes)
+        {
+            Application.logMessageReceived -= Fail;
+            Engine.Clean();
+            string dir = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(dir, "example", "levels")))
+            {
+                dir = Path.GetDirectoryName(dir);
+            }
+            string[] lines = File.ReadAllLines(Path.Combine(dir, "example", "levels", file + ".txt"));
+            lines = lines.Select(l => changes.FirstOrDefault(c => Key(c) == Key(l)) ?? l)
+                .Concat(changes.Where(c => !lines.Any(l => Key(l) == Key(c)))).ToArray();
+            SceneManager.RegisterSceneBuilder(mission, () => LevelScene.Build(lines));
+            GlobalServiceLocator.Instance.Get<GlobalEvents>().SubscribeToAnyEvent(events.Add);
+            GlobalServiceLocator.Instance.Get<MissionObjectiveService>();
+            var selection = GlobalServiceLocator.Instance.Get<MissionSelectionService>();
+            selection.SetCurrentMission(GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMission(mission));
+            GlobalServiceLocator.Instance.Get<GameService>().StartMission(selection.CurrentMission, false);
+            Application.logMessageReceived += Fail;
+            EngineLoop.Step(3);
+        }
+
+        private static string Key(string line)
+        {
+            return string.Join(" ", line.Split(' ').Take(4));
+        }
+
+        private static void Fail(string text, string stack, LogType type)
+        {
+            Assert.True(type != LogType.Exception, text + "\n" + stack);
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= Fail;
+        }
+
+        protected static void Tap(string name)
+        {
+            Tap(At(name));
+        }
+
+        /// <summary>
+        /// A tap on the screen where that point of the world shows.
+        /// </summary>
+        protected static void Tap(Vector3 point)
+        {
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(point));
+            Input.SetMouseButton(0, true);
+            EngineLoop.Step();
+            Input.SetMouseButton(0, false);
+            EngineLoop.Step(60);
+        }
+
+        protected static Vector3 At(string name)
+        {
+            return EngineLoop.Find(name).transform.position;
+        }
+    }
+}
