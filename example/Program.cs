@@ -150,7 +150,7 @@ public static class Program
                 // An object by name, or a point of the world as X,Y,Z (e.g. where one of several
                 // buttons of the same name stands).
                 string[] point = words[1].Split(',');
-                GameObject tapped = point.Length == 3 ? null : EngineLoop.Find(words[1]);
+                GameObject tapped = EngineLoop.Find(words[1]);
                 if (tapped == null && point.Length != 3)
                 {
                     Console.WriteLine("[Host] nothing named " + words[1]);
