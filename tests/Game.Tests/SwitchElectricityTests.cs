@@ -182,5 +182,17 @@ namespace Game.Tests
             Engine.Swipe(0, 1);
             Assert.False(Player.Alive);
         }
+
+        [Fact]
+        public void ARobotSawCutsWhoStandsInFrontOfIt()
+        {
+            Load("RobotSaw", "Dubai_02");
+            Engine.Swipe(1, 0);
+            Engine.Swipe(-1, 0);
+            Assert.Equal(new Vector3(2, 0, 0), At("RobotSaw@3,0,0"));
+            Assert.True(Player.Alive);
+            Engine.Swipe(1, 0);
+            Assert.False(Player.Alive);
+        }
 }
 }
