@@ -103,6 +103,8 @@ namespace Game.Tests
             Assert.True(Element<Water>("Water@2,-0.5,1").Electrified);
             Engine.Swipe(1, 0);
             Assert.True(Player.Alive);
+            // the turn's end shows the electricity on what is live
+            Assert.NotNull(EngineLoop.Find("Electricity(Clone)"));
             Engine.Swipe(1, 0);
             Assert.False(Player.Alive);
         }
