@@ -1,10 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Collections.Generic;
 using Fenralor.Utils.Services;
-using Fenralor.Utils.Events;
-using UnityEngine.SceneManagement;
 using UnityEngine;
 using Xunit;
 
@@ -29,21 +26,8 @@ namespace Game.Tests
         protected void Load(string file, string mission, params string[] changes)
         {
             Application.logMessageReceived -= Fail;
-            Engine.Clean();
-            string dir = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(dir, "example", "levels")))
-            {
-                dir = Path.GetDirectoryName(dir);
-            }
-            string[] lines = File.ReadAllLines(Path.Combine(dir, "example", "levels", file + ".txt"));
-            lines = lines.Select(l => changes.FirstOrDefault(c => Key(c) == Key(l)) ?? l)
-                .Concat(changes.Where(c => !lines.Any(l => Key(l) == Key(c)))).ToArray();
-            SceneManager.RegisterSceneBuilder(mission, () => LevelScene.Build(lines));
-            GlobalServiceLocator.Instance.Get<GlobalEvents>().SubscribeToAnyEvent(events.Add);
-            GlobalServiceLocator.Instance.Get<MissionObjectiveService>();
-            var selection = GlobalServiceLocator.Instance.Get<MissionSelectionService>();
-            selection.SetCurrentMission(GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMission(mission));
-            GlobalServiceLocator.Instance.Get<GameService>().StartMission(selection.CurrentMission, false);
+            Engine.PlayLevel(file, mission, lines => lines.Select(l => changes.FirstOrDefault(c => Key(c) == Key(l)) ?? l)
+                .Concat(changes.Where(c => !lines.Any(l => Key(l) == Key(c)))).ToArray(), events);
             Application.logMessageReceived += Fail;
             EngineLoop.Step(3);
         }
