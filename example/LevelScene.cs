@@ -34,7 +34,7 @@ public static class LevelScene
     private const string GAME_FLOW = "GameFlow";
     private static Player loggedPlayer;
     private static readonly Dictionary<PuzzleElement, Vector3> watched = new Dictionary<PuzzleElement, Vector3>();
-    private static bool watching;
+    private static GlobalEvents watchedEvents;
     private static MissionObjectiveService loggedObjectives;
 
     public static void Register(string[] args)
@@ -221,10 +221,11 @@ public static class LevelScene
         {
             watched[element] = element.transform.position;
         }
-        if (!watching)
+        GlobalEvents events = GlobalServiceLocator.Instance.Get<GlobalEvents>();
+        if (events != watchedEvents)
         {
-            watching = true;
-            GlobalServiceLocator.Instance.Get<GlobalEvents>().Subscribe<WaitingForInputEvent>(e =>
+            watchedEvents = events;
+            events.Subscribe<WaitingForInputEvent>(e =>
             {
                 foreach (PuzzleElement element in watched.Keys.ToList().Where(k => k && k.transform.position != watched[k]))
                 {

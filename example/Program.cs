@@ -21,13 +21,14 @@ using UnityEngine.SceneManagement;
 public static class Program
 {
     private static string lastShownGUI = "";
+    private static string shownCamera;
 
     public static void Main(string[] args)
     {
         SceneManager.RegisterSceneBuilder("Main", Scenes.BuildMain);
         SceneManager.RegisterSceneBuilder("Menu", Scenes.BuildMenu);
         LevelScene.Register(args);
-        GlobalServiceLocator.Instance.Get<GlobalEvents>().SubscribeToAnyEvent(e => Console.WriteLine("[Event] " + Describe(e)));
+        Get<GlobalEvents>().SubscribeToAnyEvent(e => Console.WriteLine("[Event] " + Describe(e)));
         AudioSource.Played += source => Console.WriteLine("[Audio] Play " + Describe(source));
         AudioSource.Stopped += source => Console.WriteLine("[Audio] Stop " + Describe(source));
         // The project's physics layers, as its settings name them.
@@ -183,19 +184,19 @@ public static class Program
                 break;
             case "flow":
                 // What a screen's button sends: a flow event on the top layer's channel.
-                LayerActivator top = (LayerActivator) GlobalServiceLocator.Instance.Get<FlowLayerService>().Stack.Activator.TopLayer;
+                LayerActivator top = (LayerActivator) Get<FlowLayerService>().Stack.Activator.TopLayer;
                 Type eventType = words[1].LoadType();
                 top.InterfaceInjector.GetModule<IDependencyInjector>().GetInjectable<IEventDispatcher>().Invoke(eventType, Activator.CreateInstance(eventType));
                 EngineLoop.Step();
                 break;
             case "popup":
-                GlobalServiceLocator.Instance.Get<PopupService>().ShowDialog(words[1], layer => Console.WriteLine("[Host] popup answered: " + (layer != null ? layer.Name : "none")));
+                Get<PopupService>().ShowDialog(words[1], layer => Console.WriteLine("[Host] popup answered: " + (layer != null ? layer.Name : "none")));
                 EngineLoop.Step();
                 break;
             case "mission":
                 // What the mission select and loading screens do: select the mission, go on to loading it,
                 // and into the game once it is loaded.
-                GlobalServiceLocator.Instance.Get<MissionSelectionService>().SetCurrentMission(GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMission(words[1]));
+                Get<MissionSelectionService>().SetCurrentMission(Get<MissionDatabase>().GetMission(words[1]));
                 Run(new[] { "flow", "NextEvent" });
                 Run(new[] { "flow", "NextEvent" });
                 EngineLoop.Step(2);
@@ -214,8 +215,8 @@ public static class Program
                 }
                 break;
             case "progress":
-                MissionUnlockedService unlocked = GlobalServiceLocator.Instance.Get<MissionUnlockedService>();
-                foreach (MissionDatabase.MissionData mission in GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMissions())
+                MissionUnlockedService unlocked = Get<MissionUnlockedService>();
+                foreach (MissionDatabase.MissionData mission in Get<MissionDatabase>().GetMissions())
                 {
                     bool open = unlocked.IsFirstMission(mission) || unlocked.IsPreviousMissionUnlocked(mission);
                     Console.WriteLine("[Host] " + mission.MissionIdentifier + (unlocked.IsMissionCompleted(mission) ? " completed" : open ? " open" : " locked"));
@@ -365,8 +366,6 @@ public static class Program
         return source.clip.name + " volume " + source.volume.ToString("0.##") + (source.mute ? " (muted)" : "")
             + (source.spatialBlend > 0f ? " at " + source.transform.position : "");
     }
-
-    private static string shownCamera;
 
     /// <summary>
     /// The camera that renders (the first enabled one) and its pose, when they changed.

@@ -1,5 +1,4 @@
 // Stand-in for the Swrve Unity SDK's listener interfaces and the types they name: the SDK is not available here, and nothing in the project registers the listeners, so these only let the game's listeners compile.
-using System;
 
 namespace SwrveUnity
 {

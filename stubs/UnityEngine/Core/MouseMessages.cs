@@ -1,4 +1,4 @@
-// Stand-in for the engine's mouse messages to colliders (OnMouseOver, OnMouseExit, OnMouseDrag, OnMouseUp): the engine can't run here.
+// Stand-in for the engine's mouse messages to colliders (OnMouseOver, OnMouseExit, OnMouseDrag, OnMouseUp, OnMouseUpAsButton): the engine can't run here.
 using System.Linq;
 
 namespace UnityEngine
@@ -6,7 +6,8 @@ namespace UnityEngine
     /// <summary>
     /// Each frame, before Update: the collider under the mouse gets OnMouseOver, and the one it was
     /// over before OnMouseExit when the mouse has left it; the collider under the mouse when button 0 goes down gets
-    /// OnMouseDrag every frame the button stays held, then OnMouseUp when it is let go. The collider
+    /// OnMouseDrag every frame the button stays held, then OnMouseUp when it is let go, and
+    /// OnMouseUpAsButton too when it is let go over the same collider. The collider
     /// under the mouse is the nearest one, seen from the main camera, whose bounds cover the mouse
     /// on screen.
     /// </summary>
@@ -35,6 +36,7 @@ namespace UnityEngine
             if (Input.GetMouseButtonUp(0) && pressed)
             {
                 Tell(pressed, "OnMouseUp");
+                if (pressed == under) Tell(pressed, "OnMouseUpAsButton");
                 pressed = null;
             }
         }

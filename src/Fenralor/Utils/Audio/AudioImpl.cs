@@ -9,7 +9,6 @@ namespace Fenralor.Utils.Audio
     public abstract class AudioImpl : ScriptableObject
     {
         protected ChanneledAudio channeledAudio;
-        protected object context;
 
         /// <summary>
         /// Whether AudioService may drop this implementation when a scene is loaded.
@@ -19,7 +18,6 @@ namespace Fenralor.Utils.Audio
         public virtual void Init(ChanneledAudio channeledAudio, object context)
         {
             this.channeledAudio = channeledAudio;
-            this.context = context;
         }
 
         public virtual void OnCleanup()

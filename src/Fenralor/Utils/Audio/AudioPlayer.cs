@@ -100,18 +100,12 @@ namespace Fenralor.Utils.Audio
         /// </summary>
         public void FadeVolume(float target, float duration)
         {
-            fadeFrom = volume;
-            fadeTo = target;
-            fadeTimer = new Timer(duration, true);
-            stopAfterFade = false;
-            UpdateFade();
+            StartFade(target, duration, false);
         }
 
         public void FadeOutAndStop(float duration)
         {
-            FadeVolume(0f, duration);
-            stopAfterFade = true;
-            UpdateFade();
+            StartFade(0f, duration, true);
         }
 
         public void Stop()
@@ -138,12 +132,20 @@ namespace Fenralor.Utils.Audio
             }
         }
 
+        private void StartFade(float target, float duration, bool stop)
+        {
+            fadeFrom = volume;
+            fadeTo = target;
+            fadeTimer = new Timer(duration, true);
+            stopAfterFade = stop;
+            UpdateFade();
+        }
+
         private void UpdateFade()
         {
             if (fadeTimer != null)
             {
                 volume = Mathf.Lerp(fadeFrom, fadeTo, fadeTimer.progress);
-                ApplyVolume();
                 if (fadeTimer.expired)
                 {
                     fadeTimer = null;

@@ -16,15 +16,12 @@ namespace Fenralor.Utils.Bones
     }
 
     /// <summary>
-    /// Finds the bones of a rig under its root transform.
+    /// A rig's bone lookup, made from its root transform; nothing looks a bone up yet.
     /// </summary>
     public class BoneTypeLookup
     {
-        private readonly Transform root;
-
         public BoneTypeLookup(Transform root)
         {
-            this.root = root;
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Fenralor.Utils.Cutscene
     }
 
     /// <summary>
-    /// A cutscene is about to play; playing is true while it takes over the screen.
+    /// A cutscene is about to play (the playing flag its senders pass is not kept).
     /// </summary>
     public class CutsceneEvent : IEvent
     {

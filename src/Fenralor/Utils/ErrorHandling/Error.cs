@@ -44,11 +44,9 @@ namespace Fenralor.Utils.ErrorHandling
     /// </summary>
     public class LoginError : Error
     {
-        public ILoginService LoginService { get; private set; }
 
         public LoginError(ILoginService loginService) : base(ConnectionChecker.ERROR_NOT_LOGGED_IN, string.Empty)
         {
-            LoginService = loginService;
         }
     }
 }

@@ -5,6 +5,13 @@ using UnityEngine;
 
 namespace Fenralor.Utils.Injection
 {
+    /// <summary>
+    /// Something that plays in and out on request.
+    /// </summary>
+    public interface ITransitionable
+    {
+    }
+
     public interface ITransitionableBase
     {
         string Name { get; }

@@ -22,17 +22,6 @@ namespace Fenralor.Utils.Store
         {
             get { return string.Join(":", new[] { Identifier }.Concat(Tags.Select(t => t.Name))); }
         }
-
-        public override bool Equals(object obj)
-        {
-            var other = obj as CommodityType;
-            return other != null && other.Key == Key;
-        }
-
-        public override int GetHashCode()
-        {
-            return Key.GetHashCode();
-        }
     }
 
     public class Tag
