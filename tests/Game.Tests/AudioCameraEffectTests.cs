@@ -11,7 +11,6 @@ using Fenralor.Utils.NodeRuntime;
 using Fenralor.Utils.Services;
 using Fenralor.Utils.Settings;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -62,22 +61,12 @@ namespace Game.Tests
         /// </summary>
         private void Load(params string[] extraLines)
         {
-            LoadFile("AudioCameraEffects", extraLines);
+            LoadFile("AudioCameraEffects", "Dubai_01", extraLines);
         }
 
-        private void LoadFile(string file, params string[] extraLines)
+        private void LoadFile(string file, string mission, params string[] extraLines)
         {
-            string dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "example", "levels", file + ".txt")))
-            {
-                dir = Path.GetDirectoryName(dir);
-            }
-            string[] lines = File.ReadAllLines(Path.Combine(dir, "example", "levels", file + ".txt")).Concat(extraLines).ToArray();
-            string mission = lines.First(line => line.StartsWith("scene ")).Substring(6).Trim();
-            SceneManager.RegisterSceneBuilder(mission, () => LevelScene.Build(lines));
-            Get<GlobalEvents>().SubscribeToAnyEvent(events.Add);
-            Get<MissionSelectionService>().SetCurrentMission(Get<MissionDatabase>().GetMission(mission));
-            Get<GameService>().StartMission(Get<MissionSelectionService>().CurrentMission, false);
+            Engine.PlayLevel(file, mission, lines => lines.Concat(extraLines).ToArray(), events);
             EngineLoop.Step(3);
         }
 
@@ -318,7 +307,7 @@ namespace Game.Tests
         [Fact]
         public void WalkingPlaysTheFootstepOfEachSurfaceAndPushingABoxItsSound()
         {
-            LoadFile("PushAndPull");
+            LoadFile("PushAndPull", "Dubai_02");
             Get<AudioService>().GetOrCreate("FootstepAudioImpl");
             Get<AudioService>().GetOrCreate("PushPullAudioImpl");
             Engine.Swipe(0f, 1f);

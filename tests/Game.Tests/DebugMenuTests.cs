@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using Fenralor.Utils.DebugMenu;
 using Fenralor.Utils.Services;
 using Fenralor.Utils.Settings;

@@ -6,7 +6,6 @@ using Fenralor.Utils.Injection;
 using Fenralor.Utils.NodeCore;
 using Fenralor.Utils.NodeRuntime;
 using Fenralor.Utils.Services;
-using Game;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

@@ -14,6 +14,8 @@ namespace Game.Tests
     /// </summary>
     public abstract class LevelFileTests : IDisposable
     {
+        protected const string BUTTON = "InteractionButton(Clone)";
+
         protected readonly List<object> events = new List<object>();
 
         protected static Player Player { get { return GlobalServiceLocator.Instance.Get<Player>(); } }
@@ -67,6 +69,11 @@ namespace Game.Tests
         protected static Vector3 At(string name)
         {
             return EngineLoop.Find(name).transform.position;
+        }
+
+        protected static T Element<T>(string name) where T : Component
+        {
+            return EngineLoop.Find(name).GetComponent<T>();
         }
     }
 }

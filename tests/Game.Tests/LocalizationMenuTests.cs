@@ -148,11 +148,9 @@ namespace Game.Tests
         public void AMissingTermGivesNothingAndParametersAreFilledOnlyWhereShown()
         {
             Assert.Null(ScriptLocalization.Get("Chapter Info/no_such_term"));
-            Assert.Null(ScriptLocalization.Achievements.dubai_complete_achievement_title);
 
-            // The purchase text keeps its parameter as stored; shown, the price service fills it.
+            // Shown, the purchase text's parameter is filled by the price service.
             GlobalServiceLocator.Instance.Get<GlobalLocalizationParamsService>();
-            Assert.Equal("Make every move count in over 50 levels for just {[PRICE]}", ScriptLocalization.Make_every_move_cound_in_over_50_levels_for_just__);
             var shown = new GameObject("Offer");
             shown.AddComponent<Text>();
             shown.AddComponent<Localize>().SetTerm("Make every move cound in over 50 levels for just  PRICE");

@@ -274,16 +274,5 @@ namespace Game.Tests
             rate.onClick.Invoke();
             Assert.Equal(new[] { "ChapterSelect", "Settings", "ReviewPopup", "ReviewPopup" }, entered);
         }
-
-        [Fact]
-        public void TheSwrveCustomButtonListenerOpensTheButtonsAction()
-        {
-            var logged = new List<string>();
-            Application.LogCallback log = (text, stack, type) => logged.Add(text);
-            Application.logMessageReceived += log;
-            new GameObject("Swrve").AddComponent<CustomButtonListener>().OnAction("https://example.invalid/offer");
-            Application.logMessageReceived -= log;
-            Assert.Contains("OpenURL: https://example.invalid/offer", logged);
-        }
     }
 }

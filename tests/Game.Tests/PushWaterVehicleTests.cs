@@ -1,11 +1,7 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using Fenralor.Utils.Events;
 using Fenralor.Utils.Services;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -17,8 +13,6 @@ namespace Game.Tests
     public class PushWaterVehicleTests : LevelFileTests
     {
         private IEnumerable<string> Commands { get { return events.OfType<HintEntry>().Select(h => h.CommandType); } }
-
-        private const string BUTTON = "InteractionButton(Clone)";
 
         [Fact]
         public void PushingABoxMovesItOneTileAndThePlayerFollows()

@@ -13,11 +13,6 @@ namespace Game.Tests
     {
         private static LevelGraph Graph { get { return GlobalServiceLocator.Instance.Get<World>().Graph; } }
 
-        private static T Element<T>(string name) where T : Component
-        {
-            return EngineLoop.Find(name).GetComponent<T>();
-        }
-
         [Fact]
         public void ASwitchOpensItsDoor()
         {
