@@ -29,12 +29,6 @@ namespace Game
             callbackService.UpdateEvent += Update;
         }
 
-        public float GetMacroWeight(string macroID)
-        {
-            float weight;
-            return weights.TryGetValue(macroID, out weight) ? weight : 0f;
-        }
-
         /// <summary>
         /// An unknown macro is reported and ignored.
         /// </summary>

@@ -19,12 +19,10 @@ namespace Game
             targetPosition = destination.SurfacePosition;
             player.Model.transform.forward = (targetPosition - source.SurfacePosition).xoz().normalized;
 
-            bool opposing;
-            int hash = destination.SourceElement.IsFloating()
-                ? destination.SourceElement.PickOrientationBasedAnimationHash(player.Model.transform.forward,
-                    AnimationConstants.CLIMB_FLOATING_LONG_HASH, AnimationConstants.CLIMB_FLOATING_WIDE_HASH, out opposing)
-                : destination.SourceElement.PickOrientationBasedAnimationHash(player.Model.transform.forward,
-                    AnimationConstants.CLIMB_LONG_HASH, AnimationConstants.CLIMB_WIDE_HASH, out opposing);
+            bool floating = destination.SourceElement.IsFloating();
+            int hash = destination.SourceElement.PickOrientationBasedAnimationHash(player.Model.transform.forward,
+                floating ? AnimationConstants.CLIMB_FLOATING_LONG_HASH : AnimationConstants.CLIMB_LONG_HASH,
+                floating ? AnimationConstants.CLIMB_FLOATING_WIDE_HASH : AnimationConstants.CLIMB_WIDE_HASH, out bool _);
             helper = new AnimationHelper(player, hash);
         }
 

@@ -20,7 +20,7 @@ namespace Game
                 if (lastUnMission == null)
                     return false;
 
-                return ((MissionDatabase.MissionData)lastUnMission).Specification.PartOfTutorial;
+                return lastUnMission.Specification.PartOfTutorial;
             }
         }
 

@@ -66,7 +66,7 @@ namespace Game
 		/// <summary>
 		/// Null when no mission of the chapter is open.
 		/// </summary>
-		public IMissionData GetLastUnlockedMissionForChapter(MissionChapter chapter)
+		public MissionDatabase.MissionData GetLastUnlockedMissionForChapter(MissionChapter chapter)
 		{
 			return missionDatabase.GetMissions(chapter).LastOrDefault(IsUnlocked);
 		}

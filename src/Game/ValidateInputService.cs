@@ -86,12 +86,7 @@ namespace Game
             }
         }
 
-        public void ReevaluateInput()
-        {
-            ValidateInput();
-        }
-
-        public void ReevaluateInput(IPuzzleRule rule)
+        public void ReevaluateInput(IPuzzleRule rule = null)
         {
             ValidateInput();
         }
@@ -174,30 +169,9 @@ namespace Game
             // What the command and the environment moved (marked dirty) is linked anew before the
             // rules look at the graph.
             world.Graph.RecomputeLinks();
-            StayOnRebuiltNode();
+            player.UpdateCurrentNodeIfNecessary(world.Graph);
             Offer();
             globalEvents.Invoke(new WaitingForInputEvent());
-        }
-
-        /// <summary>
-        /// The nodes of a dirty multi-node element (water, a bus) are built anew with the links: a
-        /// player on one of them goes on to the new node of that element in the same place.
-        /// </summary>
-        private void StayOnRebuiltNode()
-        {
-            Node node = player.CurrentNode;
-            if (world.Graph.Nodes.Contains(node))
-            {
-                return;
-            }
-            foreach (Node rebuilt in world.Graph.Nodes)
-            {
-                if (rebuilt.SourceElement == node.SourceElement && (rebuilt.Position - node.Position).sqrMagnitude < 0.01f)
-                {
-                    player.SetCurrentNode(rebuilt, false, false);
-                    return;
-                }
-            }
         }
 
         /// <summary>

@@ -25,17 +25,4 @@ namespace Game
             return v.SafeNormalize(Vector3.zero);
         }
     }
-
-    public static class ArrayExtensions
-    {
-        public static int IndexOf<T>(this T[] array, T item)
-        {
-            return System.Array.IndexOf(array, item);
-        }
-
-        public static bool Contains<T>(this T[] array, T item)
-        {
-            return System.Array.IndexOf(array, item) >= 0;
-        }
-    }
 }

@@ -293,14 +293,14 @@ namespace Game.Tests
         public void TheAmbienceZoneStartsItsTracksAndMovesTheMixerMacrosWhileTheListenerIsInside()
         {
             Load();
-            var macros = Get<AudioMixerMacroService>();
             WalkEast(5);
             Assert.Equal(new[] { "AmbienceInside", "AmbienceOutside" }, played);
-            Assert.Equal(1f, macros.GetMacroWeight("InsideOutside"));
+            float outside;
+            Assert.True(Get<AudioMixerService>().GetFloat("AmbienceOutsideVolume", out outside) && outside == 0f);
 
             LevelCamera.transform.position = new Vector3(5.5f, 7f, -6f);
             EngineLoop.Step(30);
-            Assert.InRange(macros.GetMacroWeight("InsideOutside"), 0.4f, 0.6f);
+            Assert.True(Get<AudioMixerService>().GetFloat("AmbienceOutsideVolume", out outside) && outside > -48f && outside < -32f);
             float reverb;
             Assert.True(Get<AudioMixerService>().GetFloat("ReverbRoom", out reverb) && reverb < -3000f);
         }
