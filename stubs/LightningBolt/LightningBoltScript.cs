@@ -1,4 +1,4 @@
-// Stand-in for DigitalRuby's LightningBolt asset (the bolt renderer): the engine can't draw here; it keeps its mode and counts the bolts fired.
+// Stand-in for DigitalRuby's LightningBolt asset (the bolt renderer): the engine can't draw here; it keeps its mode and draws nothing.
 using UnityEngine;
 
 namespace DigitalRuby.LightningBolt
@@ -8,11 +8,8 @@ namespace DigitalRuby.LightningBolt
         /// <summary>With ManualMode on, a bolt is drawn only when Trigger is called.</summary>
         public bool ManualMode { get; set; }
 
-        public int BoltsTriggered { get; private set; }
-
         public void Trigger(bool randomize)
         {
-            BoltsTriggered++;
         }
     }
 }

@@ -12,11 +12,7 @@ namespace UnityEngine
 
         public int samples => m_Samples;
         public int frequency => m_Frequency;
-        public int channels => m_Channels;
         public float length => m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f;
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-            => new AudioClip { name = name, m_Samples = lengthSamples, m_Channels = channels, m_Frequency = frequency };
     }
 
     /// <summary>

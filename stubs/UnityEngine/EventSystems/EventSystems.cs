@@ -24,13 +24,7 @@ namespace UnityEngine.EventSystems
     public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
     public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
 
-    public abstract class AbstractEventData
-    {
-        public bool used { get; private set; }
-        public void Use() { used = true; }
-    }
-
-    public class BaseEventData : AbstractEventData
+    public class BaseEventData
     {
         private readonly EventSystem eventSystem;
 
@@ -60,10 +54,6 @@ namespace UnityEngine.EventSystems
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick(d as PointerEventData);
-        public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown(d as PointerEventData);
-        public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp(d as PointerEventData);
-        public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (h, d) => h.OnPointerEnter(d as PointerEventData);
-        public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (h, d) => h.OnPointerExit(d as PointerEventData);
         public static EventFunction<ISelectHandler> selectHandler { get; } = (h, d) => h.OnSelect(d);
         public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, d) => h.OnDeselect(d);
         public static EventFunction<IUpdateSelectedHandler> updateSelectedHandler { get; } = (h, d) => h.OnUpdateSelected(d);
@@ -107,11 +97,8 @@ namespace UnityEngine.EventSystems
 
         public GameObject currentSelectedGameObject => selected;
 
-        /// <summary>Host-side: whether the pointer is over a UI object this frame (default false).</summary>
-        public bool PointerOverUI { get; set; }
-
-        public bool IsPointerOverGameObject() => PointerOverUI;
-        public bool IsPointerOverGameObject(int pointerId) => PointerOverUI;
+        public bool IsPointerOverGameObject() => false;
+        public bool IsPointerOverGameObject(int pointerId) => false;
 
         public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
 
@@ -164,14 +151,12 @@ namespace UnityEngine.EventSystems
         public virtual void Process() { }
     }
 
-    public abstract class PointerInputModule : BaseInputModule { }
-
     /// <summary>
     /// Pointer events come from the host (ExecuteEvents); this module moves the selection to the
     /// nearest selectable in the direction of a new push of the "Horizontal"/"Vertical" axes, and
     /// submits the selection on the "Submit" button.
     /// </summary>
-    public class StandaloneInputModule : PointerInputModule
+    public class StandaloneInputModule : BaseInputModule
     {
         private Vector2 lastMove;
 

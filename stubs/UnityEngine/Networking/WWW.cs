@@ -39,8 +39,6 @@ namespace UnityEngine
 
         public byte[] bytes => isDone && data != null ? data : new byte[0];
 
-        public string text => System.Text.Encoding.UTF8.GetString(bytes);
-
         /// <summary>The downloaded image as a texture of its size (pixels are not kept).</summary>
         public Texture2D texture => decoded ??= Texture2D.FromImage(bytes);
 

@@ -57,7 +57,7 @@ namespace UnityEngine
     {
         private sealed class LocalUser : ILocalUser
         {
-            public string userName => LocalUserName;
+            public string userName => "Local User";
             public string id => "0";
             public bool authenticated { get; set; }
             public void Authenticate(Action<bool> callback) { authenticated = true; callback?.Invoke(true); }
@@ -89,9 +89,6 @@ namespace UnityEngine
         private static readonly Platform platform = new Platform();
         private static readonly Dictionary<string, Achievement> achievements = new Dictionary<string, Achievement>();
         private static readonly List<Score> scores = new List<Score>();
-
-        /// <summary>Host setting: the local user's name.</summary>
-        public static string LocalUserName { get; set; } = "Local User";
 
         public static ISocialPlatform Active => platform;
         public static ILocalUser localUser => platform.localUser;

@@ -40,7 +40,6 @@ namespace UnityEngine
     public sealed class Shader : Object
     {
         private static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
-        private static readonly Dictionary<int, Vector3> globalVectors = new Dictionary<int, Vector3>();
 
         private Shader() { }
 
@@ -54,7 +53,7 @@ namespace UnityEngine
             }
         }
 
-        public static void SetGlobalVector(string name, Vector3 value) => globalVectors[PropertyToID(name)] = value;
+        public static void SetGlobalVector(string name, Vector3 value) { }
     }
 
     /// <summary>

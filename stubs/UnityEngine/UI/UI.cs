@@ -48,12 +48,11 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] private Color m_Color = Color.white;
-        private float crossFadeAlpha = 1f;
 
         public virtual Color color { get => m_Color; set => m_Color = value; }
 
         /// <summary>Fades the drawn alpha; nothing is drawn here, so the target alpha is kept at once.</summary>
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { crossFadeAlpha = alpha; }
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
     }
 
     public abstract class MaskableGraphic : Graphic { }
