@@ -26,31 +26,13 @@ namespace Game.Tests
         private LevelGraph Graph { get { return GlobalServiceLocator.Instance.Get<World>().Graph; } }
 
         /// <summary>
-        /// The example's level: a ledge east of the start, a step down to a checkpoint facing back,
-        /// a flight of stairs north, a drop east off the top and the exit.
+        /// The example's level (example/levels/Dubai_01.txt): a ledge east of the start, a step down to a
+        /// checkpoint facing back, a flight of stairs north, a drop east off the top and the exit.
         /// </summary>
-        private void BuildDemoLevel(bool flow = true)
+        private void BuildDemoLevel()
         {
-            Engine.Clean();
-            SceneManager.RegisterSceneBuilder("Demo", () => DemoObjects(flow));
-            SceneManager.LoadScene("Demo");
-            Play();
-        }
-
-        private void DemoObjects(bool flow)
-        {
-            Objects();
-            Add<PlayerStartLocation>(0, 0, 0, 90, "{\"Graphic\":\"Characters/Hero\"}");
-            foreach (Vector3 p in new[] { new Vector3(0, 0, 0), new Vector3(0, 0, 1), new Vector3(1, 0, 0), new Vector3(2, 0.5f, 0),
-                new Vector3(2, 0.5f, 1), new Vector3(2, 0, 2), new Vector3(2, 0, 3), new Vector3(2, 1.5f, 6), new Vector3(3, 0, 6), new Vector3(4, 0, 6) })
-            {
-                Tile(p);
-            }
-            Child(Add<Checkpoint>(2, 0, 2, 180), "graphic", Vector3.zero);
-            Stairs(2, 0, 4);
-            Stairs(2, 0.5f, 5);
-            Child(Add<Exit>(4, 0, 6, 90), "graphic", Vector3.zero);
-            FinishObjects(flow);
+            Engine.PlayLevel("Dubai_01", "Dubai_01", lines => lines, events);
+            EngineLoop.Step(3);
         }
 
         private void Begin()
@@ -140,7 +122,7 @@ namespace Game.Tests
         [Fact]
         public void GraphIsBuiltFromTheLevelsElements()
         {
-            BuildDemoLevel(flow: false);
+            BuildDemoLevel();
 
             Assert.Equal(12, Graph.Nodes.Count(n => n.SourceElement.IsLinkable));
             Assert.Equal(new Vector3(0, 0, 0), PlayerAt);
@@ -247,7 +229,7 @@ namespace Game.Tests
             Assert.DoesNotContain(Graph.Nodes, n => n.SurfacePosition == new Vector3(2, 0.5f, 1));
 
             // a retry starts at the checkpoint, with the way back still closed
-            SceneManager.LoadScene("Demo");
+            SceneManager.LoadScene("Dubai_01");
             EngineLoop.Step(3);
             Assert.Equal(new Vector3(2, 0, 2), PlayerAt);
             Assert.DoesNotContain(Graph.Nodes, n => n.SurfacePosition == new Vector3(2, 0.5f, 1));
