@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Fenralor.Utils;
 using Fenralor.Utils.Events;
 using Fenralor.Utils.Flow;
@@ -50,42 +49,15 @@ namespace Game.Tests
             return GlobalServiceLocator.Instance.Get<T>();
         }
 
+        /// <summary>
+        /// Four tiles east: a checkpoint on the third, the exit on the fourth; the tutorial mission
+        /// has its tutorial flow.
+        /// </summary>
         private static void Corridor(bool tutorial)
         {
-            var root = new GameObject("Level");
-            root.SetActive(false);
-            var block = new GameObject("Block");
-            block.transform.SetParent(root.transform, false);
-            Func<Type, float, float, string, Component> add = (type, x, facing, json) =>
-            {
-                var go = new GameObject(type.Name + x);
-                go.transform.SetParent(block.transform, false);
-                go.transform.position = new Vector3(x, 0, 0);
-                go.transform.rotation = Quaternion.Euler(0f, facing, 0f);
-                Component component = go.AddComponent(type);
-                JsonUtility.FromJsonOverwrite(json, component);
-                return component;
-            };
-            add(typeof(PlayerStartLocation), 0, 90, "{\"Graphic\":\"Characters/Hero\"}");
-            for (int x = 0; x < 4; x++) add(typeof(Surface), x, 0, "{\"normal\":\"Y\"}");
-            Graphic(add(typeof(Checkpoint), 2, 270, "{}"));
-            Graphic(add(typeof(Exit), 3, 90, "{}"));
-            block.AddComponent<GraphBlock>();
-            root.AddComponent<GraphCreator>();
-            Engine.LevelCamera(new Vector3(1.5f, 10f, -10f));
-            JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"GameFlow\"}}", new GameObject("GameFlow").AddComponent<GameFlow>());
-            if (tutorial)
-            {
-                JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"TutorialFlow\"}}", new GameObject("Tutorial").AddComponent<TutorialFlow>());
-            }
-            root.SetActive(true);
-        }
-
-        private static void Graphic(Component component)
-        {
-            var child = new GameObject("graphic");
-            child.transform.SetParent(component.transform, false);
-            component.GetType().GetField("graphic", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, child);
+            LevelScene.Build(new[] { "PlayerStartLocation 0 0 0 E Graphic=Characters/Hero", "Surface 0 0 0 normal=Y", "Surface 1 0 0 normal=Y",
+                "Surface 2 0 0 normal=Y", "Surface 3 0 0 normal=Y", "Checkpoint 2 0 0 W graphic=child", "Exit 3 0 0 E graphic=child",
+                tutorial ? "TutorialFlow 0 0 0 stateMachine={\"stateMachineData\":\"TutorialFlow\"}" : "" });
         }
 
         /// <summary>
