@@ -52,8 +52,7 @@ namespace Game.Tests
             Application.persistentDataPath = dataPath;
             logs.Clear();
             Get<Fenralor.Utils.Data.TimePlayedTrackerService>();
-            stack = new GameObject("Flow").AddComponent<FlowLayerStack>();
-            JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"AppFlow\"}}", stack);
+            stack = Engine.AppFlow();
             EngineLoop.Step();
         }
 
@@ -64,7 +63,7 @@ namespace Game.Tests
 
         private void Flow(IEvent evt)
         {
-            stack.Activator.InterfaceInjector.GetModule<Fenralor.Utils.Injection.IDependencyInjector>().GetInjectable<IEventDispatcher>().Invoke(evt.GetType(), evt);
+            Engine.Channel(stack.Activator).Invoke(evt.GetType(), evt);
             EngineLoop.Step();
         }
 

@@ -111,7 +111,7 @@ namespace Game.Tests
             Get<GlobalEvents>().Invoke(new UIAudioEvent(UIAudioType.BUTTON_GENERIC));
             Assert.Equal("ButtonClick", played.Last());
 
-            flow.InterfaceInjector.GetModule<IDependencyInjector>().GetInjectable<IEventDispatcher>().Invoke(new NextEvent());
+            Engine.Channel(flow).Invoke(new NextEvent());
             flow.UpdateLinks(true);
             EngineLoop.Step(60);
             Assert.Empty(stopped);

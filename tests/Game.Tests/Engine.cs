@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Fenralor.Utils.Events;
+using Fenralor.Utils.Flow;
+using Fenralor.Utils.Injection;
+using Fenralor.Utils.NodeRuntime;
 using Fenralor.Utils.Services;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -46,6 +49,24 @@ namespace Game.Tests
             var selection = GlobalServiceLocator.Instance.Get<MissionSelectionService>();
             selection.SetCurrentMission(GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMission(mission));
             GlobalServiceLocator.Instance.Get<GameService>().StartMission(selection.CurrentMission, false);
+        }
+
+        /// <summary>
+        /// The app flow, as the Main scene starts it.
+        /// </summary>
+        public static FlowLayerStack AppFlow()
+        {
+            var stack = new GameObject("Flow").AddComponent<FlowLayerStack>();
+            JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"AppFlow\"}}", stack);
+            return stack;
+        }
+
+        /// <summary>
+        /// A flow layer's event channel, on which its screens raise their events.
+        /// </summary>
+        public static IEventDispatcher Channel(LayerActivator layer)
+        {
+            return layer.InterfaceInjector.GetModule<IDependencyInjector>().GetInjectable<IEventDispatcher>();
         }
 
         /// <summary>

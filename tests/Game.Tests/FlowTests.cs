@@ -80,7 +80,7 @@ namespace Game.Tests
 
         private static IEventDispatcher Channel(LayerActivator activator)
         {
-            return activator.InterfaceInjector.GetModule<IDependencyInjector>().GetInjectable<IEventDispatcher>();
+            return Engine.Channel(activator);
         }
 
         [Fact]
@@ -89,8 +89,7 @@ namespace Game.Tests
             GlobalEvents globalEvents = GlobalServiceLocator.Instance.Get<GlobalEvents>();
             globalEvents.Subscribe<OnStateEnteredEvent>(e => entered.Add(e.State.Name));
             globalEvents.Subscribe<OnStateExitedEvent>(e => exited.Add(e.State.Name));
-            FlowLayerStack stack = new GameObject("Flow").AddComponent<FlowLayerStack>();
-            JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"AppFlow\"}}", stack);
+            FlowLayerStack stack = Engine.AppFlow();
 
             EngineLoop.Step();
             Assert.Same(stack, GlobalServiceLocator.Instance.Get<FlowLayerService>().Stack);
@@ -235,8 +234,7 @@ namespace Game.Tests
         [Fact]
         public void PopupServiceShowsTheConfiguredPopupAndCallsBackOnceItsNoButtonClosesIt()
         {
-            FlowLayerStack stack = new GameObject("Flow").AddComponent<FlowLayerStack>();
-            JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"AppFlow\"}}", stack);
+            FlowLayerStack stack = Engine.AppFlow();
             EngineLoop.Step();
             PopupService popupService = GlobalServiceLocator.Instance.Get<PopupService>();
             Follow(stack.Activator);

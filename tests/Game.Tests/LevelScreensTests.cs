@@ -34,7 +34,7 @@ namespace Game.Tests
             SceneManager.RegisterSceneBuilder(GameService.MENU_SCENE, () => { });
             Get<GlobalEvents>().SubscribeToAnyEvent(events.Add);
             UnityEngine.Object.DontDestroyOnLoad(new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>().gameObject);
-            JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"AppFlow\"}}", new GameObject("Flow").AddComponent<FlowLayerStack>());
+            Engine.AppFlow();
             EngineLoop.Step();
         }
 
@@ -74,7 +74,7 @@ namespace Game.Tests
         private static void Flow(IEvent evt)
         {
             var top = (Fenralor.Utils.NodeRuntime.LayerActivator) Get<FlowLayerService>().Stack.Activator.TopLayer;
-            top.InterfaceInjector.GetModule<Fenralor.Utils.Injection.IDependencyInjector>().GetInjectable<IEventDispatcher>().Invoke(evt.GetType(), evt);
+            Engine.Channel(top).Invoke(evt.GetType(), evt);
             EngineLoop.Step();
         }
 

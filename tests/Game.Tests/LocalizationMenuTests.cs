@@ -40,8 +40,7 @@ namespace Game.Tests
 
         private static void StartAppFlow()
         {
-            FlowLayerStack stack = new GameObject("Flow").AddComponent<FlowLayerStack>();
-            JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"AppFlow\"}}", stack);
+            FlowLayerStack stack = Engine.AppFlow();
             EngineLoop.Step(2);
         }
 

@@ -105,7 +105,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { "Dubai_01" }, started);
 			Assert.False(Get<MissionTrackerService>().IsReplay);
 
-			flow.InterfaceInjector.GetModule<IDependencyInjector>().GetInjectable<IEventDispatcher>().Invoke(new NextEvent());
+			Engine.Channel(flow).Invoke(new NextEvent());
 			flow.UpdateLinks(true);
 
 			Assert.True(unlocked.IsMissionCompleted(Mission("Dubai_01")));
@@ -123,8 +123,7 @@ namespace Game.Tests
 		[Fact]
 		public void AWinCompletesTheMoveBudgetAndItemObjectivesAsTheRunDecidesAndTheFlowAwardsThem()
 		{
-			FlowLayerStack stack = new GameObject("Flow").AddComponent<FlowLayerStack>();
-			JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"AppFlow\"}}", stack);
+			FlowLayerStack stack = Engine.AppFlow();
 			EngineLoop.Step();
 			Get<ObjectiveAwardService>();
 
@@ -140,7 +139,7 @@ namespace Game.Tests
 			var progression = Get<MissionUnlockedService>().GetObjectiveProgression(MissionChapter.Dubai);
 			Assert.Equal("0/5", progression.completedObjectives + "/" + progression.totalObjectives);
 
-			stack.Activator.InterfaceInjector.GetModule<IDependencyInjector>().GetInjectable<IEventDispatcher>().Invoke(new NextEvent());
+			Engine.Channel(stack.Activator).Invoke(new NextEvent());
 			EngineLoop.Step();
 			Assert.Equal("3", Get<MissionUnlockedService>().GetObjectiveProgression(MissionChapter.Dubai).completedObjectives);
 		}
@@ -199,10 +198,9 @@ namespace Game.Tests
 			Assert.Equal("Dubai_02", Get<MissionSelectionService>().CurrentMission.MissionIdentifier);
 
 			// The app flow's settings screen: its reset button, then Yes in the popup it opens.
-			FlowLayerStack stack = new GameObject("Flow").AddComponent<FlowLayerStack>();
-			JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"AppFlow\"}}", stack);
+			FlowLayerStack stack = Engine.AppFlow();
 			EngineLoop.Step();
-			stack.Activator.InterfaceInjector.GetModule<IDependencyInjector>().GetInjectable<IEventDispatcher>().Invoke(new GoToSettingsEvent());
+			Engine.Channel(stack.Activator).Invoke(new GoToSettingsEvent());
 			EngineLoop.Step(2);
 			EngineLoop.Find("ResetProgressButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 			EngineLoop.Step();

@@ -258,11 +258,9 @@ namespace Game.Tests
         {
             var entered = new List<string>();
             Get<GlobalEvents>().Subscribe<OnStateEnteredEvent>(e => entered.Add(e.State.Name));
-            FlowLayerStack stack = new GameObject("Flow").AddComponent<FlowLayerStack>();
-            JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"AppFlow\"}}", stack);
+            FlowLayerStack stack = Engine.AppFlow();
             EngineLoop.Step();
-            ((LayerActivator)stack.Activator.TopLayer).InterfaceInjector.GetModule<Fenralor.Utils.Injection.IDependencyInjector>()
-                .GetInjectable<IEventDispatcher>().Invoke(new GoToSettingsEvent());
+            Engine.Channel((LayerActivator)stack.Activator.TopLayer).Invoke(new GoToSettingsEvent());
             EngineLoop.Step(2);
 
             Button rate = EngineLoop.Find("RateAppButton").GetComponent<Button>();

@@ -5,7 +5,6 @@ using Fenralor.Utils;
 using Fenralor.Utils.ButtonComponents;
 using Fenralor.Utils.Events;
 using Fenralor.Utils.Flow;
-using Fenralor.Utils.Injection;
 using Fenralor.Utils.InputHandling;
 using Fenralor.Utils.NodeRuntime;
 using Fenralor.Utils.Services;
@@ -61,8 +60,7 @@ namespace Game.Tests
         private FlowLayerStack OpenSettings()
         {
             Get<GlobalEvents>().SubscribeToAnyEvent(e => events.Add(e is OnStateEnteredEvent entered ? "entered " + entered.State.Name : e.GetType().Name));
-            FlowLayerStack stack = new GameObject("Flow").AddComponent<FlowLayerStack>();
-            JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"AppFlow\"}}", stack);
+            FlowLayerStack stack = Engine.AppFlow();
             EngineLoop.Step();
             Channel(stack).Invoke(new GoToSettingsEvent());
             EngineLoop.Step(2);
@@ -71,7 +69,7 @@ namespace Game.Tests
 
         private static IEventDispatcher Channel(FlowLayerStack stack)
         {
-            return ((LayerActivator) stack.Activator.TopLayer).InterfaceInjector.GetModule<IDependencyInjector>().GetInjectable<IEventDispatcher>();
+            return Engine.Channel((LayerActivator) stack.Activator.TopLayer);
         }
 
         private static GameObject Find(string name)
