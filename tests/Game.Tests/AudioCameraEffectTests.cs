@@ -180,6 +180,7 @@ namespace Game.Tests
             Assert.Equal(new Vector3(5f, 0f, 0f), PlayerAt);
             Assert.InRange(LevelCamera.transform.position.x - inArea.x, -0.1f, 0.1f);
         }
+
         [Fact]
         public void WalkingIntoTheDoorEffectsTriggerRunsItsSequence()
         {
@@ -260,6 +261,7 @@ namespace Game.Tests
                 Animator.ClipLength = clipLength;
             }
         }
+
         [Fact]
         public void AnAnimationEventPlaysItsSoundAndDistantLightningThundersOncePerCooldown()
         {
@@ -304,6 +306,7 @@ namespace Game.Tests
             float reverb;
             Assert.True(Get<AudioMixerService>().GetFloat("ReverbRoom", out reverb) && reverb < -3000f);
         }
+
         [Fact]
         public void WalkingPlaysTheFootstepOfEachSurfaceAndPushingABoxItsSound()
         {
