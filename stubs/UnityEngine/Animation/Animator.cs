@@ -212,8 +212,7 @@ namespace UnityEngine
             if (seconds > 0f && rootMotions.TryGetValue(current, out Vector3 motion))
             {
                 deltaPosition = transform.TransformDirection(motion) * (seconds / ClipLength);
-                foreach (Component c in gameObject.components.ToArray())
-                    if (c is MonoBehaviour b && b.isActiveAndEnabled) Messages.Send(b, "OnAnimatorMove");
+                Messages.SendToScripts(gameObject, "OnAnimatorMove");
             }
         }
 

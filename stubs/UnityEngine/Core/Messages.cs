@@ -37,6 +37,13 @@ namespace UnityEngine
 
         internal static void Send(Object target, string name) => Invoke(target, name);
 
+        /// <summary>The message to each enabled script of the GameObject, as the engine sends OnMouseUp or OnAnimatorMove.</summary>
+        internal static void SendToScripts(GameObject gameObject, string name)
+        {
+            foreach (Component c in gameObject.components.ToArray())
+                if (c is MonoBehaviour b && b.isActiveAndEnabled) Send(b, name);
+        }
+
         /// <summary>SendMessage: a method of that name taking the argument, or taking nothing.</summary>
         internal static bool SendWithArgument(Object target, string name, object arg)
         {

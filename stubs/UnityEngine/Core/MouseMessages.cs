@@ -44,8 +44,7 @@ namespace UnityEngine
         static void Tell(Collider collider, string message)
         {
             if (!collider || !collider.gameObject.activeInHierarchy) return;
-            foreach (Component c in collider.gameObject.components.ToArray())
-                if (c is MonoBehaviour b && b && b.enabled) Messages.Send(b, message);
+            Messages.SendToScripts(collider.gameObject, message);
         }
 
         static Collider UnderMouse()
