@@ -100,16 +100,10 @@ public static class Program
                     Console.WriteLine("[Host] nothing named " + words[1]);
                     break;
                 }
-                if (target.GetComponent<UnityEngine.UI.Button>() != null)
-                {
-                    target.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                }
-                else
-                {
-                    // Other controls (a toggle) take the pointer's click as the event system hands it on.
-                    UnityEngine.EventSystems.ExecuteEvents.Execute(target, new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current),
-                        UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
-                }
+                // The control (a button, a toggle) takes the pointer's click as the event system hands it on, so one
+                // that isn't interactable does nothing.
+                UnityEngine.EventSystems.ExecuteEvents.ExecuteHierarchy(target, new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current),
+                    UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
                 EngineLoop.Step();
                 break;
             case "pick":
@@ -218,7 +212,8 @@ public static class Program
                 MissionUnlockedService unlocked = Get<MissionUnlockedService>();
                 foreach (MissionDatabase.MissionData mission in Get<MissionDatabase>().GetMissions())
                 {
-                    bool open = unlocked.IsFirstMission(mission) || unlocked.IsPreviousMissionUnlocked(mission);
+                    // Open as mission select shows it: the previous mission completed, or the first of an unlocked chapter.
+                    bool open = unlocked.IsPreviousMissionUnlocked(mission) || unlocked.IsFirstMissionOfUnlockedChapter(mission);
                     Console.WriteLine("[Host] " + mission.MissionIdentifier + (unlocked.IsMissionCompleted(mission) ? " completed" : open ? " open" : " locked"));
                 }
                 break;

@@ -158,7 +158,8 @@ namespace Game.Tests
 
             Assert.Contains("OpenURL: market://details?id=" + Application.identifier, logs);
             Assert.True(Get<RateAppService>().HasAppBeenRated);
-            Assert.Equal(new[] { "player_reviewed_the_game", "screen_visit screen=Game" }, Sent().SkipWhile(e => !e.StartsWith("player")));
+            Assert.Equal(new[] { "player_reviewed_the_game" }, Sent().SkipWhile(e => !e.StartsWith("player")));
+            Assert.NotNull(EngineLoop.Find("ResultScreen(Clone)"));
         }
 
         [Fact]

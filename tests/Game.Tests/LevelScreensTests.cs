@@ -99,6 +99,11 @@ namespace Game.Tests
             return EngineLoop.FindAll().Where(g => g.name == name).Select(g => g.GetComponent<UnityEngine.UI.Text>().text).FirstOrDefault();
         }
 
+        private static string[] Descriptions()
+        {
+            return EngineLoop.FindAll().Where(g => g.name == "Description").Select(g => g.GetComponent<UnityEngine.UI.Text>().text).ToArray();
+        }
+
         private void Win()
         {
             Engine.Swipe(1, 0);
@@ -112,11 +117,10 @@ namespace Game.Tests
         {
             Enter("Dubai_01");
             Assert.Equal("Game", State);
-            Assert.Equal(new[] { "Reach the exit", "Use at most 12 moves (12 used)" },
-                EngineLoop.FindAll().Where(g => g.name == "Description").Select(g => g.GetComponent<UnityEngine.UI.Text>().text));
+            Assert.Equal(new[] { "Reach the exit", "Use at most 12 moves (12 left)" }, Descriptions());
 
             Engine.Swipe(1, 0);
-            Assert.Equal("Use at most 12 moves (11 used)", EngineLoop.FindAll().Where(g => g.name == "Description").Last().GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("Use at most 12 moves (11 left)", Descriptions().Last());
         }
 
         [Fact]
@@ -161,6 +165,16 @@ namespace Game.Tests
             Assert.Equal("Checkpoint reached", Text("CheckpointReached"));
             EngineLoop.Step(150);
             Assert.Null(Text("CheckpointReached"));
+        }
+
+        [Fact]
+        public void TheTutorialTellsTheMoveOfTheInputScheme()
+        {
+            Get<InputSchemeService>().SetInputScheme(InputSchemeService.InputScheme.Mouse);
+            Enter("Dubai_01");
+            Assert.Equal("Click where you want to go", Text("Panel"));
+            Get<InputSchemeService>().SetInputScheme(InputSchemeService.InputScheme.Controller);
+            Assert.Equal("Use the stick to move", Text("Panel"));
         }
 
         [Fact]
@@ -209,10 +223,13 @@ namespace Game.Tests
         [Fact]
         public void WinningShowsTheResultScreenWithTheObjectivesAwardedAndNextStartsTheNextMission()
         {
+            Get<ObjectiveAwardService>();
             Enter("Dubai_01");
             Win();
             Assert.Equal("Result", State);
             Assert.Equal("1 / Rooftop", Text("AreaName"));
+            Assert.Equal("2/5", Text("DataCollected"));
+            Assert.Equal("Use at most 12 moves (4 used)", Descriptions().Last());
             Assert.All(Get<MissionObjectiveService>().GetCollection("Dubai_01").CurrentObjectives, o => Assert.True(o.Awarded));
 
             Click("NextButton");
@@ -220,6 +237,15 @@ namespace Game.Tests
             Assert.Equal("Game", State);
             Assert.Equal("Dubai_02", Get<GameService>().LoadedMission.MissionIdentifier);
             Assert.Equal(0f, PlayerX);
+        }
+
+        [Fact]
+        public void AChapterObjectiveShowsItsOwnTextOnTheHudAndTheResultScreen()
+        {
+            Enter("Afghanistan_01");
+            Assert.Equal("Complete the Afghanistan chapter", Descriptions().Last());
+            Win();
+            Assert.Equal(new[] { "Reach the exit", "Collect the data", "Complete the Afghanistan chapter" }, Descriptions());
         }
 
         [Fact]

@@ -50,6 +50,14 @@ namespace Game.Tests
             EngineLoop.Step();
         }
 
+        private static void Submit()
+        {
+            Input.SetButton("Submit", true);
+            EngineLoop.Step();
+            Input.SetButton("Submit", false);
+            EngineLoop.Step();
+        }
+
         private static string[] Texts(string name)
         {
             return EngineLoop.Find(name).GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
@@ -73,6 +81,33 @@ namespace Game.Tests
             Assert.True(EarthController.LocationReached);
             Click("DubaiButton");
             Assert.Equal(new[] { "ChapterSelect", "MissionSelect" }, entered);
+        }
+
+        [Fact]
+        public void AGamepadPicksTheChapterAndTheMissionSelectedAtStart()
+        {
+            StartAppFlow();
+            Assert.Equal("DubaiButton", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+            Submit();
+            Submit();
+            Assert.Equal("Mission1", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+            Submit();
+            Assert.Equal(new[] { "ChapterSelect", "MissionSelect", "Loading" }, entered);
+        }
+
+        [Fact]
+        public void DraggingTheGlobeTurnsIt()
+        {
+            StartAppFlow();
+            Vector3 dubai = EngineLoop.Find("DubaiLocation").transform.position;
+            Vector3 at = Camera.main.WorldToScreenPoint(EngineLoop.Find("Earth").transform.position);
+            Input.SetMousePosition(at);
+            Input.SetMouseButton(0, true);
+            EngineLoop.Step();
+            Input.SetMousePosition(at + new Vector3(100f, 0f, 0f));
+            EngineLoop.Step();
+            Input.SetMouseButton(0, false);
+            Assert.True(Vector3.Angle(dubai, EngineLoop.Find("DubaiLocation").transform.position) > 2f);
         }
 
         [Fact]

@@ -254,7 +254,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheSettingsRateButtonPushesTheReviewPopupOnceUntilItCloses()
+        public void TheSettingsRateButtonAsksForTheReviewOnceUntilItClosesAndYesIsRecorded()
         {
             var entered = new List<string>();
             Get<GlobalEvents>().Subscribe<OnStateEnteredEvent>(e => entered.Add(e.State.Name));
@@ -267,10 +267,11 @@ namespace Game.Tests
             rate.onClick.Invoke();
             rate.onClick.Invoke();
             EngineLoop.Step();
-            EngineLoop.Find("NoButton").GetComponent<Button>().onClick.Invoke();
+            EngineLoop.Find("YesButton").GetComponent<Button>().onClick.Invoke();
             EngineLoop.Step();
+            Assert.True(Get<RateAppService>().HasAppBeenRated);
             rate.onClick.Invoke();
-            Assert.Equal(new[] { "ChapterSelect", "Settings", "ReviewPopup", "ReviewPopup" }, entered);
+            Assert.Equal(new[] { "ChapterSelect", "Settings", "ReviewPopup", "RequestReview", "ReviewPopup", "RequestReview" }, entered);
         }
     }
 }

@@ -31,6 +31,8 @@ namespace UnityEngine
         static Touch[] touchList = new Touch[0];
         static Touch[] nextTouches;
         static string[] joysticks = new string[0];
+        static Vector3 mousePositionLastFrame;
+        static Vector3 mouseDelta;
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
@@ -44,8 +46,12 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => down.Contains(button);
         public static bool GetMouseButtonUp(int button) => up.Contains(button);
 
-        /// <summary>The axis value the host set (no smoothing), 0 when unset.</summary>
-        public static float GetAxis(string axisName) => axisName != null && axes.TryGetValue(axisName, out float v) ? v : 0f;
+        /// <summary>
+        /// The axis value the host set (no smoothing), 0 when unset; "Mouse X" and "Mouse Y" are the mouse's
+        /// movement since the last frame, in pixels times the input manager's default sensitivity of 0.1.
+        /// </summary>
+        public static float GetAxis(string axisName) => axisName == "Mouse X" ? mouseDelta.x * 0.1f : axisName == "Mouse Y" ? mouseDelta.y * 0.1f
+            : axisName != null && axes.TryGetValue(axisName, out float v) ? v : 0f;
         public static float GetAxisRaw(string axisName) => GetAxis(axisName);
 
         public static Vector3 mousePosition { get; private set; }
@@ -88,6 +94,8 @@ namespace UnityEngine
             heldLastFrame.UnionWith(held);
             touchList = nextTouches ?? new Touch[0];
             nextTouches = null;
+            mouseDelta = mousePosition - mousePositionLastFrame;
+            mousePositionLastFrame = mousePosition;
         }
 
         internal static void Reset()
@@ -96,7 +104,7 @@ namespace UnityEngine
             touchList = new Touch[0];
             nextTouches = null;
             joysticks = new string[0];
-            mousePosition = Vector3.zero;
+            mousePosition = mousePositionLastFrame = mouseDelta = Vector3.zero;
         }
     }
 }

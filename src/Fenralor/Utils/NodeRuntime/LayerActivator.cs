@@ -245,7 +245,6 @@ namespace Fenralor.Utils.NodeRuntime
                 // The view lives as long as its state, even across the scene load the state starts.
                 Object.DontDestroyOnLoad(view);
                 viewComponents = view.GetComponentsInChildren<MonoBehaviour>().ToList();
-                viewComponents.ForEach(InterfaceInjector.Inject);
             }
             // An action may end the state (or the layer) from its OnActivate: the rest then stay idle.
             foreach (Fenralor.Utils.NodeCore.Action action in actions.ToList())
@@ -259,6 +258,12 @@ namespace Fenralor.Utils.NodeRuntime
             if (currentState == state)
             {
                 RaiseStateActivated(this, state);
+            }
+            // The view is injected once the state is activated, so what the activation does (objectives
+            // awarded) is done before the screen reads it.
+            if (currentState == state)
+            {
+                viewComponents.ForEach(InterfaceInjector.Inject);
             }
         }
 
@@ -275,10 +280,11 @@ namespace Fenralor.Utils.NodeRuntime
                 action.OnDeactivate();
                 InterfaceInjector.Remove(action);
             }
-            viewComponents.ForEach(InterfaceInjector.Remove);
             if (view != null)
             {
-                // Hidden at once, so that nothing of the old screen acts in the rest of this frame.
+                // The view's components let go of their services in OnDestroy (InputSchemeTutorialSelector), so
+                // they are not handed to the injector's remove method. Hidden at once, so that nothing of the old
+                // screen acts in the rest of this frame.
                 view.SetActive(false);
                 Object.Destroy(view);
             }
