@@ -64,11 +64,12 @@ namespace Game
 		}
 
 		/// <summary>
-		/// The mission is won: VictoryEvent lets the objectives judge the run, then OnMissionWonEvent.
+		/// The mission is won: the app flow goes on to the result screen (whose VictoryEvent lets the
+		/// objectives judge the run), then OnMissionWonEvent.
 		/// </summary>
 		public void Win()
 		{
-			globalEvents.Invoke(new VictoryEvent());
+			globalEvents.Invoke(new NextEvent());
 			OnMissionWonEvent(missionActivator.ActiveMission ?? LoadedMission);
 		}
 

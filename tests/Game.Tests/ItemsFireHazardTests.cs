@@ -193,9 +193,9 @@ namespace Game.Tests
 
             Moves("R");
             Assert.Equal(1, Count<WinEvent>());
-            Assert.Equal(0, Count<VictoryEvent>());
+            Assert.Equal(0, Count<NextEvent>());
             EngineLoop.Step(60);
-            Assert.Equal(1, Count<VictoryEvent>());
+            Assert.Equal(1, Count<NextEvent>());
         }
     }
 }

@@ -150,6 +150,8 @@ namespace Game.Tests
             Click("YesButton");
             EngineLoop.Step(3);
             Assert.Equal(0f, PlayerX);
+            // the HUD, hidden while the popup asked, shows again
+            Assert.True(EngineLoop.Find("HUD(Clone)").GetComponent<CanvasGroup>().interactable);
         }
 
         [Fact]
@@ -228,8 +230,10 @@ namespace Game.Tests
             Win();
             Assert.Equal("Result", State);
             Assert.Equal("1 / Rooftop", Text("AreaName"));
-            Assert.Equal("2/5", Text("DataCollected"));
             Assert.Equal("Use at most 12 moves (4 used)", Descriptions().Last());
+            // the data of each objective the run completed flew to the count, which then took it in
+            Assert.Equal(2, events.OfType<UIAudioEvent>().Count(e => e.AudioType == "RESULTS_DATA_MOVE_END"));
+            Assert.Equal("2/5", Text("DataCollected"));
             Assert.All(Get<MissionObjectiveService>().GetCollection("Dubai_01").CurrentObjectives, o => Assert.True(o.Awarded));
 
             Click("NextButton");

@@ -241,7 +241,7 @@ namespace Game.Tests
             Assert.Equal(1, Count<CheckpointActivatedEvent>());
             Assert.Equal(new Vector3(4, 0, 6), PlayerAt);
             Assert.Equal(1, Count<WinEvent>());
-            Assert.Equal(1, Count<VictoryEvent>());
+            Assert.Equal(1, Count<NextEvent>());
             // the environment turn before the exit command cleared the last walk's momentum
             Assert.False(Player.HasMomentum);
         }

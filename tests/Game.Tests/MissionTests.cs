@@ -79,6 +79,8 @@ namespace Game.Tests
 			Start(missionId);
 			Act(moves, itemsUsed);
 			Get<GameService>().Win();
+			// the result screen the app flow goes on to lets the objectives judge the run
+			Get<GlobalEvents>().Invoke(new VictoryEvent());
 		}
 
 		[Fact]
@@ -107,6 +109,7 @@ namespace Game.Tests
 
 			Engine.Channel(flow).Invoke(new NextEvent());
 			flow.UpdateLinks(true);
+			Get<GlobalEvents>().Invoke(new VictoryEvent());
 
 			Assert.True(unlocked.IsMissionCompleted(Mission("Dubai_01")));
 			Assert.True(unlocked.IsPreviousMissionUnlocked(Mission("Dubai_02")));
