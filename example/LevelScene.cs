@@ -88,33 +88,6 @@ public static class LevelScene
         JsonUtility.FromJsonOverwrite("{\"stateMachine\":{\"stateMachineData\":\"" + flowData + "\"}}", flow.AddComponent<GameFlow>());
 
         level.SetActive(true);
-        // The hero's clips have their events, as the animation asset would: a footstep in the walk, the
-        // landing of a jump, the push and pull, the blow in the hammer hits, the grip in the pick-ups.
-        Animator hero = level.GetComponentInChildren<Animator>();
-        if (hero != null)
-        {
-            hero.AddClipEvent("walk", new AnimationEvent { functionName = "OnAnimationEvent", stringParameter = "FootStep" });
-            hero.AddClipEvent("jump_down", new AnimationEvent { functionName = "OnAnimationEvent", stringParameter = "Impact" });
-            foreach (string clip in new[] { "push_long", "push_wide", "pull_long", "pull_wide" })
-            {
-                hero.AddClipEvent(clip, new AnimationEvent { functionName = "OnAnimationEvent", stringParameter = clip.StartsWith("push") ? "Push" : "Pull" });
-            }
-            foreach (string clip in new[] { "hit", "hit_glass", "hit_glass_water", "hit_water" })
-            {
-                hero.AddClipEvent(clip, new AnimationEvent { functionName = "OnAnimationEvent", stringParameter = "Break" });
-            }
-            foreach (string clip in new[] { "pickup_floor", "pickup_wall", "pickup_plank", "pickup_plank_wall", "lantern_pickup" })
-            {
-                hero.AddClipEvent(clip, new AnimationEvent { functionName = "OnAnimationEvent", stringParameter = "PickupTool" });
-            }
-        }
-        // A bus's drive clips carry it two units along its length, as their root motion.
-        foreach (Bus bus in level.GetComponentsInChildren<Bus>())
-        {
-            Animator animator = bus.GetComponentInChildren<Animator>();
-            animator.AddClipRootMotion("drive_forward", Vector3.forward * 2f);
-            animator.AddClipRootMotion("drive_backward", Vector3.back * 2f);
-        }
         LogPlayerNode();
         LogMovedElements(level);
     }

@@ -296,7 +296,7 @@ namespace Game.Tests
         {
             Load();
             WalkEast(5);
-            Assert.Equal(new[] { "AmbienceInside", "AmbienceOutside" }, played);
+            Assert.Equal(new[] { "AmbienceInside", "AmbienceOutside" }, played.Where(clip => clip.StartsWith("AmbienceIn") || clip.StartsWith("AmbienceOut")));
             float outside;
             Assert.True(Get<AudioMixerService>().GetFloat("AmbienceOutsideVolume", out outside) && outside == 0f);
 
@@ -311,10 +311,8 @@ namespace Game.Tests
         public void WalkingPlaysTheFootstepOfEachSurfaceAndPushingABoxItsSound()
         {
             LoadFile("PushAndPull", "Dubai_02");
-            Get<AudioService>().GetOrCreate("FootstepAudioImpl");
-            Get<AudioService>().GetOrCreate("PushPullAudioImpl");
             Engine.Swipe(0f, 1f);
-            Assert.Equal(new[] { "FootstepStone" }, played);
+            Assert.Equal(new[] { "FootstepStone" }, played.Where(clip => clip.StartsWith("Footstep")));
             Engine.Swipe(0f, -1f);
             played.Clear();
             Input.SetMousePosition(Camera.main.WorldToScreenPoint(EngineLoop.Find("InteractionButton(Clone)").transform.position));

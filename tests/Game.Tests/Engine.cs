@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Fenralor.Utils;
 using Fenralor.Utils.Events;
 using Fenralor.Utils.Flow;
 using Fenralor.Utils.Injection;
@@ -33,7 +34,9 @@ namespace Game.Tests
 
         /// <summary>
         /// In a clean engine, plays a level file of the example (example/levels), its lines changed by
-        /// edit, as the scene of a mission started as the game starts it; every event goes to events.
+        /// edit, as the scene of a mission entered through the app flow as the program does (its first
+        /// state loads the audio, mission select and loading start the mission, the game state plays
+        /// its tracks); every event goes to events.
         /// </summary>
         public static void PlayLevel(string file, string mission, Func<string[], string[]> edit, List<object> events)
         {
@@ -46,9 +49,14 @@ namespace Game.Tests
             string[] lines = edit(File.ReadAllLines(Path.Combine(dir, "example", "levels", file + ".txt")));
             SceneManager.RegisterSceneBuilder(mission, () => LevelScene.Build(lines));
             GlobalServiceLocator.Instance.Get<GlobalEvents>().SubscribeToAnyEvent(events.Add);
-            var selection = GlobalServiceLocator.Instance.Get<MissionSelectionService>();
-            selection.SetCurrentMission(GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMission(mission));
-            GlobalServiceLocator.Instance.Get<GameService>().StartMission(selection.CurrentMission, false);
+            FlowLayerStack stack = AppFlow();
+            EngineLoop.Step();
+            GlobalServiceLocator.Instance.Get<MissionSelectionService>().SetCurrentMission(GlobalServiceLocator.Instance.Get<MissionDatabase>().GetMission(mission));
+            for (int i = 0; i < 3; i++)
+            {
+                Channel((LayerActivator)stack.Activator.TopLayer).Invoke(new NextEvent());
+                EngineLoop.Step();
+            }
         }
 
         /// <summary>

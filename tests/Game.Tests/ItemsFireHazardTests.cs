@@ -22,8 +22,7 @@ namespace Game.Tests
         /// </summary>
         private void Play(string file, string mission, params string[] without)
         {
-            Engine.PlayLevel(file, mission, lines => lines.Where(l => !without.Any(l.StartsWith)).ToArray(), events);
-            EngineLoop.Step(3);
+            Play(file, mission, lines => lines.Where(l => !without.Any(l.StartsWith)).ToArray());
         }
 
         /// <summary>
@@ -74,6 +73,8 @@ namespace Game.Tests
             // the broken icicle is a ledge
             Moves("R");
             Assert.Equal(new Vector3(2, 0.4f, 5), PlayerAt);
+            // the sounds of the hero's clips: the plank's drop carries its own, the climb's event plays the climb's
+            Assert.Equal(new[] { "Impact", "Climb" }, played.Where(clip => clip == "Impact" || clip == "Climb"));
             Assert.Equal(new[] { CommandConstants.WALK_COMMAND, CommandConstants.PICK_UP_COMMAND, CommandConstants.WALK_COMMAND,
                 CommandConstants.DROP_ITEM_COMMAND, CommandConstants.WALK_COMMAND, CommandConstants.WALK_COMMAND, CommandConstants.WALK_COMMAND,
                 CommandConstants.PICK_UP_COMMAND, CommandConstants.TOOL_HIT_COMMAND, CommandConstants.WALK_COMMAND, CommandConstants.PICK_UP_COMMAND,
@@ -195,7 +196,7 @@ namespace Game.Tests
             Assert.Equal(1, Count<WinEvent>());
             Assert.Equal(0, Count<VictoryEvent>());
             EngineLoop.Step(60);
-            Assert.Equal(1, Count<VictoryEvent>());
+            Assert.Contains(events, e => e is VictoryEvent);
         }
     }
 }

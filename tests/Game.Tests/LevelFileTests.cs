@@ -17,6 +17,8 @@ namespace Game.Tests
         protected const string BUTTON = "InteractionButton(Clone)";
 
         protected readonly List<object> events = new List<object>();
+        /// <summary>The clips played since the level was loaded.</summary>
+        protected readonly List<string> played = new List<string>();
 
         protected static Player Player { get { return GlobalServiceLocator.Instance.Get<Player>(); } }
         protected static Vector3 PlayerAt { get { return Player.CurrentNode.SurfacePosition; } }
@@ -27,11 +29,26 @@ namespace Game.Tests
         /// </summary>
         protected void Load(string file, string mission, params string[] changes)
         {
+            Play(file, mission, lines => lines.Select(l => changes.FirstOrDefault(c => Key(c) == Key(l)) ?? l)
+                .Concat(changes.Where(c => !lines.Any(l => Key(l) == Key(c)))).ToArray());
+        }
+
+        /// <summary>
+        /// Plays a level file, its lines changed by edit.
+        /// </summary>
+        protected void Play(string file, string mission, Func<string[], string[]> edit)
+        {
             Application.logMessageReceived -= Fail;
-            Engine.PlayLevel(file, mission, lines => lines.Select(l => changes.FirstOrDefault(c => Key(c) == Key(l)) ?? l)
-                .Concat(changes.Where(c => !lines.Any(l => Key(l) == Key(c)))).ToArray(), events);
+            AudioSource.Played -= OnPlayed;
+            Engine.PlayLevel(file, mission, edit, events);
             Application.logMessageReceived += Fail;
+            AudioSource.Played += OnPlayed;
             EngineLoop.Step(3);
+        }
+
+        private void OnPlayed(AudioSource source)
+        {
+            played.Add(source.clip.name);
         }
 
         private static string Key(string line)
@@ -47,6 +64,7 @@ namespace Game.Tests
         public void Dispose()
         {
             Application.logMessageReceived -= Fail;
+            AudioSource.Played -= OnPlayed;
         }
 
         protected static void Tap(string name)

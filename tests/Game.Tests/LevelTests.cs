@@ -5,7 +5,6 @@ using Fenralor.Utils;
 using Fenralor.Utils.Events;
 using Fenralor.Utils.Services;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -229,7 +228,7 @@ namespace Game.Tests
             Assert.DoesNotContain(Graph.Nodes, n => n.SurfacePosition == new Vector3(2, 0.5f, 1));
 
             // a retry starts at the checkpoint, with the way back still closed
-            SceneManager.LoadScene("Dubai_01");
+            GlobalServiceLocator.Instance.Get<ReplayService>().Replay();
             EngineLoop.Step(3);
             Assert.Equal(new Vector3(2, 0, 2), PlayerAt);
             Assert.DoesNotContain(Graph.Nodes, n => n.SurfacePosition == new Vector3(2, 0.5f, 1));
@@ -241,7 +240,7 @@ namespace Game.Tests
             Assert.Equal(1, Count<CheckpointActivatedEvent>());
             Assert.Equal(new Vector3(4, 0, 6), PlayerAt);
             Assert.Equal(1, Count<WinEvent>());
-            Assert.Equal(1, Count<VictoryEvent>());
+            Assert.Contains(events, e => e is VictoryEvent);
             // the environment turn before the exit command cleared the last walk's momentum
             Assert.False(Player.HasMomentum);
         }

@@ -81,6 +81,7 @@ namespace Game.Tests
             // pushed one tile, to (0,0,3), the cart keeps its motion to the lane's end
             Assert.Equal(new Vector3(0, 0, 4), At("ShoppingCart@0,0,4"));
             Assert.Equal(new Vector3(0, 0, 2), PlayerAt);
+            Assert.Contains("CartRoll", played);
         }
 
         [Fact]
@@ -136,6 +137,8 @@ namespace Game.Tests
             Tap("ExitButton(Clone)");
             Assert.Null(Player.CurrentVehicle);
             Assert.Equal(new Vector3(2, 0, -1), PlayerAt);
+            // the boarding clip starts the engine's loop
+            Assert.Contains("BusEngine", played);
             Assert.Equal(new[] { CommandConstants.WALK_COMMAND, CommandConstants.ENTER_VEHICLE_COMMAND, CommandConstants.MOVE_VEHICLE_COMMAND,
                 CommandConstants.EXIT_VEHICLE_COMMAND }, Commands);
         }
@@ -148,6 +151,7 @@ namespace Game.Tests
             EngineLoop.Step(120);
             Assert.Equal(new Vector3(4, 0, 0), PlayerAt);
             Assert.False(Player.HasMomentum);
+            Assert.Contains("SlideIce", played);
 
             // a tile half a unit up where the stone was: the slide bumps against it on the last ice
             Load("Ice", "ISS_01", "Surface 4 0.5 0 normal=Y");
@@ -193,6 +197,7 @@ namespace Game.Tests
             Engine.Swipe(0, 1);
             EngineLoop.Step(200);
             Assert.Single(events.OfType<LeakableStartLeakingEvent>());
+            Assert.Contains("WaterStream", played);
             Assert.Equal(0.5f, upper.CurrentLevel, 3);
             Assert.Equal(1.5f, lower.CurrentLevel, 3);
             Assert.True(box.IsFloating);

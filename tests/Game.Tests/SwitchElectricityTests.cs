@@ -167,6 +167,9 @@ namespace Game.Tests
         public void LightningConductsIntoMetalButPassesWoodBy()
         {
             Load("Conduction", "Dubai_02", "Props/Box 1 0 1 E");
+            // before the storm's first step, the distant lightning's clip thunders
+            EngineLoop.Step(150);
+            Assert.Contains("DistantThunder", played);
             var lightning = Element<Lightning>("Lightning@0,0,2");
             Engine.Swipe(1, 0);
             Engine.Swipe(-1, 0);

@@ -1,11 +1,31 @@
-// Stand-in for UnityEngine's Animator, AnimatorStateInfo, RuntimeAnimatorController, StateMachineBehaviour and AnimationEvent: the engine can't run here; plain implementation for the project's scripts.
+// Stand-in for UnityEngine's Animator, AnimatorStateInfo, RuntimeAnimatorController, AnimationClip, StateMachineBehaviour and AnimationEvent: the engine can't run here; plain implementation for the project's scripts.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>An animator controller asset. Its states and clips are not modelled: the Animator plays every state for Animator.ClipLength.</summary>
-    public class RuntimeAnimatorController : Object { }
+    /// <summary>
+    /// An animator controller asset: the clips of its states, each named as the state that plays it.
+    /// Its transitions are not modelled: the Animator plays every state for Animator.ClipLength.
+    /// </summary>
+    public class RuntimeAnimatorController : Object
+    {
+        [SerializeField] private AnimationClip[] m_AnimationClips = new AnimationClip[0];
+
+        public AnimationClip[] animationClips => m_AnimationClips;
+    }
+
+    /// <summary>
+    /// A clip of a controller: its events, sent when its state ends (or each time it loops, for the
+    /// default state), and its root motion (in the animator's local space, spread evenly over the clip).
+    /// </summary>
+    [Serializable]
+    public sealed class AnimationClip
+    {
+        public string name;
+        public AnimationEvent[] events = new AnimationEvent[0];
+        public Vector3 rootMotion;
+    }
 
     /// <summary>A script on the animator's states, told when a state is entered and left (every state, here).</summary>
     public abstract class StateMachineBehaviour : ScriptableObject
@@ -14,12 +34,13 @@ namespace UnityEngine
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
-    /// <summary>An event placed on a clip; the stand-in raises it when the clip's state ends.</summary>
+    /// <summary>An event placed on a clip: the function called on the animator's GameObject and its parameters.</summary>
+    [Serializable]
     public sealed class AnimationEvent
     {
-        public string functionName { get; set; }
-        public string stringParameter { get; set; }
-        public Object objectReferenceParameter { get; set; }
+        public string functionName;
+        public string stringParameter;
+        public Object objectReferenceParameter;
     }
 
     public struct AnimatorStateInfo
@@ -42,13 +63,13 @@ namespace UnityEngine
     /// <summary>
     /// Keeps its parameters and a current state. Setting a trigger, or a bool to true, queues the
     /// state of that parameter's name; each frame (Update) the animator enters the next queued state,
-    /// or, when the current state has played ClipLength seconds of scaled time, raises that state's
-    /// clip events and returns to the default state. StateMachineBehaviours added with AddBehaviour
+    /// or, when the current state has played ClipLength seconds of scaled time, raises the events of
+    /// that state's clip (in its controller) and returns to the default state; the default state's
+    /// clip loops, raising its events each time round. StateMachineBehaviours added with AddBehaviour
     /// are told OnStateEnter/OnStateExit. The default state is entered on the first frame. With
     /// m_ReturnState set, the animator starts in that state, and every other clip goes on to it,
-    /// before the default one. A state given root motion (AddClipRootMotion) moves its deltaPosition
-    /// evenly over the clip, and the scripts on the animator's GameObject are sent OnAnimatorMove
-    /// each frame it moves.
+    /// before the default one. A clip with root motion moves deltaPosition evenly over the clip, and
+    /// the scripts on the animator's GameObject are sent OnAnimatorMove each frame it moves.
     /// </summary>
     public class Animator : Behaviour
     {
@@ -66,8 +87,6 @@ namespace UnityEngine
         private readonly Dictionary<int, int> ints = new Dictionary<int, int>();
         private readonly List<int> queued = new List<int>();
         private readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
-        private readonly Dictionary<int, List<AnimationEvent>> clipEvents = new Dictionary<int, List<AnimationEvent>>();
-        private readonly Dictionary<int, Vector3> rootMotions = new Dictionary<int, Vector3>();
         private readonly List<string> layers = new List<string> { "Base Layer" };
         private readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
         private int current;
@@ -151,19 +170,14 @@ namespace UnityEngine
         /// <summary>Host-side: adds a state machine behaviour, told about every state entered and left.</summary>
         public void AddBehaviour(StateMachineBehaviour behaviour) => behaviours.Add(behaviour);
 
-        /// <summary>Host-side: an event on the clip of the named state, sent (SendMessage to this GameObject) when that state ends.</summary>
-        public void AddClipEvent(string stateName, AnimationEvent animationEvent)
-        {
-            int id = StringToHash(stateName);
-            if (!clipEvents.TryGetValue(id, out List<AnimationEvent> list)) clipEvents[id] = list = new List<AnimationEvent>();
-            list.Add(animationEvent);
-        }
-
-        /// <summary>Host-side: the root motion of the named state's clip, in the animator's local space.</summary>
-        public void AddClipRootMotion(string stateName, Vector3 localMotion) => rootMotions[StringToHash(stateName)] = localMotion;
-
         /// <summary>Host-side: the name of the current state.</summary>
         public string CurrentStateName => names.TryGetValue(entered ? current : StringToHash(DefaultState), out string n) ? n : "";
+
+        /// <summary>The clip of the state in the controller, if it has one.</summary>
+        private AnimationClip Clip(int state)
+        {
+            return m_Controller == null ? null : Array.Find(m_Controller.animationClips, c => StringToHash(c.name) == state);
+        }
 
         private void Queue(int id)
         {
@@ -186,8 +200,10 @@ namespace UnityEngine
             else if (!ended)
             {
                 float before = Mathf.Min(stateTime, ClipLength);
+                int rounds = (int)(stateTime / ClipLength);
                 stateTime += Time.deltaTime;
                 MoveRoot(Mathf.Min(stateTime, ClipLength) - before);
+                if (current == defaultState && (int)(stateTime / ClipLength) > rounds) SendEvents();
             }
 
             if (queued.Count > 0)
@@ -198,20 +214,27 @@ namespace UnityEngine
             }
             else if (ended)
             {
-                if (clipEvents.TryGetValue(current, out List<AnimationEvent> events))
-                    foreach (AnimationEvent e in events.ToArray())
-                        gameObject.SendMessage(e.functionName, e, SendMessageOptions.DontRequireReceiver);
+                SendEvents();
                 bool returning = !string.IsNullOrEmpty(m_ReturnState) && current != StringToHash(m_ReturnState);
                 if (this && gameObject.activeInHierarchy) Switch(returning ? StringToHash(m_ReturnState) : defaultState);
             }
         }
 
+        private void SendEvents()
+        {
+            AnimationClip clip = Clip(current);
+            if (clip == null) return;
+            foreach (AnimationEvent e in clip.events)
+                gameObject.SendMessage(e.functionName, e, SendMessageOptions.DontRequireReceiver);
+        }
+
         private void MoveRoot(float seconds)
         {
             deltaPosition = Vector3.zero;
-            if (seconds > 0f && rootMotions.TryGetValue(current, out Vector3 motion))
+            AnimationClip clip = seconds > 0f ? Clip(current) : null;
+            if (clip != null && clip.rootMotion != Vector3.zero)
             {
-                deltaPosition = transform.TransformDirection(motion) * (seconds / ClipLength);
+                deltaPosition = transform.TransformDirection(clip.rootMotion) * (seconds / ClipLength);
                 Messages.SendToScripts(gameObject, "OnAnimatorMove");
             }
         }
