@@ -146,27 +146,36 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheCameraFollowsThePlayerTurnsToAPointOfInterestAndShakes()
+        public void TheCameraFollowsThePlayerAndShakes()
         {
-            Load("Level/PointOfInterestArea 1 0 0");
+            Load();
             EngineLoop.Step(300);
             float x = LevelCamera.transform.position.x;
             WalkEast();
             Assert.True(LevelCamera.transform.position.x > x + 0.3f);
 
-            Get<CameraFollowPlayerService>().Stop();
-            var pointOfInterest = new CameraPointOfInterestService(Get<LevelCameraService>(), Get<UnityCallbackService>(), Get<Player>(), Get<PointOfInterestService>());
-            pointOfInterest.Start();
-            Vector3 areaForward = UnityEngine.Object.FindObjectOfType<PointOfInterestArea>().Forward;
-            float angle = Vector3.Angle(LevelCamera.transform.forward, areaForward);
-            EngineLoop.Step(120);
-            Assert.True(Vector3.Angle(LevelCamera.transform.forward, areaForward) < angle / 2f);
-            pointOfInterest.Stop();
-
             Vector3 still = LevelCamera.transform.position;
             Get<CameraShakeService>().AddShake(20f, 0.5f, this);
             EngineLoop.Step(10);
             Assert.True(Vector3.Distance(still, LevelCamera.transform.position) > 0.05f);
+        }
+
+        /// <summary>
+        /// The intro flow (example/levels/Intro.txt) plays the first level's cutscene, then its intro
+        /// walk, which ends inside a point of interest's area.
+        /// </summary>
+        [Fact]
+        public void TheIntroFlowPlaysItsCutsceneAndItsCameraTurnsToAPointOfInterest()
+        {
+            LoadFile("Intro", "Dubai_01", "Level/PointOfInterestArea 2 0 0");
+            EngineLoop.Step(30);
+            Assert.Equal("CS_01_Dubai_C1(Clone)", Camera.main.name);
+            Vector3 areaForward = UnityEngine.Object.FindObjectOfType<PointOfInterestArea>().Forward;
+            float angle = Vector3.Angle(LevelCamera.transform.forward, areaForward);
+            EngineLoop.Step(400);
+            Assert.Equal(new Vector3(2, 0, 0), PlayerAt);
+            Assert.Equal("LevelCamera", Camera.main.name);
+            Assert.True(Vector3.Angle(LevelCamera.transform.forward, areaForward) < angle / 4f);
         }
 
         [Fact]
