@@ -301,7 +301,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheAmbienceZoneStartsItsTracksAndMovesTheMixerMacrosWhileTheListenerIsInside()
+        public void TheAmbienceZoneStartsItsTracksMovesTheMixerMacrosWhileTheListenerIsInsideAndItsTracksEndWithTheLevel()
         {
             Load();
             WalkEast(5);
@@ -314,6 +314,12 @@ namespace Game.Tests
             Assert.True(Get<AudioMixerService>().GetFloat("AmbienceOutsideVolume", out outside) && outside > -48f && outside < -32f);
             float reverb;
             Assert.True(Get<AudioMixerService>().GetFloat("ReverbRoom", out reverb) && reverb < -3000f);
+
+            // quitting loads the menu scene
+            UnityEngine.SceneManagement.SceneManager.RegisterSceneBuilder(GameService.MENU_SCENE, () => { });
+            Get<GameService>().Quit(false);
+            EngineLoop.Step();
+            Assert.Equal(new[] { "AmbienceInside", "AmbienceOutside" }, stopped.Where(clip => clip.StartsWith("AmbienceIn") || clip.StartsWith("AmbienceOut")));
         }
 
         [Fact]
