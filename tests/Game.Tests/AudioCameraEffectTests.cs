@@ -120,6 +120,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AScreensButtonPlaysTheSoundOfItsAudioType()
+        {
+            Get<GlobalEvents>().SubscribeToAnyEvent(events.Add);
+            Engine.AppFlow();
+            EngineLoop.Step();
+            EngineLoop.Find("DubaiButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.Equal("BUTTON_CHAPTER", events.OfType<UIAudioEvent>().Single().AudioType);
+            Assert.Equal(new[] { "ButtonClick" }, played);
+        }
+
+        [Fact]
         public void AudioSettingOffMutesEverySoundAndSfxOnlyMutesTheMusicEvenWhilePlaying()
         {
             var settings = Get<AudioSettingsService>();
