@@ -28,6 +28,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATapOnAButtonInsideACameraAreaAndAPointOfInterestAreaReachesTheButton()
+        {
+            Load("PushAndPull", "Dubai_02", "Level/CameraArea 1 0 0", "Level/PointOfInterestArea 2 0 0");
+            Tap(BUTTON);
+            Assert.Equal(new Vector3(2, 0, 0), At("MetalBox@1,0,0"));
+        }
+
+        [Fact]
         public void AnOilBarrelKickedOffAStepDropsWhereTheMarkerShowedAndThePlayerStays()
         {
             Load("Barrel", "Dubai_02");

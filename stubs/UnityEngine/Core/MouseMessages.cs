@@ -9,7 +9,7 @@ namespace UnityEngine
     /// OnMouseDrag every frame the button stays held, then OnMouseUp when it is let go, and
     /// OnMouseUpAsButton too when it is let go over the same collider. The collider
     /// under the mouse is the nearest one, seen from the main camera, whose bounds cover the mouse
-    /// on screen.
+    /// on screen; colliders on the Ignore Raycast layer (volumes such as camera areas) are skipped.
     /// </summary>
     internal static class MouseMessages
     {
@@ -53,7 +53,8 @@ namespace UnityEngine
             if (camera == null) return null;
             Collider nearest = null;
             float nearestDepth = float.MaxValue;
-            foreach (Collider collider in EngineLoop.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()))
+            int ignoreRaycast = LayerMask.NameToLayer("Ignore Raycast");
+            foreach (Collider collider in EngineLoop.SceneObjects().Where(g => g.activeInHierarchy && g.layer != ignoreRaycast).SelectMany(g => g.components.OfType<Collider>()))
             {
                 Bounds b = collider.bounds;
                 Vector3[] corners = Enumerable.Range(0, 8).Select(i => camera.WorldToScreenPoint(new Vector3(
