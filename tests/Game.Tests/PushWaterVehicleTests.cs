@@ -81,10 +81,10 @@ namespace Game.Tests
             Assert.Equal(CommandConstants.PULL_COMMAND, Commands.Last());
 
             // the pull's arrow stands behind the player, the push's over the tile beyond the cart
-            // (tapped at its far edge, which the cart doesn't hide)
+            // (tapped at its far corner, which the cart doesn't hide)
             Tap(new Vector3(0, 0, 1));
             Assert.Equal(new Vector3(0, 0, 2), At("ShoppingCart@0,0,4"));
-            Tap(new Vector3(0, 0.5f, 3.5f));
+            Tap(new Vector3(0, 0.2f, 3.2f));
             EngineLoop.Step(120);
             // pushed one tile, to (0,0,3), the cart keeps its motion to the lane's end
             Assert.Equal(new Vector3(0, 0, 4), At("ShoppingCart@0,0,4"));

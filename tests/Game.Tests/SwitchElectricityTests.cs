@@ -152,6 +152,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BothButtonsOfAnEastFacingDirectionalSwitchCanBeTapped()
+        {
+            // the switch west of the start, its buttons south and north of it
+            Play("Conveyor", "Dubai_02", lines => lines.Select(l => l.StartsWith("DirectionalSwitch") ? "DirectionalSwitch -0.5 0 0 E id=Green gizmoTransform=child" : l).ToArray());
+            Tap(new Vector3(-0.5f, 0, -0.35f));
+            Assert.Equal(-0.35f, events.OfType<HintEntry>().Last().positionIcon.z, 3);
+            Tap(new Vector3(-0.5f, 0, 0.35f));
+            Assert.Equal(0.35f, events.OfType<HintEntry>().Last().positionIcon.z, 3);
+            EngineLoop.Step(60);
+            Assert.Equal(new Vector3(2, 0, 1), At("Box@1,0,1"));
+        }
+
+        [Fact]
         public void ABoxInTheBeamKeepsTheLaserFromItsReceptacle()
         {
             Load("Laser", "Dubai_02", "Surface 2 0 1 normal=Y surfaceType=Stone", "Props/Box 2 0 1 E");
