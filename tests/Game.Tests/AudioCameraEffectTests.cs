@@ -120,6 +120,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AScreensButtonPlaysTheSoundOfItsAudioType()
+        {
+            Get<GlobalEvents>().SubscribeToAnyEvent(events.Add);
+            Engine.AppFlow();
+            EngineLoop.Step();
+            EngineLoop.Find("DubaiButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.Equal("BUTTON_CHAPTER", events.OfType<UIAudioEvent>().Single().AudioType);
+            Assert.Equal(new[] { "ButtonClick" }, played);
+        }
+
+        [Fact]
         public void AudioSettingOffMutesEverySoundAndSfxOnlyMutesTheMusicEvenWhilePlaying()
         {
             var settings = Get<AudioSettingsService>();
@@ -146,27 +157,36 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheCameraFollowsThePlayerTurnsToAPointOfInterestAndShakes()
+        public void TheCameraFollowsThePlayerAndShakes()
         {
-            Load("Level/PointOfInterestArea 1 0 0");
+            Load();
             EngineLoop.Step(300);
             float x = LevelCamera.transform.position.x;
             WalkEast();
             Assert.True(LevelCamera.transform.position.x > x + 0.3f);
 
-            Get<CameraFollowPlayerService>().Stop();
-            var pointOfInterest = new CameraPointOfInterestService(Get<LevelCameraService>(), Get<UnityCallbackService>(), Get<Player>(), Get<PointOfInterestService>());
-            pointOfInterest.Start();
-            Vector3 areaForward = UnityEngine.Object.FindObjectOfType<PointOfInterestArea>().Forward;
-            float angle = Vector3.Angle(LevelCamera.transform.forward, areaForward);
-            EngineLoop.Step(120);
-            Assert.True(Vector3.Angle(LevelCamera.transform.forward, areaForward) < angle / 2f);
-            pointOfInterest.Stop();
-
             Vector3 still = LevelCamera.transform.position;
             Get<CameraShakeService>().AddShake(20f, 0.5f, this);
             EngineLoop.Step(10);
             Assert.True(Vector3.Distance(still, LevelCamera.transform.position) > 0.05f);
+        }
+
+        /// <summary>
+        /// The intro flow (example/levels/Intro.txt) plays the first level's cutscene, then its intro
+        /// walk, which ends inside a point of interest's area.
+        /// </summary>
+        [Fact]
+        public void TheIntroFlowPlaysItsCutsceneAndItsCameraTurnsToAPointOfInterest()
+        {
+            LoadFile("Intro", "Dubai_01", "Level/PointOfInterestArea 2 0 0");
+            EngineLoop.Step(30);
+            Assert.Equal("CS_01_Dubai_C1(Clone)", Camera.main.name);
+            Vector3 areaForward = UnityEngine.Object.FindObjectOfType<PointOfInterestArea>().Forward;
+            float angle = Vector3.Angle(LevelCamera.transform.forward, areaForward);
+            EngineLoop.Step(400);
+            Assert.Equal(new Vector3(2, 0, 0), PlayerAt);
+            Assert.Equal("LevelCamera", Camera.main.name);
+            Assert.True(Vector3.Angle(LevelCamera.transform.forward, areaForward) < angle / 4f);
         }
 
         [Fact]
@@ -292,11 +312,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheAmbienceZoneStartsItsTracksAndMovesTheMixerMacrosWhileTheListenerIsInside()
+        public void TheAmbienceZoneStartsItsTracksMovesTheMixerMacrosWhileTheListenerIsInsideAndItsTracksEndWithTheLevel()
         {
             Load();
             WalkEast(5);
-            Assert.Equal(new[] { "AmbienceInside", "AmbienceOutside" }, played);
+            Assert.Equal(new[] { "AmbienceInside", "AmbienceOutside" }, played.Where(clip => clip.StartsWith("AmbienceIn") || clip.StartsWith("AmbienceOut")));
             float outside;
             Assert.True(Get<AudioMixerService>().GetFloat("AmbienceOutsideVolume", out outside) && outside == 0f);
 
@@ -305,16 +325,20 @@ namespace Game.Tests
             Assert.True(Get<AudioMixerService>().GetFloat("AmbienceOutsideVolume", out outside) && outside > -48f && outside < -32f);
             float reverb;
             Assert.True(Get<AudioMixerService>().GetFloat("ReverbRoom", out reverb) && reverb < -3000f);
+
+            // quitting loads the menu scene
+            UnityEngine.SceneManagement.SceneManager.RegisterSceneBuilder(GameService.MENU_SCENE, () => { });
+            Get<GameService>().Quit(false);
+            EngineLoop.Step();
+            Assert.Equal(new[] { "AmbienceInside", "AmbienceOutside" }, stopped.Where(clip => clip.StartsWith("AmbienceIn") || clip.StartsWith("AmbienceOut")));
         }
 
         [Fact]
         public void WalkingPlaysTheFootstepOfEachSurfaceAndPushingABoxItsSound()
         {
             LoadFile("PushAndPull", "Dubai_02");
-            Get<AudioService>().GetOrCreate("FootstepAudioImpl");
-            Get<AudioService>().GetOrCreate("PushPullAudioImpl");
             Engine.Swipe(0f, 1f);
-            Assert.Equal(new[] { "FootstepStone" }, played);
+            Assert.Equal(new[] { "FootstepStone" }, played.Where(clip => clip.StartsWith("Footstep")));
             Engine.Swipe(0f, -1f);
             played.Clear();
             Input.SetMousePosition(Camera.main.WorldToScreenPoint(EngineLoop.Find("InteractionButton(Clone)").transform.position));

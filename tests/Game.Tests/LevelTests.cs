@@ -5,7 +5,6 @@ using Fenralor.Utils;
 using Fenralor.Utils.Events;
 using Fenralor.Utils.Services;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests
@@ -229,7 +228,7 @@ namespace Game.Tests
             Assert.DoesNotContain(Graph.Nodes, n => n.SurfacePosition == new Vector3(2, 0.5f, 1));
 
             // a retry starts at the checkpoint, with the way back still closed
-            SceneManager.LoadScene("Dubai_01");
+            GlobalServiceLocator.Instance.Get<ReplayService>().Replay();
             EngineLoop.Step(3);
             Assert.Equal(new Vector3(2, 0, 2), PlayerAt);
             Assert.DoesNotContain(Graph.Nodes, n => n.SurfacePosition == new Vector3(2, 0.5f, 1));

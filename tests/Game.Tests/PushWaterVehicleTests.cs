@@ -28,6 +28,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATapOnAButtonInsideACameraAreaAndAPointOfInterestAreaReachesTheButton()
+        {
+            Load("PushAndPull", "Dubai_02", "Level/CameraArea 1 0 0", "Level/PointOfInterestArea 2 0 0");
+            Tap(BUTTON);
+            Assert.Equal(new Vector3(2, 0, 0), At("MetalBox@1,0,0"));
+        }
+
+        [Fact]
         public void AnOilBarrelKickedOffAStepDropsWhereTheMarkerShowedAndThePlayerStays()
         {
             Load("Barrel", "Dubai_02");
@@ -73,14 +81,15 @@ namespace Game.Tests
             Assert.Equal(CommandConstants.PULL_COMMAND, Commands.Last());
 
             // the pull's arrow stands behind the player, the push's over the tile beyond the cart
-            // (tapped at its far edge, which the cart doesn't hide)
+            // (tapped at its far corner, which the cart doesn't hide)
             Tap(new Vector3(0, 0, 1));
             Assert.Equal(new Vector3(0, 0, 2), At("ShoppingCart@0,0,4"));
-            Tap(new Vector3(0, 0.5f, 3.5f));
+            Tap(new Vector3(0, 0.2f, 3.2f));
             EngineLoop.Step(120);
             // pushed one tile, to (0,0,3), the cart keeps its motion to the lane's end
             Assert.Equal(new Vector3(0, 0, 4), At("ShoppingCart@0,0,4"));
             Assert.Equal(new Vector3(0, 0, 2), PlayerAt);
+            Assert.Contains("CartRoll", played);
         }
 
         [Fact]
@@ -136,6 +145,8 @@ namespace Game.Tests
             Tap("ExitButton(Clone)");
             Assert.Null(Player.CurrentVehicle);
             Assert.Equal(new Vector3(2, 0, -1), PlayerAt);
+            // the boarding clip starts the engine's loop
+            Assert.Contains("BusEngine", played);
             Assert.Equal(new[] { CommandConstants.WALK_COMMAND, CommandConstants.ENTER_VEHICLE_COMMAND, CommandConstants.MOVE_VEHICLE_COMMAND,
                 CommandConstants.EXIT_VEHICLE_COMMAND }, Commands);
         }
@@ -148,6 +159,7 @@ namespace Game.Tests
             EngineLoop.Step(120);
             Assert.Equal(new Vector3(4, 0, 0), PlayerAt);
             Assert.False(Player.HasMomentum);
+            Assert.Contains("SlideIce", played);
 
             // a tile half a unit up where the stone was: the slide bumps against it on the last ice
             Load("Ice", "ISS_01", "Surface 4 0.5 0 normal=Y");
@@ -193,6 +205,7 @@ namespace Game.Tests
             Engine.Swipe(0, 1);
             EngineLoop.Step(200);
             Assert.Single(events.OfType<LeakableStartLeakingEvent>());
+            Assert.Contains("WaterStream", played);
             Assert.Equal(0.5f, upper.CurrentLevel, 3);
             Assert.Equal(1.5f, lower.CurrentLevel, 3);
             Assert.True(box.IsFloating);

@@ -152,6 +152,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BothButtonsOfAnEastFacingDirectionalSwitchCanBeTapped()
+        {
+            // the switch west of the start, its buttons south and north of it
+            Play("Conveyor", "Dubai_02", lines => lines.Select(l => l.StartsWith("DirectionalSwitch") ? "DirectionalSwitch -0.5 0 0 E id=Green gizmoTransform=child" : l).ToArray());
+            Tap(new Vector3(-0.5f, 0, -0.35f));
+            Assert.Equal(-0.35f, events.OfType<HintEntry>().Last().positionIcon.z, 3);
+            Tap(new Vector3(-0.5f, 0, 0.35f));
+            Assert.Equal(0.35f, events.OfType<HintEntry>().Last().positionIcon.z, 3);
+            EngineLoop.Step(60);
+            Assert.Equal(new Vector3(2, 0, 1), At("Box@1,0,1"));
+        }
+
+        [Fact]
         public void ABoxInTheBeamKeepsTheLaserFromItsReceptacle()
         {
             Load("Laser", "Dubai_02", "Surface 2 0 1 normal=Y surfaceType=Stone", "Props/Box 2 0 1 E");
@@ -167,6 +180,9 @@ namespace Game.Tests
         public void LightningConductsIntoMetalButPassesWoodBy()
         {
             Load("Conduction", "Dubai_02", "Props/Box 1 0 1 E");
+            // before the storm's first step, the distant lightning's clip thunders
+            EngineLoop.Step(150);
+            Assert.Contains("DistantThunder", played);
             var lightning = Element<Lightning>("Lightning@0,0,2");
             Engine.Swipe(1, 0);
             Engine.Swipe(-1, 0);
