@@ -243,6 +243,14 @@ public static class Program
                 Get<SocialService>().ReportScore(long.Parse(words[2]), words[1], ok => Console.WriteLine("[Host] score posted to " + words[1] + ": " + ok));
                 Get<SocialService>().LoadScores(words[1], all => Console.WriteLine("[Host] leaderboard " + words[1] + ": " + string.Join(", ", all.Select(a => a.value))));
                 break;
+            case "swrvebutton":
+                // What the Swrve SDK does when an in-app message's custom button is pressed: it hands the
+                // button's action to the game's custom-button listener.
+                foreach (GameObject listener in EngineLoop.FindAll().Where(g => g.GetComponent<SwrveUnity.Messaging.ISwrveCustomButtonListener>() != null))
+                {
+                    listener.GetComponent<SwrveUnity.Messaging.ISwrveCustomButtonListener>().OnAction(string.Join(" ", words.Skip(1)));
+                }
+                break;
             case "steamachievement":
                 Get<SteamAchievementsService>().SetAchievement(words[1]);
                 break;
@@ -262,7 +270,7 @@ public static class Program
                 break;
             default:
                 Console.WriteLine("[Host] commands: frames N, swipe up|down|left|right, tap OBJECT, click OBJECT, drag OBJECT DX DY, release, pick DROPDOWN OPTION, key NAME, button NAME, axis NAME VALUE, flow EVENT, popup TYPE, mission ID, texts [OBJECT], progress, "
-                    + "show OBJECT|screen, connection [login], signin, achievement ID PERCENT, score BOARD VALUE, steamachievement ID, image avatar|banner URL, quit");
+                    + "show OBJECT|screen|MATERIAL, connection [login], signin, achievement ID PERCENT, score BOARD VALUE, steamachievement ID, swrvebutton ACTION, image avatar|banner URL, quit");
                 break;
         }
     }
@@ -287,7 +295,9 @@ public static class Program
 
     /// <summary>
     /// Prints what the screen shows of an object: its text, whether a toggle is on, a dropdown's
-    /// choice, an animator's state, and whether it is selected; "screen" prints the display.
+    /// choice (and its open list's scroll), an animator's state, a graphic's fade, its scale, whether
+    /// it takes no input, the graphic a button draws through, and whether it is selected; "screen"
+    /// prints the display, a material's path its properties.
     /// </summary>
     private static void Show(string name)
     {
@@ -297,6 +307,12 @@ public static class Program
             return;
         }
         GameObject target = Find(name);
+        if (target == null && name.Contains("/") && Resources.Load<Material>(name) != null)
+        {
+            // A material of Resources (e.g. one a level's shader settings pass values to): its properties.
+            Console.WriteLine("[Host] " + name + " " + string.Join(", ", Resources.Load<Material>(name).Properties()));
+            return;
+        }
         if (target == null)
         {
             Console.WriteLine("[Host] nothing named " + name);
@@ -307,12 +323,20 @@ public static class Program
         var dropdown = target.GetComponent<UnityEngine.UI.Dropdown>();
         var animator = target.GetComponent<Animator>();
         var joystick = target.GetComponent<Fenralor.Utils.InputHandling.FenralorJoystick>();
+        var graphic = target.GetComponent<UnityEngine.UI.Graphic>();
+        var selectable = target.GetComponent<UnityEngine.UI.Selectable>();
+        var list = target.GetComponentInChildren<UnityEngine.UI.ScrollRect>();
         var system = UnityEngine.EventSystems.EventSystem.current;
         Console.WriteLine("[Host] " + name + (text != null ? " \"" + text.text + "\"" : "") + (toggle != null ? (toggle.isOn ? " on" : " off") : "")
             + (dropdown != null ? " " + string.Join(", ", dropdown.options.Select(o => o.text)) + " [" + dropdown.options[dropdown.value].text + "]" : "")
             + (animator != null ? " state " + animator.CurrentStateName : "")
             + (target.transform is RectTransform ? " at " + (Vector2)target.transform.position : " at " + target.transform.position)
             + (joystick != null ? (joystick.IsActive ? " held" : " free") + " axes " + joystick.GetAxis("HorizontalMovement") + ", " + joystick.GetAxis("VerticalMovement") : "")
+            + (graphic != null && graphic.color.a < 1f ? " alpha " + graphic.color.a.ToString("0.##", CultureInfo.InvariantCulture) : "")
+            + (target.transform.localScale != Vector3.one ? " scale " + target.transform.localScale.x.ToString("0.##", CultureInfo.InvariantCulture) : "")
+            + (selectable != null && !selectable.IsInteractable() ? " not interactable" : "")
+            + (selectable != null && selectable.targetGraphic != null && selectable.targetGraphic.gameObject != target ? " drawn by " + selectable.targetGraphic.name : "")
+            + (list != null ? " list scrolled to " + list.verticalNormalizedPosition.ToString("0.##", CultureInfo.InvariantCulture) : "")
             + (system != null && system.currentSelectedGameObject == target ? " selected" : ""));
     }
 

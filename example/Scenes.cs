@@ -5,7 +5,8 @@ using UnityEngine;
 public static class Scenes
 {
     /// <summary>
-    /// "Main": the app flow, which lives across scene loads, the UI's event system, and the services made at start.
+    /// "Main": the app flow, which lives across scene loads, the UI's event system, the services made at start,
+    /// and the Swrve custom-button listener.
     /// </summary>
     public static void BuildMain()
     {
@@ -21,6 +22,8 @@ public static class Scenes
             + "\"Fenralor.Utils.DebugMenu.DebugMenuBaseGUIService\"]}",
             new GameObject("PreloadServices").AddComponent<PreloadServices>());
         new GameObject("FPSMeter").AddComponent<Game.FPSMeter>();
+        // The game's handler of Swrve in-app messages' custom buttons, beside the SDK, across scene loads.
+        Object.DontDestroyOnLoad(new GameObject("CustomButtonListener").AddComponent<Game.CustomButtonListener>().gameObject);
     }
 
     /// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for the Swrve Unity SDK's listener interfaces and the types they name: the SDK is not available here, and nothing in the project registers the listeners, so these only let the game's listeners compile.
+// Stand-in for the Swrve Unity SDK's listener interfaces and the types they name: the SDK is not available here. The example host plays its part for a message's custom button (its swrvebutton command hands the action to the listener in the Main scene); nothing shows messages or pushes.
 
 namespace SwrveUnity
 {

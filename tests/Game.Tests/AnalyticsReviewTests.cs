@@ -139,10 +139,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheSettingsScreensShopButtonLeadsToTheStoreAndTheRestoreButtonStaysHidden()
+        public void TheSettingsScreensShopButtonLeadsToTheStoreAndTheRestoreAndPurchaseButtonsStayHidden()
         {
             Flow(new GoToSettingsEvent());
             Assert.Null(EngineLoop.Find("RestorePurchasesButton"));
+            Assert.Null(EngineLoop.Find("PurchaseButton"));
             Click("ShopButton");
             Assert.Equal(new[] { "screen_visit screen=Settings", "screen_visit screen=Store" }, Sent());
         }

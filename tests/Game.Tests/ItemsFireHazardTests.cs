@@ -183,6 +183,7 @@ namespace Game.Tests
         public void TheIntroPlaysBeforeInputAndTheOutroBeforeTheWin()
         {
             Play("Intro", "Dubai_01");
+            Assert.Equal("Location: Office tower", Element<UnityEngine.UI.Text>("textfield").text);
             Moves("R");
             Assert.Equal(0, Count<PerformCommandEvent>());
             EngineLoop.Step(120);

@@ -138,6 +138,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheHudKeepsBothButtonsForThisPlayerAndItsQuitButtonTakesNoInputOnceTheExitIsReached()
+        {
+            Enter("Dubai_02");
+            Assert.NotNull(EngineLoop.Find("RetryButton"));
+            Assert.Null(EngineLoop.Find("HUD(Clone)").GetComponent<UnityEngine.UI.VerticalLayoutGroup>());
+            var quit = EngineLoop.Find("QuitButton").GetComponent<UnityEngine.UI.Button>();
+            Assert.True(quit.interactable);
+            Win();
+            Assert.False(quit.interactable);
+        }
+
+        [Fact]
         public void RetryWithNoCheckpointGoesBackToTheStart()
         {
             Enter("Dubai_01");

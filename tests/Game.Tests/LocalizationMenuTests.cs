@@ -88,19 +88,40 @@ namespace Game.Tests
 
             Click("Mission2");
             Assert.Equal(new[] { "ChapterSelect", "MissionSelect" }, entered);
-            Click("Mission1");
-            Assert.Equal(new[] { "ChapterSelect", "MissionSelect", "Loading" }, entered);
-            Assert.Equal("Dubai_01", GlobalServiceLocator.Instance.Get<MissionSelectionService>().CurrentMission.MissionIdentifier);
 
             // The level list offers every mission, locked or not.
-            var list = new GameObject("Levels").AddComponent<LevelSelection>();
-            list.InjectDependencies(GlobalServiceLocator.Instance.Get<MissionDatabase>(), new EventDispatcher("Levels"), GlobalServiceLocator.Instance.Get<MissionSelectionService>());
+            Assert.Equal(new[] { "Dubai_01", "Dubai", "Dubai_02", "Dubai", "Afghanistan_01", "Afghanistan", "Orlando_01", "Orlando", "ISS_01", "ISS" }, Texts("Levels"));
+            EngineLoop.FindAll().Single(g => g.GetComponent<LevelButton>() != null && g.GetComponent<Text>().text == "Orlando_01").GetComponent<Button>().onClick.Invoke();
             EngineLoop.Step();
-            LevelButton[] buttons = EngineLoop.FindAll().Select(g => g.GetComponent<LevelButton>()).Where(b => b != null).ToArray();
-            Assert.Equal(5, buttons.Length);
-            Assert.Equal(new[] { "Orlando", "Orlando_01" }, buttons[3].GetComponentsInChildren<Text>().Select(t => t.text));
-            buttons[3].GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(new[] { "ChapterSelect", "MissionSelect", "Loading" }, entered);
             Assert.Equal("Orlando_01", GlobalServiceLocator.Instance.Get<MissionSelectionService>().CurrentMission.MissionIdentifier);
+        }
+
+        [Fact]
+        public void TheMenusEffectsPlayAndATapOnTheGlobeGoesThroughTheFocusFrame()
+        {
+            StartAppFlow();
+            Transform dubai = EngineLoop.Find("DubaiButton").transform;
+            Click("DubaiButton");
+            Assert.Equal(0.9f, dubai.localScale.x, 3);
+            EngineLoop.Step(30);
+            Assert.Equal(1f, dubai.localScale.x);
+            EngineLoop.Step(150);
+            Assert.InRange(EngineLoop.Find("CameraRec").GetComponent<Text>().color.a, 0.01f, 0.99f);
+
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(EngineLoop.Find("DubaiLocation").transform.position));
+            Input.SetMouseButton(0, true);
+            EngineLoop.Step();
+            Input.SetMouseButton(0, false);
+            EngineLoop.Step(2);
+            Assert.Equal(new[] { "ChapterSelect", "MissionSelect" }, entered);
+            Assert.Equal(new[] { "Dubai" }, Texts("TitleShadow"));
+            Image frame = EngineLoop.Find("DividerFrame").GetComponent<Image>();
+            Assert.Same(frame, EngineLoop.Find("RightDivider").GetComponent<Button>().image);
+            Image glow = EngineLoop.Find("Active").GetComponent<Image>();
+            float alpha = glow.color.a;
+            EngineLoop.Step(5);
+            Assert.NotEqual(alpha, glow.color.a);
         }
 
         [Fact]
@@ -128,13 +149,6 @@ namespace Game.Tests
         [Fact]
         public void TermsAndLinksFollowTheCurrentLanguage()
         {
-            var intro = new GameObject("Intro").AddComponent<ShowLocationTextForIntro>();
-            JsonUtility.FromJsonOverwrite("{\"loc\": 1}", intro);
-            typeof(ShowLocationTextForIntro).GetField("textfield", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .SetValue(intro, intro.gameObject.AddComponent<Text>());
-            EngineLoop.Step();
-            Assert.Equal("Location: Office tower", intro.GetComponent<Text>().text);
-
             StartAppFlow();
             LocalizationManager.CurrentLanguageCode = "ar";
             Assert.True(LocalizationManager.IsRight2Left);

@@ -170,6 +170,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMessagesCustomButtonActionIsOpenedByTheListenerOfTheMainScene()
+        {
+            var logs = new List<string>();
+            Action<LogType, string> log = (type, message) => logs.Add(message);
+            Debug.LogReceived += log;
+            Scenes.BuildMain();
+            EngineLoop.FindAll().Select(g => g.GetComponent<SwrveUnity.Messaging.ISwrveCustomButtonListener>()).Single(l => l != null).OnAction("https://example.com/offer");
+            Debug.LogReceived -= log;
+            Assert.Contains("OpenURL: https://example.com/offer", logs);
+        }
+
+        [Fact]
         public void SocialSignInUnlocksAchievementsAndPostsScoresOnlyWhenSignedIn()
         {
             SocialService social = Get<SocialService>();

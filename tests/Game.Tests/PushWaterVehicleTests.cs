@@ -96,6 +96,8 @@ namespace Game.Tests
                 Engine.Swipe(swipe.x, swipe.y);
             }
             Assert.Equal(new Vector3(5, 0, 1), PlayerAt);
+            // the level's water-shader settings are on the water material
+            Assert.Contains("_AreasizeM=3", Resources.Load<Material>("Materials/Water").Properties());
             Assert.Equal(new[] { CommandConstants.PUSH_COMMAND, CommandConstants.WALK_COMMAND, CommandConstants.ENTER_WATER_COMMAND,
                 CommandConstants.SWIM_COMMAND, CommandConstants.SWIM_COMMAND, CommandConstants.EXIT_WATER_COMMAND }, Commands);
         }

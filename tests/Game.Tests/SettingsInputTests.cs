@@ -102,7 +102,10 @@ namespace Game.Tests
             Click("MouseInputToggle");
             Click("LowQualityToggle");
             EngineLoop.Step();
-            Find("ResolutionDropdown").GetComponent<Dropdown>().value = 0;
+            // The resolution list opens scrolled to the chosen resolution, the last one.
+            Click("ResolutionDropdown");
+            Assert.Equal(0f, Find("Dropdown List").GetComponent<ScrollRect>().verticalNormalizedPosition);
+            Click("Item 0: 1280 x 720");
             Click("FullScreenOffToggle");
             ExecuteEvents.Execute(Array.Find(Find("LanguageList").GetComponentsInChildren<Text>(), t => t.text == "العربية").gameObject,
                 new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);

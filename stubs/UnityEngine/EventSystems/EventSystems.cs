@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.EventSystems (EventSystem, input modules, event data, handler interfaces, ExecuteEvents): the engine can't run here; plain implementation for the project's scripts.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.EventSystems
 {
@@ -97,8 +98,41 @@ namespace UnityEngine.EventSystems
 
         public GameObject currentSelectedGameObject => selected;
 
-        public bool IsPointerOverGameObject() => false;
-        public bool IsPointerOverGameObject(int pointerId) => false;
+        /// <summary>
+        /// Whether the mouse (or the touch of that finger) is over a UI graphic that takes raycasts: an
+        /// active Graphic on a RectTransform whose rect holds the point (UI positions are screen pixels),
+        /// unless a CanvasGroup on it or above doesn't block raycasts or an ICanvasRaycastFilter there
+        /// turns the point down.
+        /// </summary>
+        public bool IsPointerOverGameObject() => IsPointerOver(Input.mousePosition);
+
+        public bool IsPointerOverGameObject(int pointerId)
+        {
+            for (int i = 0; i < Input.touchCount; i++)
+                if (Input.GetTouch(i).fingerId == pointerId) return IsPointerOver(Input.GetTouch(i).position);
+            return false;
+        }
+
+        private static bool IsPointerOver(Vector2 point)
+        {
+            foreach (GameObject g in EngineLoop.FindAll())
+            {
+                UI.Graphic graphic = g.GetComponent<UI.Graphic>();
+                if (graphic == null || !graphic.enabled || !(g.transform is RectTransform rectTransform)) continue;
+                Rect rect = rectTransform.rect;
+                Vector2 local = point - (Vector2)rectTransform.position;
+                if (local.x < rect.x || local.x > rect.xMax || local.y < rect.y || local.y > rect.y + rect.height) continue;
+                bool takes = true;
+                for (Transform t = g.transform; t != null && takes; t = t.parent)
+                {
+                    CanvasGroup group = t.GetComponent<CanvasGroup>();
+                    takes = (group == null || !group.enabled || group.blocksRaycasts)
+                        && t.gameObject.components.OfType<ICanvasRaycastFilter>().All(filter => filter.IsRaycastLocationValid(point, null));
+                }
+                if (takes) return true;
+            }
+            return false;
+        }
 
         public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
 

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's Renderer family (MeshRenderer, SkinnedMeshRenderer, LineRenderer), Material, Shader, Mesh, MeshFilter, Gradient, TextMesh and ParticleSystem: the engine can't run here; nothing is drawn, but the values set are kept.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -35,6 +36,14 @@ namespace UnityEngine
         public void SetFloat(int nameID, float value) => floats[nameID] = value;
         public void SetTexture(string name, Texture value) => textures[Shader.PropertyToID(name)] = value;
         public Texture GetTexture(string name) => textures.TryGetValue(Shader.PropertyToID(name), out Texture t) ? t : null;
+
+        /// <summary>Host-side: each property set, as NAME=VALUE (a texture by its name, or none).</summary>
+        public IEnumerable<string> Properties()
+        {
+            foreach (var p in colors) yield return Shader.PropertyName(p.Key) + "=" + p.Value;
+            foreach (var p in floats) yield return Shader.PropertyName(p.Key) + "=" + p.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            foreach (var p in textures) yield return Shader.PropertyName(p.Key) + "=" + (p.Value != null ? p.Value.name : "none");
+        }
     }
 
     public sealed class Shader : Object
@@ -51,6 +60,11 @@ namespace UnityEngine
                 if (!ids.TryGetValue(name, out int id)) ids[name] = id = ids.Count + 1;
                 return id;
             }
+        }
+
+        internal static string PropertyName(int id)
+        {
+            lock (ids) return ids.First(p => p.Value == id).Key;
         }
 
         public static void SetGlobalVector(string name, Vector3 value) { }

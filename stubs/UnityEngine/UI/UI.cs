@@ -234,8 +234,13 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>A choice among text options; setting value to a new index invokes onValueChanged.</summary>
-    public class Dropdown : Selectable
+    /// <summary>
+    /// A choice among text options; setting value to a new index invokes onValueChanged and hides the
+    /// list. A click shows the list: a copy of the template named "Dropdown List" under the dropdown,
+    /// whose ScrollRect content holds, after the template's item (its first child, kept hidden), a copy
+    /// of it for each option, one below the other, the chosen one on and selected.
+    /// </summary>
+    public class Dropdown : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class OptionData
@@ -252,7 +257,9 @@ namespace UnityEngine.UI
 
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] private int m_Value;
+        [SerializeField] private RectTransform m_Template;
         private DropdownEvent m_OnValueChanged = new DropdownEvent();
+        private GameObject list;
 
         public List<OptionData> options { get => m_Options; set => m_Options = value ?? new List<OptionData>(); }
         public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
@@ -268,6 +275,33 @@ namespace UnityEngine.UI
                 if (v == m_Value) return;
                 m_Value = v;
                 m_OnValueChanged.Invoke(v);
+                if (list != null) Destroy(list);
+                list = null;
+            }
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (!IsActive() || !IsInteractable() || list != null || m_Template == null) return;
+            list = Instantiate(m_Template.gameObject, transform);
+            list.name = "Dropdown List";
+            RectTransform content = list.GetComponent<ScrollRect>().content;
+            GameObject item = content.GetChild(0).gameObject;
+            float height = ((RectTransform)item.transform).sizeDelta.y;
+            content.sizeDelta = new Vector2(content.sizeDelta.x, height * m_Options.Count);
+            list.SetActive(true);
+            for (int i = 0; i < m_Options.Count; i++)
+            {
+                int index = i;
+                GameObject copy = Instantiate(item, content);
+                copy.name = "Item " + i + ": " + m_Options[i].text;
+                copy.transform.localPosition = new Vector3(0f, -(i + 0.5f) * height, 0f);
+                copy.SetActive(true);
+                copy.GetComponentInChildren<Text>().text = m_Options[i].text;
+                Toggle toggle = copy.GetComponent<Toggle>();
+                toggle.isOn = i == m_Value;
+                toggle.onValueChanged.AddListener(on => value = index);
+                if (toggle.isOn) toggle.Select();
             }
         }
 
