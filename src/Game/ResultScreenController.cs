@@ -165,7 +165,7 @@ namespace Game
                 if(objective is UseLessMovesObjective)
                 {
                     UseLessMovesObjective useLessMovesObjective = objective as UseLessMovesObjective;
-                    tile.PassParameter("NUMBER OF MOVES USED", ((int)useLessMovesObjective.CurrentValue).ToString());
+                    tile.PassParameter("NUMBER OF MOVES USED", Mathf.RoundToInt(useLessMovesObjective.CurrentValue - 1).ToString());
                     tile.PassParameter("NUMBER OF MOVES", useLessMovesObjective.TotalStepsAllowed.ToString());
                 }
 

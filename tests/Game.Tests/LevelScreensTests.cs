@@ -242,7 +242,7 @@ namespace Game.Tests
             Win();
             Assert.Equal("Result", State);
             Assert.Equal("1 / Rooftop", Text("AreaName"));
-            Assert.Equal("Use at most 12 moves (4 used)", Descriptions().Last());
+            Assert.Equal("Use at most 12 moves (3 used)", Descriptions().Last());
             // the data of each objective the run completed flew to the count, which then took it in
             Assert.Equal(2, events.OfType<UIAudioEvent>().Count(e => e.AudioType == "RESULTS_DATA_MOVE_END"));
             Assert.Equal("2/5", Text("DataCollected"));

@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using Fenralor.Utils.Events;
 using Fenralor.Utils.Flow;
+using Fenralor.Utils.GameService;
+using Fenralor.Utils.Objectives;
 using Fenralor.Utils.Services;
 using I2.Loc;
 using RenderHeads.Media.AVProVideo;
@@ -93,6 +95,45 @@ namespace Game.Tests
             Assert.Equal("Mission1", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
             Submit();
             Assert.Equal(new[] { "ChapterSelect", "MissionSelect", "Loading" }, entered);
+        }
+
+        [Fact]
+        public void OnceAChapterIsPickedATapOnItsLocationOpensItAndTheGamepadComesBackToIt()
+        {
+            StartAppFlow();
+            foreach (IMissionData mission in GlobalServiceLocator.Instance.Get<MissionDatabase>().Missions)
+            {
+                GlobalServiceLocator.Instance.Get<MissionObjectiveService>().GetCollection(mission.MissionIdentifier).CurrentObjectives
+                    .OfType<CompleteMissionObjective>().ToList().ForEach(objective => objective.ForceComplete());
+            }
+            Click("OrlandoButton");
+            EngineLoop.Step(120);
+            // From this pose the ray to Orlando passes close by the ISS marker's box on screen.
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(EngineLoop.Find("OrlandoLocation").transform.position));
+            Input.SetMouseButton(0, true);
+            EngineLoop.Step();
+            Input.SetMouseButton(0, false);
+            EngineLoop.Step(2);
+            Assert.Equal(new[] { "Orlando" }, Texts("Title"));
+
+            Input.SetKey(KeyCode.Escape, true);
+            EngineLoop.Step();
+            Input.SetKey(KeyCode.Escape, false);
+            EngineLoop.Step(5);
+            Assert.Equal(new[] { "ChapterSelect", "MissionSelect", "ChapterSelect" }, entered);
+            Assert.Equal("OrlandoButton", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+        }
+
+        [Fact]
+        public void APopupBlocksTheLevelListItsScreenMakesAfterItOpens()
+        {
+            StartAppFlow();
+            Click("DubaiButton");
+            Click("SelectButton");
+            GlobalServiceLocator.Instance.Get<PopupService>().ShowDialog(Popups.REVIEW_APP, layer => { });
+            EngineLoop.Step(2);
+            Assert.Equal(new[] { false, false, false, false, false },
+                EngineLoop.FindAll().Where(g => g.GetComponent<LevelButton>() != null).Select(g => g.GetComponent<Button>().interactable));
         }
 
         [Fact]

@@ -45,6 +45,15 @@ namespace UnityEngine
             return new Vector3((nx + 1f) * 0.5f * PixelWidth, (ny + 1f) * 0.5f * PixelHeight, z);
         }
 
+        /// <summary>The ray from the camera through a point of the screen (pixels, origin bottom-left).</summary>
+        internal Ray ScreenPointToRay(Vector3 position)
+        {
+            Transform t = transform;
+            float tanHalf = Mathf.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad);
+            float nx = position.x / PixelWidth * 2f - 1f, ny = position.y / PixelHeight * 2f - 1f;
+            return new Ray(t.position, t.forward + t.right * (nx * tanHalf * aspect) + t.up * (ny * tanHalf));
+        }
+
         internal Plane[] FrustumPlanes()
         {
             Transform t = transform;

@@ -6,6 +6,16 @@ namespace UnityEngine
         /// <summary>The world-space box around the collider.</summary>
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 
+        /// <summary>Whether the ray hits the collider, and how far along it (0 from inside).</summary>
+        internal virtual bool Raycast(Ray ray, out float distance) => Hits(bounds, ray, out distance);
+
+        internal static bool Hits(Bounds box, Ray ray, out float distance)
+        {
+            bool hit = box.IntersectRay(ray, out distance);
+            distance = Mathf.Max(distance, 0f);
+            return hit;
+        }
+
         /// <summary>World box around a local box (centre, size) placed by the transform.</summary>
         internal static Bounds WorldBox(Transform t, Vector3 center, Vector3 size)
         {
@@ -26,6 +36,15 @@ namespace UnityEngine
         public Vector3 size { get => m_Size; set => m_Size = value; }
 
         public override Bounds bounds => WorldBox(transform, m_Center, m_Size);
+
+        /// <summary>The ray, turned into the box's own axes, against the box scaled as its transform is.</summary>
+        internal override bool Raycast(Ray ray, out float distance)
+        {
+            Quaternion inverse = Quaternion.Inverse(transform.rotation);
+            Vector3 s = transform.lossyScale;
+            var box = new Bounds(Vector3.zero, Vector3.Scale(new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)), m_Size));
+            return Hits(box, new Ray(inverse * (ray.origin - transform.TransformPoint(m_Center)), inverse * ray.direction), out distance);
+        }
     }
 
     public class SphereCollider : Collider
@@ -44,6 +63,15 @@ namespace UnityEngine
                 float r = m_Radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
                 return new Bounds(transform.TransformPoint(m_Center), Vector3.one * (2f * r));
             }
+        }
+
+        internal override bool Raycast(Ray ray, out float distance)
+        {
+            Bounds b = bounds;
+            float r = b.extents.x, along = Vector3.Dot(b.center - ray.origin, ray.direction);
+            float offSquared = (b.center - ray.origin).sqrMagnitude - along * along, half = r * r - offSquared;
+            distance = half < 0f ? 0f : Mathf.Max(along - Mathf.Sqrt(half), 0f);
+            return half >= 0f && along + Mathf.Sqrt(half) >= 0f;
         }
     }
 

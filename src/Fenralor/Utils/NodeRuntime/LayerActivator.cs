@@ -41,6 +41,8 @@ namespace Fenralor.Utils.NodeRuntime
         private List<KeyValuePair<ILink, List<Rule>>> links = new List<KeyValuePair<ILink, List<Rule>>>();
         private List<MonoBehaviour> viewComponents = new List<MonoBehaviour>();
         private GameObject view;
+        /// <summary>The input togglers turned off while a pushed layer blocks interaction; null while none does.</summary>
+        private HashSet<IInputToggler> blockedTogglers;
 
         /// <summary>
         /// The layer uses the IEventDispatcher and CallbackModule found among the injector's injectables,
@@ -158,6 +160,11 @@ namespace Fenralor.Utils.NodeRuntime
             if (!active)
             {
                 return;
+            }
+            if (blockedTogglers != null)
+            {
+                // What the view made since it was blocked (LevelSelection's buttons, in its Start) is blocked too.
+                ToggleInput(false);
             }
             if (currentState == null)
             {
@@ -319,10 +326,13 @@ namespace Fenralor.Utils.NodeRuntime
 
         private void ToggleInput(bool enable)
         {
-            foreach (IInputToggler toggler in actions.Cast<object>().Concat(viewComponents).OfType<IInputToggler>())
+            // The view as it is now, not as it was made.
+            MonoBehaviour[] shown = view != null ? view.GetComponentsInChildren<MonoBehaviour>() : new MonoBehaviour[0];
+            blockedTogglers = enable ? null : blockedTogglers ?? new HashSet<IInputToggler>();
+            foreach (IInputToggler toggler in actions.Cast<object>().Concat(shown).OfType<IInputToggler>().ToList())
             {
                 if (enable) toggler.EnableInput();
-                else toggler.DisableInput();
+                else if (blockedTogglers.Add(toggler)) toggler.DisableInput();
             }
         }
 
