@@ -4,8 +4,7 @@ using System.IO;
 using System.Linq;
 using Fenralor.Utils.Events;
 using Fenralor.Utils.Flow;
-using Fenralor.Utils.GameService;
-using Fenralor.Utils.Objectives;
+using Fenralor.Utils.DebugMenu;
 using Fenralor.Utils.Services;
 using I2.Loc;
 using RenderHeads.Media.AVProVideo;
@@ -60,6 +59,14 @@ namespace Game.Tests
             EngineLoop.Step();
         }
 
+        private static void Press(KeyCode key)
+        {
+            Input.SetKey(key, true);
+            EngineLoop.Step();
+            Input.SetKey(key, false);
+            EngineLoop.Step();
+        }
+
         private static string[] Texts(string name)
         {
             return EngineLoop.Find(name).GetComponentsInChildren<Text>().Select(t => t.text).ToArray();
@@ -101,11 +108,15 @@ namespace Game.Tests
         public void OnceAChapterIsPickedATapOnItsLocationOpensItAndTheGamepadComesBackToIt()
         {
             StartAppFlow();
-            foreach (IMissionData mission in GlobalServiceLocator.Instance.Get<MissionDatabase>().Missions)
+            // the debug menu unlocks every chapter
+            GlobalServiceLocator.Instance.Get<DebugMenuBaseGUIService>();
+            Press(KeyCode.BackQuote);
+            foreach (string button in new[] { "Unlock", "Unlock all missions" })
             {
-                GlobalServiceLocator.Instance.Get<MissionObjectiveService>().GetCollection(mission.MissionIdentifier).CurrentObjectives
-                    .OfType<CompleteMissionObjective>().ToList().ForEach(objective => objective.ForceComplete());
+                GUILayout.Click(button);
+                EngineLoop.Step();
             }
+            Press(KeyCode.BackQuote);
             Click("OrlandoButton");
             EngineLoop.Step(120);
             // From this pose the ray to Orlando passes close by the ISS marker's box on screen.
@@ -116,10 +127,8 @@ namespace Game.Tests
             EngineLoop.Step(2);
             Assert.Equal(new[] { "Orlando" }, Texts("Title"));
 
-            Input.SetKey(KeyCode.Escape, true);
-            EngineLoop.Step();
-            Input.SetKey(KeyCode.Escape, false);
-            EngineLoop.Step(5);
+            Press(KeyCode.Escape);
+            EngineLoop.Step(4);
             Assert.Equal(new[] { "ChapterSelect", "MissionSelect", "ChapterSelect" }, entered);
             Assert.Equal("OrlandoButton", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
         }

@@ -65,13 +65,16 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The ray against the sphere, scaled as its transform is.</summary>
         internal override bool Raycast(Ray ray, out float distance)
         {
             Bounds b = bounds;
-            float r = b.extents.x, along = Vector3.Dot(b.center - ray.origin, ray.direction);
-            float offSquared = (b.center - ray.origin).sqrMagnitude - along * along, half = r * r - offSquared;
-            distance = half < 0f ? 0f : Mathf.Max(along - Mathf.Sqrt(half), 0f);
-            return half >= 0f && along + Mathf.Sqrt(half) >= 0f;
+            Vector3 toCenter = b.center - ray.origin;
+            float along = Vector3.Dot(toCenter, ray.direction);
+            float halfChordSquared = b.extents.x * b.extents.x - (toCenter.sqrMagnitude - along * along);
+            float halfChord = Mathf.Sqrt(Mathf.Max(halfChordSquared, 0f));
+            distance = Mathf.Max(along - halfChord, 0f);
+            return halfChordSquared >= 0f && along + halfChord >= 0f;
         }
     }
 

@@ -329,7 +329,7 @@ namespace Fenralor.Utils.NodeRuntime
             // The view as it is now, not as it was made.
             MonoBehaviour[] shown = view != null ? view.GetComponentsInChildren<MonoBehaviour>() : new MonoBehaviour[0];
             blockedTogglers = enable ? null : blockedTogglers ?? new HashSet<IInputToggler>();
-            foreach (IInputToggler toggler in actions.Cast<object>().Concat(shown).OfType<IInputToggler>().ToList())
+            foreach (IInputToggler toggler in actions.Cast<object>().Concat(shown).OfType<IInputToggler>())
             {
                 if (enable) toggler.EnableInput();
                 else if (blockedTogglers.Add(toggler)) toggler.DisableInput();
