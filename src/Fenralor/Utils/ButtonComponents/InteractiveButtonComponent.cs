@@ -62,9 +62,12 @@ namespace Fenralor.Utils.ButtonComponents
 
         public void ClearAllSubmits()
         {
-            // This also removes onClick listeners added by other components, such as the click
-            // animation and audio.
-            Component.onClick.RemoveAllListeners();
+            // Only listeners added through SubscribeToSubmit are removed; those of other
+            // components, such as the click animation and audio, stay.
+            foreach (var action in subscribedActions.Values)
+            {
+                Component.onClick.RemoveListener(action);
+            }
             subscribedActions.Clear();
         }
 
