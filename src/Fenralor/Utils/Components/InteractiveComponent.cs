@@ -189,8 +189,15 @@ namespace Fenralor.Utils.Components
                 data.SelectByDefault = defaultSelectedComponent.SelectByDefault;
             }
 
-            // The settings getter initializes if needed; a missing settings component fails here.
-            SettingsComponent.SetData(data);
+            // The settings getter initializes if needed; without a settings component the control is set directly.
+            if (SettingsComponent != null)
+            {
+                SettingsComponent.SetData(data);
+            }
+            else if (component != null)
+            {
+                component.interactable = interactive;
+            }
         }
     }
 }
