@@ -208,9 +208,12 @@ namespace Game.Tests
 
             avatars.LoadAvatar(first, server.Url + "avatar.png");
             StepRealtime(() => first.sprite != null);
+            // the second image shows the failed placeholder first, then the cached avatar untinted
+            avatars.LoadAvatar(second, "");
             avatars.LoadAvatar(second, server.Url + "avatar.png");
 
             Assert.Equal(new Rect(0, 0, 64, 32), second.sprite.rect);
+            Assert.Equal(Color.white, second.color);
             Assert.Equal(1, server.Requests);
         }
 

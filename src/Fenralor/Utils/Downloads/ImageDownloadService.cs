@@ -65,6 +65,7 @@ namespace Fenralor.Utils.Downloads
 			{
 				targetImageContainer.enabled = true;
 				targetImageContainer.sprite = cached;
+				targetImageContainer.color = Color.white;
 				imageSetCallback();
 				return;
 			}
