@@ -19,6 +19,7 @@ namespace Fenralor.Utils
 				Vector3[] vertices = mesh.vertices;
 				Vector3[] normals = mesh.normals;
 				Vector4[] tangents = mesh.tangents;
+				if (normals.Length < mesh.vertexCount || tangents.Length < mesh.vertexCount) continue;
 				Transform trans = meshFilter.transform;
 				for (int i = 0; i < mesh.vertexCount; ++i)
 				{
