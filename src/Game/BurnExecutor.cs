@@ -262,6 +262,8 @@ namespace Game
             if (source.SourceElement as IExplodeable is { } explodeable && fireService.TryExplode(graph, explodeable))
             {
                 currentExplosions.Add(explodeable);
+                explosionsCompleted = false;
+                Completed           = false;
                 // The node is removed before the block search so the chained recursion cannot
                 // explode it again.
                 graph.RemoveNode(source);
