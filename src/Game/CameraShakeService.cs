@@ -84,15 +84,17 @@ namespace Game
                 // The jitter is perpendicular to the view direction and scaled by frame time, so
                 // the displacement per frame stays steady at any frame rate.
                 Vector3 camOffset = Vector3.ProjectOnPlane(Random.insideUnitSphere, cameraService.Camera.transform.forward) * data.Intensity * intensityScale * Time.deltaTime;
-                // Only x and y change; z stays put. The offset is added to the current position
-                // each frame, so it accumulates and is never undone.
-                offset = cameraService.Camera.transform.position; 
+                // Only x and y change; z stays put. The previous frame's offset is removed before
+                // the new one is added, and the last one is removed when the shake ends.
+                Vector3 restPosition = cameraService.Camera.transform.position - offset;
+                offset = Vector3.zero;
                 offset.x += camOffset.x;
                 offset.y += camOffset.y;
                 
-                cameraService.Camera.transform.position = offset;
+                cameraService.Camera.transform.position = restPosition + offset;
                 yield return null;
             }
+            cameraService.Camera.transform.position -= offset;
         }
     }
 }
