@@ -211,9 +211,9 @@ namespace Game
                     buttonToFocusOn = chapterButtonData;
                 }
                 
-                // Progress is read for the selected chapter, not for this button's chapter, so
-                // every label shows the same completed/total text, e.g. "3/7".
-                var missionData = missionUnlockedService.GetObjectiveProgression(chapter);
+                // Progress is read for this button's chapter, so each label shows its own
+                // completed/total text, e.g. "3/7".
+                var missionData = missionUnlockedService.GetObjectiveProgression(chapterButtonData.chapter);
                 buttons[i].dataCollected.text = string.Format("{0}/{1}", missionData.completedObjectives, missionData.totalObjectives);
             }
         }

@@ -81,6 +81,9 @@ namespace Game.Tests
             Assert.Equal(new[] { "ChapterSelect" }, entered);
             Assert.Null(EngineLoop.Find("SelectButton"));
             Assert.Contains("Complete the previous chapter", Texts("AfghanistanButton"));
+            // each chapter's label counts its own objectives
+            Assert.Contains("0/3", Texts("AfghanistanButton"));
+            Assert.Contains("0/5", Texts("DubaiButton"));
 
             Click("DubaiButton");
             Assert.Equal(new[] { "Denise" }, Texts("CharacterName"));
