@@ -228,11 +228,16 @@ namespace Game
             backButton.SubscribeToSubmit(OnBack);
             selectButton.SubscribeToSubmit(OnSelectButtonClicked);
             continueButton.SubscribeToSubmit(OnContinue);
+
+            if (chapterSelect != null)
+            {
+                chapterSelect.OnChapterSelected -= OnChapterSelected;
+                chapterSelect.OnChapterSelected += OnChapterSelected;
+            }
         }
 
         /// <summary>
-        /// The chapter event is subscribed in InjectDependencies but removed here. Re-enabling the
-        /// object without injecting again leaves it unsubscribed.
+        /// The chapter event is subscribed in InjectDependencies and OnEnable, and removed here.
         /// </summary>
         void OnDisable()
         {
