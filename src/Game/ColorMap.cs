@@ -24,7 +24,7 @@ namespace Game
                     // with alpha 1.2 because both terms carry alpha.
                     return Color.blue * 0.6f + Color.red * 0.6f;
                 case ColorID.Orange:
-                    return Color.red + Color.blue * 0.3f + Color.green * 0.3f;
+                    return Color.red + Color.green * 0.3f;
                 default:
                     return Color.white;
             }
