@@ -96,8 +96,9 @@ namespace Game
             isOn = !startOn;
             IsOn = startOn;
             // Created after the initial IsOn assignment, so the animator does not receive the
-            // starting state through the setter.
+            // starting state through the setter; it is passed directly below.
             animatorWrapper = new AnimatorWrapper(switchAnimator);
+            animatorWrapper.SetBool(AnimationConstants.SWITCH_ON_HASH, isOn);
         }
         #endregion
     }

@@ -25,6 +25,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASwitchThatStartsOnIsDrawnOnAndItsDoorStartsOpen()
+        {
+            Load("SwitchDoor", "Dubai_02", "ElectricalSwitch 0 0.5 0.5 N id=Red startOn=true gizmoRoot=child switchAnimator=child");
+            var electricalSwitch = Element<ElectricalSwitch>("ElectricalSwitch@0,0.5,0.5");
+            Assert.True(electricalSwitch.AnimatorWrapper.Animator.GetBool(AnimationConstants.SWITCH_ON_HASH));
+            Assert.True(Element<ElectricalDoor>("ElectricalDoor@1.5,0.5,0").IsOn);
+        }
+
+        [Fact]
         public void ASwitchOutOfReachOffersNoInput()
         {
             Load("SwitchDoor", "Dubai_02");
