@@ -75,10 +75,10 @@ namespace Game
 
         private void BiomechanicStateEnteredEvent(string state)
         {   
-            // Each Idle during the swap-back blend can start another coroutine, since the handler
-            // is removed only once that blend finishes.
+            // The handler is removed on the first Idle, so only one swap-back coroutine starts.
             if (state == "Idle")
             {
+                player.StateHandler.BiomechanicStateEnteredEvent -= BiomechanicStateEnteredEvent;
                 if (!string.IsNullOrEmpty(gameControllerResource))
                 {
                     gameController = gameControllerResource.Load<RuntimeAnimatorController>();
