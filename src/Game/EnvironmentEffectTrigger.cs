@@ -99,6 +99,11 @@ namespace Game
 
             globalEvents.UnsubscribeToAnyEvent(OnEvent);
 
+            if (onAnimationEvent)
+            {
+                globalEvents.Unsubscribe<AnimationEventWrapper>(AnimEvent);
+            }
+
             for (int i = 0; i < sequences.Length; i++)
             {
                 // Each call builds a new enumerator, so it does not match any started routine.
@@ -180,9 +185,9 @@ namespace Game
             // once.
             if (eventObjects.Count > 0)
             {
-                // This expects an interaction event here; a cutscene event would leave
-                // interactionEvt null.
-                if (interactionEvt.InteractionInfo == null)
+                // This expects an interaction event here; a cutscene event leaves
+                // interactionEvt null and is ignored.
+                if (interactionEvt == null || interactionEvt.InteractionInfo == null)
                 {
                     return;
                 }
