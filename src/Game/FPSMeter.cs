@@ -17,10 +17,10 @@ namespace Game
 
 		protected void OnGUI()
 		{
-			if(GameDebugMenuService.ShowFPS)
+			if(GameDebugMenuService.ShowFPS && Event.current.type == EventType.Repaint)
 			{
 				// Keeps the last sampleFrames timestamps. OnGUI can run several times a frame, so
-				// this counts GUI events, not frames.
+				// only the repaint event is sampled, once per frame.
 				frameTimes.Add(Time.realtimeSinceStartup);
 				if (frameTimes.Count > sampleFrames)
 				{
