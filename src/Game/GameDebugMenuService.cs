@@ -176,12 +176,15 @@ namespace Game
 
 		private void OnLogMessageReceivedThreaded(string condition, string stackTrace, LogType type)
 		{
-			// Newest entries go first, so trimming from index 25 drops the oldest.
-			logList.Insert(0, new LogData(condition, stackTrace, type));
-			// Clamps list count to 25, it will jam the device if we don't.
-			if (logList.Count > 25)
+			lock (logList)
 			{
-				logList.RemoveRange(25, logList.Count - 25);
+				// Newest entries go first, so trimming from index 25 drops the oldest.
+				logList.Insert(0, new LogData(condition, stackTrace, type));
+				// Clamps list count to 25, it will jam the device if we don't.
+				if (logList.Count > 25)
+				{
+					logList.RemoveRange(25, logList.Count - 25);
+				}
 			}
 		}
 
@@ -483,12 +486,16 @@ namespace Game
 			GUILayout.EndHorizontal();
 
 			// Works on a copy, because the log callback can change logList during the loop.
-			List<LogData> tempList = new List<LogData>(logList);
+			List<LogData> tempList;
+			lock (logList)
+			{
+				tempList = new List<LogData>(logList);
+			}
 			foreach (LogData data in tempList)
 			{
 				if ((data.LogType == LogType.Log && showLogs) ||
 					(data.LogType == LogType.Warning && showWarnings) ||
-					(data.LogType == LogType.Error && showErrors))
+					((data.LogType == LogType.Error || data.LogType == LogType.Exception || data.LogType == LogType.Assert) && showErrors))
 				{
 					data.Draw();
 				}

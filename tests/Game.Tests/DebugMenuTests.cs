@@ -62,9 +62,11 @@ namespace Game.Tests
         {
             OpenMenu();
             Debug.LogWarning("Something to see");
+            Click("Throw exception (crash test)");
             Click("Logs");
             EngineLoop.Step();
             Assert.Contains("Something to see", GUI.LastShown);
+            Assert.Contains(GUI.LastShown, shown => shown.Contains("Totally broke the game!"));
             Click("Exit");
 
             Click("Input");
