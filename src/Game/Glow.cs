@@ -39,12 +39,12 @@ namespace Game
         }
 
         /// <summary>
-        /// This does not clear stop, so after one StopGlow the glow switches off again the next
-        /// time alpha reaches zero.
+        /// This clears stop, so the glow keeps running until the next StopGlow.
         /// </summary>
         public void StartGlow()
         {
             targetGlow = 1f;
+            stop = false;
             enabled = true;
             image.enabled = true;
              
