@@ -84,7 +84,7 @@ namespace Game
 		/// </summary>
 		void OnToggleClicked(HUDToggle clicked)
 		{
-			if (clicked != activeSelection)
+			if (clicked != activeSelection || clicked == null)
 			{
 				OnHUDSelected(clicked);
 			}
