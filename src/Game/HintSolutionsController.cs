@@ -50,6 +50,7 @@ namespace Game
         private string solutionName;
         private List<HintEntry> solution;
         private IEventDispatcher popupChannel;
+        private bool started;
 
         public void InjectDependencies(FlowLayerService flowLayerService, HintPlaybackService playbackService,
         ReplayService replayService, Player player)
@@ -65,6 +66,16 @@ namespace Game
         private void Start()
         {
             // Sets up the button for the current playback state, then follows later changes.
+            ConfigureHintButton(playbackService.PlaybackRunning);
+            playbackService.OnHintPlaybackChanged += ConfigureHintButton;
+            started = true;
+        }
+
+        private void OnEnable()
+        {
+            // Start handles the first enable; later enables restore the subscription removed in OnDisable.
+            if (!started)
+                return;
             ConfigureHintButton(playbackService.PlaybackRunning);
             playbackService.OnHintPlaybackChanged += ConfigureHintButton;
         }
