@@ -67,9 +67,8 @@ namespace Game
                     // Check node is higher than player
                     if (node.Position.y > player.CurrentNode.SurfacePosition.y + 0.1f)
                     {
-                        // Every matching node adds another input built from the full neighbour
-                        // list, not just this node.
-                        inputs.Add(new ToolHitInput(player, player.Inventory.Get<Hammer>().SourceElement as ICollectible, neighbouringNodes, graph));
+                        // Every matching node adds another input aimed at this node only.
+                        inputs.Add(new ToolHitInput(player, player.Inventory.Get<Hammer>().SourceElement as ICollectible, new List<Node> { node }, graph));
                     }
                 }                
             }
