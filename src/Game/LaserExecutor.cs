@@ -183,9 +183,8 @@ namespace Game
                 {
                     IDeadlyLaser laser = lasers[i];
 
-                    // Any one laser is enough. This includes lasers that are off, whose box and
-                    // stale blocker entry are still tested.
-                    if ((blockerLookup[laser] == laserReceptacles[j]) || laser.GetCurrentBox(blockerLookup[laser]).Contains(laserReceptacles[j].Position))
+                    // Any one laser that is on is enough. Lasers that are off are skipped.
+                    if (laser.IsOn && ((blockerLookup[laser] == laserReceptacles[j]) || laser.GetCurrentBox(blockerLookup[laser]).Contains(laserReceptacles[j].Position)))
                     {
                         receptacleInterecepted = true;
                     }
