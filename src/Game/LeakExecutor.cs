@@ -53,6 +53,7 @@ namespace Game
                     {
                         Vector3 leakDir;
                         destination = TargetLeakable(source, leak, out leakDir);
+                        ILeakable leakTarget = destination;
 
                         LeakAnimator animator = new LeakAnimator(source, destination, leak, levelDifference, leakDir);
                         animators.Add(animator);
@@ -60,7 +61,7 @@ namespace Game
                         {
                             // When a leak finishes, nodes of both basins and everything stacked on
                             // them are dirtied so links recompute.
-                            var movableNodes = graph.GetNodesForMultiNode(source as MultiNodePuzzleElement, destination as MultiNodePuzzleElement);
+                            var movableNodes = graph.GetNodesForMultiNode(source as MultiNodePuzzleElement, leakTarget as MultiNodePuzzleElement);
                             for (int k = 0; k < movableNodes.Count; ++k)
                             {
                                 movableNodes[k].Dirty = true;
