@@ -64,10 +64,9 @@ namespace Game {
 
         /// <summary><see cref="IDisposable"/> Interface implementation</summary>
         public void Dispose() {
-            // Must branch on the same scheme as the constructor, because swipeManager is only
+            // Must branch on the path the constructor took, because swipeManager is only
             // assigned on the touch path.
-            if (inputSchemeService.CurrentInputScheme == InputSchemeService.InputScheme.Mouse //  if mouse or controller input, re-route to waiting for a click
-                || inputSchemeService.CurrentInputScheme == InputSchemeService.InputScheme.Controller) {
+            if (swipeManager == null) { //  mouse or controller input was polled in a coroutine
                 coroutines.StopContext(this);
             } else {
                 swipeManager.OnSwipeDetected -= OnSwipeDetected;

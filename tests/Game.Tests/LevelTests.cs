@@ -109,6 +109,14 @@ namespace Game.Tests
             Engine.Swipe(x, y);
         }
 
+        private static void ToggleDebugMenu()
+        {
+            Input.SetKey(KeyCode.BackQuote, true);
+            EngineLoop.Step();
+            Input.SetKey(KeyCode.BackQuote, false);
+            EngineLoop.Step();
+        }
+
         private Vector3 PlayerAt { get { return Player.CurrentNode.SurfacePosition; } }
 
         private int Count<T>() { return events.OfType<T>().Count(); }
@@ -173,6 +181,18 @@ namespace Game.Tests
             Assert.Equal(CommandConstants.WALK_COMMAND, events.OfType<HintEntry>().Single().CommandType);
             Assert.Equal(1, GlobalServiceLocator.Instance.Get<MoveTrackerService>().MovesTaken);
             Assert.True(Player.Inputs.Count > 0);
+
+            // the debug menu switches the input scheme to clicks and back: the swipe still moves
+            GlobalServiceLocator.Instance.Get<Fenralor.Utils.DebugMenu.DebugMenuBaseGUIService>();
+            ToggleDebugMenu();
+            foreach (string button in new[] { "Input", "Click", "Swipe" })
+            {
+                GUILayout.Click(button);
+                EngineLoop.Step();
+            }
+            ToggleDebugMenu();
+            Swipe(-1, 0);
+            Assert.Equal(new Vector3(0, 0, 0), PlayerAt);
         }
 
         [Fact]
