@@ -32,9 +32,11 @@ namespace Game
             MoveVehicleAnimator animator = new MoveVehicleAnimator(player, targetNode, player.CurrentVehicle.AnimatorWrapper, forward);
             Vector3 hintEnd = targetNode.SurfacePosition;
             Node node = graph.GetNode(player.CurrentVehicle as PuzzleElement);
-            // The hint's end point sits at the bus deck height rather than the target surface, so
+            // For a bus, the hint's end point sits at the bus deck height rather than the target surface, so
             // the hint draws along the vehicle's top.
-            hintEnd.y = (node.SourceElement as Bus).SurfaceHeight;
+            Bus bus = node.SourceElement as Bus;
+            if (bus != null)
+                hintEnd.y = bus.SurfaceHeight;
             Fenralor.Utils.Services.GlobalServiceLocator.Instance.Get<Fenralor.Utils.Events.GlobalEvents>().Invoke(new HintEntry(CommandConstants.MOVE_VEHICLE_COMMAND, player.CurrentNode.SurfacePosition, targetNode.SurfacePosition, hintEnd));
             // Child nodes are re-centred only after the animation ends, when the vehicle transform
             // has reached its new position.
