@@ -69,9 +69,9 @@ namespace Game
                 {
                     Vector3 destinationSurfacePosition = destinationNode.SurfacePosition;
                     Node driverNode = graph.GetNode(player.CurrentVehicle as PuzzleElement);
-                    // The hint target uses the bus surface height, so the driver node's element
-                    // must be a Bus here.
-                    destinationSurfacePosition.y = (driverNode.SourceElement as Bus).SurfaceHeight;
+                    // The hint target uses the bus surface height when the driver node's element
+                    // is a Bus.
+                    if (driverNode.SourceElement is Bus bus) destinationSurfacePosition.y = bus.SurfaceHeight;
 
                     if (hintPlaybackService.HintTargetPositionValid(destinationSurfacePosition, hintPlaybackService.CurrentHint.positionIcon) == true)
                     {
@@ -116,11 +116,11 @@ namespace Game
             {
                 // The backward check tests PlaybackRunning where the forward one tests
                 // CanShowCurrentHint, so the two directions may differ during playback.
-                if (hintPlaybackService.PlaybackRunning == true)
+                if (hintPlaybackService.PlaybackRunning == true && hintPlaybackService.CurrentHint != null)
                 {
                     Vector3 destinationSurfacePosition = destinationNode.SurfacePosition;
                     Node driverNode = graph.GetNode(player.CurrentVehicle as PuzzleElement);
-                    destinationSurfacePosition.y = (driverNode.SourceElement as Bus).SurfaceHeight;
+                    if (driverNode.SourceElement is Bus bus) destinationSurfacePosition.y = bus.SurfaceHeight;
 
                     if (hintPlaybackService.HintTargetPositionValid(destinationSurfacePosition, hintPlaybackService.CurrentHint.positionIcon) == true)
                     {
