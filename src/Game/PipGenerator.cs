@@ -130,6 +130,7 @@ namespace Game
                     pip.transform.rotation = Quaternion.identity;
 
                     generatedSinglePips.Add(node.SourceElement, pip);
+                    pip.SetActive(!Hidden);
                 }
             }
             else
@@ -156,6 +157,7 @@ namespace Game
                 pip.transform.position = position;
                 pip.transform.SetParent(multiNode.SourceElement.transform);
                 generatedMultiPips[multiNode.SourceElement].Add(pip);
+                pip.SetActive(!Hidden);
             }
         }
 
