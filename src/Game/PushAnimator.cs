@@ -165,7 +165,7 @@ namespace Game
 			// Only a long kick turns the barrel 90 degrees.
 			if (playerPushHash == AnimationConstants.BARREL_KICK_LONG_HASH)
 			{
-				angle = 90f;
+				angle = GetAngle(pushableNode, flip, 90f);
 			}
 		}
 
