@@ -34,8 +34,11 @@ namespace Game
             int textureHeight = Mathf.CeilToInt(height * resultingResolutionMultiplier);
 
 			renderTexture = new RenderTexture(textureWidth, textureHeight, 24);
+			RenderTexture previousTarget = camera.targetTexture;
+			RenderTexture previousActive = RenderTexture.active;
 			camera.targetTexture = renderTexture;
 
+			if (resultingTexture != null) Object.Destroy(resultingTexture);
 			resultingTexture = new Texture2D(textureWidth, textureHeight, TextureFormat.RGB24, false);
 			camera.Render();
 			// ReadPixels reads from the active render texture, so this must be set after rendering
@@ -43,6 +46,12 @@ namespace Game
 			RenderTexture.active = renderTexture;
 			resultingTexture.ReadPixels(new Rect(0, 0, textureWidth, textureHeight), 0, 0, false);
 			resultingTexture.Apply();
+
+			camera.targetTexture = previousTarget;
+			RenderTexture.active = previousActive;
+			renderTexture.Release();
+			Object.Destroy(renderTexture);
+			renderTexture = null;
 		}
 
 		public void StartRenderWithLastResult(Camera cameraToDisable)

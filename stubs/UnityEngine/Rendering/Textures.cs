@@ -66,6 +66,9 @@ namespace UnityEngine
 
         /// <summary>The render target that ReadPixels reads from.</summary>
         public static RenderTexture active { get; set; }
+
+        /// <summary>Frees the texture's memory on the GPU: there is none here.</summary>
+        public void Release() { }
     }
 
     public sealed class Cubemap : Texture
