@@ -185,6 +185,7 @@ namespace Game
                         // tried.
                         if (element != null && element.IsSlippery || (movableNode != null && movableNode.SourceElement is IKeepMotionable))
                         {
+                            numberActiveNodes++;
                             yield return coroutineService.StartCoroutine(MoveAnimated(targetFloor, movableNode, helper, dir), this);
                         }
                     }
@@ -205,27 +206,27 @@ namespace Game
                 }
             }
 
-            // Recursive calls also lower the count, which is why the starting increment covers the
-            // whole chain and not each step.
+            // Recursive calls also lower the count, so each recursive start raises it first to
+            // keep every step matched.
             numberActiveNodes--;
 
-            // Only the last slide to finish centres the models and clears momentum. A mover whose
-            // chain ends earlier keeps its momentum until that point.
+            // Every slide centres its models and clears momentum when its chain ends; only the
+            // last slide to finish sets Completed.
+            helper.Animated.Center();
+            if (helper.Target != null)
+            {
+                helper.Target.Center();
+            }
+            if (movableNode != null)
+            {
+                IMovable movable = movableNode.SourceElement as IMovable;
+                if (movable != null)
+                {
+                    movable.Momentum = Vector3.zero;
+                }
+            }
             if (numberActiveNodes == 0)
             {
-                helper.Animated.Center();
-                if (helper.Target != null)
-                {
-                    helper.Target.Center();
-                }
-                if (movableNode != null)
-                {
-                    IMovable movable = movableNode.SourceElement as IMovable;
-                    if (movable != null)
-                    {
-                        movable.Momentum = Vector3.zero;
-                    }
-                }
                 Completed = true;
             }
         }
@@ -284,6 +285,7 @@ namespace Game
 
                         if ((element != null && element.IsSlippery) || mover.SourceElement is IKeepMotionable)
                         {
+                            numberActiveNodes++;
                             yield return coroutineService.StartCoroutine(Move(other, mover, dir), this);
                         }
                     }
