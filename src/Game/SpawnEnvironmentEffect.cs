@@ -42,6 +42,7 @@ namespace Game
         {
             prefab = gameObject.Load<GameObject>();
             spawned = false;
+            destroyed = false;
         }
 
         public void Update(Transform effectHolder, float time)
@@ -65,9 +66,8 @@ namespace Game
 
         public void Dispose()
         {
-            // With a positive duration the instance outlives the sequence's end; only permanent
-            // spawns are cleared here.
-            if (duration > 0)
+            // A positive-duration spawn that was already removed needs no clearing here.
+            if (duration > 0 && destroyed)
             {
                 return;
             }
