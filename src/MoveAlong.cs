@@ -31,7 +31,8 @@ public class MoveAlong : MonoBehaviour {
     // Public for debugging
     public void Reset()
     {
-        currentStepCount = initialSteps;
+        currentStepCount = 0;
+        initialStepsAdded = false;
         if(initialPos != null){
             transform.position = initialPos.Value;
             initialPos = null;
