@@ -1,34 +1,40 @@
-using I2.Loc;
+using UnityEngine;
+using Fenralor.Utils.ButtonComponents;
+using Fenralor.Utils.Events;
+using UnityEngine.Events;
 
 namespace Game
 {
-    public class PrivacyURLButtonUI : URLButtonUI
+    public abstract class URLButtonUI : MonoBehaviour
     {
-        /// <summary>
-        /// The link comes from the localization table, so each language can open its own privacy
-        /// page.
-        /// </summary>
-        public override string URL
-        {
-            get
-            {
-                return ScriptLocalization.privacy_policy_url;
-            }
-        }
-    }
+        [SerializeField]
+        private InteractiveButtonComponent trailerButton;
 
-    public class TermsAndConditionsURLButtonUI : URLButtonUI
-    {
-        /// <summary>
-        /// The link comes from the localization table, so each language can open its own terms
-        /// page.
-        /// </summary>
-        public override string URL
+        protected GlobalEvents globalEvents;
+        public abstract string URL { get; }
+
+        public void InjectDependencies(GlobalEvents globalEvents)
         {
-            get
-            {
-                return ScriptLocalization.terms_url;
-            }
+            this.globalEvents = globalEvents;
+        }
+
+        protected void Awake()
+        {
+            // Removing first keeps the handler registered once, so a single press never opens the
+            // address twice.
+            trailerButton.UnsubscribeToSubmit(OnTrailerButtonClickedEvent);
+            trailerButton.SubscribeToSubmit(OnTrailerButtonClickedEvent);
+        }
+
+        protected void OnDestroy()
+        {
+            // Detach so presses stop reaching this button after it leaves the scene.
+            trailerButton.UnsubscribeToSubmit(OnTrailerButtonClickedEvent);
+        }
+
+        protected virtual void OnTrailerButtonClickedEvent()
+        {
+            Application.OpenURL(URL);
         }
     }
 }
