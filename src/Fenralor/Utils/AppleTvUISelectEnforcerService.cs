@@ -37,8 +37,8 @@ namespace Fenralor.Utils
             {
                 // Destroyed Selectables compare equal to null under Unity's overloaded equality,
                 // so this also catches buttons removed with their screen.
-                var numberOfNullElements = ValidSelectableButtons.Where(elem => elem == null).ToArray();
-                foreach (var nullElement in numberOfNullElements)
+                var nullElements = ValidSelectableButtons.Where(elem => elem == null).ToArray();
+                foreach (var nullElement in nullElements)
                 {
                     ValidSelectableButtons.Remove(nullElement);
                 }

@@ -16,8 +16,8 @@ namespace Fenralor.Utils.Data
         public LocalDataManager Construct(IServiceLocator serviceLocator)
         {
             var configurationService = serviceLocator.Get<Configuration>();
-            var replacementKey = configurationService.GetConfigurationData<ConfigDataSaveGame>().DataHashKey;
-            return new LocalDataManager(replacementKey);
+            var dataHashKey = configurationService.GetConfigurationData<ConfigDataSaveGame>().DataHashKey;
+            return new LocalDataManager(dataHashKey);
         }
     }
 }

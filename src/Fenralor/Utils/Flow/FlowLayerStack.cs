@@ -46,11 +46,11 @@ public class FlowLayerStack : StateMachineMonoBehaviour {
 			dependencyInjector:dependencyInjector);
 		// Forwards every state entry and exit to GlobalEvents so code outside the stack can follow
 		// the flow.
-		Activator.OnStateActivated += (ILayerActivator arg1, IState arg2) => {
-			globalEvents.Invoke(new OnStateEnteredEvent(arg2));
+		Activator.OnStateActivated += (ILayerActivator layer, IState state) => {
+			globalEvents.Invoke(new OnStateEnteredEvent(state));
 		};
-		Activator.OnStateDeactivated += (ILayerActivator arg1, IState arg2) => {
-			globalEvents.Invoke(new OnStateExitedEvent(arg2));
+		Activator.OnStateDeactivated += (ILayerActivator layer, IState state) => {
+			globalEvents.Invoke(new OnStateExitedEvent(state));
 		};
     }
 

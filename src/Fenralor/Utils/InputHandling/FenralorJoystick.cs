@@ -51,8 +51,8 @@ namespace Fenralor.Utils.InputHandling {
 			get {
 				if (helper == null) {
 					helper = new JoystickHelper (horizontalName, verticalName, joystickIndicator, joystickContext, joystickArea, joystickType, inputSmoothing);
-					helper.JoystickActivatedEvent += _helper_JoystickActivatedEvent;
-					helper.JoystickDeactivatedEvent += _helper_JoystickDeactivatedEvent;
+					helper.JoystickActivatedEvent += OnHelperJoystickActivated;
+					helper.JoystickDeactivatedEvent += OnHelperJoystickDeactivated;
 				}
 
 				return helper;
@@ -90,13 +90,13 @@ namespace Fenralor.Utils.InputHandling {
 			}
 		}
 
-		void _helper_JoystickDeactivatedEvent () {
+		void OnHelperJoystickDeactivated () {
 			if (JoystickDeactivatedEvent != null) {
 				JoystickDeactivatedEvent (this);
 			}
 		}
 
-		void _helper_JoystickActivatedEvent () {
+		void OnHelperJoystickActivated () {
 			if (JoystickActivatedEvent != null) {
 				JoystickActivatedEvent (this);
 			}

@@ -7,7 +7,7 @@ namespace Fenralor.Utils.InputHandling {
 		/// Seconds a swipe stays available to listeners that subscribe after it was detected.
 		/// </summary>
 		const float TIME_TO_LIVE = 0.35f;
-		SwipeManager.SwipeHandle queue;
+		SwipeManager.SwipeHandle heldSwipe;
 		Timer timeToLiveTimer;
 
         event Action<SwipeManager.SwipeHandle> onSwipeDetected = delegate {};
@@ -18,8 +18,8 @@ namespace Fenralor.Utils.InputHandling {
                 onSwipeDetected -= value;
                 onSwipeDetected += value;
 
-                if (queue != null && !timeToLiveTimer.expired) {
-                    value (queue);
+                if (heldSwipe != null && !timeToLiveTimer.expired) {
+                    value (heldSwipe);
                 }
             }
 
@@ -37,13 +37,13 @@ namespace Fenralor.Utils.InputHandling {
 		/// drop a newer one.
 		/// </summary>
 		public void SwipeHandled (SwipeManager.SwipeHandle handle) {
-			if (queue == handle) {
-				queue = null;
+			if (heldSwipe == handle) {
+				heldSwipe = null;
 			}
 		}
 
 		void SwipeDetected (SwipeManager.SwipeHandle handle) {
-			queue = handle;
+			heldSwipe = handle;
 			timeToLiveTimer = new Timer (TIME_TO_LIVE);
 			onSwipeDetected (handle);
 		}
