@@ -17,7 +17,7 @@ namespace Fenralor.Utils.Components
         private AudioComponent<T> audioComponent;
         private DefaultSelectedComponent<T> defaultSelectedComponent;
         
-        private bool intitialized;
+        private bool initialized;
         private bool interactive;
 
         public T Component
@@ -25,7 +25,7 @@ namespace Fenralor.Utils.Components
             get
             {
                 // Lazy init allows access before Awake, or from other objects' Awake calls.
-                if (!intitialized)
+                if (!initialized)
                 {
                     Initialize();
                 }
@@ -52,7 +52,7 @@ namespace Fenralor.Utils.Components
         {
             get
             {
-                if (!intitialized)
+                if (!initialized)
                 {
                     Initialize();
                 }
@@ -63,7 +63,7 @@ namespace Fenralor.Utils.Components
 
         private void Initialize()
         {
-            intitialized = true;
+            initialized = true;
             component = GetComponent<T>();
             // Captures the initial interactable state; EnableInput refuses to enable when it was
             // false.
@@ -165,7 +165,7 @@ namespace Fenralor.Utils.Components
 
         public void SetInteractive(bool interactive)
         {
-            if (!intitialized)
+            if (!initialized)
             {
                 Initialize();
             }

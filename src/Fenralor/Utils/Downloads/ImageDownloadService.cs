@@ -148,7 +148,7 @@ namespace Fenralor.Utils.Downloads
 			// Waiting images get the failure placeholder, with the error "Timed Out".
 			yield return new WaitForSeconds(_timeOutTime);
 
-			ExcecuteCallbacks(url, false, "Timed Out");
+			ExecuteCallbacks(url, false, "Timed Out");
 			coroutineService.StopContext(context);
 		}
 
@@ -156,7 +156,7 @@ namespace Fenralor.Utils.Downloads
 		{
 			yield return new WaitForSeconds(_timeOutTime);
 
-			ExcecuteCallbacks(url, false, "Timed Out");
+			ExecuteCallbacks(url, false, "Timed Out");
 			coroutineService.StopContext(context);
 		}
 
@@ -185,7 +185,7 @@ namespace Fenralor.Utils.Downloads
 				success = true;
 			}
 
-			ExcecuteCallbacks(url, success, error);
+			ExecuteCallbacks(url, success, error);
 			coroutineService.StopContext(context);
 		}
 
@@ -209,7 +209,7 @@ namespace Fenralor.Utils.Downloads
 				success = true;
 			}
 
-			ExcecuteCallbacks(url, success, error);
+			ExecuteCallbacks(url, success, error);
 			coroutineService.StopContext(context);
 		}
 
@@ -237,7 +237,7 @@ namespace Fenralor.Utils.Downloads
 			return null;
 		}
 
-		private void ExcecuteCallbacks(string url, bool success, string error)
+		private void ExecuteCallbacks(string url, bool success, string error)
 		{
 			if (pendingRequest.ContainsKey(url))
 			{
