@@ -6,7 +6,7 @@ using System.Reflection;
 /// Each method forwards to the matching Type member, so callers can use one call syntax for these
 /// queries across target platforms.
 /// </summary>
-public static class WindowsStoreExtenstions {
+public static class WindowsStoreExtensions {
 	public static Assembly GetAssembly(this Type type) {
 		return type.Assembly;
 	}

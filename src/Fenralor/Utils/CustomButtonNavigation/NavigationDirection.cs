@@ -1,0 +1,8 @@
+namespace Fenralor.Utils.CustomButtonNavigation
+{
+    public enum NavigationDirection
+    {
+        UP,
+        DOWN
+    }
+}
