@@ -41,8 +41,7 @@ namespace Fenralor.Utils
         {
             get
             {
-                AssetLookupTable lookupTable = AssetLookupTable.Instance;
-                return lookupTable.MapGUIDToType(type, UnityEngine.Application.isPlaying);
+                return AssetLookupTable.Instance.MapGUIDToType(type, UnityEngine.Application.isPlaying);
             }
         }
 

@@ -14,8 +14,7 @@ namespace  Fenralor.Utils.Ads
 		public static List<string> GetAvailableTypes ()
 		{
 			List<string> source = new List<string>() ;
-			System.Type myType = typeof(AdZones);
-			List<System.Reflection.FieldInfo> fields = new List<System.Reflection.FieldInfo> (myType
+			List<System.Reflection.FieldInfo> fields = new List<System.Reflection.FieldInfo> (typeof(AdZones)
 				.GetFields (System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public)) ;
 
 			foreach (System.Reflection.FieldInfo s in fields)

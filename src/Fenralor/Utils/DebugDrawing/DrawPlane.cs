@@ -26,8 +26,7 @@ namespace Fenralor.Utils.DebugDrawing
 			var e1 = worldPosition + direction;
 			var e2 = worldPosition - direction;
 
-			var quater = Quaternion.AngleAxis(90, plane.normal);
-			direction = quater * direction;
+			direction = Quaternion.AngleAxis(90, plane.normal) * direction;
 			var e3 = worldPosition + direction;
 			var e4 = worldPosition - direction;
 

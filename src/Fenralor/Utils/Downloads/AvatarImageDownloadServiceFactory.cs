@@ -12,8 +12,7 @@ namespace Fenralor.Utils.Downloads
 
 			// Ten-second timeout. Placeholders and precached images come from the avatar library
 			// resolved above.
-			AvatarImageDownloadService avatarImageDownloadService = new AvatarImageDownloadService(coroutineService, avatarImageDownloadLibrary, 10);
-			return avatarImageDownloadService;
+			return new AvatarImageDownloadService(coroutineService, avatarImageDownloadLibrary, 10);
 		}
 	}
 }

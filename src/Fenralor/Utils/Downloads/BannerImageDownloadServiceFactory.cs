@@ -12,8 +12,7 @@ namespace Fenralor.Utils.Downloads
 
 			// Ten-second timeout. Placeholders and precached images come from the banner library
 			// resolved above.
-			BannerImageDownloadService bannerImageDownloadService = new BannerImageDownloadService(coroutineService, bannerImageDownloadLibrary, 10);
-			return bannerImageDownloadService;
+			return new BannerImageDownloadService(coroutineService, bannerImageDownloadLibrary, 10);
 		}
 	}
 }
