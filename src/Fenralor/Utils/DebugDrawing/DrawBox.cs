@@ -50,7 +50,7 @@ namespace Fenralor.Utils.DebugDrawing
 		{
 			// The offset is scaled by local scale and then rotated, so it follows the transform;
 			// parent scale is not included, so nested scaled objects can draw off-place.
-			var center = (Vector2)(collider.transform.rotation * Vector3.Scale(collider.offset, (Vector3)collider.transform.localScale.ToVector2()) + collider.transform.position);
+			var center = (Vector2)(collider.transform.rotation * Vector3.Scale(collider.offset, collider.transform.localScale.ToVector2()) + collider.transform.position);
 			// Size uses localScale only; a scaled parent makes the drawn box differ from the real
 			// collider.
 			var size = Vector2.Scale(collider.size, collider.transform.localScale);

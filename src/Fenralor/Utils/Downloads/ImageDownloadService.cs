@@ -76,7 +76,7 @@ namespace Fenralor.Utils.Downloads
 				{
 					// Converts to false once the Image is destroyed, so a finished download for a
 					// closed screen is ignored.
-					if ((bool)targetImageContainer)
+					if (targetImageContainer)
 					{
 						targetImageContainer.enabled = true;
 						targetImageContainer.sprite = sprite;
@@ -86,7 +86,7 @@ namespace Fenralor.Utils.Downloads
 				}
 				else
 				{
-					if ((bool)targetImageContainer)
+					if (targetImageContainer)
 					{
 						targetImageContainer.sprite = failedSprite;
 						targetImageContainer.color = failedColor;

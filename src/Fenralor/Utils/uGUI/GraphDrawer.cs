@@ -33,9 +33,9 @@ namespace Fenralor.Utils.uGUI
 			// 100, so x=0.5, y=0.25 lands at (150,175).
 			for (int i = 0; i < 99; ++i)
 			{
-				float x0 = (float)i / 100.0f;
+				float x0 = i / 100.0f;
 				float y0 = function(x0);
-				float x1 = (float)(i + 1) / 100.0f;
+				float x1 = (i + 1) / 100.0f;
 				float y1 = function(x1);
 
 				GUIUtils.DrawLine(new Vector2[]
