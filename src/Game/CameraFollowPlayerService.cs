@@ -218,34 +218,32 @@ namespace Game
             // Unity orders the frustum planes as left, right, bottom, top.
             Plane[] planes = GeometryUtility.CalculateFrustumPlanes(cameraService.Camera);
 
-            // top and bottom are taken from indices 2 and 3, so each holds the opposite plane to
-            // its name.
-            Plane left = planes[0];
-            Plane right2 = planes[1];
-            Plane top = planes[2];
-            Plane bottom = planes[3];
+            Plane leftPlane = planes[0];
+            Plane rightPlane = planes[1];
+            Plane bottomPlane = planes[2];
+            Plane topPlane = planes[3];
 
             // When no box edge crosses a side plane, the box lies wholly on one side of it, so
             // motion toward that side is cancelled.
-            if (!EdgeIntersects(edges, left))
+            if (!EdgeIntersects(edges, leftPlane))
             {
                 currentMoveVector.x = Mathf.Max(currentMoveVector.x, 0f);
             }
             
-            if (!EdgeIntersects(edges, right2))
+            if (!EdgeIntersects(edges, rightPlane))
             {
                 currentMoveVector.x = Mathf.Min(currentMoveVector.x, 0f);
             }
             
             // Vertical and forward motion are clamped together, because both move the lower and
             // upper view edges over the ground.
-            if (!EdgeIntersects(edges, bottom))
+            if (!EdgeIntersects(edges, topPlane))
             {
                 currentMoveVector.y = Mathf.Min(currentMoveVector.y, 0f);
                 currentMoveVector.z = Mathf.Min(currentMoveVector.z, 0f);
             }
             
-            if (!EdgeIntersects(edges, top))
+            if (!EdgeIntersects(edges, bottomPlane))
             {
                 currentMoveVector.y = Mathf.Max(currentMoveVector.y, 0f);
                 currentMoveVector.z = Mathf.Max(currentMoveVector.z, 0f);
