@@ -60,9 +60,9 @@ namespace Game
                 {
                     if (!audioPlayer.source.isPlaying) continue;
 
-                    var t = Mathf.InverseLerp(0, audioPlayer.source.clip.length, value);
-                    var tf = Mathf.Lerp(0, audioPlayer.source.clip.samples - 1, t);
-                    audioPlayer.source.timeSamples = (int)tf;
+                    var progress = Mathf.InverseLerp(0, audioPlayer.source.clip.length, value);
+                    var samplePosition = Mathf.Lerp(0, audioPlayer.source.clip.samples - 1, progress);
+                    audioPlayer.source.timeSamples = (int)samplePosition;
                 }
             }
         }
@@ -96,13 +96,13 @@ namespace Game
             // is not below 0.1, so the audio jumps to 4.8 s.
             var delta = AnimatorTime - AudioTimeOffset;
             // True when the delta is within the threshold, i.e. when the clocks are in sync.
-            bool outOfSyncThreshold = Mathf.Abs(delta) < OUT_OF_SYNC_DELTA_THRESHOLD;
+            bool inSync = Mathf.Abs(delta) < OUT_OF_SYNC_DELTA_THRESHOLD;
             bool notFinished = animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1.0f;
 
             // No corrections once the state has reached its end.
             if (!notFinished) return;
 
-            if (!outOfSyncThreshold)
+            if (!inSync)
             {
                 AudioTime += delta;
                 corrections++;
