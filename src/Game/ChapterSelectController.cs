@@ -121,20 +121,20 @@ namespace Game
                     characterObjective.GetComponent<I2.Loc.Localize>().SetTerm(data.ObjectiveKey);
 
                     string statusKey = I2.Loc.ScriptLocalization.status;
-                    string statusValueKey = I2.Loc.ScriptLocalization.status_unknown;
-                    string trappedKey = I2.Loc.ScriptLocalization.status_safe;
+                    string unknownStatus = I2.Loc.ScriptLocalization.status_unknown;
+                    string safeStatus = I2.Loc.ScriptLocalization.status_safe;
 
                     // White text with the "safe" status once the chapter's last mission is done.
                     // Otherwise red text with the "unknown" status.
                     if (missionUnlockService.IsLastMissionCompletedForChapter(chapter))
                     {
                         characterStatus.color = "FFFFFFFF".HexToColor();
-                        characterStatus.text = statusKey + ": " + trappedKey;
+                        characterStatus.text = statusKey + ": " + safeStatus;
                     }
                     else
                     {
                         characterStatus.color = "EF3B3FFF".HexToColor();
-                        characterStatus.text = statusKey + ": " + statusValueKey;
+                        characterStatus.text = statusKey + ": " + unknownStatus;
                     }
                     characterCamNumber.SetParameterValue("CAM NUMBER", chapterData[j].CameraNumber, true);
 
