@@ -51,7 +51,7 @@ namespace Game
         public void Execute ()
         {
             List<Node> electrifierNodes = graph.GetNodes <IElectrifier> ();
-            List<IElectrifiable> electrifiablePositions = new List <IElectrifiable> ();
+            List<IElectrifiable> touchedElectrifiables = new List <IElectrifiable> ();
 
             for (int i = 0; i < electrifierNodes.Count; i ++)
             {
@@ -75,7 +75,7 @@ namespace Game
 
                         if (electrifiables[j].CurrentBox.Contains (electrifier.ContactPoint))
                         {
-                            electrifiablePositions.Add (electrifiables[j]);
+                            touchedElectrifiables.Add (electrifiables[j]);
 
                             // A list entry touched by several electrifiers is added more than
                             // once; Contains below ignores the duplicates.
@@ -91,7 +91,7 @@ namespace Game
             for (int i = 0; i < electrifiables.Count; i ++)
             {
                 bool previous = electrifiables[i].Electrified;
-                bool current  = electrifiablePositions.Contains(electrifiables[i]);
+                bool current  = touchedElectrifiables.Contains(electrifiables[i]);
 
                 electrifiables[i].Electrified = current;
 
