@@ -17,7 +17,7 @@ namespace Game
         /// <summary>
         /// Timer length is distance times this value; at 1, a 3 m move runs for a timer of 3.
         /// </summary>
-        private const float METERS_PER_SECOND = 1;
+        private const float SECONDS_PER_METER = 1;
 
         private readonly PuzzleElement lift;
         private readonly Vector3 destination;
@@ -46,7 +46,7 @@ namespace Game
             // The start is sampled when the coroutine runs, so a move that was interrupted
             // continues from wherever the element stopped.
             Vector3 start = lift.BaseTransform.position;
-            Timer timer = new Timer(METERS_PER_SECOND * Vector3.Distance(start, destination));
+            Timer timer = new Timer(SECONDS_PER_METER * Vector3.Distance(start, destination));
             while (timer)
             {   
                 // Yields first, so the first position update happens one frame after the move
