@@ -86,10 +86,10 @@ namespace Game
 			animatorWrappers.Add(new AnimatorWrapper(animator));
 			if (includeChildren)
 			{
-				var animatorWrappers = animator.GetComponentsInChildren<Animator>();
-				for (int i = 0; i < animatorWrappers.Length; i++)
+				var childAnimators = animator.GetComponentsInChildren<Animator>();
+				for (int i = 0; i < childAnimators.Length; i++)
 				{
-					this.animatorWrappers.Add(new AnimatorWrapper(animatorWrappers[i]));
+					this.animatorWrappers.Add(new AnimatorWrapper(childAnimators[i]));
 				}
 			}
 		}
