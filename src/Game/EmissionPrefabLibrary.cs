@@ -21,11 +21,11 @@ namespace Game
 		public GameObject InstantiateEmissionPrefab(EmissionID id, Vector3 position, Quaternion rotation)
 		{
 			// The first entry with a matching ID wins; null comes back when no entry matches.
-			for (int currentID = 0; currentID < emissionPrefabs.Length; currentID++)
+			for (int i = 0; i < emissionPrefabs.Length; i++)
 			{
-				if (emissionPrefabs[currentID].ID == id)
+				if (emissionPrefabs[i].ID == id)
 				{
-					GameObject temp = Instantiate(emissionPrefabs[currentID].Prefab, position, rotation) as GameObject;
+					GameObject temp = Instantiate(emissionPrefabs[i].Prefab, position, rotation) as GameObject;
 					return temp;
 				}
 			}
