@@ -61,13 +61,13 @@ namespace Game
         /// Every matching entry plays, not just the first, so a repeated event type gives several
         /// sounds.
         /// </summary>
-        private void PlayEventAudio(IInteractionEvent e, GeneralEventAudio[] eventAudios)
+        private void PlayEventAudio(IInteractionEvent interactionEvent, GeneralEventAudio[] eventAudios)
         {
-            foreach (var evt in eventAudios)
+            foreach (var entry in eventAudios)
             {
-                if (evt.Event.IsOfType(e.GetType()))
+                if (entry.Event.IsOfType(interactionEvent.GetType()))
                 {
-                    channeledAudio.TryPlay(evt.AudioAsset, null, 1.0f, 1.0f);
+                    channeledAudio.TryPlay(entry.AudioAsset, null, 1.0f, 1.0f);
                 }
             }
         }
