@@ -22,13 +22,13 @@ namespace Game
             // The same list-building as ElectrifyExecutor, so each element is visited once.
             electrifiables = graph.GetUniqueMultiNode<IElectrifiable>();
 
-            List<Node>  temp = graph.GetNodes <IElectrifiable>();
+            List<Node>  electrifiableNodes = graph.GetNodes <IElectrifiable>();
 
-            for (int i = 0; i < temp.Count; i ++)
+            for (int i = 0; i < electrifiableNodes.Count; i ++)
             {
-                if (!(temp[i].SourceElement is MultiNodePuzzleElement))
+                if (!(electrifiableNodes[i].SourceElement is MultiNodePuzzleElement))
                 {
-                    electrifiables.Add (temp[i].SourceElement as IElectrifiable);
+                    electrifiables.Add (electrifiableNodes[i].SourceElement as IElectrifiable);
                 }
             }
         }
