@@ -152,7 +152,7 @@ namespace Game {
             /// Starts from a vector along +Y, tilts it by Theta about X, then turns it by Phi about
             /// Y. Theta is the angle from up, as the constructor measures it.
             /// </summary>
-            public static Vector3 ToCarthesian(SphericalCoordinates coords)
+            public static Vector3 ToCartesian(SphericalCoordinates coords)
             {
                 Vector3 horizontal = new Vector3(0 , coords.Radius , 0);
                 Quaternion thetaRotation = Quaternion.Euler(coords.Theta,0, 0);
@@ -290,7 +290,7 @@ namespace Game {
             // With t = deltaTime, each frame covers that fraction of the remaining distance, which
             // gives an exponential ease. At 60 fps that is about 1.7% per frame.
             SphericalCoordinates newSp = SphericalCoordinates.Lerp(currentSpCoord, targetSpCoord, Time.deltaTime * 1);
-            currentData.Offset = SphericalCoordinates.ToCarthesian(newSp);
+            currentData.Offset = SphericalCoordinates.ToCartesian(newSp);
             currentData.Up = Vector3.Slerp(currentData.Up, targetData.Up, Time.deltaTime * 1);
             currentData.Lookat = Vector3.Lerp(currentData.Lookat, targetData.Lookat, Time.deltaTime * 1);
             Camera.position = transform.position + (currentData.Offset);
@@ -314,9 +314,9 @@ namespace Game {
                 CameraData targetData = CalculateOffset(targetLocation);
                 // Compares the camera's world position with the target offset, which is relative
                 // to the globe. This matches only while the globe sits at the world origin.
-                float tempdist = Vector3.Distance(Camera.position, targetData.Offset);
+                float distanceToTarget = Vector3.Distance(Camera.position, targetData.Offset);
 
-                if (tempdist < minDistanceForZoom && targetLocation != null)
+                if (distanceToTarget < minDistanceForZoom && targetLocation != null)
                 {
                     //this is the case where the player has successfully reached the location
                     LocationReached = true;
