@@ -12,7 +12,7 @@ namespace Game
 	{
 		private readonly Player player;
 		private readonly Node exit;
-		private readonly AnimationHelper up1;
+		private readonly AnimationHelper helper;
 
 		public ExitUpStairsAnimator(Player player, Node exit)
 		{
@@ -23,18 +23,18 @@ namespace Game
 			this.exit = exit;
 			player.SetAnimatedPosition(transform.position);
 			player.Model.transform.forward = transform.forward;
-			this.up1 = new AnimationHelper(player, AnimationConstants.CLIMB_STAIRS_UP_TOP_HASH);
+			this.helper = new AnimationHelper(player, AnimationConstants.CLIMB_STAIRS_UP_TOP_HASH);
 		}
 
 		public void Animate(Action finishedCallback)
 		{
 			Transform trans = exit.SourceElement.transform;
-			this.up1.Animate(() =>
+			this.helper.Animate(() =>
 			{
 				// Turning to the exit's left here aims the second run of the same clip off the
 				// stairs.
 				player.Model.transform.forward = -trans.right;
-				this.up1.Animate(finishedCallback, null);
+				this.helper.Animate(finishedCallback, null);
 			}, null);
 		}
 
