@@ -8,19 +8,19 @@ namespace Game
     {
         [SerializeField] private Button quit;
 
-        private BlockExitButtonService bebs;
+        private BlockExitButtonService blockExitButtonService;
 
         void Awake()
         {
-            bebs = GlobalServiceLocator.Instance.Get<BlockExitButtonService>();
+            blockExitButtonService = GlobalServiceLocator.Instance.Get<BlockExitButtonService>();
             // Subscribed in Awake and removed in OnDestroy, so the handler lives as long as the
             // object.
-            bebs.OnStateChanged += OnStateChanged;
+            blockExitButtonService.OnStateChanged += OnStateChanged;
         }
 
         void OnDestroy()
         {
-            bebs.OnStateChanged -= OnStateChanged;
+            blockExitButtonService.OnStateChanged -= OnStateChanged;
         }
 
         void OnStateChanged(bool canExit)
