@@ -8,12 +8,12 @@ namespace Game
     /// </summary>
     public class DirectionalSwitchExecutor : IEnvironmentExecutor
     {
-        private readonly Dictionary<Node, List<Node>> nodes;
+        private readonly Dictionary<Node, List<Node>> receiversBySwitch;
         private readonly LevelGraph                   graph;
 
         public DirectionalSwitchExecutor(Player player, LevelGraph graph)
         {
-            nodes = new Dictionary<Node, List<Node>>();
+            receiversBySwitch = new Dictionary<Node, List<Node>>();
             this.graph = graph;
 
             List<Node> switches  = graph.GetNodes<IDirectionalSwitch>();
@@ -35,7 +35,7 @@ namespace Game
                     }
                 }
 
-                this.nodes.Add(switchNode, validTargets);
+                this.receiversBySwitch.Add(switchNode, validTargets);
             }
         }
 
@@ -49,14 +49,14 @@ namespace Game
         {
             int animationCount = 0;
 
-            foreach (KeyValuePair<Node, List<Node>> t in nodes)
+            foreach (KeyValuePair<Node, List<Node>> entry in receiversBySwitch)
             {
-                IDirectionalSwitch dirSwitch = (IDirectionalSwitch)t.Key.SourceElement;
+                IDirectionalSwitch dirSwitch = (IDirectionalSwitch)entry.Key.SourceElement;
                 DirectionCommand cmd       = dirSwitch.PendingCommand;
 
-                for (int i = 0; i < t.Value.Count; i ++)
+                for (int i = 0; i < entry.Value.Count; i ++)
                 {
-                    Node receiverNode = t.Value[i];
+                    Node receiverNode = entry.Value[i];
 
                     IDirectionalReceiver receiver = (IDirectionalReceiver)receiverNode.SourceElement;
 
