@@ -33,26 +33,26 @@ namespace Game
         {
             for (int i = 0; i < emitters.Count; i++)
             {
-                IEmitter obj = emitters[i].SourceElement as IEmitter;
+                IEmitter emitter = emitters[i].SourceElement as IEmitter;
 
-                List<Node> emittedNodes = graph.GetNearby<IEmitted>(obj.EmissionOrigin, false, false, false);
+                List<Node> emittedNodes = graph.GetNearby<IEmitted>(emitter.EmissionOrigin, false, false, false);
 
                 bool nothingHere     = emittedNodes.Count == 0;
 
                 if (nothingHere && emitters[i].SourceElement.SwitchableSwitchedOn())
                 {
-                    GameObject newEmittedObject = emissionPrefabLib.InstantiateEmissionPrefab(obj.EmissionType, obj.EmissionOrigin, Quaternion.LookRotation(obj.EmissionDirection));
+                    GameObject newEmittedObject = emissionPrefabLib.InstantiateEmissionPrefab(emitter.EmissionType, emitter.EmissionOrigin, Quaternion.LookRotation(emitter.EmissionDirection));
                     PuzzleElement emitted = newEmittedObject.GetComponentInChildren<PuzzleElement>();
                     graph.AddNode(emitted);
 
 
                     // The flag is cleared so only the first object emitted is lit; later emissions
                     // start unlit.
-                    if (obj.IgniteOnStart)
+                    if (emitter.IgniteOnStart)
                     {
                         IFlammable flammableEmitted = emitted as IFlammable;
                         flammableEmitted.SetAflame();
-                        obj.IgniteOnStart = false;
+                        emitter.IgniteOnStart = false;
                     }
                 }
                 else if (!emitters[i].SourceElement.SwitchableSwitchedOn())
