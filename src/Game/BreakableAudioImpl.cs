@@ -61,15 +61,15 @@ namespace Game
             {
                 for (int i = 0; i < objectBreakableInteractionAudio.Length; i++)
                 {
-                    var uAudio = objectBreakableInteractionAudio[i];
+                    var toolAudio = objectBreakableInteractionAudio[i];
                     // Matches on the tool's runtime type. If a matching tool entry has no sound
                     // for this surface, the search moves on to later tool entries. If nothing
                     // matches, the break is silent.
-                    if (uAudio.Tool.IsOfType(breakableInfo.ToolUsed.GetType()))
+                    if (toolAudio.Tool.IsOfType(breakableInfo.ToolUsed.GetType()))
                     {
-                        for (int j = 0; j < uAudio.BreakableAudios.Length; j++)
+                        for (int j = 0; j < toolAudio.BreakableAudios.Length; j++)
                         {
-                            var breakableAudio = uAudio.BreakableAudios[j];
+                            var breakableAudio = toolAudio.BreakableAudios[j];
                             if (breakableAudio.Surface == breakableInfo.SurfaceType)
                             {
                                 channeledAudio.TryPlay(breakableAudio.AudioAsset, null, 1.0f, 1.0f);
