@@ -14,10 +14,10 @@ namespace Game
             // either way the button still goes through AddInteractor.
             var prefabs = GlobalServiceLocator.Instance.Get<InteractionPrefabs>();
             var gizmo = node.SourceElement as IGizmo;
-            var forw = gizmo.GizmoForward();
-            var pos = gizmo.GizmoPosition();
-            var icomp = prefabs.InstantiateInteractionPrefab(InteractionPrefabs.InteractionType.ExitButton, pos, forw);
-            AddInteractor(icomp, node);
+            var forward = gizmo.GizmoForward();
+            var position = gizmo.GizmoPosition();
+            var inputComponent = prefabs.InstantiateInteractionPrefab(InteractionPrefabs.InteractionType.ExitButton, position, forward);
+            AddInteractor(inputComponent, node);
         }
     }
     
