@@ -152,7 +152,7 @@ namespace Game
 			}
 			CommandTypes type = commands[currentCommand];
 			currentCommand++;
-			AnimationHelper ah = null;
+			AnimationHelper helper = null;
 			switch (type)
 			{
 				case CommandTypes.TurnLeft:
@@ -164,31 +164,31 @@ namespace Game
 					player.Model.transform.forward = player.Model.transform.right.xoz().normalized;
 					break;
 				case CommandTypes.WalkForward:
-					ah = new AnimationHelper(player, AnimationConstants.WALK_HASH);
+					helper = new AnimationHelper(player, AnimationConstants.WALK_HASH);
 					break;
 				case CommandTypes.Stairs_ClimbEnter:
-					ah = new AnimationHelper(player, AnimationConstants.CLIMB_STAIRS_UP_BOTTOM_HASH);
+					helper = new AnimationHelper(player, AnimationConstants.CLIMB_STAIRS_UP_BOTTOM_HASH);
 					break;
 				case CommandTypes.Stairs_ClimbContinue:
-					ah = new AnimationHelper(player, AnimationConstants.CLIMB_STAIRS_UP_HASH);
+					helper = new AnimationHelper(player, AnimationConstants.CLIMB_STAIRS_UP_HASH);
 					break;
 				case CommandTypes.Stairs_ClimbExit:
-					ah = new AnimationHelper(player, AnimationConstants.CLIMB_STAIRS_UP_TOP_HASH);
+					helper = new AnimationHelper(player, AnimationConstants.CLIMB_STAIRS_UP_TOP_HASH);
 					break;
 				case CommandTypes.Stairs_DescendEnter:
-					ah = new AnimationHelper(player, AnimationConstants.CLIMB_STAIRS_DOWN_TOP_HASH);
+					helper = new AnimationHelper(player, AnimationConstants.CLIMB_STAIRS_DOWN_TOP_HASH);
 					break;
 				case CommandTypes.Stairs_DescendContinue:
-					ah = new AnimationHelper(player, AnimationConstants.CLIMB_STAIRS_DOWN_HASH);
+					helper = new AnimationHelper(player, AnimationConstants.CLIMB_STAIRS_DOWN_HASH);
 					break;
 				case CommandTypes.Stairs_DescendExit:
-					ah = new AnimationHelper(player, AnimationConstants.CLIMB_STAIRS_DOWN_BOTTOM_HASH);
+					helper = new AnimationHelper(player, AnimationConstants.CLIMB_STAIRS_DOWN_BOTTOM_HASH);
 					break;
 				case CommandTypes.JumpDown:
-					ah = new AnimationHelper(player, AnimationConstants.JUMP_DOWN_HASH);
+					helper = new AnimationHelper(player, AnimationConstants.JUMP_DOWN_HASH);
 					break;
 				case CommandTypes.ClimbUp:
-					ah = new AnimationHelper(player, AnimationConstants.CLIMB_LONG_HASH);
+					helper = new AnimationHelper(player, AnimationConstants.CLIMB_LONG_HASH);
 					break;
 				case CommandTypes.WaitASecond:
 					// Waits go back through WaitForIdle, which calls this method again once the
@@ -201,9 +201,9 @@ namespace Game
 				default:
 					break;
 			}
-			if (ah != null)
+			if (helper != null)
 			{
-				ah.Animate(() =>
+				helper.Animate(() =>
 				{
 					// Each animation ends with a snap to the nearest node, so small offsets in
 					// animation movement don't build up.

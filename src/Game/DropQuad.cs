@@ -24,10 +24,10 @@ namespace Game
         /// </summary>
         public void SetObject(Node objectNode)
         {
-            var p = objectNode.SourceElement;
-            box.enabled = p is Box;
-            barrel.enabled = p is OilBarrel;
-            trolley.enabled = p is ShoppingCart;
+            var element = objectNode.SourceElement;
+            box.enabled = element is Box;
+            barrel.enabled = element is OilBarrel;
+            trolley.enabled = element is ShoppingCart;
         }
         
         bool destroyed;
