@@ -353,8 +353,7 @@ namespace Game
             // animation plays.
             int animationHash = Vector3.Dot(relativeDir, breakableNode.SourceElement.transform.forward) > 0f ? AnimationConstants.BREAK_FRONT_HASH : AnimationConstants.BREAK_BACK_HASH;
 
-            AnimatorWrapper wrapper = (breakableNode.SourceElement as IHittable).AnimatorWrapper;
-            wrapper.TrySetTrigger(animationHash);
+            hittable.AnimatorWrapper.TrySetTrigger(animationHash);
         }
     }
 }

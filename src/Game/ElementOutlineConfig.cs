@@ -41,11 +41,11 @@ namespace Game
             // The first matching entry wins; duplicate originals after it are ignored.
             foreach (var entry in lookup) {
                 if (entry.Original == original) {
-                    return Instantiate (entry.Replacement) as Mesh;
+                    return Instantiate (entry.Replacement);
                 }
             }
             // With no entry, the original mesh itself is copied.
-            return Instantiate(original) as Mesh;
+            return Instantiate(original);
         }
     }
 }

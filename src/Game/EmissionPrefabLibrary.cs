@@ -25,8 +25,7 @@ namespace Game
 			{
 				if (emissionPrefabs[i].ID == id)
 				{
-					GameObject temp = Instantiate(emissionPrefabs[i].Prefab, position, rotation) as GameObject;
-					return temp;
+					return Instantiate(emissionPrefabs[i].Prefab, position, rotation);
 				}
 			}
 			return null;

@@ -50,7 +50,7 @@ namespace Game
                     for (int j = 0; j < entranceNodes.Count; j++)
                     {
                         Node entranceNode = entranceNodes[j];
-                        if ((entranceNode.SourceElement as Entrance).ID == (node.SourceElement as Exit).ID)
+                        if ((entranceNode.SourceElement as Entrance).ID == exit.ID)
                         {
                             inputs.Add(new NullInput(new ExitToEntranceCommand(player, node, entranceNode)));
                             Debug.Log($"{FrameTimestamp.Create()} created entrance command");
