@@ -27,8 +27,7 @@ namespace Game
         {
             // The key is "Chapter Names/" followed by the chapter's enum name, so renaming a
             // chapter changes its localization key.
-            string loc = I2.Loc.ScriptLocalization.Get($"Chapter Names/{chapter}");
-            title.text = loc;
+            title.text = I2.Loc.ScriptLocalization.Get($"Chapter Names/{chapter}");
         }
 
         /// <summary>

@@ -178,30 +178,28 @@ namespace Game
                 {
                     // The flag is true for buttons other than the selected one.
                     chapterButtonData.chapterButton.SetActiveSelection(chapterButtonData.chapter != chapter);
-                    ChapterButton chapterButton = buttons[i];
-                    if (chapterButton.lockElement != null)
+                    if (chapterButtonData.lockElement != null)
                     {
                         // The lock overlay is destroyed, not hidden, once a chapter is open. The
                         // null check covers later passes, after Unity has destroyed the object.
-                        GameObject.Destroy(chapterButton.lockElement);
+                        GameObject.Destroy(chapterButtonData.lockElement);
                     }
 
-                    chapterButton.animator.SetBool(OPEN_HASH, true);
-                    chapterButton.unlockedState.SetActive(true);
+                    chapterButtonData.animator.SetBool(OPEN_HASH, true);
+                    chapterButtonData.unlockedState.SetActive(true);
                 }
                 else
                 {
                     chapterButtonData.chapterButton.SetNormal(chapterButtonData.chapter != chapter);
-                    ChapterButton chapterButton = buttons[i];
-                    if (chapterButton.lockElement != null)
+                    if (chapterButtonData.lockElement != null)
                     {
-                        chapterButton.lockElement.SetActive(true);
+                        chapterButtonData.lockElement.SetActive(true);
                     }                                      
-                    chapterButton.animator.SetBool(OPEN_HASH, false);
+                    chapterButtonData.animator.SetBool(OPEN_HASH, false);
                     // Both state objects are hidden for a locked chapter. lockedState is never
                     // turned on here.
-                    chapterButton.lockedState.SetActive(false);
-                    chapterButton.unlockedState.SetActive(false);
+                    chapterButtonData.lockedState.SetActive(false);
+                    chapterButtonData.unlockedState.SetActive(false);
                 }
 
                 chapterButtonData.chapterButton.SetHighlighted(chapterButtonData.chapter == chapter);
@@ -214,7 +212,7 @@ namespace Game
                 // Progress is read for this button's chapter, so each label shows its own
                 // completed/total text, e.g. "3/7".
                 var missionData = missionUnlockedService.GetObjectiveProgression(chapterButtonData.chapter);
-                buttons[i].dataCollected.text = string.Format("{0}/{1}", missionData.completedObjectives, missionData.totalObjectives);
+                chapterButtonData.dataCollected.text = string.Format("{0}/{1}", missionData.completedObjectives, missionData.totalObjectives);
             }
         }
 

@@ -141,9 +141,7 @@ namespace Game
                     string cameraTimeKey = I2.Loc.ScriptLocalization.gmt_timezone;
                     // Builds the caption from the camera time, then the localized timezone label
                     // followed by the character's TimeZone value in brackets.
-                    string text = chapterData[j].CameraTime + " (" + cameraTimeKey + data.TimeZone + ")";
-                    
-                    cameraTime.text = text;
+                    cameraTime.text = chapterData[j].CameraTime + " (" + cameraTimeKey + data.TimeZone + ")";
                     geoLocation.text = data.GeoLocation;
 
                     // Stops the player first. At most one SetVideo call below opens a file, so the

@@ -19,8 +19,7 @@ namespace Game
 
         public void Perform()
         {
-            var globalEventSystem = GlobalServiceLocator.Instance.Get<GlobalEvents>();
-            globalEventSystem.Invoke<WinEvent>(new WinEvent());
+            GlobalServiceLocator.Instance.Get<GlobalEvents>().Invoke<WinEvent>(new WinEvent());
             Completed = true;
         }
     }
