@@ -66,7 +66,7 @@ namespace Game {
 
                 // A non-walkable plank further than about 0.78 units (squared 0.605) is refused
                 // only if it lies below the player's surface.
-                if (!plank.IsWalkable && Vector3.SqrMagnitude(node.Position - player.CurrentNode.SurfacePosition) > 0.605f)
+                if (!plank.IsWalkable && Vector3.SqrMagnitude(node.Position - player.CurrentNode.SurfacePosition) > DistanceConstants.SQR_HALF_DISTANCE)
                     if (node.Position.y < player.CurrentNode.SurfacePosition.y) { // a little bit outside the regular distance, to prevent double checkmarks
                         return false;
                     }

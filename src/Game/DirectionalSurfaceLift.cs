@@ -96,7 +96,7 @@ namespace Game
             for (int i = 0; i < nodes.Count; i++)
             {                
                 // Blocked when any animated node lies within 1.1 units of the target.
-                if (Vector3.SqrMagnitude(nodes[i].Position - targetPos) < 1.1f * 1.1f)
+                if (Vector3.SqrMagnitude(nodes[i].Position - targetPos) < DistanceConstants.SQR_MAX_DISTANCE)
                 {
                     return true;
                 }

@@ -50,7 +50,7 @@ namespace Game {
                         inputs.Add(new DirectionalSwitchInput(player, graph, switchObject, DirectionCommand.Right));
                         return inputs; // early exit to prevent double input creation, which should only be caused by double links between the same nodes
                     }
-                }else if ((switchObject.Position - player.CurrentNode.SurfacePosition).sqrMagnitude < 0.605f && Mathf.Abs(switchObject.Position.y - player.CurrentNode.SurfacePosition.y) < 0.2f && Vector3.Dot(direction, sw.Forward) < -0.6f) {
+                }else if ((switchObject.Position - player.CurrentNode.SurfacePosition).sqrMagnitude < DistanceConstants.SQR_HALF_DISTANCE && Mathf.Abs(switchObject.Position.y - player.CurrentNode.SurfacePosition.y) < 0.2f && Vector3.Dot(direction, sw.Forward) < -0.6f) {
                     inputs.Add(new DirectionalSwitchInput(player, graph, switchObject, DirectionCommand.Left));
                     inputs.Add(new DirectionalSwitchInput(player, graph, switchObject, DirectionCommand.Right));
                 }

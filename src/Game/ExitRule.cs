@@ -40,7 +40,7 @@ namespace Game
             {
                 Node node = exitNodes[i];
                 // Squared distance below 0.01 means within 0.1 units of the exit surface.
-                if (Vector3.SqrMagnitude(node.SurfacePosition - player.CurrentNode.SurfacePosition) < 0.1f * 0.1f)
+                if (Vector3.SqrMagnitude(node.SurfacePosition - player.CurrentNode.SurfacePosition) < DistanceConstants.SQR_CELL_MARGIN)
                 {
                     Exit exit = (Exit)node.SourceElement;
                     // The exit is marked used as soon as the input is built, before any command
