@@ -121,29 +121,27 @@ namespace Game
                     characterObjective.GetComponent<I2.Loc.Localize>().SetTerm(data.ObjectiveKey);
 
                     string statusKey = I2.Loc.ScriptLocalization.status;
-                    string statusValueKey = I2.Loc.ScriptLocalization.status_unknown;
-                    string trappedKey = I2.Loc.ScriptLocalization.status_safe;
+                    string unknownStatus = I2.Loc.ScriptLocalization.status_unknown;
+                    string safeStatus = I2.Loc.ScriptLocalization.status_safe;
 
                     // White text with the "safe" status once the chapter's last mission is done.
                     // Otherwise red text with the "unknown" status.
                     if (missionUnlockService.IsLastMissionCompletedForChapter(chapter))
                     {
                         characterStatus.color = "FFFFFFFF".HexToColor();
-                        characterStatus.text = statusKey + ": " + trappedKey;
+                        characterStatus.text = statusKey + ": " + safeStatus;
                     }
                     else
                     {
                         characterStatus.color = "EF3B3FFF".HexToColor();
-                        characterStatus.text = statusKey + ": " + statusValueKey;
+                        characterStatus.text = statusKey + ": " + unknownStatus;
                     }
                     characterCamNumber.SetParameterValue("CAM NUMBER", chapterData[j].CameraNumber, true);
 
                     string cameraTimeKey = I2.Loc.ScriptLocalization.gmt_timezone;
                     // Builds the caption from the camera time, then the localized timezone label
                     // followed by the character's TimeZone value in brackets.
-                    string text = chapterData[j].CameraTime + " (" + cameraTimeKey + data.TimeZone + ")";
-                    
-                    cameraTime.text = text;
+                    cameraTime.text = chapterData[j].CameraTime + " (" + cameraTimeKey + data.TimeZone + ")";
                     geoLocation.text = data.GeoLocation;
 
                     // Stops the player first. At most one SetVideo call below opens a file, so the
