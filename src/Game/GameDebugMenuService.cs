@@ -121,7 +121,7 @@ namespace Game
 		/// <summary>
 		/// Static, so a single empty callback is made once and reused for every review request.
 		/// </summary>
-		private static RateAppService.AppRatedHandler ph;
+		private static RateAppService.AppRatedHandler appRatedCallback;
 
 		private MenuStates currentState = MenuStates.ROOT;
 
@@ -155,22 +155,22 @@ namespace Game
 		{
 			MissionObjectiveService objectiveManager = GlobalServiceLocator.Instance.Get<MissionObjectiveService>();
 			MissionDatabase missions = GlobalServiceLocator.Instance.Get<MissionDatabase>();
-			foreach (MissionDatabase.MissionData md in missions.GetMissions())
+			foreach (MissionDatabase.MissionData missionData in missions.GetMissions())
 			{
-				if (md.Specification.PartOfTutorial == false)
+				if (missionData.Specification.PartOfTutorial == false)
 				{
 					continue;
 				}
 
-				IObjectiveCollection oc = objectiveManager.GetCollection(md.MissionIdentifier);
-				foreach (Objective o in oc.CurrentObjectives)
+				IObjectiveCollection objectiveCollection = objectiveManager.GetCollection(missionData.MissionIdentifier);
+				foreach (Objective objective in objectiveCollection.CurrentObjectives)
 				{
-					if (o is CompleteMissionObjective && !o.Completed)
+					if (objective is CompleteMissionObjective && !objective.Completed)
 					{
-						((CompleteMissionObjective)o).SetCompleted();
+						((CompleteMissionObjective)objective).SetCompleted();
 					}
 				}
-				oc.Save();
+				objectiveCollection.Save();
 			}
 		}
 
@@ -270,14 +270,14 @@ namespace Game
 			{
 				RateAppService rateAppService = GlobalServiceLocator.Instance.Get<RateAppService>();
 
-				if (ph == null)
+				if (appRatedCallback == null)
 				{
-					ph = delegate (bool didReview)
+					appRatedCallback = delegate (bool didReview)
 					{
 					};
 				}
 
-				rateAppService.RateApp(ph);
+				rateAppService.RateApp(appRatedCallback);
 			}
 			if (Button("Log Filtering"))
 			{
