@@ -151,9 +151,9 @@ namespace Game
 
         }
 
-        private void HandleCracking(bool player, Node wearableNode)
+        private void HandleCracking(bool isPlayerFloor, Node wearableNode)
         {
-            if (player)
+            if (isPlayerFloor)
             {
                 HandlePlayerCracking(wearableNode);
             }
@@ -302,16 +302,16 @@ namespace Game
             return false;
         }
 
-        private void DestroyMoveablesAbove(Node nodeBelow)
+        private void DestroyMoveablesAbove(Node wearableNode)
         {
-            List<Node> stack = graph.NodesAbove<IMovable>(nodeBelow);
+            List<Node> stack = graph.NodesAbove<IMovable>(wearableNode);
             for (int i = stack.Count - 1; i >= 0; --i)
             {
                 // Objects dropped into the void fall a fixed 5 units before being destroyed.
                 float fallHeight = 5f;
                 if (AddAnimator(stack[i].SourceElement.transform, fallHeight))
                 {
-                    coroutineService.StartCoroutine(ObjectFallAnimation(stack[i], stack[i].Position + Vector3.down * fallHeight, nodeBelow, true), stack[i]);
+                    coroutineService.StartCoroutine(ObjectFallAnimation(stack[i], stack[i].Position + Vector3.down * fallHeight, wearableNode, true), stack[i]);
                     // The node leaves the graph immediately so later steps ignore it while it
                     // animates.
                     graph.RemoveNode(stack[i]);
@@ -320,13 +320,13 @@ namespace Game
             }
         }
 
-        private void AnimateSurface(BreakableSurface breakableAnimator, bool collapse)
+        private void AnimateSurface(BreakableSurface breakableSurface, bool collapse)
         {
-            var surfaceWithAnimation = breakableAnimator.AnimatorWrapper;
-            if (surfaceWithAnimation != null)
+            var surfaceAnimator = breakableSurface.AnimatorWrapper;
+            if (surfaceAnimator != null)
             {
                 int trigger = !collapse ? AnimationConstants.FLOOR_CRACK_HASH : AnimationConstants.FLOOR_COLLAPSE_HASH;
-                surfaceWithAnimation.SetTrigger(trigger);
+                surfaceAnimator.SetTrigger(trigger);
             }
         }
 
@@ -373,10 +373,10 @@ namespace Game
                 // inventory and the graph and then destroyed.
                 if (player.Inventory.Has<Hammer>())
                 {
-                    Node h = player.Inventory.Get<Hammer>();
-                    player.Inventory.Lose(h);
-                    graph.RemoveNode(h);
-                    GameObject.Destroy(h.SourceElement.gameObject);
+                    Node hammer = player.Inventory.Get<Hammer>();
+                    player.Inventory.Lose(hammer);
+                    graph.RemoveNode(hammer);
+                    GameObject.Destroy(hammer.SourceElement.gameObject);
                 }
             }
 
