@@ -15,12 +15,12 @@ namespace Game
         {
             get
             {
-                var lastUnMission = missionUnlockedService.GetLastUnlockedMissionForChapter(MissionChapter.Dubai);
+                var lastUnlockedMission = missionUnlockedService.GetLastUnlockedMissionForChapter(MissionChapter.Dubai);
 
-                if (lastUnMission == null)
+                if (lastUnlockedMission == null)
                     return false;
 
-                return lastUnMission.Specification.PartOfTutorial;
+                return lastUnlockedMission.Specification.PartOfTutorial;
             }
         }
 
