@@ -216,12 +216,12 @@ namespace Game {
 
                 follower.FollowerImplementation.Sleep();
 
-                void Func(string _) {
+                void OnSleepDone(string _) {
                     StateChangeDone(follower, graph, false);
                 }
 
-                sleepFuncs.Add(follower, Func);
-                follower.FollowerImplementation.StateHandler.BiomechanicStateEnteredEvent += Func;
+                sleepFuncs.Add(follower, OnSleepDone);
+                follower.FollowerImplementation.StateHandler.BiomechanicStateEnteredEvent += OnSleepDone;
             }
         }
 
@@ -248,12 +248,12 @@ namespace Game {
                     follower.FollowerImplementation.AnimatorWrapper.TrySetTrigger(AnimationConstants.ROBOT_AWAKE_HASH);
                     follower.FollowerImplementation.WakeUp();
 
-                    void Func(string _) {
+                    void OnAwakeDone(string _) {
                         StateChangeDone(follower, graph, true);
                     }
 
-                    awakeFuncs.Add(follower, Func);
-                    follower.FollowerImplementation.StateHandler.BiomechanicStateEnteredEvent += Func;
+                    awakeFuncs.Add(follower, OnAwakeDone);
+                    follower.FollowerImplementation.StateHandler.BiomechanicStateEnteredEvent += OnAwakeDone;
                 }
             }
         }
@@ -440,13 +440,13 @@ namespace Game {
 
                     AddFollower(follower);
 
-                    void Func(string _) {
+                    void OnMoveDone(string _) {
                         MoveDone(follower, graph);
                     }
 
-                    moveFuncs.Add(follower, Func);
+                    moveFuncs.Add(follower, OnMoveDone);
                     follower.FollowerImplementation.AnimatorWrapper.TrySetTrigger(AnimationConstants.ROBOT_MOVE_HASH);
-                    follower.FollowerImplementation.StateHandler.BiomechanicStateEnteredEvent += Func;
+                    follower.FollowerImplementation.StateHandler.BiomechanicStateEnteredEvent += OnMoveDone;
                 }
             }
             else {
