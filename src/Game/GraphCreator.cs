@@ -86,8 +86,8 @@ namespace Game
                         Gizmos.DrawSphere(node.SurfacePosition, 0.15f);
                     }
 
-                    Bus l = node.SourceElement as Bus;
-                    if (l)
+                    Bus bus = node.SourceElement as Bus;
+                    if (bus)
                     {
                         Gizmos.color = new Color(1f, 1f, 0f, 0.5f);
                         Gizmos.DrawSphere(node.SurfacePosition, 0.15f);
