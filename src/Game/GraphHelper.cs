@@ -72,11 +72,11 @@ namespace Game
 					// Only create links where both puzzle elements are linkable.
 					if (nodeI.SourceElement.IsLinkable && nodeJ.SourceElement.IsLinkable)
 					{
-						Vector3 linkI = nodeI.SurfacePosition;
-						Vector3 linkJ = nodeJ.SurfacePosition;
+						Vector3 positionI = nodeI.SurfacePosition;
+						Vector3 positionJ = nodeJ.SurfacePosition;
 						// Pairs closer than 0.1 on the x/z plane are stacked vertically, so no
 						// link is made between them; a tower of pieces never links to itself.
-						if ((linkI.xoz() - linkJ.xoz()).sqrMagnitude > 0.1f * 0.1f)
+						if ((positionI.xoz() - positionJ.xoz()).sqrMagnitude > 0.1f * 0.1f)
 						{
 							Vector3 delta = nodeI.SurfacePosition - nodeJ.SurfacePosition;
 							// Only horizontal neighbours within 1.1 on x/z are linked, which
@@ -86,7 +86,7 @@ namespace Game
 							{
 								// Test if the node is blocked.
 								bool isBlocked = false;
-								Bounds link = Link.CreateTallBounds(nodeI, nodeJ);
+								Bounds linkBounds = Link.CreateTallBounds(nodeI, nodeJ);
 								for (int b = 0; b < blockingNodes.Count; ++b)
 								{
 									Node node = blockingNodes[b];
@@ -94,12 +94,12 @@ namespace Game
 									// The bounds are tall, so a blocker anywhere in the column
 									// above the pair is a candidate; the height tests below decide
 									// whether it really blocks.
-									if (node != nodeI && node != nodeJ && link.Contains(pos))
+									if (node != nodeI && node != nodeJ && linkBounds.Contains(pos))
 									{
-										Vector3 floor = linkJ;
-										if (linkI.y > linkJ.y)
+										Vector3 floor = positionJ;
+										if (positionI.y > positionJ.y)
 										{
-											floor = linkI;
+											floor = positionI;
 										}
 										// Link blocked check
 										if (floor.y + 0.1f < pos.y && floor.y + 1.1f > pos.y)
@@ -108,18 +108,18 @@ namespace Game
 											break; // There's nothing we can do, we can escape from the loop.
 										}
 										// They form a tower
-										if ((linkI.xoz() - pos.xoz()).sqrMagnitude < 0.1f * 0.1f)
+										if ((positionI.xoz() - pos.xoz()).sqrMagnitude < 0.1f * 0.1f)
 										{
-											if (pos.y > linkI.y + 0.1f)
+											if (pos.y > positionI.y + 0.1f)
 											{
 												isBlocked = true;
 												break; // Vertical blocking tower, this is, _I'm blocking a cell's access.
 											}
 										}
 										// They form a tower
-										if ((linkJ.xoz() - pos.xoz()).sqrMagnitude < 0.1f * 0.1f)
+										if ((positionJ.xoz() - pos.xoz()).sqrMagnitude < 0.1f * 0.1f)
 										{
-											if (pos.y > linkJ.y + 0.1f)
+											if (pos.y > positionJ.y + 0.1f)
 											{
 												isBlocked = true;
 												break; // Vertical blocking tower, this is, _I'm blocking a cell's access.
@@ -160,13 +160,13 @@ namespace Game
 								{
 									Node node = blockingNodes[n];
 									Vector3 pos = node.SurfacePosition;
-									if (node != nodeI && node != nodeJ && link.Contains(pos))
+									if (node != nodeI && node != nodeJ && linkBounds.Contains(pos))
 									{
 										// Here floorNode is the lower end (nodeI when the heights
 										// are equal), unlike the first pass, which measured from
 										// the higher end.
 										Node floorNode = nodeI;
-										if (linkI.y > linkJ.y)
+										if (positionI.y > positionJ.y)
 										{
 											floorNode = nodeJ;
 										}
@@ -212,7 +212,7 @@ namespace Game
 									// The stored bounds are the same tall bounds used for the
 									// blocking tests, so later calls to TestIfBlocked(Link, ...)
 									// check the same volume.
-									links.Add(new Link(link, nodeI, nodeJ, direction));
+									links.Add(new Link(linkBounds, nodeI, nodeJ, direction));
 								}
 							}
 						}
@@ -259,8 +259,8 @@ namespace Game
 
 		public static bool TestIfBlocked(Node nodeA, Node nodeB, Node nodeToTest, System.Collections.Generic.List<Node> ignore)
 		{
-			Bounds link = Link.CreateTallBounds(nodeA, nodeB);
-			return TestIfBlocked(link, nodeA, nodeB, nodeToTest, ignore);
+			Bounds linkBounds = Link.CreateTallBounds(nodeA, nodeB);
+			return TestIfBlocked(linkBounds, nodeA, nodeB, nodeToTest, ignore);
 		}
 		
 		/// <summary>
