@@ -26,10 +26,10 @@ namespace Game
         {
             Blocks = blocks;
             multiNodes = new List<MultiNodePuzzleElement>();
-            var nodeLists = puzzleElements.OfType<MultiNodePuzzleElement>();
-            foreach (var node in nodeLists)
+            var multiNodeElements = puzzleElements.OfType<MultiNodePuzzleElement>();
+            foreach (var element in multiNodeElements)
             {
-                multiNodes.Add(node);
+                multiNodes.Add(element);
             }
             // Multi-node elements are collected first so their extra nodes can be appended after
             // the single nodes are created.
@@ -249,20 +249,20 @@ namespace Game
 
             for (int i = 0; i < nodes.Count; i++)
             {
-                var a = useBasePosition ? nodes[i].SourceElement.BasePosition : nodes[i].Position;
-                var b = !flattenHeight ? a - position : a.xoz() - position.xoz();
+                var nodePosition = useBasePosition ? nodes[i].SourceElement.BasePosition : nodes[i].Position;
+                var offset = !flattenHeight ? nodePosition - position : nodePosition.xoz() - position.xoz();
 
                 if (nodes[i].SourceElement is T)
                 {
                     if (debug)
                     {
-                        Color color = b.sqrMagnitude < 1.21f ? Color.green : Color.red;
-                        Debug.DrawLine(position, position + (a - position) * 0.5f, color, 10f);
-                        Debug.DrawLine(a, a + (position - a) * 0.5f, Color.white, 10f);
+                        Color color = offset.sqrMagnitude < 1.21f ? Color.green : Color.red;
+                        Debug.DrawLine(position, position + (nodePosition - position) * 0.5f, color, 10f);
+                        Debug.DrawLine(nodePosition, nodePosition + (position - nodePosition) * 0.5f, Color.white, 10f);
                     }
                 }
 
-                if (nodes[i].SourceElement is T && b.sqrMagnitude < 1.21f)
+                if (nodes[i].SourceElement is T && offset.sqrMagnitude < 1.21f)
                 {
                     matched.Add(nodes[i]);
                 }
@@ -512,14 +512,14 @@ namespace Game
             return NodesInDirection<T>(nodeOnTop, Vector3.down, debug);
         }
 
-        private List<Node> NodesInDirection<T>(Node nodeOnTop, Vector3 direction, bool debug = false)
+        private List<Node> NodesInDirection<T>(Node origin, Vector3 direction, bool debug = false)
         {
             List<Node> targetNodes = new List<Node>();
 
             // The box starts 0.7 behind the surface and is stretched 12 units in the search
             // direction. Its footprint of 0.6 keeps the search to the same column.
-            Bounds nodeBounds = new Bounds(nodeOnTop.SurfacePosition + -direction * 0.7f, new Vector3(1, 0, 1) / 2 + Vector3.one * 0.1f);
-            nodeBounds.Encapsulate(nodeOnTop.Position + direction * 12);
+            Bounds nodeBounds = new Bounds(origin.SurfacePosition + -direction * 0.7f, new Vector3(1, 0, 1) / 2 + Vector3.one * 0.1f);
+            nodeBounds.Encapsulate(origin.Position + direction * 12);
 
             if (debug)
             {
@@ -529,26 +529,26 @@ namespace Game
             for (int i = 0; i < nodes.Count; i++)
             {
                 var target = nodes[i];
-                if (target == nodeOnTop)
+                if (target == origin)
                 {
                     continue;
                 }
 
-                var lower = false;
+                var isOnSearchSide = false;
                 // Only exact up or down directions set this flag; any other direction yields no
                 // results.
                 if (direction == Vector3.down)
                 {
-                    lower = target.SurfacePosition.y < nodeOnTop.SurfacePosition.y;
+                    isOnSearchSide = target.SurfacePosition.y < origin.SurfacePosition.y;
                 }
                 else if (direction == Vector3.up)
                 {
-                    lower = target.SurfacePosition.y > nodeOnTop.SurfacePosition.y;
+                    isOnSearchSide = target.SurfacePosition.y > origin.SurfacePosition.y;
                 }
 
                 if (target.SourceElement is T && nodeBounds.Contains(target.SurfacePosition))
                 {
-                    if (lower)
+                    if (isOnSearchSide)
                     {
                         targetNodes.Add(target);
                     }
@@ -563,15 +563,15 @@ namespace Game
 
         public bool IsObstructed(Node a, Node b, Node ignore = null)
         {
-            var link = Link.CreateTallBounds(a, b);
-            var result = GraphHelper.TestIfLinkIsBlocked(link, a, b, nodes, ignore);
+            var linkBounds = Link.CreateTallBounds(a, b);
+            var result = GraphHelper.TestIfLinkIsBlocked(linkBounds, a, b, nodes, ignore);
             return result;
         }
 
         public bool IsObstructed(Node a, Node b, List<Node> ignore)
         {
-            var link = Link.CreateTallBounds(a, b);
-            return GraphHelper.TestIfLinkIsBlocked(link, a, b, nodes, ignore);
+            var linkBounds = Link.CreateTallBounds(a, b);
+            return GraphHelper.TestIfLinkIsBlocked(linkBounds, a, b, nodes, ignore);
         }
 
         public void MarkSurroundingDirty(params Node[] nodes)
