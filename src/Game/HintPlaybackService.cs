@@ -189,7 +189,7 @@ namespace Game
 			Vector3[] positions = new Vector3[density];
 			for (int i = 0; i < density; i++)
 			{
-				positions[i] = Calculate(hintStartPos + dirCorrection, hintEndPos - (density != 2 ? Vector3.zero : dirCorrection), i, density-1);
+				positions[i] = GetArcPoint(hintStartPos + dirCorrection, hintEndPos - (density != 2 ? Vector3.zero : dirCorrection), i, density-1);
 			}
 			lr.sharedMaterial = line;
 
@@ -258,12 +258,12 @@ namespace Game
         /// Lerps from start to end and adds height = InverseQuadratic(t) × (|Δy| + 0.1). For
         /// example, with a 1-unit rise the extra height scales 1.1.
         /// </summary>
-        private static Vector3 Calculate(Vector3 startPos, Vector3 endPos, int current, int max)
+        private static Vector3 GetArcPoint(Vector3 startPos, Vector3 endPos, int current, int max)
         {
-            float dist = Mathf.Abs(startPos.y - endPos.y) + 0.1f;
-            float status = (float)(current) / (float)(max);
-            Vector3 heightDelta = Vector3.up * Fenralor.Utils.Math.InverseQuadratic(status) * dist;
-            return Vector3.Lerp(startPos, endPos, status) + heightDelta;
+            float arcHeight = Mathf.Abs(startPos.y - endPos.y) + 0.1f;
+            float t = (float)(current) / (float)(max);
+            Vector3 heightDelta = Vector3.up * Fenralor.Utils.Math.InverseQuadratic(t) * arcHeight;
+            return Vector3.Lerp(startPos, endPos, t) + heightDelta;
         }
 
 		/// <summary>
