@@ -27,8 +27,8 @@ namespace Game
             // check.
             Node lantern = player.Inventory.Get<Lantern>();
 
-            var lanternPosition = (flammableNode.SourceElement as IGizmo).GizmoPosition();
-            GlobalServiceLocator.Instance.Get<GlobalEvents>().Invoke<HintEntry>(new HintEntry(CommandConstants.IGNITE_COMMAND, player.CurrentNode.SurfacePosition, flammableNode.SurfacePosition, lanternPosition, flammableNode.SurfacePosition));
+            var iconPosition = (flammableNode.SourceElement as IGizmo).GizmoPosition();
+            GlobalServiceLocator.Instance.Get<GlobalEvents>().Invoke<HintEntry>(new HintEntry(CommandConstants.IGNITE_COMMAND, player.CurrentNode.SurfacePosition, flammableNode.SurfacePosition, iconPosition, flammableNode.SurfacePosition));
             IgniteAnimator animator = new IgniteAnimator(player, lantern, flammableNode);
             animator.Animate(() =>
             {
