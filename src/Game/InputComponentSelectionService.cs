@@ -33,7 +33,7 @@ namespace Game {
         /// A dot product threshold: items within about 25 degrees of the stick direction get
         /// selected.
         /// </summary>
-        private const float maxAngle = 0.9f;
+        private const float minSelectionDot = 0.9f;
 
         private ControllerInputMappingService.ControllerMapping currentMapping;
 		
@@ -143,32 +143,32 @@ namespace Game {
 
         private void HandleSelection(Vector2 axisDirection) {
             for (var i = 0; i < inputComponentList.Count; i++) {
-                var node = inputComponentList[i];
+                var inputComponent = inputComponentList[i];
                 if (axisDirection.sqrMagnitude > deadZone) {
                     // Directions are flattened to the ground plane, and the stick is turned by the
                     // camera rotation so that "up" means away from the camera.
-                    var direction = (node.Position.xoz() - player.GraphicPosition.xoz());
+                    var direction = (inputComponent.Position.xoz() - player.GraphicPosition.xoz());
 
                     var inputDirection =
                         (cameraService.Camera.transform.rotation * (Vector3) axisDirection.normalized).xoz();
 
                     var dot = Vector3.Dot(inputDirection.normalized, direction.normalized);
 
-                    if (dot > maxAngle) {
-                        node.Select(true);
+                    if (dot > minSelectionDot) {
+                        inputComponent.Select(true);
                         continue;
                     }
 
-                    node.Select(false);
+                    inputComponent.Select(false);
                     continue;
                 }
 
                 // With no stick input, only an item within 0.1 units of the player stays selected.
-                if ((node.Position.xoz() - player.GraphicPosition.xoz()).sqrMagnitude < 0.01f) {
-                    node.Select(true);
+                if ((inputComponent.Position.xoz() - player.GraphicPosition.xoz()).sqrMagnitude < 0.01f) {
+                    inputComponent.Select(true);
                 }
                 else {
-                    node.Select(false);
+                    inputComponent.Select(false);
                 }
             }
         }
