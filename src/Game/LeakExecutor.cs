@@ -61,14 +61,14 @@ namespace Game
                         {
                             // When a leak finishes, nodes of both basins and everything stacked on
                             // them are dirtied so links recompute.
-                            var movableNodes = graph.GetNodesForMultiNode(source as MultiNodePuzzleElement, leakTarget as MultiNodePuzzleElement);
-                            for (int k = 0; k < movableNodes.Count; ++k)
+                            var basinNodes = graph.GetNodesForMultiNode(source as MultiNodePuzzleElement, leakTarget as MultiNodePuzzleElement);
+                            for (int k = 0; k < basinNodes.Count; ++k)
                             {
-                                movableNodes[k].Dirty = true;
-                                var crackNodes = graph.NodesVertical<IPuzzleObjectProperty>(movableNodes[k]);
-                                for (int w = 0; w < crackNodes.Count; ++w)
+                                basinNodes[k].Dirty = true;
+                                var stackedNodes = graph.NodesVertical<IPuzzleObjectProperty>(basinNodes[k]);
+                                for (int w = 0; w < stackedNodes.Count; ++w)
                                 {
-                                    crackNodes[w].Dirty = true;
+                                    stackedNodes[w].Dirty = true;
                                 }
                             }
                             animators.Remove(animator);
@@ -126,8 +126,8 @@ namespace Game
             centerToLeak = delta.normalized;
             // The leak normal is flipped to point away from the source centre, so water flows
             // outward whichever way the leak faces.
-            float dot = Mathf.Sign(Vector3.Dot(leakDir, centerToLeak));
-            leakDir *= dot;
+            float side = Mathf.Sign(Vector3.Dot(leakDir, centerToLeak));
+            leakDir *= side;
 
             float minT = float.PositiveInfinity;
             ILeakable target = null;
