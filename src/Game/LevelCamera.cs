@@ -18,14 +18,14 @@ namespace Game
         
             // Keeps the horizontal field of view of a 16:9 screen on narrower screens by widening
             // the vertical one.
-            levelCamera.fieldOfView = GetAdjustedHorizontalFOV();
+            levelCamera.fieldOfView = GetAdjustedVerticalFOV();
         }
 
         /// <summary>
         /// Takes the editor FOV as vertical at 16:9 and returns the vertical FOV that gives the
         /// same horizontal FOV at the current aspect; wider screens keep it unchanged.
         /// </summary>
-        float GetAdjustedHorizontalFOV()
+        float GetAdjustedVerticalFOV()
         {
             float currentAspect = levelCamera.aspect;
 
@@ -41,14 +41,14 @@ namespace Game
             float tanVHalfFov = Mathf.Tan(halfVFovRadians);
             float tanHHalfFov = tanVHalfFov * referenceAspect;
             
-            // This holds the full horizontal angle in radians, not a half angle.
-            float halfHFovRadians = Mathf.Atan(tanHHalfFov) * 2.0f;
-            float tanHHalfFovToUse = Mathf.Tan(halfHFovRadians * 0.5f);
-            float atanHHalfFovToUse = Mathf.Atan(tanHHalfFovToUse / currentAspect) * 2.0f;
+            // The full horizontal FOV at 16:9, in radians.
+            float hFovRadians = Mathf.Atan(tanHHalfFov) * 2.0f;
+            float tanHHalfFovToUse = Mathf.Tan(hFovRadians * 0.5f);
+            float vFovRadians = Mathf.Atan(tanHHalfFovToUse / currentAspect) * 2.0f;
             
             // The result is the full vertical FOV in degrees, e.g. 60 at 16:9 becomes about 88 at
             // 4:3.
-            float vHalfFovDegreesResult = atanHHalfFovToUse * Mathf.Rad2Deg;
+            float vHalfFovDegreesResult = vFovRadians * Mathf.Rad2Deg;
             return vHalfFovDegreesResult;
         }
     }
