@@ -150,11 +150,11 @@ namespace Game
 				{
 					for (int i = 0; i < circleRenderers.Length; ++i)
 					{
-						Color material = circleRenderers[i].material.color;
+						Color color = circleRenderers[i].material.color;
 						// Alpha falls linearly as the marker turns away; it is only written below
 						// the threshold, so it is never raised back here.
-						material.a = Mathf.Clamp01(dotForward / DOT_FORWARD_THRESHOLD);
-						circleRenderers[i].material.color = material;
+						color.a = Mathf.Clamp01(dotForward / DOT_FORWARD_THRESHOLD);
+						circleRenderers[i].material.color = color;
 					}
 				}
 
@@ -265,9 +265,9 @@ namespace Game
 
 				for (int i = 0; i < renderers.Length; ++i)
 				{
-					Color material = renderers[i].material.color;
-					material.a = Mathf.Lerp(src, dst, timer.progress);
-					renderers[i].material.color = material;
+					Color color = renderers[i].material.color;
+					color.a = Mathf.Lerp(src, dst, timer.progress);
+					renderers[i].material.color = color;
 				}
 			}
 
@@ -275,9 +275,9 @@ namespace Game
 			// exactly 1.
 			for (int i = 0; i < renderers.Length; ++i)
 			{
-				Color material = renderers[i].material.color;
-				material.a = dst;
-				renderers[i].material.color = material;
+				Color color = renderers[i].material.color;
+				color.a = dst;
+				renderers[i].material.color = color;
 			}
 		}
 	}
