@@ -17,14 +17,14 @@ namespace Game
             
             // Subscribed before scheduling, so a timer starting later still reschedules the
             // reminder.
-            this.adTimerService.AdTimerStartedEvent += this.AdTimerStartedEvent;
+            this.adTimerService.AdTimerStartedEvent += this.OnAdTimerStarted;
 
             ScheduleRecurringReminderNotification();
             // Uses the wait left at construction, which may be from a timer already running.
             ScheduleTimerReminderNotification(this.adTimerService.RemainingSecondsToWait);
         }
 
-        private void NotificationPermissionGrantedEvent()
+        private void OnNotificationPermissionGranted()
         {
             ScheduleRecurringReminderNotification();
 
@@ -35,7 +35,7 @@ namespace Game
         {
         }
 
-        private void AdTimerStartedEvent(int secondsToWait)
+        private void OnAdTimerStarted(int secondsToWait)
         {
             ScheduleTimerReminderNotification(secondsToWait);
         }
