@@ -133,7 +133,7 @@ namespace Game
 		{
 			// Jumps straight to the target tile with no tween. The positions come from
 			// localPosition, so they depend on the layout at the time this runs.
-			SetPositionOfScrollRectToLastMission( targetRect, true );
+			ScrollToTile( targetRect, true );
 		}
 
 		protected void Update()
@@ -172,7 +172,7 @@ namespace Game
 			// select event.
 			if (tilePanel != null && buttonComponent != null && buttonComponent != buttonToSelect)
 			{
-				SetPositionOfScrollRectToLastMission(tilePanel);
+				ScrollToTile(tilePanel);
 				//Focus on the current select mission
 				buttonToSelect = buttonComponent;
 			}
@@ -267,7 +267,7 @@ namespace Game
 		/// 900, viewport 800 gives a scroll of 200+20+900-400 = 720, so the content moves to x =
 		/// -720.
 		/// </summary>
-		void SetPositionOfScrollRectToLastMission(RectTransform rectTransform, bool instant = false)
+		void ScrollToTile(RectTransform rectTransform, bool instant = false)
 		{
 			if ( rectTransform != null)
 			{
