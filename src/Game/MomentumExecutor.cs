@@ -29,8 +29,8 @@ namespace Game
             var movables = graph.GetNodes<IMovable>();
             for (int i = 0; i < movables.Count; ++i)
             {
-                var move = (movables[i].SourceElement as IMovable);
-                move.Momentum = Vector3.zero;
+                var movable = (movables[i].SourceElement as IMovable);
+                movable.Momentum = Vector3.zero;
             }
             player.Momentum = Vector3.zero;
         }
