@@ -25,7 +25,7 @@ namespace Game {
         private const float                     AXIS_DEADZONE           = 0.25f;
         private readonly Node                   source;
         private readonly List<Link>             links;
-        private readonly SwipeQueue             swipeManager;
+        private readonly SwipeQueue             swipeQueue;
         private readonly ICoroutineService      coroutines;
         private readonly ICameraService         cameraService;
         private readonly Player                 player;
@@ -49,13 +49,13 @@ namespace Game {
             inputComponentSelectionService = GlobalServiceLocator.Instance.Get<InputComponentSelectionService>();
 
             // Mouse and controller poll every frame in a coroutine; touch waits for the shared
-            // swipe queue, and only that branch assigns swipeManager.
+            // swipe queue, and only that branch assigns swipeQueue.
             if (inputSchemeService.CurrentInputScheme == InputSchemeService.InputScheme.Mouse //  if mouse or controller input, re-route to waiting for a click
                 || inputSchemeService.CurrentInputScheme == InputSchemeService.InputScheme.Controller) {
                 coroutines.StartCoroutine(WaitForInput(inputSchemeService.CurrentInputScheme), this);
             } else {
-                swipeManager                = GlobalServiceLocator.Instance.Get<SwipeQueue>();
-                swipeManager.OnSwipeDetected += OnSwipeDetected;
+                swipeQueue                  = GlobalServiceLocator.Instance.Get<SwipeQueue>();
+                swipeQueue.OnSwipeDetected += OnSwipeDetected;
             }
         }
 
@@ -64,12 +64,12 @@ namespace Game {
 
         /// <summary><see cref="IDisposable"/> Interface implementation</summary>
         public void Dispose() {
-            // Must branch on the path the constructor took, because swipeManager is only
+            // Must branch on the path the constructor took, because swipeQueue is only
             // assigned on the touch path.
-            if (swipeManager == null) { //  mouse or controller input was polled in a coroutine
+            if (swipeQueue == null) { //  mouse or controller input was polled in a coroutine
                 coroutines.StopContext(this);
             } else {
-                swipeManager.OnSwipeDetected -= OnSwipeDetected;
+                swipeQueue.OnSwipeDetected -= OnSwipeDetected;
             }
         }
 
@@ -184,8 +184,8 @@ namespace Game {
 
                     // Unsubscribes right after a match so later swipes are ignored, then releases
                     // the handle for other listeners.
-                    swipeManager.OnSwipeDetected -= OnSwipeDetected;
-                    swipeManager.SwipeHandled(swipeHandle);
+                    swipeQueue.OnSwipeDetected -= OnSwipeDetected;
+                    swipeQueue.SwipeHandled(swipeHandle);
                 }
             }
         }
