@@ -207,13 +207,13 @@ namespace Game
 		/// </summary>
 		private ObjectiveDescription GetObjectiveSettings(string objectiveName)
 		{
-			foreach (var temp in this.objectiveSettings)
+			foreach (var description in this.objectiveSettings)
 			{
 				// TypeName calls LoadType on every comparison, so every entry's typeName must
 				// resolve or the scan fails.
-				if (temp.TypeName == objectiveName)
+				if (description.TypeName == objectiveName)
 				{
-					return temp;
+					return description;
 				}
 			}
 			return null;
