@@ -43,20 +43,20 @@ namespace Game
             {
                 // Each flow gets its own dispatcher, named after its state machine data.
                 IEventDispatcher eventDispatcher = new EventDispatcher("GameFlow: " + stateMachine.StateMachineData.Name);
-                DependencyInjector globaInjectionModule = new DependencyInjector(globalServiceLocator);
+                DependencyInjector globalInjector = new DependencyInjector(globalServiceLocator);
 
-                globaInjectionModule.AddInjectable<IEventDispatcher>(eventDispatcher);
-                globaInjectionModule.AddInjectable<CallbackModule>(new CallbackModule(globalServiceLocator.Get<UnityCallbackService>()));
+                globalInjector.AddInjectable<IEventDispatcher>(eventDispatcher);
+                globalInjector.AddInjectable<CallbackModule>(new CallbackModule(globalServiceLocator.Get<UnityCallbackService>()));
 
                 // With no flow layer stack the flow is created and activated at once. Otherwise it
                 // is only created, and a mission start activates it through OnMissionStartedEvent.
                 if (flowLayerService.Stack == null)
                 {
-                    Activator = stateMachine.CreateAndActivate(GlobalServiceLocator.Instance, false, false, globaInjectionModule);
+                    Activator = stateMachine.CreateAndActivate(GlobalServiceLocator.Instance, false, false, globalInjector);
                 }
                 else
                 {
-                    Activator = stateMachine.Create(GlobalServiceLocator.Instance, false, false, globaInjectionModule);
+                    Activator = stateMachine.Create(GlobalServiceLocator.Instance, false, false, globalInjector);
                 }
             }
         }

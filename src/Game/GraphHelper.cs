@@ -335,9 +335,9 @@ namespace Game
 			return false; 
 		}
 
-		/// <sumary>
+		/// <summary>
 		/// Tests what direction is being blocked. If none, then the direction will be bidirectional.
-		/// </sumary>
+		/// </summary>
 		public static Link.Direction TestDirection(Link link, Node nodeToTest)
 		{
 			Vector3 C = nodeToTest.SurfacePosition;

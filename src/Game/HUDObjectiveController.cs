@@ -221,8 +221,8 @@ namespace Game
                 bool movesPending = useLessMoves != null && useLessMoves.CurrentValue < useLessMoves.TargetValue + 1f;
                 if (!movesPending)
                 {
-                    bool successfull = IsProgressSuccessForObjective(objective, progress);
-                    if (successfull)
+                    bool successful = IsProgressSuccessForObjective(objective, progress);
+                    if (successful)
                     {
                         elementsSet.HUDObjective.SetCompleted(false);
                         globalEvents.Invoke(new UIAudioEvent("HUD_OBJECTIVE_SUCCESS"));

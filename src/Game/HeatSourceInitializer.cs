@@ -5,10 +5,10 @@ namespace Game
     /// <summary>
     /// Does start states for heatsources
     /// </summary>
-    public class HeatsourceInitializer : IInitializer
+    public class HeatSourceInitializer : IInitializer
     {
         private readonly LevelGraph graph;
-        public HeatsourceInitializer(Player player, LevelGraph graph)
+        public HeatSourceInitializer(Player player, LevelGraph graph)
         {
             this.graph = graph;
         }

@@ -177,7 +177,7 @@ namespace Game
         {
             for (int j = 0; j < laserReceptacles.Count; ++j)
             {
-                bool receptacleInterecepted = false;
+                bool receptacleIntercepted = false;
 
                 for(int i = 0; i < lasers.Count; ++i)
                 {
@@ -186,14 +186,14 @@ namespace Game
                     // Any one laser that is on is enough. Lasers that are off are skipped.
                     if (laser.IsOn && ((blockerLookup[laser] == laserReceptacles[j]) || laser.GetCurrentBox(blockerLookup[laser]).Contains(laserReceptacles[j].Position)))
                     {
-                        receptacleInterecepted = true;
+                        receptacleIntercepted = true;
                     }
                 }
 
                 ILaserReceptacle receptacle = laserReceptacles[j].SourceElement as ILaserReceptacle;
                 // Every receptacle is written on every run, so it switches off once no beam
                 // reaches it.
-                receptacle.IsOn = receptacleInterecepted;
+                receptacle.IsOn = receptacleIntercepted;
             }
         }
 

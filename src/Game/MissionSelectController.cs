@@ -460,7 +460,7 @@ namespace Game
 			{
 				buttonToSelect = activeButtons[activeButtons.Count() - 1];
 				MissionSelectTile tile = buttonToSelect.GetComponent<MissionSelectTile>();
-				tile.SetHilight(false);
+				tile.SetHighlight(false);
 				targetRect = buttonToSelect.transform.parent.GetComponent<RectTransform>();
 			}
 		}

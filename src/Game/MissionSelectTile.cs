@@ -35,7 +35,7 @@ namespace Game
 			{
 				if (highlight != value)
 				{
-					SetHilight(value);
+					SetHighlight(value);
 				}
 			}
 		}
@@ -78,7 +78,7 @@ namespace Game
 			GetComponent<Button>().interactable = !locked;
 		}
 
-		public void SetHilight( bool highlight )
+		public void SetHighlight( bool highlight )
 		{
 			this.highlight = highlight;
 			// The animation is active when highlight is false.
