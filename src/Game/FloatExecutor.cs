@@ -67,7 +67,7 @@ namespace Game
                         }
                     }
                 }
-                bool wasFloating = (floatObject as IFloatable).IsFloating;
+                bool wasFloating = floatObject.IsFloating;
 
                 if (swim != null)
                 {
@@ -105,7 +105,7 @@ namespace Game
                 }
 
                 // we don't need to graph update every frame -- just mark it dirty so it updates on the graph update
-                if (wasFloating != (floatObject as IFloatable).IsFloating)
+                if (wasFloating != floatObject.IsFloating)
                 {
                     graph.MarkSurroundingDirty(floatNode);
                 }

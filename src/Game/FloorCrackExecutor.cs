@@ -268,7 +268,7 @@ namespace Game
 
             if (AddAnimator(stack[stack.Count - 1].SourceElement.transform, fallHeight))
             {
-                coroutineService.StartCoroutine(ObjectFallAnimation(stack[stack.Count - 1], stack[stack.Count - 1].Position + Vector3.down * fallHeight, wearableNode), stack[stack.Count - 1] as Node);
+                coroutineService.StartCoroutine(ObjectFallAnimation(stack[stack.Count - 1], stack[stack.Count - 1].Position + Vector3.down * fallHeight, wearableNode), stack[stack.Count - 1]);
                 fallingObjects++;
             }
 
@@ -278,7 +278,7 @@ namespace Game
                 // move the stack down, we'll move it all the way down the that floor node
                 if (AddAnimator(stack[i].SourceElement.transform, fallHeight))
                 {
-                    coroutineService.StartCoroutine(ObjectFallAnimation(stack[i], stack[i].Position + Vector3.down * fallHeight, wearableNode), stack[i] as Node);
+                    coroutineService.StartCoroutine(ObjectFallAnimation(stack[i], stack[i].Position + Vector3.down * fallHeight, wearableNode), stack[i]);
                     fallingObjects++;
                 }
                 // mark the surrounding nodes as dirty on the graph so we don't finish prematurely

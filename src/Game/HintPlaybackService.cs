@@ -261,7 +261,7 @@ namespace Game
         private static Vector3 GetArcPoint(Vector3 startPos, Vector3 endPos, int current, int max)
         {
             float arcHeight = Mathf.Abs(startPos.y - endPos.y) + 0.1f;
-            float t = (float)(current) / (float)(max);
+            float t = (float)current / max;
             Vector3 heightDelta = Vector3.up * Fenralor.Utils.Math.InverseQuadratic(t) * arcHeight;
             return Vector3.Lerp(startPos, endPos, t) + heightDelta;
         }

@@ -36,7 +36,7 @@ namespace Game
 			{
 				// The lantern graphic is moved to the scene root of the lantern node once the
 				// throw ends, so it no longer follows the hero.
-				lantern.CollectibleGraphic.transform.parent = ((Component)lanternNode.SourceElement).transform.root;
+				lantern.CollectibleGraphic.transform.parent = lanternNode.SourceElement.transform.root;
 				finishedCallback();
 			}, null);
 		}

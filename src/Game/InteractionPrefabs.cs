@@ -74,7 +74,7 @@ namespace Game
         {
             for (int i = 0; i < inputPrefabs.Count; i++) {
                 if (inputPrefabs [i].Type == type) {
-                    var go = Instantiate (inputPrefabs [i].Prefab, position, Quaternion.LookRotation (forward)) as GameObject;
+                    var go = Instantiate (inputPrefabs [i].Prefab, position, Quaternion.LookRotation (forward));
                     AdjustColors(go);
                     // The component may sit on a child of the prefab root.
                     return go.GetComponentInChildren<IInputComponent>();

@@ -15,7 +15,7 @@ namespace Game {
             if (sourceBus != null)
             {
                 // For a bus the button sits at the bus surface height instead of the node height.
-                buttonPosition.y = (source as Bus).SurfaceHeight;
+                buttonPosition.y = sourceBus.SurfaceHeight;
             }
             IInputComponent button = GenerateInputComponent(overrideButton ?? InteractionPrefabs.InteractionType.ArrowButton, buttonPosition, (farNode.SurfacePosition - vehicleNode.Position).xoz());
 
