@@ -193,9 +193,7 @@ namespace Game
                         }
                         else
                         {
-                            float fallingHeight;
-                            var p = player.CurrentNode.SurfacePosition;
-                            fallingHeight = Mathf.Abs(p.y - nodeBelow.SurfacePosition.y);
+                            float fallingHeight = Mathf.Abs(player.CurrentNode.SurfacePosition.y - nodeBelow.SurfacePosition.y);
                             if (AddAnimator(player.Model.transform, fallingHeight))
                             {
                                 coroutineService.StartCoroutine(PlayerFallAnimation(player, nodeBelow, wearableNode), player);
@@ -262,9 +260,7 @@ namespace Game
         private float MoveMovablesDown(Node nodeBelow, List<Node> stack, Node wearableNode)
         {
             // this is the height that all the moveables and the player need to fall
-            float fallHeight;
-            Vector3 v = stack[stack.Count - 1].Position;
-            fallHeight = Mathf.Abs(v.y - nodeBelow.SurfacePosition.y);
+            float fallHeight = Mathf.Abs(stack[stack.Count - 1].Position.y - nodeBelow.SurfacePosition.y);
 
             if (AddAnimator(stack[stack.Count - 1].SourceElement.transform, fallHeight))
             {

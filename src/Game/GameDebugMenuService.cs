@@ -337,8 +337,7 @@ namespace Game
 				// on a missing key.
 				if (!adZoneStatus.ContainsKey(selectedAdZone))
 				{
-					string unknown = "unknown";
-					adZoneStatus.Add(selectedAdZone, unknown);
+					adZoneStatus.Add(selectedAdZone, "unknown");
 				}
 				if (!adZoneShowResult.ContainsKey(selectedAdZone))
 				{

@@ -26,8 +26,7 @@ namespace Game
 			this.lantern = (lanternNode.SourceElement as Lantern);
 			this.rotationHelper = GlobalServiceLocator.Instance.Get<PlayerRotationHelperService>();
 			player.Model.transform.forward = rotationHelper.GetDirection(flammableNode);
-			int paramHash = AnimationConstants.LANTERN_THROW_HASH;
-			this.helper = new AnimationHelper(player, paramHash);
+			this.helper = new AnimationHelper(player, AnimationConstants.LANTERN_THROW_HASH);
 		}
 
 		public void Animate(Action finishedCallback)

@@ -48,8 +48,7 @@ namespace Game
             
             // The result is the full vertical FOV in degrees, e.g. 60 at 16:9 becomes about 88 at
             // 4:3.
-            float vHalfFovDegreesResult = vFovRadians * Mathf.Rad2Deg;
-            return vHalfFovDegreesResult;
+            return vFovRadians * Mathf.Rad2Deg;
         }
     }
 }

@@ -379,10 +379,7 @@ namespace Game
         public Node LinkedNodeAcross(Node mirroree, Node mirror)
         {
             var links = GetLinksFrom(mirror);
-            Vector3 direction;
-
-            var reflectDirection = (mirroree.SurfacePosition.xoz() - mirror.SurfacePosition.xoz());
-            direction = reflectDirection.normalized;
+            var direction = (mirroree.SurfacePosition.xoz() - mirror.SurfacePosition.xoz()).normalized;
 
             for (int i = 0; i < links.Count; i++)
             {
@@ -421,10 +418,7 @@ namespace Game
 
         public Node UnlinkedNodeAcrossForPushing(Node mirroree, Node mirror)
         {
-            Vector3 direction;
-
-            var reflectDirection = (mirror.SurfacePosition.xoz() - mirroree.SurfacePosition.xoz());
-            direction = reflectDirection.normalized;
+            var direction = (mirror.SurfacePosition.xoz() - mirroree.SurfacePosition.xoz()).normalized;
 
             //get all nodes on the mirror
             var newBounds = new Bounds(mirror.Position + direction * 1, new Vector3(0.9f, 12, 0.9f));
@@ -564,8 +558,7 @@ namespace Game
         public bool IsObstructed(Node a, Node b, Node ignore = null)
         {
             var linkBounds = Link.CreateTallBounds(a, b);
-            var result = GraphHelper.TestIfLinkIsBlocked(linkBounds, a, b, nodes, ignore);
-            return result;
+            return GraphHelper.TestIfLinkIsBlocked(linkBounds, a, b, nodes, ignore);
         }
 
         public bool IsObstructed(Node a, Node b, List<Node> ignore)

@@ -22,8 +22,7 @@ namespace Game
         {
             get
             {
-                var missionData = missionSelectionService.CurrentMission as MissionDatabase.MissionData;
-                return missionData;
+                return missionSelectionService.CurrentMission as MissionDatabase.MissionData;
             }
         }
 

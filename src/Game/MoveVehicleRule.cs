@@ -164,10 +164,9 @@ namespace Game
             List<Node> destinationNodes = graph.GetNodesAtPosition<ISurface>(start, 1f, false);
             for (int i = 0; i < destinationNodes.Count; i++)
             {
-                Vector3 point = start;
                 // A 0.9 by 1 by 0.9 box at the start grows to include the end, covering the far
                 // half of the move.
-                Bounds bounds = new Bounds(point, new Vector3(0.9f, 1f, 0.9f));
+                Bounds bounds = new Bounds(start, new Vector3(0.9f, 1f, 0.9f));
                 bounds.Encapsulate(end);
                 // Draws the box for ten seconds as a debugging aid only.
                 bounds.DrawInDebug(Color.blue, 10f);

@@ -80,9 +80,7 @@ namespace Game
             // This needs a current mission of type MissionData. Otherwise the cast gives null and
             // the next line throws.
             var mission = missionSelectionService.CurrentMission as MissionData;
-            var missionID = mission.Chapter;
-
-            AssignChapterIcon(missionID);
+            AssignChapterIcon(mission.Chapter);
         }
 
         private void AssignChapterIcon(MissionChapter chapter)
