@@ -91,18 +91,18 @@ namespace Game
 			Vector3 startScale = effectInstance.transform.localScale;
 			// Duration scales with the amount moved: 5 seconds per level, so a difference of 0.4
 			// runs 2 seconds.
-			Timer timer = new Timer(levelDifference * 5f);
+			Timer timer = new Timer(levelDifference * SECONDS_PER_WATER_LEVEL);
 			float sourceLevel = source.CurrentLevel;
 			float destinationLevel = destination.CurrentLevel;
 			float dropDistance = viaLeak.LeakPoint.y - destination.SurfaceHeight;
 			// Drops of 1.5 or less give fraction 0, and 6 or more give 1. A 3.75 drop gives 0.5,
 			// so the end range is 4.5 and the mid range is 2.5.
-			float distanceFraction = Mathf.InverseLerp(1.5f, 6f, dropDistance);
-			float endRange = Mathf.Lerp(3f, 6f, distanceFraction);
-			float midRange = Mathf.Lerp(2f, 3f, distanceFraction);
+			float distanceFraction = Mathf.InverseLerp(DROP_DISTANCE_FOR_MIN_RANGE, DROP_DISTANCE_FOR_MAX_RANGE, dropDistance);
+			float endRange = Mathf.Lerp(END_DISTANCE_MIN, END_DISTANCE_MAX, distanceFraction);
+			float midRange = Mathf.Lerp(MID_DISTANCE_MIN, MID_DISTANCE_MAX, distanceFraction);
 			Vector3 startPos = viaLeak.LeakPoint;
-			Vector3 midPosFar = startPos + leakDirection * 1f * midRange + UnityEngine.Vector3.up * 0.5f;
-			Vector3 midPosNear = startPos + leakDirection * 1f + UnityEngine.Vector3.up * -0.2f;
+			Vector3 midPosFar = startPos + leakDirection * 1f * midRange + UnityEngine.Vector3.up * MID_HEIGHT_FAR;
+			Vector3 midPosNear = startPos + leakDirection * 1f + UnityEngine.Vector3.up * MID_HEIGHT_NEAR;
 			Vector3 endPosFar = startPos + leakDirection * 1f * endRange;
 			Vector3 endPosNear = startPos + leakDirection * 1f * 1.2f;
 			Vector3 endPos = endPosFar;
