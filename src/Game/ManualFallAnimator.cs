@@ -28,7 +28,7 @@ namespace Game
 		public void Animate(Action finishedCallback)
 		{
 			ramp = Mathf.Clamp01(Mathf.MoveTowards(ramp, 1f, Time.deltaTime));
-			fallingObject.transform.position = Vector3.MoveTowards(fallingObject.transform.position, destination, 4f * Easing.EaseInCubic(0f, 1f, ramp));
+			fallingObject.transform.position = Vector3.MoveTowards(fallingObject.transform.position, destination, FALL_SPEED * Easing.EaseInCubic(0f, 1f, ramp));
 			// Finishes within 0.1 units, because the squared distance is 0.01. It may call back on
 			// more than one frame if it keeps being called.
 			if (Vector3.SqrMagnitude(fallingObject.transform.position - destination) <= 0.010000001f)
