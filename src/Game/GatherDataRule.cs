@@ -49,7 +49,7 @@ namespace Game
                         inputs.Add(new GatherDataInput(player, graph, node));
                     }
                 }
-                else if (dataPoint != null && !dataPoint.Used && Vector3.SqrMagnitude(node.Position - player.CurrentNode.SurfacePosition) < 0.605f)
+                else if (dataPoint != null && !dataPoint.Used && Vector3.SqrMagnitude(node.Position - player.CurrentNode.SurfacePosition) < DistanceConstants.SQR_HALF_DISTANCE)
                 {
                     // Check node is higher than player
                     if (node.Position.y > player.CurrentNode.SurfacePosition.y + 0.1f)
