@@ -151,9 +151,9 @@ namespace Game
 
         }
 
-        private void HandleCracking(bool player, Node wearableNode)
+        private void HandleCracking(bool isPlayerFloor, Node wearableNode)
         {
-            if (player)
+            if (isPlayerFloor)
             {
                 HandlePlayerCracking(wearableNode);
             }
@@ -193,9 +193,7 @@ namespace Game
                         }
                         else
                         {
-                            float fallingHeight;
-                            var p = player.CurrentNode.SurfacePosition;
-                            fallingHeight = Mathf.Abs(p.y - nodeBelow.SurfacePosition.y);
+                            float fallingHeight = Mathf.Abs(player.CurrentNode.SurfacePosition.y - nodeBelow.SurfacePosition.y);
                             if (AddAnimator(player.Model.transform, fallingHeight))
                             {
                                 coroutineService.StartCoroutine(PlayerFallAnimation(player, nodeBelow, wearableNode), player);
@@ -262,13 +260,11 @@ namespace Game
         private float MoveMovablesDown(Node nodeBelow, List<Node> stack, Node wearableNode)
         {
             // this is the height that all the moveables and the player need to fall
-            float fallHeight;
-            Vector3 v = stack[stack.Count - 1].Position;
-            fallHeight = Mathf.Abs(v.y - nodeBelow.SurfacePosition.y);
+            float fallHeight = Mathf.Abs(stack[stack.Count - 1].Position.y - nodeBelow.SurfacePosition.y);
 
             if (AddAnimator(stack[stack.Count - 1].SourceElement.transform, fallHeight))
             {
-                coroutineService.StartCoroutine(ObjectFallAnimation(stack[stack.Count - 1], stack[stack.Count - 1].Position + Vector3.down * fallHeight, wearableNode), stack[stack.Count - 1] as Node);
+                coroutineService.StartCoroutine(ObjectFallAnimation(stack[stack.Count - 1], stack[stack.Count - 1].Position + Vector3.down * fallHeight, wearableNode), stack[stack.Count - 1]);
                 fallingObjects++;
             }
 
@@ -278,7 +274,7 @@ namespace Game
                 // move the stack down, we'll move it all the way down the that floor node
                 if (AddAnimator(stack[i].SourceElement.transform, fallHeight))
                 {
-                    coroutineService.StartCoroutine(ObjectFallAnimation(stack[i], stack[i].Position + Vector3.down * fallHeight, wearableNode), stack[i] as Node);
+                    coroutineService.StartCoroutine(ObjectFallAnimation(stack[i], stack[i].Position + Vector3.down * fallHeight, wearableNode), stack[i]);
                     fallingObjects++;
                 }
                 // mark the surrounding nodes as dirty on the graph so we don't finish prematurely
@@ -302,16 +298,16 @@ namespace Game
             return false;
         }
 
-        private void DestroyMoveablesAbove(Node nodeBelow)
+        private void DestroyMoveablesAbove(Node wearableNode)
         {
-            List<Node> stack = graph.NodesAbove<IMovable>(nodeBelow);
+            List<Node> stack = graph.NodesAbove<IMovable>(wearableNode);
             for (int i = stack.Count - 1; i >= 0; --i)
             {
                 // Objects dropped into the void fall a fixed 5 units before being destroyed.
                 float fallHeight = 5f;
                 if (AddAnimator(stack[i].SourceElement.transform, fallHeight))
                 {
-                    coroutineService.StartCoroutine(ObjectFallAnimation(stack[i], stack[i].Position + Vector3.down * fallHeight, nodeBelow, true), stack[i]);
+                    coroutineService.StartCoroutine(ObjectFallAnimation(stack[i], stack[i].Position + Vector3.down * fallHeight, wearableNode, true), stack[i]);
                     // The node leaves the graph immediately so later steps ignore it while it
                     // animates.
                     graph.RemoveNode(stack[i]);
@@ -320,13 +316,13 @@ namespace Game
             }
         }
 
-        private void AnimateSurface(BreakableSurface breakableAnimator, bool collapse)
+        private void AnimateSurface(BreakableSurface breakableSurface, bool collapse)
         {
-            var surfaceWithAnimation = breakableAnimator.AnimatorWrapper;
-            if (surfaceWithAnimation != null)
+            var surfaceAnimator = breakableSurface.AnimatorWrapper;
+            if (surfaceAnimator != null)
             {
                 int trigger = !collapse ? AnimationConstants.FLOOR_CRACK_HASH : AnimationConstants.FLOOR_COLLAPSE_HASH;
-                surfaceWithAnimation.SetTrigger(trigger);
+                surfaceAnimator.SetTrigger(trigger);
             }
         }
 
@@ -373,10 +369,10 @@ namespace Game
                 // inventory and the graph and then destroyed.
                 if (player.Inventory.Has<Hammer>())
                 {
-                    Node h = player.Inventory.Get<Hammer>();
-                    player.Inventory.Lose(h);
-                    graph.RemoveNode(h);
-                    GameObject.Destroy(h.SourceElement.gameObject);
+                    Node hammer = player.Inventory.Get<Hammer>();
+                    player.Inventory.Lose(hammer);
+                    graph.RemoveNode(hammer);
+                    GameObject.Destroy(hammer.SourceElement.gameObject);
                 }
             }
 

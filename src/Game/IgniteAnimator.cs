@@ -26,8 +26,7 @@ namespace Game
 			this.lantern = (lanternNode.SourceElement as Lantern);
 			this.rotationHelper = GlobalServiceLocator.Instance.Get<PlayerRotationHelperService>();
 			player.Model.transform.forward = rotationHelper.GetDirection(flammableNode);
-			int paramHash = AnimationConstants.LANTERN_THROW_HASH;
-			this.helper = new AnimationHelper(player, paramHash);
+			this.helper = new AnimationHelper(player, AnimationConstants.LANTERN_THROW_HASH);
 		}
 
 		public void Animate(Action finishedCallback)
@@ -36,7 +35,7 @@ namespace Game
 			{
 				// The lantern graphic is moved to the scene root of the lantern node once the
 				// throw ends, so it no longer follows the hero.
-				lantern.CollectibleGraphic.transform.parent = ((Component)lanternNode.SourceElement).transform.root;
+				lantern.CollectibleGraphic.transform.parent = lanternNode.SourceElement.transform.root;
 				finishedCallback();
 			}, null);
 		}
