@@ -19,24 +19,24 @@ namespace Game
 			rotationHelper = GlobalServiceLocator.Instance.Get<PlayerRotationHelperService>();
 			ICollectible collectible = itemNode.SourceElement as ICollectible;
 			int paramHash = AnimationConstants.PICKUP_FLOOR_HASH;
-			GameObject gameObject = null;
-			GameObject gameObject2 = null;
+			GameObject carried = null;
+			GameObject secondCarried = null;
 			if (collectible is Hammer)
 			{
 				paramHash = ((!IsOnWall(player, itemNode)) ? AnimationConstants.PICKUP_FLOOR_HASH : AnimationConstants.PICKUP_WALL_HASH);
-				gameObject = collectible.CollectibleGraphic.gameObject;
+				carried = collectible.CollectibleGraphic.gameObject;
 			}
 			else if (collectible is Plank)
 			{
 				paramHash = ((!IsOnWall(player, itemNode)) ? AnimationConstants.PICKUP_PLANK_HASH : AnimationConstants.PICKUP_PLANK_WALL_HASH);
-				gameObject = collectible.CollectibleGraphic.gameObject;
+				carried = collectible.CollectibleGraphic.gameObject;
 			}
 			else if (collectible is Lantern)
 			{
 				paramHash = AnimationConstants.LANTERN_PICKUP_HASH;
-				gameObject2 = collectible.CollectibleGraphic.gameObject;
+				secondCarried = collectible.CollectibleGraphic.gameObject;
 			}
-			helper = new AnimationHelper(player, paramHash, gameObject, gameObject2);
+			helper = new AnimationHelper(player, paramHash, carried, secondCarried);
 			// The model is turned only after the clip is chosen, so IsOnWall compares against the
 			// pre-turn model.
 			player.Model.transform.forward = rotationHelper.GetDirection(itemNode);
