@@ -25,8 +25,8 @@ namespace Game
 			// the flags.
 			if (animateTarget)
 			{
-				AnimatorParamData value = new AnimatorParamData(pullableAnimator, pullable.StateHandler, paramHash);
-				this.helper = new AnimationHelper(player, paramHash, value, null);
+				AnimatorParamData pullableData = new AnimatorParamData(pullableAnimator, pullable.StateHandler, paramHash);
+				this.helper = new AnimationHelper(player, paramHash, pullableData, null);
 			}
 			else
 			{
@@ -44,16 +44,16 @@ namespace Game
 			this.helper.Dispose();
 		}
 
-		private void SetProperLayerWeight(AnimatorWrapper pushableAnimator, Player player)
+		private void SetProperLayerWeight(AnimatorWrapper pullableAnimator, Player player)
 		{
 			// Objects without a HeavyToolLayer skip this. Otherwise the layer is fully on exactly
 			// when a hammer is held.
-			int layerIndex = pushableAnimator.GetLayerIndex("HeavyToolLayer");
+			int layerIndex = pullableAnimator.GetLayerIndex("HeavyToolLayer");
 			if (layerIndex != -1)
 			{
 				bool haveHammer = player.Inventory.Has<Hammer>();
-				pushableAnimator.SetLayerWeight(layerIndex, (!haveHammer) ? 0f : 1f);
-				pushableAnimator.TrySetBool(AnimationConstants.HAS_HEAVY_TOOL_HASH, haveHammer);
+				pullableAnimator.SetLayerWeight(layerIndex, (!haveHammer) ? 0f : 1f);
+				pullableAnimator.TrySetBool(AnimationConstants.HAS_HEAVY_TOOL_HASH, haveHammer);
 			}
 		}
 	}

@@ -40,9 +40,9 @@ namespace Game
 			IPushable pushable = pushableNode.SourceElement as IPushable;
 			this.pushableAnimator = pushable.AnimatorWrapper;
 			this.playerPushHash = AnimationConstants.PUSH_LONG_HASH;
-			float f = Mathf.Abs(pushableSource.SurfacePosition.y - pushableDestination.SurfacePosition.y);
+			float heightDifference = Mathf.Abs(pushableSource.SurfacePosition.y - pushableDestination.SurfacePosition.y);
 			// A height change over 0.4 counts as a fall.
-			bool willFall = f > 0.4f;
+			bool willFall = heightDifference > 0.4f;
 			if (pushableNode.SourceElement is IBarrel)
 			{
 				HandleBarrel(willFall);
@@ -52,7 +52,7 @@ namespace Game
 				HandleDesk(willFall);
 			}
 			SetProperLayerWeight(this.pushableAnimator, player);
-			this.pushableAnimator.TrySetFloat(AnimationConstants.JUMP_HEIGHT_HASH, f);
+			this.pushableAnimator.TrySetFloat(AnimationConstants.JUMP_HEIGHT_HASH, heightDifference);
 			// A hash of 0 means no such parameter; only desks set a fall hash.
 			if (this.pushableFallHash != 0)
 			{
@@ -70,7 +70,7 @@ namespace Game
 			player.AnimatorWrapper.SetBool(AnimationConstants.CART_HASH, pushableNode.SourceElement is ShoppingCart);
 			if (animateTarget)
 			{
-				AnimatorParamData value = default(AnimatorParamData);
+				AnimatorParamData pushableData = default(AnimatorParamData);
 				// Slippery destinations and keep-motion objects get an ice-entry step unless they
 				// fall. Rotatable ones store the angle and reset it, so the final Rotate turns by
 				// 0.
@@ -78,11 +78,11 @@ namespace Game
 				{
 					if (!willFall)
 					{
-						value = new AnimatorParamData(this.pushableAnimator, pushable.StateHandler, this.playerPushHash, AnimationConstants.ENTER_ICE_HASH);
+						pushableData = new AnimatorParamData(this.pushableAnimator, pushable.StateHandler, this.playerPushHash, AnimationConstants.ENTER_ICE_HASH);
 					}
 					else
 					{
-						value = new AnimatorParamData(this.pushableAnimator, pushable.StateHandler, this.playerPushHash);
+						pushableData = new AnimatorParamData(this.pushableAnimator, pushable.StateHandler, this.playerPushHash);
 					}
 					IRotatable rotatable = pushableNode.SourceElement as IRotatable;
 					if (rotatable != null)
@@ -93,9 +93,9 @@ namespace Game
 				}
 				else
 				{
-					value = new AnimatorParamData(this.pushableAnimator, pushable.StateHandler, this.playerPushHash);
+					pushableData = new AnimatorParamData(this.pushableAnimator, pushable.StateHandler, this.playerPushHash);
 				}
-				this.helper = new AnimationHelper(player, this.playerPushHash, value, null);
+				this.helper = new AnimationHelper(player, this.playerPushHash, pushableData, null);
 			}
 			else
 			{
