@@ -21,9 +21,9 @@ namespace Game
 
         [SerializeField] private Renderer[] targetedRenderers;
         [Serializable]
-        public struct RTT
+        public struct RendererTextures
         {
-            public RTT(Renderer renderer, Texture defaultTexture, Texture occludedTexture)
+            public RendererTextures(Renderer renderer, Texture defaultTexture, Texture occludedTexture)
             {
                 Renderer = renderer;
                 DefaultTexture = defaultTexture;
@@ -35,7 +35,7 @@ namespace Game
             public Texture OccludedTexture { get; private set; }
         }
 
-        private List<RTT> lookup = new List<RTT>();
+        private List<RendererTextures> lookup = new List<RendererTextures>();
 
         void Awake()
         {
@@ -59,8 +59,8 @@ namespace Game
                     return;
                 }
 
-                RTT rtt = new RTT(renderer, defTex, occTex);
-                lookup.Add(rtt);
+                RendererTextures entry = new RendererTextures(renderer, defTex, occTex);
+                lookup.Add(entry);
             }
 
             // Applies the current mode once at startup, since the event only reports later
@@ -91,9 +91,9 @@ namespace Game
             MakePretty(lookup, pretty);
         }
 
-        private void MakePretty(List<RTT> lookup, bool pretty)
+        private void MakePretty(List<RendererTextures> entries, bool pretty)
         {
-            foreach (var value in lookup)
+            foreach (var value in entries)
             {
                 var mat = value.Renderer.material;
 
