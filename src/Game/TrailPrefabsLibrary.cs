@@ -68,9 +68,9 @@ namespace Game
         {
             for (int i = 0; i < trailPrefabs.Count; i++)
             {
-                var t1 = trailPrefabs[i].Type.LoadType();
-                var t2 = spiller.GetType();
-                if (t1 == t2) return trailPrefabs[i];
+                var entryType = trailPrefabs[i].Type.LoadType();
+                var spillerType = spiller.GetType();
+                if (entryType == spillerType) return trailPrefabs[i];
             }
 
             return null;
