@@ -36,8 +36,7 @@ namespace Game
             if (prefabs != null)
             {
                 var prefab = prefabs.SpillPrefabOptions.Random();
-                var spill = GameObject.Instantiate(prefab, position, orientation);
-                return spill;
+                return GameObject.Instantiate(prefab, position, orientation);
             }
 
             return null;
@@ -51,9 +50,7 @@ namespace Game
             if (prefabs != null)
             {
                 var prefab = prefabs.SmearPrefabOptions.Random();
-                var smear = GameObject.Instantiate(prefab, position, orientation);
-
-                return smear;
+                return GameObject.Instantiate(prefab, position, orientation);
             }
 
             return null;
