@@ -10,23 +10,23 @@ namespace Game
     /// </summary>
     public class TypeCreator<T>
     {
-        private IEnumerable<Type> allRules;
+        private IEnumerable<Type> types;
 
         public TypeCreator()
         {
-            allRules = Reflect.AllTypesFrom<T>();
+            types = Reflect.AllTypesFrom<T>();
         }
 
 
         public List<T> CreateAll(Player player, LevelGraph graph)
         {
             List<T> results = new List<T>();
-            foreach (Type type in allRules)
+            foreach (Type type in types)
             {
                 // Each type needs a public constructor taking (Player, LevelGraph); Activator
                 // throws if one is missing.
-                T r = (T)Activator.CreateInstance(type, player, graph);
-                results.Add(r);
+                T instance = (T)Activator.CreateInstance(type, player, graph);
+                results.Add(instance);
             }
 
             return results;
