@@ -275,9 +275,9 @@ namespace Game
                 // product and a steep drop can fail the 60 degree check.
                 if (Vector3.Dot(dir, (other.SurfacePosition - floor.SurfacePosition).normalized) > 0.5f)
                 {
-                    Vector3 sourceFloorPosition = other.SurfacePosition;
+                    Vector3 targetFloorPosition = other.SurfacePosition;
 
-                    if (sourceFloorPosition.y - floor.SurfacePosition.y < 0.2f && mover.SourceElement != null && !graph.OnSameNode(other, player.CurrentNode))
+                    if (targetFloorPosition.y - floor.SurfacePosition.y < 0.2f && mover.SourceElement != null && !graph.OnSameNode(other, player.CurrentNode))
                     {
                         yield return AnimateTo(other, mover);
 
