@@ -254,9 +254,7 @@ namespace Game
         {
             // The player's helper has no target node, so the movable is taken from the animated
             // element in that case.
-            IMovable movable = (helper.Target == null) ? helper.Animated as IMovable : helper.Target.SourceElement as IMovable;
-
-            return movable;
+            return (helper.Target == null) ? helper.Animated as IMovable : helper.Target.SourceElement as IMovable;
         }
         /// <summary>
         /// Moves a mover that has no animation. It refuses to enter the tile the player stands on
