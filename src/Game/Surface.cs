@@ -127,28 +127,28 @@ namespace Game
 				size.z *= 0f;
 			}
 			// The base transform is used when it is set, otherwise this object's own transform.
-			Transform transform = ((!(baseTransform != null)) ? base.transform : BaseTransform);
-			Vector3 zero = Vector3.zero;
+			Transform drawTransform = ((!(baseTransform != null)) ? base.transform : BaseTransform);
+			Vector3 offset = Vector3.zero;
 			if (baseTransform != null)
 			{
 				float surfaceHeight = SurfaceHeight;
-				Vector3 position = transform.position;
+				Vector3 position = drawTransform.position;
 				// This offset in local space lifts the drawn plane to SurfaceHeight. It assumes
 				// the transform is not scaled on Y.
-				zero.y = surfaceHeight - position.y;
+				offset.y = surfaceHeight - position.y;
 			}
 			// The gizmo matrix is saved and put back at the end so that gizmos drawn later are not
 			// affected.
-			Matrix4x4 matrix = Gizmos.matrix;
-			Matrix4x4 localToWorldMatrix = transform.localToWorldMatrix;
+			Matrix4x4 previousMatrix = Gizmos.matrix;
+			Matrix4x4 localToWorldMatrix = drawTransform.localToWorldMatrix;
 			Gizmos.matrix = localToWorldMatrix;
 			Gizmos.color = color;
-			Gizmos.DrawCube(zero, size);
+			Gizmos.DrawCube(offset, size);
 			color.a = alpha;
 			Gizmos.color = color;
-			Gizmos.DrawWireCube(zero, size);
+			Gizmos.DrawWireCube(offset, size);
 			Gizmos.color = Color.white;
-			Gizmos.matrix = matrix;
+			Gizmos.matrix = previousMatrix;
 		}
     }
 }
