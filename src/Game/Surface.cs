@@ -131,17 +131,14 @@ namespace Game
 			Vector3 offset = Vector3.zero;
 			if (baseTransform != null)
 			{
-				float surfaceHeight = SurfaceHeight;
-				Vector3 position = drawTransform.position;
 				// This offset in local space lifts the drawn plane to SurfaceHeight. It assumes
 				// the transform is not scaled on Y.
-				offset.y = surfaceHeight - position.y;
+				offset.y = SurfaceHeight - drawTransform.position.y;
 			}
 			// The gizmo matrix is saved and put back at the end so that gizmos drawn later are not
 			// affected.
 			Matrix4x4 previousMatrix = Gizmos.matrix;
-			Matrix4x4 localToWorldMatrix = drawTransform.localToWorldMatrix;
-			Gizmos.matrix = localToWorldMatrix;
+			Gizmos.matrix = drawTransform.localToWorldMatrix;
 			Gizmos.color = color;
 			Gizmos.DrawCube(offset, size);
 			color.a = alpha;
