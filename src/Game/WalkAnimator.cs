@@ -36,13 +36,13 @@ namespace Game
                     // own animator plays the walk hash.
                     if (myFloatableDst == null || !myFloatableDst.IsFloating)
                     {
-                        bool horizontalComponent;
-                        // Only the horizontal flag is wanted here, so the two hashes passed are
+                        bool flip;
+                        // Only the flip flag is wanted here, so the two hashes passed are
                         // zero and the return value is ignored.
-                        destination.SourceElement.PickOrientationBasedAnimationHash(player.Model.transform.forward, 0, 0, out horizontalComponent);
+                        destination.SourceElement.PickOrientationBasedAnimationHash(player.Model.transform.forward, 0, 0, out flip);
                         
                         AnimatorWrapper wrapper = myFloatableSrc.AnimatorWrapper;
-                        wrapper.SetBool(AnimationConstants.FLIP_PUSH_PULL_DIRECTION_HASH, horizontalComponent);
+                        wrapper.SetBool(AnimationConstants.FLIP_PUSH_PULL_DIRECTION_HASH, flip);
                         pushPullData = new AnimatorParamData(wrapper, 
                             myFloatableSrc.StateHandler, AnimationConstants.WALK_HASH);
                     }
@@ -54,14 +54,14 @@ namespace Game
             {
                 if (myFloatableDest.IsFloating)
                 {
-                    bool horizontalComponent;
+                    bool flip;
                     // Landing on a floating element replaces the walk with a long or wide jump,
                     // chosen from the player's heading relative to it.
                     animationHash = destination.SourceElement.PickOrientationBasedAnimationHash(player.Model.transform.forward,
-                        AnimationConstants.JUMP_FLOATING_LONG_HASH, AnimationConstants.JUMP_FLOATING_WIDE_HASH, out horizontalComponent);
+                        AnimationConstants.JUMP_FLOATING_LONG_HASH, AnimationConstants.JUMP_FLOATING_WIDE_HASH, out flip);
                     
                     AnimatorWrapper wrapper = myFloatableDest.AnimatorWrapper;
-                    wrapper.SetBool(AnimationConstants.FLIP_PUSH_PULL_DIRECTION_HASH, horizontalComponent);
+                    wrapper.SetBool(AnimationConstants.FLIP_PUSH_PULL_DIRECTION_HASH, flip);
                     liftData = new AnimatorParamData(wrapper, 
                         myFloatableDest.StateHandler, animationHash);
                 }
