@@ -99,25 +99,25 @@ namespace Game {
       float contentVisiblePosition = ((contentSize - viewportSize) * NormalizedPosition) - contentSize;
       float contentBottomBoundary = contentVisiblePosition + viewportSize;
 
-      float newY;
+      float newPosition;
 
       if (itemTopBoundary > contentBottomBoundary) { //item is up
         // The extra 30% of the item's size keeps it away from the viewport edge rather than flush
         // against it.
-        newY = itemTopBoundary - viewportSize + (itemSize * 0.3f);
+        newPosition = itemTopBoundary - viewportSize + (itemSize * 0.3f);
       } else if (itemBottomBoundary < contentVisiblePosition) { //item is down
-        newY = itemBottomBoundary - (itemSize * 0.3f);
+        newPosition = itemBottomBoundary - (itemSize * 0.3f);
       } else {
         //item is fully visible
         return;
       }
 
-      // Inverse of the mapping above. With a content of 1000 and a viewport of 400, newY -400 maps
+      // Inverse of the mapping above. With a content of 1000 and a viewport of 400, newPosition -400 maps
       // back to (600) / 600 = 1.
-      float newNormalizedY = (newY + contentSize) / (contentSize - viewportSize);
+      float newNormalizedPosition = (newPosition + contentSize) / (contentSize - viewportSize);
 
       // Clamped so items near either end scroll only as far as the content allows.
-      NormalizedPosition = Mathf.Clamp01(newNormalizedY);
+      NormalizedPosition = Mathf.Clamp01(newNormalizedPosition);
     }
   }
 }
