@@ -64,9 +64,7 @@ namespace Game {
     protected void Focus(int index) {
       // Indices past the end are ignored.
       if (index < items.Count) {
-        RectTransform rect = items[index];
-
-        Focus(rect);
+        Focus(items[index]);
       }
     }
 
