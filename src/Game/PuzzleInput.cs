@@ -141,16 +141,16 @@ namespace Game
             var pos = gizmo.GizmoPosition();
             
             Direction = direction;
-            var intType = direction == DirectionCommand.Left ? InteractionPrefabs.InteractionType.SwitchButtonLeft : InteractionPrefabs.InteractionType.SwitchButtonRight;
+            var interactionType = direction == DirectionCommand.Left ? InteractionPrefabs.InteractionType.SwitchButtonLeft : InteractionPrefabs.InteractionType.SwitchButtonRight;
             // Side axis: forward crossed with up, scaled to 0.35. For forward (0,0,1) this is
             // (0.35,0,0), and Left uses the negated vector.
-            var upv = (Vector3.Cross(forw, Vector3.up) * 0.35f);
-            var posoffset = direction == DirectionCommand.Left ? -upv : upv; 
+            var sideOffset = (Vector3.Cross(forw, Vector3.up) * 0.35f);
+            var buttonOffset = direction == DirectionCommand.Left ? -sideOffset : sideOffset; 
             // The shifted position is kept and passed to the command, so it reports where this
             // side's button actually sits.
-            GizmoPosition = pos + posoffset;
+            GizmoPosition = pos + buttonOffset;
             
-            var icomp = prefabs.InstantiateInteractionPrefab(intType, GizmoPosition, forw);
+            var icomp = prefabs.InstantiateInteractionPrefab(interactionType, GizmoPosition, forw);
             
             AddInteractor(icomp, node);
         }
