@@ -89,8 +89,8 @@ namespace Game
 			// product.
 			direction = direction.xoz();
 			direction = direction.normalized;
-			Vector3 barrelDir = (element as IIrregularShape).Forward;
-			float dot = Vector3.Dot(direction, barrelDir);
+			Vector3 elementForward = (element as IIrregularShape).Forward;
+			float dot = Vector3.Dot(direction, elementForward);
 			if (Mathf.Abs(dot) > 0.7f)
 			{
 				opposingDirection = dot < 0;
@@ -99,8 +99,8 @@ namespace Game
 
 			// The cross product of Forward and up gives the horizontal side axis, so the sign of
 			// this dot tells which side the push comes from.
-			Vector3 offset = Vector3.Cross(barrelDir, Vector3.up);
-			dot = Vector3.Dot(direction, offset);
+			Vector3 sideAxis = Vector3.Cross(elementForward, Vector3.up);
+			dot = Vector3.Dot(direction, sideAxis);
 			opposingDirection = dot < 0;
 			return perpendicularHash;
 		}
