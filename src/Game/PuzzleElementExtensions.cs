@@ -77,9 +77,7 @@ namespace Game
 		public static int PickOrientationBasedAnimationHash(this PuzzleElement element, Vector3 direction,
 			int sameDirectionHash, int perpendicularHash, out bool opposingDirection)
 		{
-			bool isIrregular = element.IsIrregularShape();
-
-			if (!isIrregular)
+			if (!element.IsIrregularShape())
 			{
 				opposingDirection = false;
 				return sameDirectionHash;
