@@ -56,7 +56,7 @@ namespace Game
                 var dir = (otherNode.Position - player.CurrentNode.SurfacePosition).xoz().normalized;
                 // The cast needs no null check because GetNearby was filtered to
                 // IManipulableSwitch.
-                var s = otherNode.SourceElement as IManipulableSwitch;
+                var manipulableSwitch = otherNode.SourceElement as IManipulableSwitch;
 
                 if (hintPlaybackService.CanShowCurrentHint)
                 {
@@ -74,7 +74,7 @@ namespace Game
                     // back toward the player within about 53 degrees.
                     if (Vector3.SqrMagnitude(otherNode.Position - player.CurrentNode.SurfacePosition) < 0.605f
                         && otherNode.Position.y > player.CurrentNode.SurfacePosition.y + 0.1f
-                        && Vector3.Dot(dir, s.Forward) < -0.6f)
+                        && Vector3.Dot(dir, manipulableSwitch.Forward) < -0.6f)
                     {
                         inputs.Add(new SwitchInput(player, graph, otherNode));
                     }

@@ -63,14 +63,14 @@ namespace Game
                 else
                 {
                     var dir = (nearbyNode.Position - player.CurrentNode.SurfacePosition).xoz().normalized;
-                    var s = nearbyNode.SourceElement as IVehicleEntrance;
+                    var entrance = nearbyNode.SourceElement as IVehicleEntrance;
 
                     // Same reach test as SwitchRule: squared distance under 0.605, more than 0.1
                     // above the surface, and entrance Forward facing the player with a dot below
                     // -0.6.
                     if (Vector3.SqrMagnitude(nearbyNode.Position - player.CurrentNode.SurfacePosition) < 0.605f
                         && nearbyNode.Position.y > player.CurrentNode.SurfacePosition.y + 0.1f
-                        && Vector3.Dot(dir, s.Forward) < -0.6f)
+                        && Vector3.Dot(dir, entrance.Forward) < -0.6f)
                     {
                         inputs.Add(new EnterVehicleInput(player, graph, nearbyNode));
                     }
