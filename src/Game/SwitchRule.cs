@@ -72,7 +72,7 @@ namespace Game
                     // A squared distance under 0.605 is a reach of about 0.78. The switch must be
                     // over 0.1 above the surface, and a dot below -0.6 means its Forward points
                     // back toward the player within about 53 degrees.
-                    if (Vector3.SqrMagnitude(otherNode.Position - player.CurrentNode.SurfacePosition) < 0.605f
+                    if (Vector3.SqrMagnitude(otherNode.Position - player.CurrentNode.SurfacePosition) < DistanceConstants.SQR_HALF_DISTANCE
                         && otherNode.Position.y > player.CurrentNode.SurfacePosition.y + 0.1f
                         && Vector3.Dot(dir, manipulableSwitch.Forward) < -0.6f)
                     {

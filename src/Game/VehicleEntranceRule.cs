@@ -68,7 +68,7 @@ namespace Game
                     // Same reach test as SwitchRule: squared distance under 0.605, more than 0.1
                     // above the surface, and entrance Forward facing the player with a dot below
                     // -0.6.
-                    if (Vector3.SqrMagnitude(nearbyNode.Position - player.CurrentNode.SurfacePosition) < 0.605f
+                    if (Vector3.SqrMagnitude(nearbyNode.Position - player.CurrentNode.SurfacePosition) < DistanceConstants.SQR_HALF_DISTANCE
                         && nearbyNode.Position.y > player.CurrentNode.SurfacePosition.y + 0.1f
                         && Vector3.Dot(dir, entrance.Forward) < -0.6f)
                     {
