@@ -19,8 +19,8 @@ namespace Game
             List<Node> switchableNodes = graph.GetNodes<ISwitchable>();
             for (int i = 0; i < switchableNodes.Count; i++)
             {
-                Node switchable = switchableNodes[i];
-                ISwitchable swb = (ISwitchable)switchable.SourceElement;
+                Node switchableNode = switchableNodes[i];
+                ISwitchable switchable = (ISwitchable)switchableNode.SourceElement;
                 bool isOn = true;
                 for (int j = 0; j < switchNodes.Count; j++)
                 {
@@ -30,17 +30,17 @@ namespace Game
                     // Switches are bound by the same rule the switch executor uses, equal ID and
                     // same ParentBlock. Manipulable switches are reset to StartOn first, and the
                     // switchable is on only when all its switches are on.
-                    if (swb.ID == sw.ID && switchable.SourceElement.ParentBlock == switchNode.SourceElement.ParentBlock)
+                    if (switchable.ID == sw.ID && switchableNode.SourceElement.ParentBlock == switchNode.SourceElement.ParentBlock)
                     {
-                        IManipulableSwitch swc = sw as IManipulableSwitch;
-                        if (swc != null)
+                        IManipulableSwitch manipulableSwitch = sw as IManipulableSwitch;
+                        if (manipulableSwitch != null)
                         {
-                            sw.IsOn = swc.StartOn;
+                            sw.IsOn = manipulableSwitch.StartOn;
                         }
                         isOn = isOn && sw.IsOn;
                     }
                 }
-                swb.IsOn = isOn;
+                switchable.IsOn = isOn;
             }
         }
     }
