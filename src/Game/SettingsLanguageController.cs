@@ -47,17 +47,17 @@ namespace Game
                 {
                     // Muted while it is switched on, so the initial selection makes no click
                     // sound.
-                    var at = prefab.GetComponent<AudioToggleComponent>();
-                    if(at != null)
+                    var audioToggle = prefab.GetComponent<AudioToggleComponent>();
+                    if(audioToggle != null)
                     {
-                        at.Mute();
+                        audioToggle.Mute();
                     }
                     // Set before the listener is added, so the current language is not reapplied
                     // on start.
                     toggle.isOn = true;
-                    if (at != null)
+                    if (audioToggle != null)
                     {
-                        at.Unmute();
+                        audioToggle.Unmute();
                     }
                 }
 
