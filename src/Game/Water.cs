@@ -164,9 +164,9 @@ namespace Game
         /// No clamp is applied, so a negative level is stored as it is. The graphic is hidden at
         /// zero or below.
         /// </summary>
-        public void SetLevel(float amount)
+        public void SetLevel(float level)
         {
-            currentHeight = amount;
+            currentHeight = level;
             Vector3 position = graphic.transform.position;
             position.y = BoundingBox.min.y + currentHeight;
             graphic.transform.position = position;
