@@ -22,17 +22,17 @@ namespace Game
         {
             // Removing first keeps the handler registered once, so a single press never opens the
             // address twice.
-            trailerButton.UnsubscribeToSubmit(OnTrailerButtonClickedEvent);
-            trailerButton.SubscribeToSubmit(OnTrailerButtonClickedEvent);
+            trailerButton.UnsubscribeToSubmit(OnButtonClicked);
+            trailerButton.SubscribeToSubmit(OnButtonClicked);
         }
 
         protected void OnDestroy()
         {
             // Detach so presses stop reaching this button after it leaves the scene.
-            trailerButton.UnsubscribeToSubmit(OnTrailerButtonClickedEvent);
+            trailerButton.UnsubscribeToSubmit(OnButtonClicked);
         }
 
-        protected virtual void OnTrailerButtonClickedEvent()
+        protected virtual void OnButtonClicked()
         {
             Application.OpenURL(URL);
         }
