@@ -68,12 +68,12 @@ namespace Game
 		
 				// The surface under the object is read before animating, while the object still
 				// rests on it.
-				Node nodeBelowDesk = graph.NodeBelow<ISurface>(objectToPull);
+				Node nodeBelowObject = graph.NodeBelow<ISurface>(objectToPull);
 
 				animator.Animate( () =>
 				{
 					Completed = true;
-					parentingService.MoveItemForReparenting(objectToPull, nodeBelowDesk, player.CurrentNode);
+					parentingService.MoveItemForReparenting(objectToPull, nodeBelowObject, player.CurrentNode);
                     // Objects that keep motion teleport to their new cell; the others move
                     // normally.
                     if (objectToPull.SourceElement is IKeepMotionable)

@@ -57,9 +57,9 @@ namespace Game
             for (int idx = 0; idx < nearbyNodes.Count; idx++)
             {
                 var possibleTarget = nearbyNodes[idx];
-                var nodesAbove = graph.HasNodeStackedOnTop<IMovable>(possibleTarget);
+                var hasMovableOnTop = graph.HasNodeStackedOnTop<IMovable>(possibleTarget);
                 // Objects that float or carry a movable on top are skipped.
-                if (possibleTarget.SourceElement.IsFloating() || nodesAbove) continue;
+                if (possibleTarget.SourceElement.IsFloating() || hasMovableOnTop) continue;
 
                 var surfaceBelow = graph.NodeBelow<PuzzleElement>(possibleTarget, false);
 
