@@ -18,7 +18,7 @@ public class ShowLocationTextForIntro : MonoBehaviour
     [SerializeField] private UnityEngine.UI.Text textfield;
     private void Start()
     {
-        string locHeadder = ScriptLocalization.Chapter_Info.info_location;
+        string locationHeader = ScriptLocalization.Chapter_Info.info_location;
         string valueString = string.Empty; 
         // Values other than 1 to 3 leave the value empty. For example, loc 0 shows the header
         // followed by ": " and nothing after it.
@@ -29,6 +29,6 @@ public class ShowLocationTextForIntro : MonoBehaviour
         if (loc == 3)
             valueString = ScriptLocalization.Chapter_Info.orlando_location;
 
-        textfield.text = locHeadder + ": " + valueString;
+        textfield.text = locationHeader + ": " + valueString;
     }
 }

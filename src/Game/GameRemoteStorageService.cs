@@ -58,7 +58,7 @@ namespace Game {
 
         public void Save() {
             var dataPacketList = GetPacketsToSave();
-            steamRemoteStorageService.SafeToCloud(dataPacketList);
+            steamRemoteStorageService.SaveToCloud(dataPacketList);
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ namespace Game
 {
     public class ResolutionService : IService
     {
-        private const string RESOLUTION_SAVE_DATA_KEU = "ResolutionSaveData";
+        private const string RESOLUTION_SAVE_DATA_KEY = "ResolutionSaveData";
         private const string RESOLUTION_WIDTH_KEY = "ResolutionWidth";
         private const string RESOLUTION_HEIGHT_KEY = "ResolutionHeight";
         private const string FULLSCREEN_KEY = "FullScreen";
@@ -20,7 +20,7 @@ namespace Game
             this.localDataManager = localDataManager;
             // The packet is fetched once and kept, so every later Set and Save writes into this
             // same packet.
-            resolutionSaveData = localDataManager.GetDataPacket(RESOLUTION_SAVE_DATA_KEU, true);
+            resolutionSaveData = localDataManager.GetDataPacket(RESOLUTION_SAVE_DATA_KEY, true);
             GetAndApplySupportedResolutions();
         }
 

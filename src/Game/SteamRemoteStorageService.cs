@@ -11,8 +11,8 @@ namespace Game
 {
 	public class SteamRemoteStorageService : IService
 	{
-		public delegate void AsyncFileFileReadCompletedHandler(DataPacket dataPacket, bool finalPacket);
-		public event AsyncFileFileReadCompletedHandler OnAsyncFileReadCompleted = delegate { };
+		public delegate void AsyncFileReadCompletedHandler(DataPacket dataPacket, bool finalPacket);
+		public event AsyncFileReadCompletedHandler OnAsyncFileReadCompleted = delegate { };
 
 		private CallResult<RemoteStorageFileWriteAsyncComplete_t> OnRemoteStorageFileWriteAsyncCompleteCallResult;
 		private CallResult<RemoteStorageFileReadAsyncComplete_t> OnRemoteStorageFileReadAsyncCompleteCallResult;
@@ -79,7 +79,7 @@ namespace Game
         /// Each packet is written as "&lt;Identifier&gt;.dat" holding UTF-8 JSON. Write completions
         /// are not checked.
         /// </summary>
-        public void SafeToCloudAsync(List<DataPacket> dataPackets)
+        public void SaveToCloudAsync(List<DataPacket> dataPackets)
 		{
 			if (!IsSteamCloudEnabled) { return; }
 
@@ -98,7 +98,7 @@ namespace Game
 			}
 		}
 
-        public void SafeToCloud(List<DataPacket> dataPackets)
+        public void SaveToCloud(List<DataPacket> dataPackets)
 		{
 			if (!IsSteamCloudEnabled) { return; }
 

@@ -28,8 +28,8 @@ namespace Game
 			Fenralor.Utils.Services.GlobalServiceLocator.Instance.Get<Fenralor.Utils.Events.GlobalEvents>().Invoke(new HintEntry(CommandConstants.WALK_COMMAND, fromNode.SurfacePosition, destinationNode.SurfacePosition));
             this.InteractionInfo.AddInfoComponent(new SurfaceNavigationInfo(fromNode.SourceElement, destinationNode.SourceElement));
 
-            var destinationSlippyness = destinationNode.SourceElement as ISlippery;
-            if (destinationSlippyness != null && destinationSlippyness.IsSlippery)
+            var destinationSlippery = destinationNode.SourceElement as ISlippery;
+            if (destinationSlippery != null && destinationSlippery.IsSlippery)
             {
                 // Facing is set on the horizontal plane only, e.g. a step from (0,0,0) to (1,2,0)
                 // faces (1,0,0).
