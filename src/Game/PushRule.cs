@@ -114,9 +114,7 @@ namespace Game
             for (int idx = 0; idx < blockingNodes.Count; idx++)
             {
                 var possibleObstruction = blockingNodes[idx];
-                bool posibbleIsObstructing = graph.IsObstructed(nodeA, nodeB);
-
-                if (posibbleIsObstructing == true)
+                if (graph.IsObstructed(nodeA, nodeB))
                 {
                     return possibleObstruction.SourceElement.IsBlocking;
                 }
