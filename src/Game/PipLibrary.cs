@@ -56,8 +56,7 @@ namespace Game
 					Type puzzleElementType = pipVisualization.surfaceType.LoadType();
 					if (targetType == puzzleElementType)
 					{
-						GameObject result = (GameObject)Instantiate(pipVisualization.PipPrefab);
-						return result;
+						return Instantiate(pipVisualization.PipPrefab);
 					}
 				}
 			}
