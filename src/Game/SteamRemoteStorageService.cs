@@ -147,8 +147,7 @@ namespace Game
 			// Replace removes ".dat" wherever it occurs in the name, not only at the end.
 			string dataPacketIdentifier = fileName.Replace(DATA_EXTENSION, string.Empty);
 
-			DataPacket dataPacket = new DataPacket(dataPacketIdentifier, container);
-			return dataPacket;
+			return new DataPacket(dataPacketIdentifier, container);
 		}
 
 		private byte[] PrepareDataFromDataPacket(DataPacket dataPacket, out string fileName, out int dataSize)
