@@ -59,8 +59,7 @@ namespace Game
                 // Every matching entry spawns its own effect, so overlapping entries stack.
                 if (effect.Impactor.IsOfType(impactor))
                 {
-                    var impactEffect = objectImpactEffects[i];
-                    if (impactEffect.SurfaceType == surface)
+                    if (effect.SurfaceType == surface)
                     {
                         var prefab = GetImpactEffect(objectImpactEffects[i].ImpactEffects, layer);
                         if (prefab != null)
