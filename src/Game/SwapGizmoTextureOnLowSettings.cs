@@ -79,8 +79,7 @@ namespace Game
 
         private void OnGraphicsSettingsChangedEvent(GraphicsSettingsChangedEvent evt)
         {
-            var newGraphicsMode = evt.Mode;
-            SetToGraphicsMode(newGraphicsMode);
+            SetToGraphicsMode(evt.Mode);
         }
 
         private void SetToGraphicsMode(GraphicsMode mode)
