@@ -11,9 +11,7 @@ namespace Game
 		protected void Awake()
 		{
 			CutsceneCameraService cameraService = GlobalServiceLocator.Instance.Get<CutsceneCameraService>();
-			Camera camera = GetComponent<Camera>();
-
-			cameraService.RegisterCamera(camera);
+			cameraService.RegisterCamera(GetComponent<Camera>());
 		}
 	}
 }
