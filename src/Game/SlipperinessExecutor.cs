@@ -254,9 +254,7 @@ namespace Game
         {
             // The player's helper has no target node, so the movable is taken from the animated
             // element in that case.
-            IMovable movable = (helper.Target == null) ? helper.Animated as IMovable : helper.Target.SourceElement as IMovable;
-
-            return movable;
+            return (helper.Target == null) ? helper.Animated as IMovable : helper.Target.SourceElement as IMovable;
         }
         /// <summary>
         /// Moves a mover that has no animation. It refuses to enter the tile the player stands on
@@ -275,9 +273,9 @@ namespace Game
                 // product and a steep drop can fail the 60 degree check.
                 if (Vector3.Dot(dir, (other.SurfacePosition - floor.SurfacePosition).normalized) > 0.5f)
                 {
-                    Vector3 sourceFloorPosition = other.SurfacePosition;
+                    Vector3 targetFloorPosition = other.SurfacePosition;
 
-                    if (sourceFloorPosition.y - floor.SurfacePosition.y < 0.2f && mover.SourceElement != null && !graph.OnSameNode(other, player.CurrentNode))
+                    if (targetFloorPosition.y - floor.SurfacePosition.y < 0.2f && mover.SourceElement != null && !graph.OnSameNode(other, player.CurrentNode))
                     {
                         yield return AnimateTo(other, mover);
 

@@ -56,7 +56,7 @@ namespace Game
                 var dir = (otherNode.Position - player.CurrentNode.SurfacePosition).xoz().normalized;
                 // The cast needs no null check because GetNearby was filtered to
                 // IManipulableSwitch.
-                var s = otherNode.SourceElement as IManipulableSwitch;
+                var manipulableSwitch = otherNode.SourceElement as IManipulableSwitch;
 
                 if (hintPlaybackService.CanShowCurrentHint)
                 {
@@ -72,9 +72,9 @@ namespace Game
                     // A squared distance under 0.605 is a reach of about 0.78. The switch must be
                     // over 0.1 above the surface, and a dot below -0.6 means its Forward points
                     // back toward the player within about 53 degrees.
-                    if (Vector3.SqrMagnitude(otherNode.Position - player.CurrentNode.SurfacePosition) < 0.605f
+                    if (Vector3.SqrMagnitude(otherNode.Position - player.CurrentNode.SurfacePosition) < DistanceConstants.SQR_HALF_DISTANCE
                         && otherNode.Position.y > player.CurrentNode.SurfacePosition.y + 0.1f
-                        && Vector3.Dot(dir, s.Forward) < -0.6f)
+                        && Vector3.Dot(dir, manipulableSwitch.Forward) < -0.6f)
                     {
                         inputs.Add(new SwitchInput(player, graph, otherNode));
                     }

@@ -36,8 +36,7 @@ namespace Game
             if (prefabs != null)
             {
                 var prefab = prefabs.SpillPrefabOptions.Random();
-                var spill = GameObject.Instantiate(prefab, position, orientation);
-                return spill;
+                return GameObject.Instantiate(prefab, position, orientation);
             }
 
             return null;
@@ -51,9 +50,7 @@ namespace Game
             if (prefabs != null)
             {
                 var prefab = prefabs.SmearPrefabOptions.Random();
-                var smear = GameObject.Instantiate(prefab, position, orientation);
-
-                return smear;
+                return GameObject.Instantiate(prefab, position, orientation);
             }
 
             return null;
@@ -68,9 +65,9 @@ namespace Game
         {
             for (int i = 0; i < trailPrefabs.Count; i++)
             {
-                var t1 = trailPrefabs[i].Type.LoadType();
-                var t2 = spiller.GetType();
-                if (t1 == t2) return trailPrefabs[i];
+                var entryType = trailPrefabs[i].Type.LoadType();
+                var spillerType = spiller.GetType();
+                if (entryType == spillerType) return trailPrefabs[i];
             }
 
             return null;
