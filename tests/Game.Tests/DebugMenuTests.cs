@@ -33,15 +33,6 @@ namespace Game.Tests
             EngineLoop.Step();
         }
 
-        private static void OpenMenu()
-        {
-            GlobalServiceLocator.Instance.Get<DebugMenuBaseGUIService>();
-            Input.SetKey(KeyCode.BackQuote, true);
-            EngineLoop.Step();
-            Input.SetKey(KeyCode.BackQuote, false);
-            EngineLoop.Step();
-        }
-
         [Fact]
         public void TheMenuOpensWithItsKeyAndUnlocksEveryMission()
         {
@@ -49,7 +40,7 @@ namespace Game.Tests
             EngineLoop.Step();
             Assert.DoesNotContain("[Unlock]", GUI.LastShown);
 
-            OpenMenu();
+            Engine.ToggleDebugMenu();
             Click("Unlock");
             Click("Unlock all missions");
 
@@ -60,7 +51,7 @@ namespace Game.Tests
         [Fact]
         public void TheLogViewerShowsTheGamesLogLinesAndTheInputSchemeSwitches()
         {
-            OpenMenu();
+            Engine.ToggleDebugMenu();
             Debug.LogWarning("Something to see");
             Click("Throw exception (crash test)");
             Click("Logs");
@@ -80,7 +71,7 @@ namespace Game.Tests
             new GameObject("FPSMeter").AddComponent<FPSMeter>();
             GraphicsSettingsService graphics = GlobalServiceLocator.Instance.Get<GraphicsSettingsService>();
             graphics.CurrentSetting = GraphicsMode.MEDIUM;
-            OpenMenu();
+            Engine.ToggleDebugMenu();
             Click("Quality");
             Click(">");
             Click("Show FPS");

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Fenralor.Utils;
+using Fenralor.Utils.DebugMenu;
 using Fenralor.Utils.Events;
 using Fenralor.Utils.Flow;
 using Fenralor.Utils.Injection;
@@ -102,6 +103,18 @@ namespace Game.Tests
             EngineLoop.Step();
             Input.SetMouseButton(0, false);
             EngineLoop.Step(60);
+        }
+
+        /// <summary>
+        /// Presses the debug menu's key for a frame, as a user does: the menu opens, or closes when open.
+        /// </summary>
+        public static void ToggleDebugMenu()
+        {
+            GlobalServiceLocator.Instance.Get<DebugMenuBaseGUIService>();
+            Input.SetKey(KeyCode.BackQuote, true);
+            EngineLoop.Step();
+            Input.SetKey(KeyCode.BackQuote, false);
+            EngineLoop.Step();
         }
     }
 }

@@ -109,14 +109,6 @@ namespace Game.Tests
             Engine.Swipe(x, y);
         }
 
-        private static void ToggleDebugMenu()
-        {
-            Input.SetKey(KeyCode.BackQuote, true);
-            EngineLoop.Step();
-            Input.SetKey(KeyCode.BackQuote, false);
-            EngineLoop.Step();
-        }
-
         private Vector3 PlayerAt { get { return Player.CurrentNode.SurfacePosition; } }
 
         private int Count<T>() { return events.OfType<T>().Count(); }
@@ -183,14 +175,13 @@ namespace Game.Tests
             Assert.True(Player.Inputs.Count > 0);
 
             // the debug menu switches the input scheme to clicks and back: the swipe still moves
-            GlobalServiceLocator.Instance.Get<Fenralor.Utils.DebugMenu.DebugMenuBaseGUIService>();
-            ToggleDebugMenu();
+            Engine.ToggleDebugMenu();
             foreach (string button in new[] { "Input", "Click", "Swipe" })
             {
                 GUILayout.Click(button);
                 EngineLoop.Step();
             }
-            ToggleDebugMenu();
+            Engine.ToggleDebugMenu();
             Swipe(-1, 0);
             Assert.Equal(new Vector3(0, 0, 0), PlayerAt);
         }

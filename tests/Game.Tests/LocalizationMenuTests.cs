@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using Fenralor.Utils.Events;
 using Fenralor.Utils.Flow;
-using Fenralor.Utils.DebugMenu;
 using Fenralor.Utils.Services;
 using I2.Loc;
 using RenderHeads.Media.AVProVideo;
@@ -112,14 +111,13 @@ namespace Game.Tests
         {
             StartAppFlow();
             // the debug menu unlocks every chapter
-            GlobalServiceLocator.Instance.Get<DebugMenuBaseGUIService>();
-            Press(KeyCode.BackQuote);
+            Engine.ToggleDebugMenu();
             foreach (string button in new[] { "Unlock", "Unlock all missions" })
             {
                 GUILayout.Click(button);
                 EngineLoop.Step();
             }
-            Press(KeyCode.BackQuote);
+            Engine.ToggleDebugMenu();
             Click("OrlandoButton");
             EngineLoop.Step(120);
             // From this pose the ray to Orlando passes close by the ISS marker's box on screen.
