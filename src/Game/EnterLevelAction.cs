@@ -90,7 +90,6 @@ namespace Game
                 }
                 else
                 {
-                    player.StateHandler.BiomechanicStateEnteredEvent -= BiomechanicStateEnteredEvent;
                     communicationChannel.Invoke(new NextEvent());    
                 }
             }
