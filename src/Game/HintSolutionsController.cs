@@ -73,7 +73,8 @@ namespace Game
 
         private void OnEnable()
         {
-            // Start handles the first enable; later enables restore the subscription removed in OnDisable.
+            // Start handles the first enable; later enables restore the subscription removed in
+            // OnDisable.
             if (!started)
                 return;
             ConfigureHintButton(playbackService.PlaybackRunning);

@@ -32,8 +32,8 @@ namespace Game
             MoveVehicleAnimator animator = new MoveVehicleAnimator(player, targetNode, player.CurrentVehicle.AnimatorWrapper, forward);
             Vector3 hintEnd = targetNode.SurfacePosition;
             Node node = graph.GetNode(player.CurrentVehicle as PuzzleElement);
-            // For a bus, the hint's end point sits at the bus deck height rather than the target surface, so
-            // the hint draws along the vehicle's top.
+            // For a bus, the hint's end point sits at the bus deck height rather than the target
+            // surface, so the hint draws along the vehicle's top.
             Bus bus = node.SourceElement as Bus;
             if (bus != null)
                 hintEnd.y = bus.SurfaceHeight;

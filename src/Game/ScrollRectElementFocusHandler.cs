@@ -110,8 +110,8 @@ namespace Game {
         return;
       }
 
-      // Inverse of the mapping above. With a content of 1000 and a viewport of 400, newPosition -400 maps
-      // back to (600) / 600 = 1.
+      // Inverse of the mapping above. With a content of 1000 and a viewport of 400, newPosition
+      // -400 maps back to (600) / 600 = 1.
       float newNormalizedPosition = (newPosition + contentSize) / (contentSize - viewportSize);
 
       // Clamped so items near either end scroll only as far as the content allows.

@@ -189,7 +189,8 @@ namespace Fenralor.Utils.Components
                 data.SelectByDefault = defaultSelectedComponent.SelectByDefault;
             }
 
-            // The settings getter initializes if needed; without a settings component the control is set directly.
+            // The settings getter initializes if needed; without a settings component the control is
+            // set directly.
             if (SettingsComponent != null)
             {
                 SettingsComponent.SetData(data);
