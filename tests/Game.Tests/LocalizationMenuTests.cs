@@ -211,6 +211,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OnAppleTvTheSelectedChapterButtonGrows()
+        {
+            Application.platform = RuntimePlatform.tvOS;
+            try
+            {
+                StartAppFlow();
+                Assert.Equal(1.3f, EngineLoop.Find("DubaiButton").transform.localScale.x, 3);
+                Input.SetAxis("Vertical", -1f);
+                EngineLoop.Step();
+                Input.SetAxis("Vertical", 0f);
+                EngineLoop.Step();
+                Assert.NotEqual("DubaiButton", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+                Assert.Equal(1f, EngineLoop.Find("DubaiButton").transform.localScale.x, 3);
+            }
+            finally
+            {
+                Application.platform = RuntimePlatform.WindowsPlayer;
+            }
+        }
+
+        [Fact]
         public void TheLoadingScreenShowsTheMissionInTheCurrentLanguageThenTheLevelStarts()
         {
             StartAppFlow();

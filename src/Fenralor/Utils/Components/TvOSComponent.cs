@@ -50,6 +50,7 @@ namespace Fenralor.Utils.Components
         {
             component = GetComponent<T>();
             InputMappingService = GlobalServiceLocator.Instance.Get<InputMappingService>();
+            animate = mimicTvOS || Application.platform == RuntimePlatform.tvOS;
 
             // Initialize the button enforcer.
             if(Application.isPlaying)
