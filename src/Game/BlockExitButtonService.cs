@@ -14,7 +14,7 @@ namespace Game
     {
         public event Action<bool> OnStateChanged = delegate { };
 
-        public bool CanExitGame { get; private set; }
+        public bool CanExitGame { get; private set; } = true;
 
         public void Start()
         {

@@ -14,8 +14,9 @@ namespace Game
         {
             blockExitButtonService = GlobalServiceLocator.Instance.Get<BlockExitButtonService>();
             // Subscribed in Awake and removed in OnDestroy, so the handler lives as long as the
-            // object.
+            // object. The current state is applied at once, in case the scope already runs.
             blockExitButtonService.OnStateChanged += OnStateChanged;
+            OnStateChanged(blockExitButtonService.CanExitGame);
         }
 
         void OnDestroy()
