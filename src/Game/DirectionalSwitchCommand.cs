@@ -36,7 +36,7 @@ namespace Game
         /// </summary>
         public void Perform()
         {
-            GlobalServiceLocator.Instance.Get<GlobalEvents>().Invoke<HintEntry>(new HintEntry(CommandConstants.SWITCH_COMMAND, player.CurrentNode.SurfacePosition, null, gizmoPosition, switchNode.SurfacePosition));
+            GlobalServiceLocator.Instance.Get<GlobalEvents>().Invoke<HintEntry>(new HintEntry(command == DirectionCommand.Left ? CommandConstants.SWITCH_LEFT_COMMAND : CommandConstants.SWITCH_RIGHT_COMMAND, player.CurrentNode.SurfacePosition, null, gizmoPosition, switchNode.SurfacePosition));
             IDirectionalSwitch mySwitch = (IDirectionalSwitch) switchNode.SourceElement;
             mySwitch.PendingCommand = command;
             // Surrounding nodes are marked dirty so that links affected by the switch are rebuilt.

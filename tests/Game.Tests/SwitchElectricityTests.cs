@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Fenralor.Utils.Services;
 using UnityEngine;
@@ -155,6 +156,23 @@ namespace Game.Tests
         public void ADirectionalSwitchRunsTheConveyorUnderABox()
         {
             Load("Conveyor", "Dubai_02");
+            Tap(new Vector3(-0.35f, 0, -0.5f));
+            EngineLoop.Step(60);
+            Assert.Equal(new Vector3(2, 0, 1), At("Box@1,0,1"));
+        }
+
+        [Fact]
+        public void AHintOfADirectionalSwitchOffersTheSwitchDuringItsPlayback()
+        {
+            Load("Conveyor", "Dubai_02");
+            Tap(new Vector3(-0.35f, 0, -0.5f));
+            HintEntry hint = events.OfType<HintEntry>().Last();
+            Play("Conveyor", "Dubai_02", lines =>
+            {
+                GlobalServiceLocator.Instance.Get<HintPlaybackService>().SchedulePlayback("Switch", new List<HintEntry> { hint });
+                return lines;
+            });
+            Assert.Single(Player.Inputs.OfType<DirectionalSwitchInput>());
             Tap(new Vector3(-0.35f, 0, -0.5f));
             EngineLoop.Step(60);
             Assert.Equal(new Vector3(2, 0, 1), At("Box@1,0,1"));
