@@ -55,6 +55,10 @@ namespace Game {
             inputComponentList.Add(inputComponent);
         }
 
+        public void UnregisterInputComponent(IInputComponent inputComponent) {
+            inputComponentList.Remove(inputComponent);
+        }
+
         /// <summary>
         /// The update loop runs only in controller mode. Switching scheme calls Stop and then Start
         /// again.

@@ -39,14 +39,15 @@ namespace Game
         
         #region IDisposable implementation
         /// <summary>
-        /// Clears each node's highlight before disposing its button, undoing what AddInteractor
-        /// set.
+        /// Clears each node's highlight and drops its button from the selection service before
+        /// disposing it, undoing what AddInteractor set.
         /// </summary>
         public void Dispose()
         {
             foreach (var sender in interactors.Keys) {
                 var node = interactors[sender];
                 SetHighlight(node, false);
+                InputComponentSelectionService.UnregisterInputComponent(sender);
                 sender.Dispose();
             }
         }

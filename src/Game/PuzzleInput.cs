@@ -224,6 +224,7 @@ namespace Game
         public void Dispose ()
         {
             foreach (var icomp in interactors.Keys) {
+                GlobalServiceLocator.Instance.Get<InputComponentSelectionService>().UnregisterInputComponent(icomp);
                 icomp.Dispose ();
             }
         }

@@ -28,6 +28,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WithAControllerTheStickPicksThePushButtonAndThePlayerStillWalksAfterTwoPushes()
+        {
+            Play("PushAndPull", "Dubai_02", lines =>
+            {
+                GlobalServiceLocator.Instance.Get<InputSchemeService>().SetInputScheme(InputSchemeService.InputScheme.Controller);
+                return lines;
+            });
+            var mapping = GlobalServiceLocator.Instance.Get<ControllerInputMappingService>().GetCurrentMapping();
+            // the camera looks north, so the stick's right points east
+            Input.SetAxis(mapping.RightStickHorizontalAxis, 1);
+            for (int i = 0; i < 2; i++)
+            {
+                EngineLoop.Step(2);
+                Input.SetButton(mapping.Button0, true);
+                EngineLoop.Step();
+                Input.SetButton(mapping.Button0, false);
+                EngineLoop.Step(60);
+            }
+            Assert.Equal(new Vector3(3, 0, 0), At("MetalBox@1,0,0"));
+            // the first push's button, gone, lay where the player now stands
+            Input.SetAxis(mapping.RightStickHorizontalAxis, 0);
+            EngineLoop.Step(2);
+            Input.SetAxis(mapping.LeftStickHorizontalAxis, -1);
+            EngineLoop.Step(2);
+            Input.SetAxis(mapping.LeftStickHorizontalAxis, 0);
+            EngineLoop.Step(60);
+            Assert.Equal(new Vector3(1, 0, 0), PlayerAt);
+        }
+
+        [Fact]
         public void ATapOnAButtonInsideACameraAreaAndAPointOfInterestAreaReachesTheButton()
         {
             Load("PushAndPull", "Dubai_02", "Level/CameraArea 1 0 0", "Level/PointOfInterestArea 2 0 0");
