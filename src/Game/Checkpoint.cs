@@ -46,8 +46,8 @@ namespace Game
 			// Links are rebuilt before the walk so the traversal follows current connectivity, and
 			// again afterwards to match the removals.
 			graph.RecomputeLinks();
-			// The area in front is one unit along the checkpoint's forward, with a search radius
-			// of 1000.
+			// The area in front is one unit along the checkpoint's forward: one tile's column, 1000
+			// times the usual height, so the surfaces at every height there.
 			var nodes = graph.GetNodesAtPosition<ISurface>(source.Position + ((Checkpoint)source.SourceElement).transform.forward, 1000, false);
 
 			HashSet<Node> visited = new HashSet<Node>();
