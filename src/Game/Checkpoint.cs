@@ -46,8 +46,8 @@ namespace Game
 			// Links are rebuilt before the walk so the traversal follows current connectivity, and
 			// again afterwards to match the removals.
 			graph.RecomputeLinks();
-			// The area in front is one unit along the checkpoint's forward: one tile's column, 1000
-			// times the usual height, so the surfaces at every height there.
+			// The area in front is the tile one unit along the checkpoint's forward; 1000 multiplies
+			// the height searched, so its surfaces are found at any height.
 			var nodes = graph.GetNodesAtPosition<ISurface>(source.Position + ((Checkpoint)source.SourceElement).transform.forward, 1000, false);
 
 			HashSet<Node> visited = new HashSet<Node>();
